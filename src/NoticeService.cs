@@ -117,6 +117,7 @@ namespace AppYcf
                     SqlArrayRz.Add(DataAccess.bRzsjfybjtzxx.WrieteRzSql(tzxx, Czy, "edit", sm));
                     tzxx.zt = 1;
                     tzxx.last_modified = DateTime.Now;
+                    SqlArrayYd.Add(DataAccess.bSjfybjtzxx.UpdateSql(tzxx));
 
                     List<NoticeRead> listyd = DataAccess.bSjfybjtzxxyd.GetModelFilter(Czy.yhid, " and yd=0 and zt=0 and tzid='" + tzxx.tzid + "'");
                     foreach (NoticeRead tzxxyd in listyd)

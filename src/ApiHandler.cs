@@ -1,0 +1,30 @@
+using System;
+using System.Reflection;
+using System.Web;
+
+namespace AppYcf
+{
+    /// <summary>
+    /// 程序入口 api.ashx?class=类名&amp;method=方法名: 以(Request, null)创建该类并调用该方法, 写出其返回的JSON;
+    /// 静态方法(如 MaternalBasicInfo.WriteData)以 Request 调用
+    /// </summary>
+    public class ApiHandler : IHttpHandler
+    {
+        public bool IsReusable
+        {
+            get { return true; }
+        }
+
+        public void ProcessRequest(HttpContext context)
+        {
+            HttpRequest request = context.Request;
+            Type type = typeof(ApiHandler).Assembly.GetType("AppYcf." + request.QueryString["class"], true);
+            MethodInfo method = type.GetMethod(request.QueryString["method"]);
+            object result = method.IsStatic
+                ? method.Invoke(null, new object[] { request })
+                : method.Invoke(Activator.CreateInstance(type, new object[] { request, null }), null);
+            context.Response.ContentType = "application/json";
+            context.Response.Write(result);
+        }
+    }
+}

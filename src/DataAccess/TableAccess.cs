@@ -1,0 +1,112 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using Data2;
+using JDBGeneral;
+
+namespace DataAccess
+{
+    /// <summary>
+    /// 表访问: 表名和主键取自模型的Table特性, 列即模型的属性; 各表的类继承它
+    /// </summary>
+    public class TableAccess<T> where T : new()
+    {
+        internal static readonly TableAttribute Table = (TableAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(TableAttribute));
+        private static readonly PropertyInfo[] Columns = typeof(T).GetProperties();
+        private static readonly string[] KeyColumns = new[] { "yhid" }.Concat(Table.Keys).ToArray();
+
+        /// <summary>
+        /// 按用户和主键取一条记录, 没有时返回null
+        /// </summary>
+        public static T GetModel(string yhid, params string[] keys)
+        {
+            SqlItem item = new SqlItem("select * from " + Table.Name + " where " + string.Join(" and ", KeyColumns.Select(k => k + "=@" + k)));
+            item.Parameters["@yhid"] = yhid;
+            for (int i = 0; i < Table.Keys.Length; i++)
+            {
+                item.Parameters["@" + Table.Keys[i]] = keys[i];
+            }
+            return Models(item).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 按用户和调用方给出的条件(" and …")取记录
+        /// </summary>
+        public static List<T> GetModelFilter(string yhid, string where)
+        {
+            SqlItem item = new SqlItem("select * from " + Table.Name + " where yhid=@yhid" + where);
+            item.Parameters["@yhid"] = yhid;
+            return Models(item);
+        }
+
+        private static List<T> Models(SqlItem item)
+        {
+            List<T> list = new List<T>();
+            foreach (DataRow row in DbHelper.Query(item).Tables[0].Rows)
+            {
+                T model = new T();
+                foreach (PropertyInfo p in Columns)
+                {
+                    if (row.Table.Columns.Contains(p.Name) && row[p.Name] != DBNull.Value)
+                    {
+                        p.SetValue(model, Convert.ChangeType(row[p.Name], p.PropertyType));
+                    }
+                }
+                list.Add(model);
+            }
+            return list;
+        }
+
+        internal static Dictionary<string, object> Values(T model)
+        {
+            return Columns.ToDictionary(p => p.Name, p => p.GetValue(model));
+        }
+
+        public static SqlItem AddSql(T model)
+        {
+            return SqlItem.Insert(Table.Name, Values(model));
+        }
+
+        public static SqlItem UpdateSql(T model)
+        {
+            SqlItem item = new SqlItem("update " + Table.Name + " set "
+                + string.Join(",", Columns.Where(p => !KeyColumns.Contains(p.Name)).Select(p => p.Name + "=@" + p.Name))
+                + " where " + string.Join(" and ", KeyColumns.Select(k => k + "=@" + k)));
+            foreach (var v in Values(model))
+            {
+                item.Parameters["@" + v.Key] = v.Value;
+            }
+            return item;
+        }
+
+        public static void Update(T model)
+        {
+            DbHelper.ExecuteSqlTran(new ArrayList { UpdateSql(model) });
+        }
+    }
+
+    /// <summary>
+    /// 日志: 把记录连同操作员、操作方式和说明写入 rz_表名
+    /// </summary>
+    public class LogAccess<T> where T : new()
+    {
+        public static SqlItem WrieteRzSql(T model, loginCzy czy, string czfs, string czsm)
+        {
+            Dictionary<string, object> values = TableAccess<T>.Values(model);
+            values["rz_czyid"] = czy.czyid;
+            values["rz_czyxm"] = czy.xm;
+            values["rz_czfs"] = czfs;
+            values["rz_czsm"] = czsm;
+            values["rz_czsj"] = DateTime.Now;
+            return SqlItem.Insert("rz_" + TableAccess<T>.Table.Name, values);
+        }
+
+        public static void WrieteRz(T model, loginCzy czy, string czfs, string czsm)
+        {
+            DbHelper.ExecuteSqlTran(new ArrayList { WrieteRzSql(model, czy, czfs, czsm) });
+        }
+    }
+}
