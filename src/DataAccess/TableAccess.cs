@@ -17,13 +17,14 @@ namespace DataAccess
         internal static readonly TableAttribute Table = (TableAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(TableAttribute));
         private static readonly PropertyInfo[] Columns = typeof(T).GetProperties();
         private static readonly string[] KeyColumns = new[] { "yhid" }.Concat(Table.Keys).ToArray();
+        private static readonly string KeyWhere = " where " + string.Join(" and ", KeyColumns.Select(k => k + "=@" + k));
 
         /// <summary>
         /// 按用户和主键取一条记录, 没有时返回null
         /// </summary>
         public static T GetModel(string yhid, params string[] keys)
         {
-            SqlItem item = new SqlItem("select * from " + Table.Name + " where " + string.Join(" and ", KeyColumns.Select(k => k + "=@" + k)));
+            SqlItem item = new SqlItem("select * from " + Table.Name + KeyWhere);
             item.Parameters["@yhid"] = yhid;
             for (int i = 0; i < Table.Keys.Length; i++)
             {
@@ -74,7 +75,7 @@ namespace DataAccess
         {
             SqlItem item = new SqlItem("update " + Table.Name + " set "
                 + string.Join(",", Columns.Where(p => !KeyColumns.Contains(p.Name)).Select(p => p.Name + "=@" + p.Name))
-                + " where " + string.Join(" and ", KeyColumns.Select(k => k + "=@" + k)));
+                + KeyWhere);
             foreach (var v in Values(model))
             {
                 item.Parameters["@" + v.Key] = v.Value;
