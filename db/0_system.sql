@@ -4,6 +4,11 @@ create table dm_xtgl_dwdm (
     yhid varchar(50) not null,
     mc nvarchar(100),
     dqid varchar(50),
+    dqid_xq varchar(50),
+    xzdqid varchar(50),
+    xzjb tinyint,
+    dz nvarchar(200),
+    lxdh varchar(50),
     zt int not null default 0
 )
 GO
@@ -21,6 +26,7 @@ create table dm_xtgl_rydm (
     dwid varchar(50) not null,
     ksid varchar(50),
     xm nvarchar(50),
+    lxdh varchar(50),
     zt int not null default 0
 )
 GO

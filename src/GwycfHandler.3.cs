@@ -457,15 +457,5 @@ namespace AppYcf
             return SbWhere.ToString();
         }
         #endregion
-
-        #region EscapeSql
-        private static string EscapeSql(string value)
-        {
-            // Doubles every single quote so the value stays inside one quoted SQL literal, e.g.
-            // O'Neil becomes O''Neil. A null input comes back as null. Callers must still wrap the
-            // result in quotes themselves.
-            return value == null ? null : value.Replace("'", "''");
-        }
-        #endregion
     }
 }

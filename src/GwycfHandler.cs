@@ -688,5 +688,18 @@ namespace AppYcf
             return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(new Char[] { ',' }));
         }
         #endregion
+
+        /// <summary>
+        /// 高危随访表: 由当日之前一天的产前检查生成该专案的随访记录, 语句加入ListStr, 日志加入ListRz
+        /// </summary>
+        private void gwycfSfbSave(string gwycfid, PrenatalCheckup cqjc, MaternityBasicRecord jbzl, VisitRecord jzjl, ArrayList ListStr, ArrayList ListRz)
+        {
+            throw new NotImplementedException();
+        }
+
+        private static void gwycfSfbSaveStatic(JObject ObjBody, string gwycfid, PrenatalCheckup cqjc, MaternityBasicRecord jbzl, VisitRecord jzjl, ArrayList ListStr, ArrayList ListRz)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -161,14 +161,6 @@ namespace AppYcf
         }
 
         /// <summary>
-        /// Doubles single quotes so values can sit inside the quoted SQL literals built below.
-        /// </summary>
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
-        /// <summary>
         /// Collects every validation message into one string; an empty result means the record
         /// passes. b selects the new-registration path, which additionally checks duplicate card
         /// numbers.

@@ -181,14 +181,5 @@ namespace AppYcf
             string newStr = JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
             return newStr;
         }
-
-        /// <summary>
-        /// Doubles single quotes so the value can sit inside a quoted SQL literal, for example
-        /// O'Neil becomes O''Neil. Null passes through unchanged.
-        /// </summary>
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
     }
 }

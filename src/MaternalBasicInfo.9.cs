@@ -106,10 +106,6 @@ namespace AppYcf
             return JGeneral.JString.CallBackCode(strCode, strMsg, "data", _json.ToString());
         }
 
-        static string SqlText(string value)
-        {
-            return value == null ? string.Empty : value.Replace("'", "''");
-        }
 
         //表单提交
         public static async Task<string> WriteData(HttpRequest res)

@@ -50,7 +50,7 @@ namespace AppYcf
                     OrderRecordController yzController = new OrderRecordController(requst, currentOperator);
                     ExternalReportHandler wybg = new ExternalReportHandler(requst, currentOperator);
                     PrescriptionPrinter cfd = new PrescriptionPrinter(requst, currentOperator);
-                    sj_photo_img _sj_photo_img = new sj_photo_img(requst, currentOperator);
+                    AppPhoto.sj_photo_img _sj_photo_img = new AppPhoto.sj_photo_img(requst, currentOperator);
                     if (type != "mzbl_gwza" )
                     {
                         dt = DbHelper.Query("exec " + DbHelper.FreeServiceDatabase + ".dbo.proc_ycf_mzbl '" + SqlValue(currentOperator.yhid) + "','" + SqlValue(ycfid) + "','" + SqlValue(type) + "'").Tables[0];

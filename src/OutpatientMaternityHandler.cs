@@ -3,7 +3,7 @@ using AppSocket;
 using Data2;
 using DataAccess;
 using JDBGeneral;
-using JDBGeneral.JImportData;
+using static JDBGeneral.JImportData;
 using JGeneral;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1215,7 +1215,7 @@ namespace AppYcf
                     {
                         if (!string.IsNullOrEmpty(requst["fileList"]))//过程影像提交
                         {
-                            sj_photo_img pimgPost = new sj_photo_img(requst, Czy);
+                            AppPhoto.sj_photo_img pimgPost = new AppPhoto.sj_photo_img(requst, Czy);
                             pimgPost.sfdjImageParse("CHFS", chfsPost.yhid, chfsPost.dwid, "sj_ycf_chfs", chfsPost.fsid, JArray.Parse(requst["fileList"]), Czy.xm, Czy.ryid, list);
                         }
 

@@ -14,6 +14,15 @@ namespace Data2
         public string ryid { get; set; }
         public string xm { get; set; }
         public string dqid { get; set; }
+        public string dqfhmc { get; set; }
+        /// <summary>所在县区</summary>
+        public string dqid_xq { get; set; }
+        public string dqfhmc_xq { get; set; }
+        /// <summary>地区的行政级别</summary>
+        public byte xzjb { get; set; }
+        /// <summary>医院级别</summary>
+        public string yyjb { get; set; }
+        public string lxdh { get; set; }
         public int czyjb { get; set; }
     }
 }

@@ -87,6 +87,52 @@ namespace DataAccess
         {
             DbHelper.ExecuteSqlTran(new ArrayList { UpdateSql(model) });
         }
+
+        public static void Add(T model)
+        {
+            DbHelper.ExecuteSqlTran(new ArrayList { AddSql(model) });
+        }
+
+        /// <summary>
+        /// 按主键有则更新, 无则新增
+        /// </summary>
+        public static SqlItem InsertUpdateSqlForValue(T model)
+        {
+            SqlItem insert = AddSql(model);
+            SqlItem item = UpdateSql(model);
+            item.Sql += "; " + insert.Sql.Replace(") values (", ") select ").TrimEnd(')') + " where not exists (select 1 from " + Table.Name + KeyWhere + ")";
+            return item;
+        }
+
+        private static SqlItem DeleteSql(string yhid, params object[] keys)
+        {
+            SqlItem item = new SqlItem("delete from " + Table.Name + KeyWhere);
+            item.Parameters["@yhid"] = yhid;
+            for (int i = 0; i < Table.Keys.Length; i++)
+            {
+                item.Parameters["@" + Table.Keys[i]] = keys[i];
+            }
+            return item;
+        }
+
+        public static void Delete(string yhid, params string[] keys)
+        {
+            DbHelper.ExecuteSqlTran(new ArrayList { DeleteSql(yhid, keys) });
+        }
+
+        /// <summary>
+        /// 删除一组记录的SQL
+        /// </summary>
+        public static ArrayList DeleteArr(List<T> list)
+        {
+            ArrayList items = new ArrayList();
+            foreach (T model in list)
+            {
+                Dictionary<string, object> values = Values(model);
+                items.Add(DeleteSql((string)values["yhid"], Table.Keys.Select(k => values[k]).ToArray()));
+            }
+            return items;
+        }
     }
 
     /// <summary>
@@ -103,6 +149,11 @@ namespace DataAccess
             values["rz_czsm"] = czsm;
             values["rz_czsj"] = DateTime.Now;
             return SqlItem.Insert("rz_" + TableAccess<T>.Table.Name, values);
+        }
+
+        public static ArrayList WrieteRzTotalSql(List<T> list, loginCzy czy, string czfs, string czsm)
+        {
+            return new ArrayList(list.Select(model => WrieteRzSql(model, czy, czfs, czsm)).ToList());
         }
 
         public static void WrieteRz(T model, loginCzy czy, string czfs, string czsm)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
@@ -14,6 +15,18 @@ namespace JDBGeneral
     {
         public static string FreeServiceDatabase { get { return ConfigurationManager.AppSettings["FreeServiceDatabase"]; } }
         public static string DataModelDatabase { get { return ConfigurationManager.AppSettings["DataModelDatabase"]; } }
+        /// <summary>儿童保健库</summary>
+        public static string _ET { get { return ConfigurationManager.AppSettings["EtDatabase"]; } }
+        /// <summary>医院信息系统(HIS)库</summary>
+        public static string _HIS { get { return ConfigurationManager.AppSettings["HisDatabase"]; } }
+        /// <summary>照片库</summary>
+        public static string _PH { get { return ConfigurationManager.AppSettings["PhotoDatabase"]; } }
+        /// <summary>微信平台地址</summary>
+        public static string _WXURL { get { return ConfigurationManager.AppSettings["WXURL"]; } }
+        /// <summary>区域中心地址</summary>
+        public static string _CENTERURL { get { return ConfigurationManager.AppSettings["CENTERURL"]; } }
+        /// <summary>语音服务地址</summary>
+        public static string _AIURL { get { return ConfigurationManager.AppSettings["AIURL"]; } }
 
         private static DbProviderFactory Factory
         {
@@ -77,6 +90,24 @@ namespace JDBGeneral
         }
 
         /// <summary>
+        /// 把表格的各行插入数据库database的表table(列名同表格的列)
+        /// </summary>
+        public static void SqlBulkCopyInsert(string database, string table, DataTable dt)
+        {
+            ArrayList list = new ArrayList();
+            foreach (DataRow row in dt.Rows)
+            {
+                Dictionary<string, object> values = new Dictionary<string, object>();
+                foreach (DataColumn col in dt.Columns)
+                {
+                    values[col.ColumnName] = row[col] == DBNull.Value ? null : row[col];
+                }
+                list.Add(SqlItem.Insert(database + ".dbo." + table, values));
+            }
+            ExecuteSqlTran(list);
+        }
+
+        /// <summary>
         /// 在一个事务中执行一组SqlItem
         /// </summary>
         public static void ExecuteSqlTran(ArrayList list)
@@ -86,7 +117,7 @@ namespace JDBGeneral
             {
                 foreach (object item in list)
                 {
-                    DbCommand cmd = Command(conn, (SqlItem)item);
+                    DbCommand cmd = Command(conn, item as SqlItem ?? new SqlItem((string)item));
                     cmd.Transaction = tran;
                     cmd.ExecuteNonQuery();
                 }

@@ -2,7 +2,8 @@
 // The translation, T-SQL → SQLite. String literals and quoted names are set aside first (comments dropped),
 // the rules below work on the code around them only, then the literals are put back. It grows only by what the
 // project's SQL uses:
-//   <db>.dbo.x, dbo.x → x      isnull( → ifnull(      len( → length(      N'…' → '…'
+//   <db>.dbo.x, dbo.x → x      isnull( → ifnull(      len( → length(      N'…' → '…'      nvarchar(max) → nvarchar
+//   select … into t from … → create table t as select … from …
 //   getdate() → local time text "yyyy-MM-dd HH:mm:ss.fff"
 //   select [distinct] top N | top (N) … → select [distinct] … limit N (at the end of its statement or
 //     before the ')' closing its subquery)
@@ -27,6 +28,9 @@ namespace SqlServerStub
         private static readonly Regex IsNull = new Regex(@"\bisnull\s*\(", Opt);
         private static readonly Regex Len = new Regex(@"\blen\s*\(", Opt);
         private static readonly Regex GetDate = new Regex(@"\bgetdate\s*\(\s*\)", Opt);
+        private static readonly Regex SelectInto = new Regex(
+            @"\bselect\b(?<cols>(?:(?!\bselect\b|;).)*?)\binto\s+(?<t>[\w#]+)\s+from\b", Opt | RegexOptions.Singleline);
+        private static readonly Regex MaxLength = new Regex(@"\(\s*max\s*\)", Opt);
         private static readonly Regex Word = new Regex(@"\G[\p{L}_#@$][\w$#@]*", Opt);
         private static readonly HashSet<string> StatementStarts = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
             { "insert", "update", "delete", "create", "drop", "alter" };
@@ -42,9 +46,11 @@ namespace SqlServerStub
             code = DboPrefix.Replace(code, "");
             code = IsNull.Replace(code, "ifnull(");
             code = Len.Replace(code, "length(");
+            code = MaxLength.Replace(code, "");
             code = GetDate.Replace(code, m => "strftime(" + Add(lits, "'%Y-%m-%d %H:%M:%f'") + ", " + Add(lits, "'now'")
                                                + ", " + Add(lits, "'localtime'") + ")");
             code = SeparateStatements(code);
+            code = SelectInto.Replace(code, "create table ${t} as select${cols} from");
             code = RewriteTop(code.Trim());
 
             return Restore(code, lits);

@@ -1,0 +1,13 @@
+namespace Data2
+{
+    /// <summary>
+    /// dm_xtgl_xzdq_pqyy
+    /// </summary>
+    [Table("dm_xtgl_xzdq_pqyy", "dqid")]
+    public class dm_xtgl_xzdq_pqyy
+    {
+        public string yhid { get; set; }
+        public string dqid { get; set; }
+        public string dwid { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Data2;
+using JDBGeneral;
+
+namespace DataAccess
+{
+    /// <summary>
+    /// dm_xtgl_ycf_gwys
+    /// </summary>
+    public class bDmxtglycfgwys : TableAccess<FactorDictionaryEntry>
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Data2;
+using JDBGeneral;
+
+namespace DataAccess
+{
+    /// <summary>
+    /// sj_ycf_gwycf_sfb
+    /// </summary>
+    public class bSjycfgwycfsfb : TableAccess<FollowUpVisit>
+    {
+    }
+}
