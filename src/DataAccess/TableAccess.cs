@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using Data2;
+using eroStandComm;
 using JDBGeneral;
 
 namespace DataAccess
@@ -43,7 +44,7 @@ namespace DataAccess
             return Models(item);
         }
 
-        private static List<T> Models(SqlItem item)
+        internal static List<T> Models(SqlItem item)
         {
             List<T> list = new List<T>();
             foreach (DataRow row in DbHelper.Query(item).Tables[0].Rows)
@@ -53,7 +54,7 @@ namespace DataAccess
                 {
                     if (row.Table.Columns.Contains(p.Name) && row[p.Name] != DBNull.Value)
                     {
-                        p.SetValue(model, Convert.ChangeType(row[p.Name], p.PropertyType));
+                        p.SetValue(model, Convert.ChangeType(row[p.Name], Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType));
                     }
                 }
                 list.Add(model);
@@ -61,9 +62,24 @@ namespace DataAccess
             return list;
         }
 
+        /// <summary>
+        /// 列值, 表示空值的默认值(DefaultValue)写为NULL
+        /// </summary>
         internal static Dictionary<string, object> Values(T model)
         {
-            return Columns.ToDictionary(p => p.Name, p => p.GetValue(model));
+            return Columns.ToDictionary(p => p.Name, p => DbValue(p.GetValue(model)));
+        }
+
+        private static object DbValue(object value)
+        {
+            if ((value is DateTime && (DateTime)value == DefaultValue.DefaultValueForNullDate)
+                || (value is int && (int)value == DefaultValue.DefaultValueForInt)
+                || (value is decimal && (decimal)value == DefaultValue.DefaultValueForDecimal)
+                || (value is byte && (byte)value == DefaultValue.DefaultValueForByte))
+            {
+                return null;
+            }
+            return value;
         }
 
         public static SqlItem AddSql(T model)
