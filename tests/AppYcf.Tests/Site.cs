@@ -41,7 +41,25 @@ namespace AppYcf.Tests
         /// <summary>GET api.ashx?class=…&amp;method=…&amp;query, answered as JSON</summary>
         public JObject Call(string cls, string method, string query)
         {
-            RunResult result = _runner.Process("GET", "/api.ashx", "class=" + cls + "&method=" + method + "&" + query, null, null);
+            return Send(cls, method, query, null, null);
+        }
+
+        /// <summary>POST of form fields (name=value&amp;…, values URL-encoded) to api.ashx?class=…&amp;method=…&amp;query</summary>
+        public JObject Post(string cls, string method, string query, string form)
+        {
+            return Send(cls, method, query, "application/x-www-form-urlencoded", form);
+        }
+
+        /// <summary>POST of a JSON body to api.ashx?class=…&amp;method=…</summary>
+        public JObject PostJson(string cls, string method, string json)
+        {
+            return Send(cls, method, "", "application/json", json);
+        }
+
+        private JObject Send(string cls, string method, string query, string contentType, string body)
+        {
+            RunResult result = _runner.Process(body == null ? "GET" : "POST", "/api.ashx", "class=" + cls + "&method=" + method + "&" + query,
+                contentType, body == null ? null : Encoding.UTF8.GetBytes(body));
             return JObject.Parse(Encoding.UTF8.GetString(result.Body));
         }
 
