@@ -1,15 +1,29 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Web;
+using System.Configuration;
+using JGeneral;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Data2;
+
 namespace AppSocket
 {
+    /// <summary>
+    /// 向操作员打开的页面推送消息: 以表单提交到设置 SOCKETURL 所指的服务(地址以"/"结尾)
+    /// </summary>
     public class messageSend
     {
-        public messageSend(string p0, string p1) { }
-        public messageSend() { }
-        public void socketMessageSend(string yhid, JArray jArray) {  throw new NotImplementedException(); }
+        private string _dwid;
+
+        public messageSend(string yhid, string dwid) { _dwid = dwid; }
+
+        /// <summary>
+        /// jArray: [{czyid, message}], 每项推送给一名操作员
+        /// </summary>
+        public void socketMessageSend(string yhid, JArray jArray)
+        {
+            Dictionary<string, string> paras = new Dictionary<string, string>();
+            paras.Add("yhid", yhid); paras.Add("dwid", _dwid);
+            paras.Add("message", jArray.ToString(Formatting.None));
+            HttpHelper.HttpPost(ConfigurationManager.AppSettings["SOCKETURL"] + "api/Socket/messageSend", paras);
+        }
     }
 }

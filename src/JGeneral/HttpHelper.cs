@@ -1,7 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Text;
-using System.Web;
 
 namespace JGeneral
 {
@@ -11,14 +11,14 @@ namespace JGeneral
     public static class HttpHelper
     {
         /// <summary>
-        /// 以表单提交postData, 返回应答文本
+        /// 以表单提交postData, 返回应答文本(值以 Uri.EscapeDataString 编码: 不用 System.Web, 在非网站的程序域中它会换掉该域的配置)
         /// </summary>
         public static string HttpPost(string url, Dictionary<string, string> postData)
         {
             StringBuilder body = new StringBuilder();
             foreach (var item in postData)
             {
-                body.Append(body.Length == 0 ? "" : "&").Append(HttpUtility.UrlEncode(item.Key)).Append("=").Append(HttpUtility.UrlEncode(item.Value));
+                body.Append(body.Length == 0 ? "" : "&").Append(Uri.EscapeDataString(item.Key)).Append("=").Append(Uri.EscapeDataString(item.Value ?? ""));
             }
             using (WebClient client = new WebClient())
             {
