@@ -53,16 +53,42 @@ namespace SqlServerStub
 
         public override int ExecuteNonQuery()
         {
+            var call = Exec();
+            if (call != null) { Run(call); return -1; }
             using (var c = Build()) return c.ExecuteNonQuery();
         }
 
         public override object ExecuteScalar()
         {
+            var call = Exec();
+            if (call != null)
+            {
+                var tables = Run(call);
+                return tables.Count > 0 && tables[0].Rows.Count > 0 ? tables[0].Rows[0][0] : null;
+            }
             using (var c = Build()) return c.ExecuteScalar();
+        }
+
+        /// <summary>"exec p …" of a procedure kept in the database, or null.</summary>
+        private Routines.Call Exec()
+        {
+            Open();
+            return Routines.ParseExec(CommandText, _connection.Routines, name =>
+            {
+                int i = _parameters.IndexOf(name);
+                return i < 0 ? DBNull.Value : ToSqlite(((DbParameter)_parameters[i]).Value);
+            });
+        }
+
+        private List<DataTable> Run(Routines.Call call)
+        {
+            return Routines.Run(call, _connection.Inner, _transaction?.Inner, _connection.Routines);
         }
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
+            var call = Exec();
+            if (call != null) return new DataTableReader(Run(call).ToArray());
             var c = Build();
             _last?.Dispose();
             _last = c;
@@ -76,14 +102,19 @@ namespace SqlServerStub
             base.Dispose(disposing);
         }
 
-        private SqliteCommand Build()
+        private void Open()
         {
             if (_connection == null || _connection.State != ConnectionState.Open)
                 throw new InvalidOperationException("SqlServerStub: the command's connection is not open.");
             if (CommandType != CommandType.Text)
                 throw new NotSupportedException("SqlServerStub: only CommandType.Text is supported.");
+        }
+
+        private SqliteCommand Build()
+        {
+            Open();
             var c = _connection.Inner.CreateCommand();
-            c.CommandText = TSql.Translate(CommandText);
+            c.CommandText = TSql.Translate(Routines.InlineFunctions(CommandText, _connection.Routines));
             c.CommandTimeout = CommandTimeout;
             if (_transaction?.Inner != null) c.Transaction = _transaction.Inner;
             foreach (DbParameter p in _parameters)

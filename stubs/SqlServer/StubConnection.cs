@@ -26,6 +26,9 @@ namespace SqlServerStub
 
         internal SqliteConnection Inner => _inner;
 
+        /// <summary>The procedures and functions kept in this database.</summary>
+        internal Dictionary<string, Routine> Routines => SqlServerStub.Routines.Of(_inner, DataSource);
+
         public override string ConnectionString
         {
             get => _connectionString;
@@ -147,6 +150,7 @@ namespace SqlServerStub
                         conn.Close();
                     }
                     File.Move(tmp, file);
+                    SqlServerStub.Routines.Forget(file);
                 }
                 catch
                 {
@@ -170,7 +174,8 @@ namespace SqlServerStub
                     for (int n = 0; n < batches.Length; n++)
                     {
                         string batch = batches[n];
-                        string sql = TSql.Translate(batch);
+                        if (SqlServerStub.Routines.Store(conn, tx, batch)) continue;
+                        string sql = TSql.Translate(SqlServerStub.Routines.InlineFunctions(batch, SqlServerStub.Routines.Load(conn, tx)));
                         if (sql.Trim().Trim(';').Trim().Length == 0) continue;
                         try
                         {

@@ -7,6 +7,7 @@
 //   getdate() → local time text "yyyy-MM-dd HH:mm:ss.fff"
 //   select [distinct] top N | top (N) … → select [distinct] … limit N (at the end of its statement or
 //     before the ')' closing its subquery)
+//   the built-in functions of TSqlFunctions.cs, + joining strings, date literals in the culture's format
 //   statements that T-SQL runs one after another without ';' (insert/update/delete/create/drop/alter) get one.
 using System;
 using System.Collections.Generic;
@@ -16,7 +17,7 @@ using System.Text.RegularExpressions;
 
 namespace SqlServerStub
 {
-    public static class TSql
+    public static partial class TSql
     {
         private const char LitOpen = '\u0001', LitClose = '\u0002';
         private const RegexOptions Opt = RegexOptions.IgnoreCase | RegexOptions.CultureInvariant;
@@ -49,6 +50,9 @@ namespace SqlServerStub
             code = MaxLength.Replace(code, "");
             code = GetDate.Replace(code, m => "strftime(" + Add(lits, "'%Y-%m-%d %H:%M:%f'") + ", " + Add(lits, "'now'")
                                                + ", " + Add(lits, "'localtime'") + ")");
+            code = RewriteCalls(code, lits);
+            code = JoinStrings(code, lits);
+            NormalizeDates(lits);
             code = SeparateStatements(code);
             code = SelectInto.Replace(code, "create table ${t} as select${cols} from");
             code = RewriteTop(code.Trim());
