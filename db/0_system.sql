@@ -7,6 +7,7 @@ create table dm_xtgl_dwdm (
     dqid_xq varchar(50),
     xzdqid varchar(50),
     xzjb tinyint,
+    yyjb nvarchar(50),
     dz nvarchar(200),
     lxdh varchar(50),
     zt int not null default 0

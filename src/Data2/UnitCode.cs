@@ -16,6 +16,8 @@ namespace Data2
         public string lxdh { get; set; }
         public string mc { get; set; }
         public string xzdqid { get; set; }
+        /// <summary>医院级别</summary>
+        public string yyjb { get; set; }
         public byte xzjb { get; set; } = DefaultValue.DefaultValueForByte;
     }
 }

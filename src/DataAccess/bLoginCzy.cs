@@ -15,9 +15,12 @@ namespace DataAccess
         /// </summary>
         public static loginCzy LoadCzy(string czyid, string czy_ksid)
         {
-            SqlItem item = new SqlItem("select czy.czyid, czy.yhid, czy.dwid, dw.mc as dwmc, dw.dqid, czy.czyjb, ry.ryid, ry.xm, ks.ksid, ks.mc as ksmc"
+            SqlItem item = new SqlItem("select czy.czyid, czy.yhid, czy.dwid, dw.mc as dwmc, dw.dqid, dw.dqid_xq, dw.xzjb, dw.yyjb, dw.lxdh, czy.czyjb, ry.ryid, ry.xm, ks.ksid, ks.mc as ksmc,"
+                + " dq.dqfhmc, xq.dqfhmc as dqfhmc_xq"
                 + " from dm_xtgl_qxgl_czy czy inner join dm_xtgl_rydm ry on czy.ryid=ry.ryid and czy.yhid=ry.yhid"
                 + " inner join dm_xtgl_dwdm dw on czy.dwid=dw.dwid and czy.yhid=dw.yhid"
+                + " left join dm_xtgl_xzdq dq on dq.dqid=dw.dqid and dq.yhid=czy.yhid"
+                + " left join dm_xtgl_xzdq xq on xq.dqid=dw.dqid_xq and xq.yhid=czy.yhid"
                 + " left join dm_xtgl_dwdm_bmks ks on ks.ksid=isnull(@ksid, ry.ksid) and ks.yhid=czy.yhid"
                 + " where czy.czyid=@czyid and czy.zt=0");
             item.Parameters["@czyid"] = czyid;
@@ -35,6 +38,12 @@ namespace DataAccess
                 dwid = row["dwid"].ToString(),
                 dwmc = row["dwmc"].ToString(),
                 dqid = row["dqid"].ToString(),
+                dqfhmc = row["dqfhmc"].ToString(),
+                dqid_xq = row["dqid_xq"].ToString(),
+                dqfhmc_xq = row["dqfhmc_xq"].ToString(),
+                xzjb = row["xzjb"] == System.DBNull.Value ? eroStandComm.DefaultValue.DefaultValueForByte : System.Convert.ToByte(row["xzjb"]),
+                yyjb = row["yyjb"].ToString(),
+                lxdh = row["lxdh"].ToString(),
                 czyjb = System.Convert.ToInt32(row["czyjb"]),
                 ryid = row["ryid"].ToString(),
                 xm = row["xm"].ToString(),
