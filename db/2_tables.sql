@@ -12,14 +12,14 @@ GO
 -- dm_xtgl_dw_bcxx
 create table dm_xtgl_dw_bcxx (
     yhid varchar(50) not null,
-    bcid varchar(50) not null,
+    sjid varchar(50) not null,
+    bcid varchar(50),
     bch nvarchar(max),
     bczt nvarchar(max),
     bfh nvarchar(max),
     rz_rq datetime,
     rz_sm nvarchar(max),
-    sjid varchar(50),
-    primary key (yhid, bcid)
+    primary key (yhid, sjid)
 )
 GO
 
@@ -63,7 +63,8 @@ GO
 create table dm_xtgl_xzdq (
     yhid varchar(50) not null,
     dqid varchar(50) not null,
-    arrdqid varchar(50),
+    sjdqid varchar(50),
+    arrdqid varchar(200),
     dqfhmc nvarchar(max),
     dqmc nvarchar(max),
     xian nvarchar(max),

@@ -619,9 +619,9 @@ namespace AppYcf
                         if (model.ckdj)
                         {
                             var info = DbHelper.Query("select * from " + DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_ck_ryd where daid='" + SqlText(model.ycfid) + "' and zt=0 and yhid='" + SqlText(model.yhid) + "'");
-                            if (info != null)
+                            if (info.Tables[0].Rows.Count > 0)
                             {
-                                var ryd = AdmissionRecordLogic.GetModel(Czy.yhid, info.ToString());
+                                var ryd = AdmissionRecordLogic.GetModel(Czy.yhid, info.Tables[0].Rows[0]["ckid"].ToString());
                                 if (ryd != null)
                                 {
                                     var fmdj = bSjycfckfmdj.GetModel(Czy.yhid, ryd.ckid);
@@ -999,7 +999,9 @@ namespace AppYcf
                                 {
                                     ListRz.Add(bRzsjfybjjzjlwybg.WrieteRzSql(jzjlwybg, Czy, "add", "外院报告提交"));
                                 }
+                                string wybgid = jzjlwybg.sjid;
                                 wybg.wybgSave(jzjl, jzjlwybg);
+                                jzjlwybg.sjid = wybgid;
                                 if (b1)
                                 {
                                     List.Add(bSjfybjjzjlwybg.AddSql(jzjlwybg));

@@ -115,9 +115,8 @@ namespace AppYcf
                             list.Add(bSjycftgcl.UpdateSql(_tgcl));
                         }
 
-                        _json.Append(JsonConvert.SerializeObject(BuildRecordJson(_tgcl.ycfid, _tgcl)));
-
                         DbHelper.ExecuteSqlTran(list);
+                        _json.Append(JsonConvert.SerializeObject(BuildRecordJson(_tgcl.ycfid, _tgcl)));
                         strCode = StatusCode._200;
                         strMsg = "数据提交成功";
 
@@ -601,7 +600,7 @@ namespace AppYcf
                             list.Add(bSjycftgcl.UpdateSql(pv));
 
                             //删除关联产前检查体格测量信息
-                            List<PrenatalCheckup> cqjcList = PrenatalCheckRepository.GetModelFilter(this.Czy.yhid, " and ycfid='" + SqlText(pv.ycfid) + "' and tgcl_id='" + SqlText(pv.clid) + "'");
+                            List<PrenatalCheckup> cqjcList = PrenatalCheckRepository.GetModelFilter(this.Czy.yhid, " and ycfid='" + SqlText(pv.ycfid) + "' and tgjc_clid='" + SqlText(pv.clid) + "'");
                             foreach (var it in cqjcList)
                             {
                                 it.tgjc_clid = string.Empty;

@@ -495,7 +495,7 @@ namespace AppYcf
                                 }
                             }
                             _listSql.Add(bSjfybjzzjl.UpdateSql(_zzjl));
-                            if (!string.IsNullOrEmpty(strMsg))
+                            if (string.IsNullOrEmpty(strMsg))
                             {
                                 DbHelper.ExecuteSqlTran(_listSql);
                                 strCode = StatusCode._200;

@@ -10,6 +10,7 @@ namespace Data2
     {
         public string yhid { get; set; }
         public string dqid { get; set; }
+        public string sjdqid { get; set; }
         public string arrdqid { get; set; }
         public string dqfhmc { get; set; }
         public string dqmc { get; set; }

@@ -6,7 +6,7 @@ namespace Data2
     /// <summary>
     /// dm_xtgl_dw_bcxx
     /// </summary>
-    [Table("dm_xtgl_dw_bcxx", "bcid")]
+    [Table("dm_xtgl_dw_bcxx", "sjid")]
     public class dm_xtgl_dw_bcxx
     {
         public string yhid { get; set; }

@@ -185,7 +185,7 @@ namespace JGeneral
         }
 
         /// <summary>
-        /// 目标体重: 孕前体重加孕期增重上限(按孕前BMI); type yz 按孕天数折算到当前
+        /// 目标体重: 孕前体重加孕期增重上限(按孕前BMI); type yz 按孕周(yzday, 足月40周)折算到当前
         /// </summary>
         public static decimal tgjcMbtz(decimal bmi, decimal yqtz, int yzday, string type)
         {
@@ -196,7 +196,7 @@ namespace JGeneral
             decimal zz = bmi < 18.5m ? 16m : bmi < 24m ? 14m : bmi < 28m ? 11m : 9m;
             if (type == "yz")
             {
-                zz = zz * Math.Min(Math.Max(yzday, 0), 280) / 280m;
+                zz = zz * Math.Min(Math.Max(yzday, 0), 40) / 40m;
             }
             return Math.Round(yqtz + zz, 2);
         }
