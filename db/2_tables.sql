@@ -5,6 +5,18 @@ create table dm_fybj_gmsfwxm (
     dm varchar(50) not null,
     fwdm nvarchar(max),
     mc nvarchar(max),
+    dm_f varchar(50),
+    dqid varchar(50),
+    nf int,
+    mkid varchar(50),
+    cs int,
+    bzje decimal(18,4),
+    jcd bit,
+    jcd_keywords nvarchar(max),
+    fzjc bit,
+    sddw nvarchar(max),
+    kssd int,
+    jssd int,
     primary key (yhid, dm)
 )
 GO
@@ -33,6 +45,8 @@ create table dm_xtgl_dwdm_bmks_yy (
     pm nvarchar(max),
     pm_kssj nvarchar(max),
     pm_zzsj nvarchar(max),
+    dwid varchar(50),
+    jzsd nvarchar(max),
     primary key (yhid, ksid)
 )
 GO
@@ -45,6 +59,7 @@ create table dm_xtgl_dwdm_bmks_yy_mx (
     jcsm nvarchar(max),
     jcxm nvarchar(max),
     pm_rs int,
+    ksid varchar(50),
     primary key (yhid, xmid)
 )
 GO
@@ -114,6 +129,8 @@ create table dm_xtgl_yzdm (
     jcdd nvarchar(max),
     mc nvarchar(max),
     yzfl nvarchar(max),
+    dwid varchar(50),
+    zt int,
     primary key (yhid, yzid)
 )
 GO
@@ -152,6 +169,19 @@ GO
 create table sj_cszm_qf (
     yhid varchar(50) not null,
     qfid varchar(50) not null,
+    zmid varchar(50),
+    etid varchar(50),
+    zmlx nvarchar(max),
+    tsqf bit,
+    tsqf_type nvarchar(max),
+    xm nvarchar(max),
+    xb nvarchar(max),
+    cssj datetime,
+    dwid varchar(50),
+    qfr nvarchar(max),
+    qfrid varchar(50),
+    qfrq datetime,
+    zt int,
     primary key (yhid, qfid)
 )
 GO
@@ -308,6 +338,15 @@ create table sj_fybj_gmsfw (
     tjr nvarchar(max),
     tjrid varchar(50),
     tjrq datetime,
+    daid varchar(50),
+    dqid varchar(50),
+    nf int,
+    dm varchar(50),
+    dyb nvarchar(max),
+    fwdm varchar(50),
+    fwrid varchar(50),
+    fwsd nvarchar(max),
+    fw_cs int,
     primary key (yhid, sjid)
 )
 GO
@@ -544,6 +583,7 @@ create table sj_fybj_ksyyjz (
     yysd nvarchar(max),
     yyxm nvarchar(max),
     zt int,
+    xmid varchar(50),
     primary key (yhid, yyid)
 )
 GO
@@ -667,6 +707,7 @@ create table sj_fybj_yysw_wcbj (
     yjs_xk nvarchar(max),
     yjs_zq nvarchar(max),
     zt int,
+    jdyyid varchar(50),
     primary key (yhid, swid)
 )
 GO
@@ -2266,6 +2307,7 @@ create table sj_ycf_ck_xsedj (
     ygmyqdb nvarchar(max),
     zt int,
     zz nvarchar(max),
+    ckid varchar(50),
     primary key (yhid, etid)
 )
 GO

@@ -5,7 +5,7 @@ using System.Web;
 namespace AppYcf
 {
     /// <summary>
-    /// 程序入口 api.ashx?class=类名&amp;method=方法名: 以(Request, null)创建该类并调用该方法, 写出其返回的JSON;
+    /// 程序入口 api.ashx?class=类名&amp;method=方法名: 以(Request, null)(构造函数只有一个参数时以Request)创建该类并调用该方法, 写出其返回的JSON;
     /// 静态方法(如 MaternalBasicInfo.WriteData)以 Request 调用
     /// </summary>
     public class ApiHandler : IHttpHandler
@@ -22,7 +22,7 @@ namespace AppYcf
             MethodInfo method = type.GetMethod(request.QueryString["method"]);
             object result = method.IsStatic
                 ? method.Invoke(null, new object[] { request })
-                : method.Invoke(Activator.CreateInstance(type, new object[] { request, null }), null);
+                : method.Invoke(Activator.CreateInstance(type, type.GetConstructors()[0].GetParameters().Length == 1 ? new object[] { request } : new object[] { request, null }), null);
             context.Response.ContentType = "application/json";
             context.Response.Write(result);
         }

@@ -100,7 +100,7 @@ namespace AppYcf
                         yytzModel.yyrq_sd_unit = requst["yyrq_sd_unit"] == null ? "周" : Convert.ToString(requst["yyrq_sd_unit"]);
                         yytzModel.yyrq_sd = requst["yyrq_sd"] == null ? "孕" : Convert.ToString(requst["yyrq_sd"]);
                         string wxts = string.IsNullOrEmpty(yytzModel.wxts) ? "保持良好睡眠习惯" : yytzModel.wxts;
-                        yytzModel.yylr = khxm + "您好!为了您和宝宝的健康,请您于" + yytzModel.yyrq.ToString("yyyy年MM月dd日") + (yytzModel.yyrq_sj=="PM" ?"上午":"下午" ) + "到" + Czy.dwmc + "进行"+ yytzModel.yyrq_sj + yytzModel.yyrq_sd_value + yytzModel.yyrq_sd_unit + yytzModel.yyfl + "(温馨提示：" + wxts + ")";
+                        yytzModel.yylr = khxm + "您好!为了您和宝宝的健康,请您于" + yytzModel.yyrq.ToString("yyyy年MM月dd日") + yytzModel.yyrq_sj + "到" + Czy.dwmc + "进行"+ yytzModel.yyrq_sd + yytzModel.yyrq_sd_value + yytzModel.yyrq_sd_unit + yytzModel.yyfl + "(温馨提示：" + wxts + ")";
                     }
                     
                     yytzModel.last_modified = DateTime.Now;
@@ -359,6 +359,8 @@ namespace AppYcf
                         model.last_modified = DateTime.Now;
                         DataAccess.bSjfybjyytzyyqd.Update(model);
                         DataAccess.bRzsjfybjyytzyyqd.WrieteRz(modelRz, Czy, "delete", "预约医嘱信息删除");
+                        strCode = StatusCode._200;
+                        strMsg = "预约医嘱删除成功";
                     }
                     else
                     {

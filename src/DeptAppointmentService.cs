@@ -187,6 +187,7 @@ namespace AppYcf
                     model.ksid = requst["ksid"] == null ? model.ksid : Convert.ToString(requst["ksid"]);
                     model.ksmc = requst["ksmc"] == null ? model.ksmc : Convert.ToString(requst["ksmc"]);
                     model.yyxm = requst["yyxm"] == null ? model.yyxm : Convert.ToString(requst["yyxm"]);
+                    model.xmid = requst["xmid"] == null ? model.xmid : Convert.ToString(requst["xmid"]);
                     model.yyrq = (requst["yyrq"] != null && (!string.IsNullOrEmpty(requst["yyrq"]))) ? JString.GMTToLocal(requst["yyrq"]) : model.yyrq;
                     model.yyrq_xq = GetWeekCHA(model.yyrq);
                     model.yysd = requst["yysd"] == null ? model.yysd : Convert.ToString(requst["yysd"]);

@@ -397,7 +397,7 @@ namespace AppYcf
                 }
                 if (!string.IsNullOrEmpty(request["kh"]))
                 {
-                    _strWhere.Append(" and kh like '%" + SqlText(request["jzkh"]) + "%'");
+                    _strWhere.Append(" and kh like '%" + SqlText(request["kh"]) + "%'");
                 }
                 if (!string.IsNullOrEmpty(request["nst_lx"]))
                 {
@@ -475,7 +475,7 @@ namespace AppYcf
                 }
 
                 //表头监护数据
-                FetalMonitorEntity item = FetalMonitorBll.GetModel(_dwid, _tjid);
+                FetalMonitorEntity item = FetalMonitorBll.GetModel(Czy.yhid, _tjid);
                 if (item != null)
                 {
                     Tejh = JObject.Parse(JsonHelper.SerializeObject(item));

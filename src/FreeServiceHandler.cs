@@ -580,7 +580,7 @@ namespace AppYcf
                                 row.Add("jcdhjje", cnt_jcd * bzje_jcd);
                                 row.Add("zje", cnt * bzje+ cnt_jcd * bzje_jcd);
                                 arrResult.Add(row);
-                                hjje = hjje + cnt * bzje;
+                                hjje = hjje + cnt * bzje + cnt_jcd * bzje_jcd;
                             }
                             item.Add("zje", hjje);
                             item.Add("list", arrResult);

@@ -29,5 +29,6 @@ namespace Data2
         public string yysd { get; set; }
         public string yyxm { get; set; }
         public int zt { get; set; }
+        public string xmid { get; set; }
     }
 }

@@ -51,5 +51,6 @@ namespace Data2
         public string yjs_xk { get; set; }
         public string yjs_zq { get; set; }
         public int zt { get; set; }
+        public string jdyyid { get; set; }
     }
 }

@@ -14,5 +14,7 @@ namespace Data2
         public string pm { get; set; }
         public string pm_kssj { get; set; }
         public string pm_zzsj { get; set; }
+        public string dwid { get; set; }
+        public string jzsd { get; set; }
     }
 }

@@ -14,5 +14,6 @@ namespace Data2
         public string jcsm { get; set; }
         public string jcxm { get; set; }
         public int pm_rs { get; set; } = DefaultValue.DefaultValueForInt;
+        public string ksid { get; set; }
     }
 }

@@ -22,5 +22,14 @@ namespace Data2
         public string tjr { get; set; }
         public string tjrid { get; set; }
         public DateTime tjrq { get; set; } = DefaultValue.DefaultValueForNullDate;
+        public string daid { get; set; }
+        public string dqid { get; set; }
+        public int nf { get; set; } = DefaultValue.DefaultValueForInt;
+        public string dm { get; set; }
+        public string dyb { get; set; }
+        public string fwdm { get; set; }
+        public string fwrid { get; set; }
+        public string fwsd { get; set; }
+        public int fw_cs { get; set; } = DefaultValue.DefaultValueForInt;
     }
 }

@@ -12,5 +12,7 @@ namespace Data2
         public string jcdd { get; set; }
         public string mc { get; set; }
         public string yzfl { get; set; }
+        public string dwid { get; set; }
+        public int zt { get; set; }
     }
 }

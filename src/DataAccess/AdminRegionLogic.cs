@@ -11,6 +11,17 @@ namespace DataAccess
     /// </summary>
     public class AdminRegionLogic : TableAccess<AdminRegion>
     {
-        public static string GetDqid(string hkdq_bh) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 地区编码串(由省到本级, 逗号分隔)中本级的地区编码
+        /// </summary>
+        public static string GetDqid(string arrdqid)
+        {
+            if (string.IsNullOrEmpty(arrdqid))
+            {
+                return arrdqid;
+            }
+            string[] ids = arrdqid.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            return ids.Length == 0 ? string.Empty : ids[ids.Length - 1].Trim();
+        }
     }
 }

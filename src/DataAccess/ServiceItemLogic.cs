@@ -11,6 +11,12 @@ namespace DataAccess
     /// </summary>
     public class ServiceItemLogic : TableAccess<ServiceItem>
     {
-        public static string GetRegionIdForLevel(int csjb, string dqid) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 服务项目按地区配置: 地区dqid所属的csjb级(109047, 一般为县级)地区编码
+        /// </summary>
+        public static string GetRegionIdForLevel(int csjb, string dqid)
+        {
+            return JGeneral.JString.GetRegionIdByLevel(csjb, dqid);
+        }
     }
 }

@@ -2,7 +2,7 @@
 // Procedures and functions. SQLite has neither, so their text is kept, not run: a script batch
 // "create procedure p @a type, … as <body>" or "create function [dbo.]f(@a type, …) returns … as begin return (<select>) end"
 // is stored in the table sqlserverstub_routines of the database.
-//   exec p 'x', 2, null, @v   runs the body with its parameters bound to those values. The body is a list of statements
+//   exec p 'x', 2, null, @v   runs the body with its parameters bound to those values (a date in the culture's format as 'yyyy-MM-dd HH:mm:ss'). The body is a list of statements
 //                             separated by ';', with "declare @v type [= e]", "set @v = e" and
 //                             "if <cond> begin … end [else begin … end | else if …]"; each select gives one result set.
 //   f(e1, e2) in a statement  is replaced by the scalar subquery of f's body, its parameters taken from a table of
@@ -207,7 +207,7 @@ namespace SqlServerStub
         private static object Value(string v, Func<string, object> parameter)
         {
             if (v.StartsWith("N'", StringComparison.OrdinalIgnoreCase)) v = v.Substring(1);
-            if (v.StartsWith("'") && v.EndsWith("'") && v.Length >= 2) return v.Substring(1, v.Length - 2).Replace("''", "'");
+            if (v.StartsWith("'") && v.EndsWith("'") && v.Length >= 2) { v = TSql.NormalizeDate(v); return v.Substring(1, v.Length - 2).Replace("''", "'"); }
             if (v.Equals("null", StringComparison.OrdinalIgnoreCase)) return DBNull.Value;
             if (v.StartsWith("@")) return parameter(v);
             if (long.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out long l)) return l;

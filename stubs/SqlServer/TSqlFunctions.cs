@@ -300,13 +300,19 @@ namespace SqlServerStub
         {
             for (int i = 0; i < lits.Count; i++)
             {
-                Match m = CultureDate.Match(lits[i]);
-                if (!m.Success) continue;
-                string d = m.Groups[1].Value + "-" + m.Groups[2].Value.PadLeft(2, '0') + "-" + m.Groups[3].Value.PadLeft(2, '0');
-                if (m.Groups[4].Success)
-                    d += " " + m.Groups[4].Value.PadLeft(2, '0') + ":" + m.Groups[5].Value + ":" + (m.Groups[6].Success ? m.Groups[6].Value : "00");
-                lits[i] = "'" + d + "'";
+                lits[i] = NormalizeDate(lits[i]);
             }
+        }
+
+        /// <summary>A literal '2026/12/14 5:25:34' as '2026-12-14 05:25:34'; other literals as they are (also exec's arguments).</summary>
+        internal static string NormalizeDate(string literal)
+        {
+            Match m = CultureDate.Match(literal);
+            if (!m.Success) return literal;
+            string d = m.Groups[1].Value + "-" + m.Groups[2].Value.PadLeft(2, '0') + "-" + m.Groups[3].Value.PadLeft(2, '0');
+            if (m.Groups[4].Success)
+                d += " " + m.Groups[4].Value.PadLeft(2, '0') + ":" + m.Groups[5].Value + ":" + (m.Groups[6].Success ? m.Groups[6].Value : "00");
+            return "'" + d + "'";
         }
     }
 }

@@ -22,6 +22,7 @@ namespace WebHost
             string exeDir = AppDomain.CurrentDomain.BaseDirectory;
             string siteDir = Path.GetFullPath(args.Length > 1 ? args[1] : Path.Combine(exeDir, ".."));
             var runner = (Runner)ApplicationHost.CreateApplicationHost(typeof(Runner), "/", siteDir);
+            runner.Port = port;
 
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -93,9 +94,12 @@ namespace WebHost
     {
         public override object InitializeLifetimeService() { return null; }
 
+        // The listener's port, for the URLs the site builds (Request.Url); 80 when unset.
+        public int Port = 80;
+
         public RunResult Process(string verb, string path, string query, string contentType, byte[] body)
         {
-            var wr = new Request(verb, path, query, contentType, body);
+            var wr = new Request(verb, path, query, contentType, body, Port);
             HttpRuntime.ProcessRequest(wr);
             wr.Done.WaitOne(TimeSpan.FromMinutes(5));
             return new RunResult { Status = wr.Status, Headers = wr.Headers.ToArray(), Body = wr.Output.ToArray() };
@@ -104,18 +108,27 @@ namespace WebHost
 
     class Request : SimpleWorkerRequest
     {
-        readonly string verb, contentType;
+        readonly string verb, contentType, path;
         readonly byte[] body;
+        readonly int port;
         public int Status = 200;
         public readonly List<string> Headers = new List<string>();
         public readonly MemoryStream Output = new MemoryStream();
         public readonly System.Threading.ManualResetEvent Done = new System.Threading.ManualResetEvent(false);
 
-        public Request(string verb, string path, string query, string contentType, byte[] body)
+        public Request(string verb, string path, string query, string contentType, byte[] body, int port)
             : base(path.TrimStart('/'), query, new StringWriter())
         {
             this.verb = verb; this.contentType = contentType; this.body = body ?? new byte[0];
+            this.path = "/" + path.TrimStart('/'); this.port = port;
         }
+
+        // The whole path is the file's (SimpleWorkerRequest would take what follows its first segment as path info).
+        public override string GetUriPath() { return path; }
+        public override string GetFilePath() { return path; }
+        public override string GetPathInfo() { return ""; }
+        public override string GetFilePathTranslated() { return Path.Combine(HttpRuntime.AppDomainAppPath, path.TrimStart('/')); }
+        public override int GetLocalPort() { return port; }
 
         public override string GetHttpVerbName() { return verb; }
         public override byte[] GetPreloadedEntityBody() { return body; }
