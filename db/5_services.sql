@@ -74,24 +74,13 @@ from dm_fybj_gmsfwxm
 where yhid = @yhid and dqid = @dqid and mkid = @mkid and nf = cast(@nf as int) and dm_f <> '-1' and fzjc = 0
 order by dm_f, dm
 GO
--- 胎监统计: 单位 dwid 在 [kssj, jssj) 开始的监护, type 为 day 时按日, 否则按监护类型(app 远程/mz 门诊/zy 住院)计人次、人数和各 NST 类型
+-- 胎监统计: 单位 dwid 在 [kssj, jssj) 开始的监护, 按日(type 为 day)或按监护类型(app 远程/mz 门诊/zy 住院)分组 mc, 计人次、人数和各 NST 类型
 create procedure proc_ycf_tejh_tjfx @type varchar(20), @dwid varchar(50), @kssj varchar(30), @jssj varchar(30) as
-if @type = 'day'
-begin
-    select convert(varchar(10), kssj, 23) as rq, count(*) as rc, count(distinct ycfid) as rs,
-        sum(case when nst_lx = '无反应型' then 1 else 0 end) as wfy_rc, sum(case when nst_lx = '可疑型' then 1 else 0 end) as ky_rc,
-        sum(case when nst_lx = '反应型' then 1 else 0 end) as yfy_rc
-    from sj_ycf_tejh where zt = 0 and dwid = @dwid and kssj >= @kssj and kssj < @jssj
-    group by convert(varchar(10), kssj, 23) order by rq;
-end
-else
-begin
-    select dataType, count(*) as rc, count(distinct ycfid) as rs,
-        sum(case when nst_lx = '无反应型' then 1 else 0 end) as wfy_rc, sum(case when nst_lx = '可疑型' then 1 else 0 end) as ky_rc,
-        sum(case when nst_lx = '反应型' then 1 else 0 end) as yfy_rc
-    from sj_ycf_tejh where zt = 0 and dwid = @dwid and kssj >= @kssj and kssj < @jssj
-    group by dataType order by dataType;
-end
+select case when @type = 'day' then convert(varchar(10), kssj, 23) else dataType end as mc, count(*) as rc, count(distinct ycfid) as rs,
+    sum(case when nst_lx = '无反应型' then 1 else 0 end) as wfy_rc, sum(case when nst_lx = '可疑型' then 1 else 0 end) as ky_rc,
+    sum(case when nst_lx = '反应型' then 1 else 0 end) as yfy_rc
+from sj_ycf_tejh where zt = 0 and dwid = @dwid and kssj >= @kssj and kssj < @jssj
+group by case when @type = 'day' then convert(varchar(10), kssj, 23) else dataType end order by mc
 GO
 -- 胎监中心: 单位 dwid 在 [rq1, rq2) 开始的监护; linechart 按月的人次、人数(孕中期 14-27 周, 孕晚期 28 周起),
 -- tzxxdata 异常结果(无反应型、可疑型)和操作员 ryid 未读的通知, 其他为监护列表
@@ -176,13 +165,15 @@ insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, mkid, jzkh, jzrq, jzyy, 
     values ('yh01', 'jz51', 'gr51', 'ycf51', 'dw01', '204', 'K51', dateadd(day, -1, getdate()), N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'张医生', 'ry01', 0)
 insert into sj_fybj_jzjl (yhid, jzid, daid, dwid, mkid, jzrq, jzyy, jzyyid, jzksid, jzksmc, jzys, jzysid, zdys, zdysid, zt)
     values ('yh01', 'jz52', 'ycf52', 'dw01', '204', getdate(), N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'张医生', 'ry01', 0)
--- 王芳下次产检的预约通知 yy51(预约 B超)
+-- 王芳下次产检的预约通知 yy51(预约 B超、血常规)
 insert into sj_fybj_yytz (yhid, yyid, dyb, dybid, yyfl, daid, yd, gb, send, gq, dwid, yyrq, yyrq_sj, yyrq_xqi, yyrq_sd, yyrq_sd_value, yyrq_sd_unit, xxtx, zt, last_modified)
     values ('yh01', 'yy51', 'sj_fybj_jzjl', 'jz51', N'产前检查', 'ycf51', 0, 0, 0, 0, 'dw01', dateadd(day, 14, getdate()), N'上午', 1, N'孕', '28', N'周', 1, 0, getdate())
 insert into sj_fybj_yytz_yyqd (yhid, sjid, yyid, yzid, bzsm, dwid, zt) values ('yh01', 'yq51', 'yy51', 'yz51', N'空腹', 'dw01', 0)
--- 满意度调查: pj51 待评价, pj52 已评价
+insert into sj_fybj_yytz_yyqd (yhid, sjid, yyid, yzid, bzsm, dwid, zt) values ('yh01', 'yq52', 'yy51', 'yz52', '', 'dw01', 0)
+-- 满意度调查: pj51、pj53 待评价, pj52 已评价
 insert into sj_fybj_myddc (yhid, pjid, grid, ywmk, dyb, dybid, qr, dwid, zt) values ('yh01', 'pj51', 'gr51', '204', 'sj_fybj_jzjl', 'jz51', 0, 'dw01', 0)
 insert into sj_fybj_myddc (yhid, pjid, grid, ywmk, dyb, dybid, qr, qr_rq, qrrxm, jyhjpj, jzfwpj, zyfwpj, dwid, zt) values ('yh01', 'pj52', 'gr51', '204', 'sj_fybj_jzjl', 'jz50', 1, dateadd(day, -30, getdate()), N'就诊人', 5, 5, 5, 'dw01', 0)
+insert into sj_fybj_myddc (yhid, pjid, grid, ywmk, dyb, dybid, qr, dwid, zt) values ('yh01', 'pj53', 'gr51', '204', 'sj_fybj_jzjl', 'jz49', 0, 'dw01', 0)
 -- 外院报告单(他院上传的 wb52)
 insert into sj_fybj_jzjl_wybg (yhid, sjid, jzid, grid, daid, bgmc, bglx, bgjg, bgurl, scys, scyy, scyyid, scrq, dwid, zt)
     values ('yh01', 'wb52', 'jz51', 'gr51', 'ycf51', N'甲状腺功能', N'化验', N'正常', 'http://127.0.0.1/Photo/wybg/wb52.png', N'赵医生', N'人民医院', 'dw02', dateadd(day, -20, getdate()), 'dw02', 0)
