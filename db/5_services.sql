@@ -160,11 +160,11 @@ insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, sfz_hm, kh, lxdh, nl, csrq, mcyj
 insert into sj_ycf_jbzl (yhid, ycfid, xm, sfz_hm, lxdh, nl, mcyj, hkdz_dqid, hkdz_dqfhmc, jtzz_dqid, jtzz_dqfhmc, gsd_dqid, gsdwid, gwycf, ja, jd, jdrq, jdyyid, dwid, ckdj, zt)
     values ('yh01', 'ycf52', N'刘丽', '450102199808080042', '13800000052', 27, dateadd(day, -60, getdate()), '450102', N'广西壮族自治区南宁市兴宁区', '450103', N'广西壮族自治区南宁市青秀区', '450103', 'dw01',
     0, 0, 0, dateadd(day, -10, getdate()), 'dw01', 'dw01', 0, 0)
--- 王芳的就诊: 诊断医生张医生(ry01)
+-- 就诊: 王芳 jz51, 刘丽 jz52, 诊断医生张医生(ry01)
 insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, mkid, jzkh, jzrq, jzyy, jzyyid, jzksid, jzksmc, jzys, jzysid, zdys, zdysid, zt)
     values ('yh01', 'jz51', 'gr51', 'ycf51', 'dw01', '204', 'K51', dateadd(day, -1, getdate()), N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'张医生', 'ry01', 0)
 insert into sj_fybj_jzjl (yhid, jzid, daid, dwid, mkid, jzrq, jzyy, jzyyid, jzksid, jzksmc, jzys, jzysid, zdys, zdysid, zt)
-    values ('yh01', 'jz52', 'ycf52', 'dw01', '204', getdate(), N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'张医生', 'ry01', 0)
+    values ('yh01', 'jz52', 'ycf52', 'dw01', '204', dateadd(day, -1, getdate()), N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'张医生', 'ry01', 0)
 -- 王芳下次产检的预约通知 yy51(预约 B超、血常规)
 insert into sj_fybj_yytz (yhid, yyid, dyb, dybid, yyfl, daid, yd, gb, send, gq, dwid, yyrq, yyrq_sj, yyrq_xqi, yyrq_sd, yyrq_sd_value, yyrq_sd_unit, xxtx, zt, last_modified)
     values ('yh01', 'yy51', 'sj_fybj_jzjl', 'jz51', N'产前检查', 'ycf51', 0, 0, 0, 0, 'dw01', dateadd(day, 14, getdate()), N'上午', 1, N'孕', '28', N'周', 1, 0, getdate())

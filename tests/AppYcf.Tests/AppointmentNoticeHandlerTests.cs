@@ -28,7 +28,7 @@ namespace AppYcf.Tests
             JObject data = (JObject)_site.Call("AppointmentNoticeHandler", "yytzInit", "czyid=czy01&dyb=sj_fybj_jzjl&dybid=jz52&daid=ycf52&yyfl=%E4%BA%A7%E5%89%8D%E6%A3%80%E6%9F%A5")["data"];
 
             Assert.Equal("间隔四周", (string)data["yyrq_jgts"]);
-            Assert.Equal(DateTime.Today.AddDays(28), ((DateTime)data["yyrq"]).Date);
+            Assert.Equal(DateTime.Today.AddDays(27), ((DateTime)data["yyrq"]).Date);
             Assert.Equal(new[] { "temp_yz51", "temp_yz52" }, data["dataSource"].Select(i => (string)i["key"]).ToArray());
 
             data = (JObject)_site.Call("AppointmentNoticeHandler", "yytzInit", "czyid=czy01&dyb=sj_fybj_jzjl&dybid=jz51&daid=ycf51")["data"];

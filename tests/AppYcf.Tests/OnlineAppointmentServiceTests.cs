@@ -75,6 +75,9 @@ namespace AppYcf.Tests
             Assert.Equal("已建档不能直接删除,需要先删除档案信息", (string)_site.Call("OnlineAppointmentService", "OnLineWcbjDelete", "czyid=czy01&swid=sw51")["msg"]);
             Assert.Equal("数据删除成功", (string)_site.Call("OnlineAppointmentService", "OnLineWcbjDelete", "czyid=czy01&swid=sw52&bzsm=b")["msg"]);
             Assert.Equal("b", (string)DbHelper.GetSingle("select bz from sj_fybj_yysw_wcbj where swid='sw52' and zt=1"));
+            JObject form = (JObject)_site.Posted("api/User/yyswAutoDelete", 1)[0]["form"];
+            Assert.Equal("sw52", (string)form["sw_dybid"]);
+            Assert.Equal("张医生", (string)form["scczy"]);
             Assert.Equal("未找到相关信息", (string)_site.Call("OnlineAppointmentService", "OnLineWcbjDelete", "czyid=czy01&swid=nope")["msg"]);
         }
     }

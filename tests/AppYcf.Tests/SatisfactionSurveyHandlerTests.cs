@@ -48,6 +48,9 @@ namespace AppYcf.Tests
 
             Assert.Equal(1L, Convert.ToInt64(DbHelper.GetSingle("select count(*) from sj_fybj_myddc where dybid='jz52' and qr=0")));
             Assert.Equal("新建满意度调查", (string)DbHelper.GetSingle("select rz_czsm from rz_sj_fybj_myddc where dybid='jz52'"));
+            JObject form = (JObject)Assert.Single(_site.Posted("api/OpenIFS/ServiceScoreSend", 1))["form"];
+            Assert.Equal("王芳", (string)form["xm"]);
+            Assert.Equal("jz52", (string)form["jzid"]);
         }
     }
 }
