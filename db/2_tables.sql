@@ -84,16 +84,18 @@ GO
 -- FactorDictionaryEntry
 create table dm_xtgl_ycf_gwys (
     yhid varchar(50) not null,
-    ysid varchar(50) not null,
-    dm nvarchar(max),
-    dm_f nvarchar(max),
+    dm varchar(50) not null,
+    dm_f varchar(50),
     gd bit,
+    hc bit,
     jb nvarchar(max),
     mc nvarchar(max),
     pf decimal(18,4),
     ys nvarchar(max),
+    yshc nvarchar(max),
     zx bit,
-    primary key (yhid, ysid)
+    zt int,
+    primary key (yhid, dm)
 )
 GO
 
@@ -987,9 +989,11 @@ GO
 -- sj_photo_img
 create table sj_photo_img (
     yhid varchar(50) not null,
-    tjbmc varchar(50) not null,
-    tjid varchar(50) not null,
-    primary key (yhid, tjbmc, tjid)
+    sjid varchar(50) not null,
+    img nvarchar(max),
+    tjbmc varchar(50),
+    tjid varchar(50),
+    primary key (yhid, sjid)
 )
 GO
 
@@ -2243,6 +2247,7 @@ GO
 create table sj_ycf_ck_xsedj (
     yhid varchar(50) not null,
     etid varchar(50) not null,
+    ckid varchar(50),
     aspf_1 nvarchar(max),
     aspf_10 nvarchar(max),
     aspf_5 nvarchar(max),
@@ -2562,7 +2567,6 @@ GO
 -- RiskFactor
 create table sj_ycf_gwycf_gwys (
     yhid varchar(50) not null,
-    sjid varchar(50) not null,
     dwid varchar(50),
     fxrq datetime,
     fxsj nvarchar(max),
@@ -2571,7 +2575,7 @@ create table sj_ycf_gwycf_gwys (
     fxyzdw nvarchar(max),
     gwlb nvarchar(max),
     gwycfid varchar(50),
-    gwycfysid varchar(50),
+    gwycfysid varchar(50) not null,
     gwys nvarchar(max),
     gwzg nvarchar(max),
     last_modified datetime,
@@ -2592,7 +2596,7 @@ create table sj_ycf_gwycf_gwys (
     zgsj datetime,
     zgsm nvarchar(max),
     zt int,
-    primary key (yhid, sjid)
+    primary key (yhid, gwycfysid)
 )
 GO
 
@@ -2643,13 +2647,20 @@ GO
 create table sj_ycf_gwycf_sfb (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    dwid varchar(50),
     gwycfid varchar(50),
+    last_modified datetime,
     sffs nvarchar(max),
     sfrq datetime,
     sfsm nvarchar(max),
     sfyy nvarchar(max),
     sfyyid varchar(50),
+    sfys nvarchar(max),
+    sfysid varchar(50),
+    yyrq datetime,
     yz nvarchar(max),
+    zs nvarchar(max),
+    zt int,
     primary key (yhid, sjid)
 )
 GO

@@ -221,3 +221,6 @@ GO
 select top 0 *, cast(null as varchar(50)) as rz_czyid, cast(null as nvarchar(50)) as rz_czyxm, cast(null as varchar(20)) as rz_czfs,
     cast(null as nvarchar(200)) as rz_czsm, cast(null as datetime) as rz_czsj into rz_sj_ycf_swbgk from sj_ycf_swbgk
 GO
+select top 0 *, cast(null as varchar(50)) as rz_czyid, cast(null as nvarchar(50)) as rz_czyxm, cast(null as varchar(20)) as rz_czfs,
+    cast(null as nvarchar(200)) as rz_czsm, cast(null as datetime) as rz_czsj into rz_sj_ycf_gwycf_sfb from sj_ycf_gwycf_sfb
+GO

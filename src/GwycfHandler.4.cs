@@ -281,6 +281,7 @@ namespace AppYcf
                                             //转出
                                             if (gwModel.gldwid != currentOperator.dwid)
                                             {
+                                                error++;
                                                 sbError.Append(jbModel.xm + "非高危管理单位不能转出");
                                             }
                                             else
@@ -289,6 +290,7 @@ namespace AppYcf
                                                 List<ReferralRecord2> listCheck = bSjycfgwycfgwzz.GetModelFilter(currentOperator.yhid, " and gwycfid='" + gwModel.gwycfid + "' and zzsuc=0 and zz=0 and zt=0 and jz=0");
                                                 if (listCheck.Count > 0)
                                                 {
+                                                    error++;
                                                     sbError.Append(jbModel.xm + "有转出待接诊记录,不能重复转诊");
                                                 }
                                                 else
@@ -449,7 +451,6 @@ namespace AppYcf
                                                     }
                                                     else
                                                     {
-                                                        strMsg += sbError.ToString();
                                                         error++;
                                                     }
                                                 }

@@ -357,11 +357,11 @@ namespace AppYcf
                     if (_dm_xtgl_ycf_gwys != null)
                     {
                         // For a factor flagged zx: if no other active factor of this case has a
-                        // ysid starting with dm_f, the active row whose ysid equals dm_f is
-                        // retired as well.
+                        // ysid starting with dm_f (the parent itself left out), the active row
+                        // whose ysid equals dm_f is retired as well.
                         if (_dm_xtgl_ycf_gwys.zx)
                         {
-                            List<RiskFactor> _ListGwycfGwys_1 = bSjycfgwycfgwys.GetModelFilter(_jbzl.yhid, " and zt=0 and ysid like '" + EscapeSql(_dm_xtgl_ycf_gwys.dm_f) + "%' and gwycfid='" + EscapeSql(_gwycf.gwycfid) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "'");
+                            List<RiskFactor> _ListGwycfGwys_1 = bSjycfgwycfgwys.GetModelFilter(_jbzl.yhid, " and zt=0 and ysid like '" + EscapeSql(_dm_xtgl_ycf_gwys.dm_f) + "%' and gwycfid='" + EscapeSql(_gwycf.gwycfid) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "' and ysid<>'" + EscapeSql(_dm_xtgl_ycf_gwys.dm_f) + "'");
                             if (_ListGwycfGwys_1.Count < 1)
                             {
                                 List<RiskFactor> _ListGwycfGwys_2 = bSjycfgwycfgwys.GetModelFilter(_jbzl.yhid, " and zt=0 and ysid ='" + EscapeSql(_dm_xtgl_ycf_gwys.dm_f) + "' and gwycfid='" + EscapeSql(_gwycf.gwycfid) + "'");
@@ -514,7 +514,7 @@ namespace AppYcf
                     {
                         if (_dm_xtgl_ycf_gwys.zx)
                         {
-                            List<RiskFactor> _ListGwycfGwys_1 = bSjycfgwycfgwys.GetModelFilter(_jbzl.yhid, " and zt=0 and ysid like '" + EscapeSql(_dm_xtgl_ycf_gwys.dm_f) + "%' and gwycfid='" + EscapeSql(_gwycf.gwycfid) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "'");
+                            List<RiskFactor> _ListGwycfGwys_1 = bSjycfgwycfgwys.GetModelFilter(_jbzl.yhid, " and zt=0 and ysid like '" + EscapeSql(_dm_xtgl_ycf_gwys.dm_f) + "%' and gwycfid='" + EscapeSql(_gwycf.gwycfid) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "' and ysid<>'" + EscapeSql(_dm_xtgl_ycf_gwys.dm_f) + "'");
                             if (_ListGwycfGwys_1.Count < 1)
                             {
                                 List<RiskFactor> _ListGwycfGwys_2 = bSjycfgwycfgwys.GetModelFilter(_jbzl.yhid, " and zt=0 and ysid ='" + EscapeSql(_dm_xtgl_ycf_gwys.dm_f) + "' and gwycfid='" + EscapeSql(_gwycf.gwycfid) + "'");
@@ -690,16 +690,54 @@ namespace AppYcf
         #endregion
 
         /// <summary>
-        /// 高危随访表: 由当日之前一天的产前检查生成该专案的随访记录, 语句加入ListStr, 日志加入ListRz
+        /// 高危随访: 专案gwycfid由前一天的产前检查(cqjc, 其就诊记录jzjl的诊断结论为随访说明)记为一次门诊随访,
+        /// 以检查记录的编号为随访编号(同一检查只记一次); 语句加入ListStr, 日志加入ListRz
         /// </summary>
         private void gwycfSfbSave(string gwycfid, PrenatalCheckup cqjc, MaternityBasicRecord jbzl, VisitRecord jzjl, ArrayList ListStr, ArrayList ListRz)
         {
-            throw new NotImplementedException();
+            FollowUpVisit sfb = SfbFromCheckup(gwycfid, cqjc, jbzl, jzjl);
+            ListStr.Add(bSjycfgwycfsfb.InsertUpdateSqlForValue(sfb));
+            ListRz.Add(bRzsjycfgwycfsfb.WrieteRzSql(sfb, currentOperator, "add", "产前检查生成高危随访"));
         }
 
+        /// <summary>
+        /// 同gwycfSfbSave, 日志的操作员取自请求体的User(yhid, dwid, dwmc, ryid, ryxm)
+        /// </summary>
         private static void gwycfSfbSaveStatic(JObject ObjBody, string gwycfid, PrenatalCheckup cqjc, MaternityBasicRecord jbzl, VisitRecord jzjl, ArrayList ListStr, ArrayList ListRz)
         {
-            throw new NotImplementedException();
+            JObject user = ObjBody?["User"] as JObject ?? new JObject();
+            loginCzy Czy = new loginCzy();
+            Czy.yhid = jbzl.yhid;
+            Czy.dwid = (string)user["dwid"];
+            Czy.dwmc = (string)user["dwmc"];
+            Czy.ryid = (string)user["ryid"];
+            Czy.xm = (string)user["ryxm"];
+            Czy.czyid = "auot";
+            FollowUpVisit sfb = SfbFromCheckup(gwycfid, cqjc, jbzl, jzjl);
+            ListStr.Add(bSjycfgwycfsfb.InsertUpdateSqlForValue(sfb));
+            ListRz.Add(bRzsjycfgwycfsfb.WrieteRzSql(sfb, Czy, "add", "产前检查生成高危随访"));
+        }
+
+        private static FollowUpVisit SfbFromCheckup(string gwycfid, PrenatalCheckup cqjc, MaternityBasicRecord jbzl, VisitRecord jzjl)
+        {
+            FollowUpVisit sfb = new FollowUpVisit();
+            sfb.yhid = jbzl.yhid;
+            sfb.sjid = cqjc.sjid;
+            sfb.gwycfid = gwycfid;
+            sfb.sfrq = cqjc.jcrq;
+            sfb.yz = cqjc.yz;
+            sfb.sffs = "门诊";
+            sfb.zs = cqjc.zs;
+            sfb.sfsm = jzjl.zdjl;
+            sfb.sfyy = cqjc.zdyy;
+            sfb.sfyyid = cqjc.zdyyid;
+            sfb.sfys = cqjc.zdys;
+            sfb.sfysid = cqjc.zdysid;
+            sfb.yyrq = cqjc.yyrq;
+            sfb.dwid = cqjc.zdyyid;
+            sfb.zt = 0;
+            sfb.last_modified = DateTime.Now;
+            return sfb;
         }
     }
 }

@@ -549,7 +549,7 @@ namespace AppYcf
                                 if (string.IsNullOrEmpty(jsdwid))
                                 {
                                     var modeljsdw = OrgUnitLogic.GetModel(Czy.yhid, shdwid);
-                                    if (item.gl_shi_qr_dwid == jsdwid)
+                                    if (item.gl_shi_qr_dwid == shdwid)
                                     {
                                         item.gl_shi = false;
                                         item.gl_shi_qr = false;
@@ -558,7 +558,7 @@ namespace AppYcf
                                         item.gl_shi_qr_qrrid = string.Empty;
                                         item.gl_shi_qr_dwid = string.Empty;
                                     }
-                                    else if (item.gl_xian_qr_dwid == jsdwid)
+                                    else if (item.gl_xian_qr_dwid == shdwid)
                                     {
                                         item.gl_xian = false;
                                         item.gl_xian_qr = false;
@@ -567,7 +567,7 @@ namespace AppYcf
                                         item.gl_xian_qr_qrrid = string.Empty;
                                         item.gl_xian_qr_dwid = string.Empty;
                                     }
-                                    else if (item.gl_xiang_qr_dwid == jsdwid)
+                                    else if (item.gl_xiang_qr_dwid == shdwid)
                                     {
                                         item.gl_xiang = false;
                                         item.gl_xiang_qr = false;
@@ -576,7 +576,7 @@ namespace AppYcf
                                         item.gl_xiang_qr_qrrid = string.Empty;
                                         item.gl_xiang_qr_dwid = string.Empty;
                                     }
-                                    else if (item.gl_cun_qr_dwid == jsdwid)
+                                    else if (item.gl_cun_qr_dwid == shdwid)
                                     {
                                         item.gl_cun = false;
                                         item.gl_cun_qr = false;

@@ -11,6 +11,7 @@ namespace Data2
     {
         public string yhid { get; set; }
         public string etid { get; set; }
+        public string ckid { get; set; }
         public string aspf_1 { get; set; }
         public string aspf_10 { get; set; }
         public string aspf_5 { get; set; }

@@ -6,11 +6,10 @@ namespace Data2
     /// <summary>
     /// sj_ycf_gwycf_gwys
     /// </summary>
-    [Table("sj_ycf_gwycf_gwys", "sjid")]
+    [Table("sj_ycf_gwycf_gwys", "gwycfysid")]
     public class RiskFactor
     {
         public string yhid { get; set; }
-        public string sjid { get; set; }
         public string dwid { get; set; }
         public DateTime fxrq { get; set; } = DefaultValue.DefaultValueForNullDate;
         public string fxsj { get; set; }

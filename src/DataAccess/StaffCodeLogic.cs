@@ -12,6 +12,19 @@ namespace DataAccess
     public class StaffCodeLogic : TableAccess<StaffCode>
     {
         public static List<StaffCode> KsRyidListLoad(string js_ksid, string yhid, string dwid) { throw new NotImplementedException(); }
-        public static List<StaffCode> ryidListLoad(string ryidZcrc, string yhid, string zrdwid) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 单位dwid中担任角色jsid(dm_xtgl_qxgl_czyjs)的人员
+        /// </summary>
+        public static List<StaffCode> ryidListLoad(string jsid, string yhid, string dwid)
+        {
+            SqlItem item = new SqlItem("select distinct ry.* from dm_xtgl_rydm ry"
+                + " inner join dm_xtgl_qxgl_czy czy on czy.ryid=ry.ryid and czy.yhid=ry.yhid"
+                + " inner join dm_xtgl_qxgl_czyjs js on js.czyid=czy.czyid"
+                + " where ry.yhid=@yhid and czy.dwid=@dwid and js.jsid=@jsid and czy.zt=0 and ry.zt=0");
+            item.Parameters["@yhid"] = yhid;
+            item.Parameters["@dwid"] = dwid;
+            item.Parameters["@jsid"] = jsid;
+            return Models(item);
+        }
     }
 }

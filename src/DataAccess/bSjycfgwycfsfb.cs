@@ -12,4 +12,11 @@ namespace DataAccess
     public class bSjycfgwycfsfb : TableAccess<FollowUpVisit>
     {
     }
+
+    /// <summary>
+    /// 日志 rz_sj_ycf_gwycf_sfb
+    /// </summary>
+    public class bRzsjycfgwycfsfb : LogAccess<FollowUpVisit>
+    {
+    }
 }

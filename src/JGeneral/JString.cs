@@ -275,12 +275,12 @@ namespace JGeneral
         }
 
         /// <summary>
-        /// 操作员级别(1省 2市 3县 4乡 5村)对应的地区编码: 保留该级的位数, 其余补0
+        /// 操作员级别(1国家 2省 3市 4县 5乡 6村, 同单位的xzjb)对应的地区编码: 保留该级的位数, 其余补0
         /// </summary>
         public static string GetRegionIdByLevel(int xzjb, string dqid)
         {
-            int[] len = { 0, 2, 4, 6, 9, 12 };
-            if (string.IsNullOrEmpty(dqid) || xzjb < 1 || xzjb > 5) return dqid;
+            int[] len = { 0, 0, 2, 4, 6, 9, 12 };
+            if (string.IsNullOrEmpty(dqid) || xzjb < 1 || xzjb > 6) return dqid;
             int n = Math.Min(len[xzjb], dqid.Length);
             return dqid.Substring(0, n).PadRight(dqid.Length, '0');
         }

@@ -1,6 +1,7 @@
 // Stand-in for SQL Server: an ADO.NET provider over SQLite translating the project's T-SQL.
 // Procedures and functions. SQLite has neither, so their text is kept, not run: a script batch
 // "create procedure p @a type, … as <body>" or "create function [dbo.]f(@a type, …) returns … as begin return (<select>) end"
+// (or, a function returning a table, "… returns table as return (<select>)")
 // is stored in the table sqlserverstub_routines of the database.
 //   exec p 'x', 2, null, @v   runs the body with its parameters bound to those values. The body is a list of statements
 //                             separated by ';', with "declare @v type [= e]", "set @v = e" and
@@ -32,7 +33,7 @@ namespace SqlServerStub
         private static readonly Regex CreateProc = new Regex(
             @"^\s*create\s+proc(?:edure)?\s+(?:\[?dbo\]?\.)?\[?(?<name>\w+)\]?(?<params>.*?)\bas\b(?<body>.*)$", Opt);
         private static readonly Regex CreateFunc = new Regex(
-            @"^\s*create\s+function\s+(?:\[?dbo\]?\.)?\[?(?<name>\w+)\]?\s*\((?<params>.*?)\)\s*returns\b.*?\bas\s+begin\s+return\s*(?<body>\(.*\))\s*;?\s*end\s*;?\s*$", Opt);
+            @"^\s*create\s+function\s+(?:\[?dbo\]?\.)?\[?(?<name>\w+)\]?\s*\((?<params>.*?)\)\s*returns\b.*?\bas\s+(?:begin\s+return\s*(?<body>\(.*\))\s*;?\s*end|return\s*(?<body>\(.*\)))\s*;?\s*$", Opt);
         private static readonly Regex ParamName = new Regex(@"@\w+", Opt);
         private static readonly Regex Exec = new Regex(
             @"^\s*exec(?:ute)?\s+(?:\[?\w+\]?\s*\.\s*)*?(?:\[?dbo\]?\s*\.\s*)?\[?(?<name>\w+)\]?(?=\s|;|$)(?<args>.*)$", Opt);

@@ -3,6 +3,7 @@
 // the rules below work on the code around them only, then the literals are put back. It grows only by what the
 // project's SQL uses:
 //   <db>.dbo.x, dbo.x → x      isnull( → ifnull(      len( → length(      N'…' → '…'      nvarchar(max) → nvarchar
+//   string_agg( → group_concat(
 //   select … into t from … → create table t as select … from …
 //   getdate() → local time text "yyyy-MM-dd HH:mm:ss.fff"
 //   select [distinct] top N | top (N) … → select [distinct] … limit N (at the end of its statement or
@@ -27,6 +28,7 @@ namespace SqlServerStub
         private static readonly Regex DboPrefix = new Regex(
             @"(?<![\w.\]$#@])(?:" + Name + @"\s*\.\s*)*(?:\[dbo\]|dbo)\s*\.\s*(?=[\[\w" + LitOpen + "])", Opt);
         private static readonly Regex IsNull = new Regex(@"\bisnull\s*\(", Opt);
+        private static readonly Regex StringAgg = new Regex(@"\bstring_agg\s*\(", Opt);
         private static readonly Regex Len = new Regex(@"\blen\s*\(", Opt);
         private static readonly Regex GetDate = new Regex(@"\bgetdate\s*\(\s*\)", Opt);
         private static readonly Regex SelectInto = new Regex(
@@ -46,6 +48,7 @@ namespace SqlServerStub
 
             code = DboPrefix.Replace(code, "");
             code = IsNull.Replace(code, "ifnull(");
+            code = StringAgg.Replace(code, "group_concat(");
             code = Len.Replace(code, "length(");
             code = MaxLength.Replace(code, "");
             code = GetDate.Replace(code, m => "strftime(" + Add(lits, "'%Y-%m-%d %H:%M:%f'") + ", " + Add(lits, "'now'")
@@ -159,7 +162,7 @@ namespace SqlServerStub
         private static bool IsWordStart(char c) => char.IsLetter(c) || c == '_' || c == '@' || c == '#' || c == '$';
 
         private static readonly Regex TopClause = new Regex(
-            @"\G(?<pre>\s+(?:distinct|all)\b)?\s+top\s*(?:\((?<n>[^()]*)\)|(?<n>@?[\w]+))", Opt);
+            @"\G(?<pre>\s+(?:distinct|all)\b)?\s+top\b\s*(?:\((?<n>[^()]*)\)|(?<n>@?[\w]+))", Opt);
 
         /// <summary>select [distinct] top N … → select [distinct] … limit N, the limit placed at the end of that
         /// select's statement, or just before the ')' that closes its subquery.</summary>

@@ -3,7 +3,7 @@
 //   convert(date|datetime|varchar(n)|int|decimal…, x[, style 23/120/20/121/21/112/102/111/108])
 //   cast(x as date|datetime)   dateadd(part, n, d)   datediff(part, a, b)   datepart(part, d)   year/month/day(d)
 //   left(s, n)   right(s, n)   charindex(a, b[, start])   substring(s, a, b)   concat(a, b, …)
-// and  a + b  joining strings (where an operand is a string literal or a string function, or beside another ||) → a || b;
+// and  a + b  joining strings (where an operand is a string literal, a string function or isnull(x, 'text'), or beside another ||) → a || b;
 // date literals written in the culture's format ('2026/12/14 5:25:34') → 'yyyy-MM-dd HH:mm:ss'; "with (nolock)" dropped.
 // Dates are text "yyyy-MM-dd HH:mm:ss.fff", as the command binds them and getdate() gives.
 using System;
@@ -244,6 +244,9 @@ namespace SqlServerStub
             if (fn.Success && fn.Groups[1].Value.Equals("cast", StringComparison.OrdinalIgnoreCase)
                 && Regex.IsMatch(operand, @"\bas\s+(n?var)?char\b|\bas\s+text\b", RegexOptions.IgnoreCase)) return true;
             if (operand.StartsWith("(") && operand.Contains("||")) return true;
+            // isnull(x, 'text'): a string
+            Match orText = Regex.Match(operand, @"^(?:ifnull|isnull)\s*\(.*,\s*(" + Lit + @")\s*\)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (orText.Success) return Stringy(orText.Groups[1].Value, lits);
             return false;
         }
 
