@@ -56,8 +56,8 @@ namespace AppYcf.Tests
             Refused(Call("gwycfSaveCallBack", "ycfid=yc01", "czy02"), "没有操作权限");
         }
 
-        /// <summary>The entry the checkup and case-file classes call: a child factor comes with its parent, and a result
-        /// turned negative takes the factor, then the case, away.</summary>
+        /// <summary>The entry the checkup and case-file classes call: a child factor comes with its parent, the doctor's page
+        /// is alerted, and a result turned negative takes the factor, then the case, away.</summary>
         [Fact]
         public void StaticAnalysisAddsParentFactorsAndRemovesWhatTurnedNegative()
         {
@@ -69,6 +69,8 @@ namespace AppYcf.Tests
             Assert.Equal("orange|较高风险", Sql("select topcolor, gwjb from sj_ycf_gwycf where gwycfid='" + gwycfid + "'"));
             Assert.Equal("60301|6030101|2", Sql("select min(ysid), max(ysid), count(*) from sj_ycf_gwycf_gwys where zt=0 and gwycfid='" + gwycfid + "'"));
             Assert.Equal("孕10周|10", Sql("select fxsj, fxyz2 from sj_ycf_gwycf_gwys where ysid='6030101' and gwycfid='" + gwycfid + "'"));
+            JObject alert = (JObject)JArray.Parse((string)_site.Posted("api/Socket/messageSend", 1).Last["form"]["message"])[0];
+            Assert.Equal("czy01|高危提醒：【陈丽】分析出高危因素：乙型病毒性肝炎;乙肝表面抗原阳性", (string)alert["czyid"] + "|" + alert["message"]);
 
             DbHelper.ExecuteSqlTran(new System.Collections.ArrayList { "update sj_ycf_jbzl set sbsc_hbsag=N'阴性' where ycfid='yt01'" });
             GwycfHandler.gwycfSaveTaskStatic(new JObject(), DataAccess.CaseFileRepository.GetModel("yh01", "yt01"), obj);
