@@ -2312,7 +2312,6 @@ create table sj_ycf_ck_xsedj (
     ygmyqdb nvarchar(max),
     zt int,
     zz nvarchar(max),
-    ckid varchar(50),
     primary key (yhid, etid)
 )
 GO

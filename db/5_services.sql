@@ -128,16 +128,18 @@ create table dm_xtgl_yysdqd (
 GO
 
 -- 起始数据 --
--- 参数 109047: 购买式服务按县级(3)地区配置
-insert into dm_xtgl_bdcs (yhid, dwid, csdm, csmc, dqz) values ('yh01', 'dw01', '109047', N'购买式服务配置地区级别', '3')
+-- 参数 109047: 购买式服务按县级(4)地区配置
+insert into dm_xtgl_bdcs (yhid, dwid, csdm, csmc, dqz) values ('yh01', 'dw01', '109047', N'购买式服务配置地区级别', '4')
 -- 地区
 insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, xzjb) select 'yh01', '450000', '450000', N'广西壮族自治区', N'广西壮族自治区', 1 where not exists (select 1 from dm_xtgl_xzdq where yhid='yh01' and dqid='450000')
 insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, xzjb) select 'yh01', '450100', '450000,450100', N'广西壮族自治区南宁市', N'南宁市', 2 where not exists (select 1 from dm_xtgl_xzdq where yhid='yh01' and dqid='450100')
 insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, xzjb) select 'yh01', '450103', '450000,450100,450103', N'广西壮族自治区南宁市青秀区', N'青秀区', 3 where not exists (select 1 from dm_xtgl_xzdq where yhid='yh01' and dqid='450103')
 insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, xzjb) select 'yh01', '450102', '450000,450100,450102', N'广西壮族自治区南宁市兴宁区', N'兴宁区', 3 where not exists (select 1 from dm_xtgl_xzdq where yhid='yh01' and dqid='450102')
--- 乡级操作员 czy51(王医生), 级别低于 109047
-insert into dm_xtgl_rydm (ryid, yhid, dwid, ksid, xm) values ('ry51', 'yh01', 'dw01', 'ks01', N'王医生')
-insert into dm_xtgl_qxgl_czy (czyid, yhid, dwid, ryid, czyjb) values ('czy51', 'yh01', 'dw01', 'ry51', 4)
+-- 操作员: czy51 孙医生为乡级(5), 级别低于 109047; czy52 陈医生为县级(4), 审核统计本县的购买式服务
+insert into dm_xtgl_rydm (ryid, yhid, dwid, ksid, xm) values ('ry51', 'yh01', 'dw01', 'ks01', N'孙医生')
+insert into dm_xtgl_rydm (ryid, yhid, dwid, ksid, xm) values ('ry52', 'yh01', 'dw01', 'ks01', N'陈医生')
+insert into dm_xtgl_qxgl_czy (czyid, yhid, dwid, ryid, czyjb) values ('czy51', 'yh01', 'dw01', 'ry51', 5)
+insert into dm_xtgl_qxgl_czy (czyid, yhid, dwid, ryid, czyjb) values ('czy52', 'yh01', 'dw01', 'ry52', 4)
 -- 权限
 insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) values ('czy01', 'sj_fybj_jzjl_wybg', 'add')
 insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) values ('czy01', 'sj_fybj_jzjl_wybg', 'delete')
@@ -150,6 +152,9 @@ insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) values ('czy02', 'sj_fybj_jzj
 insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) values ('czy02', 'sj_fybj_yytz', 'add')
 insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) values ('czy02', 'sj_fybj_yytz', 'edit')
 insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) values ('czy51', 'sj_fybj_gmsfw', 'total')
+insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) values ('czy52', 'sj_fybj_gmsfw', 'browse')
+insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) values ('czy52', 'sj_fybj_gmsfw', 'total')
+insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) values ('czy52', 'sj_fybj_gmsfw', 'permit')
 insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) values ('czy51', 'sj_fybj_gmsfw', 'permit')
 -- 孕产妇: ycf51 王芳(已建档, 高危, 已分娩), ycf52 刘丽(孕情登记, 未建档, 意向 dw01)
 insert into sj_fybj_grxx (yhid, grid, xm, sfz_hm, csrq, xb, dwid, zt) values ('yh01', 'gr51', N'王芳', '450102199503150021', '1995-03-15', N'女', 'dw01', 0)

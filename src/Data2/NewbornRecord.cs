@@ -35,6 +35,5 @@ namespace Data2
         public string ygmyqdb { get; set; }
         public int zt { get; set; }
         public string zz { get; set; }
-        public string ckid { get; set; }
     }
 }

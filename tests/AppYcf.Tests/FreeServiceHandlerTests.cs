@@ -9,7 +9,7 @@ namespace AppYcf.Tests
 {
     public class FreeServiceHandlerTests : IClassFixture<Site>
     {
-        private const string Wang = "czyid=czy01&xm=%E7%8E%8B%E8%8A%B3";
+        private const string Wang = "czyid=czy52&xm=%E7%8E%8B%E8%8A%B3";
         private readonly Site _site;
 
         public FreeServiceHandlerTests(Site site)
@@ -83,8 +83,8 @@ namespace AppYcf.Tests
             Assert.Equal("已享受服务删除完成", (string)_site.Call("FreeServiceHandler", "GmsfwDelete", "czyid=czy01&sjid=" + first)["msg"]);
             Assert.Null(DbHelper.GetSingle("select sjid from sj_fybj_gmsfw where sjid='" + first + "'"));
             Assert.Equal("操作级别不够", (string)_site.Call("FreeServiceHandler", "FreezeServiceRecords", "czyid=czy51")["msg"]);
-            Assert.Equal("数据处理完成", (string)_site.Call("FreeServiceHandler", "FreezeServiceRecords", "czyid=czy01&xm=%E5%88%98%E4%B8%BD")["msg"]);
-            Assert.Equal("张医生", (string)DbHelper.GetSingle("select tjr from sj_fybj_gmsfw where sjid='" + second + "' and tj=1"));
+            Assert.Equal("数据处理完成", (string)_site.Call("FreeServiceHandler", "FreezeServiceRecords", "czyid=czy52&xm=%E5%88%98%E4%B8%BD")["msg"]);
+            Assert.Equal("陈医生", (string)DbHelper.GetSingle("select tjr from sj_fybj_gmsfw where sjid='" + second + "' and tj=1"));
             Assert.Equal("已审核统计的免费服务不能删除", (string)_site.Call("FreeServiceHandler", "GmsfwDelete", "czyid=czy01&sjid=" + second)["msg"]);
         }
     }

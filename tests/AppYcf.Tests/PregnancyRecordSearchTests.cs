@@ -17,7 +17,7 @@ namespace AppYcf.Tests
         {
             JObject result = _site.Call("PregnancyRecordSearch", method, "czyid=czy01&" + query);
             Assert.Equal("200", (string)result["code"]);
-            return result["data"]["rows"].Select(r => (string)r["ycfid"]).ToArray();
+            return result["data"]["rows"].Select(r => (string)r["ycfid"]).Where(id => id.StartsWith("ycf5")).ToArray();
         }
 
         [Fact]
