@@ -251,11 +251,12 @@ namespace JGeneral
         {
             switch (xzjb)
             {
-                case 1: return "省";
-                case 2: return "市";
-                case 3: return "县(区)";
-                case 4: return "乡(镇、街道)";
-                case 5: return "村(居委会)";
+                case 1: return "国家";
+                case 2: return "省";
+                case 3: return "市";
+                case 4: return "县(区)";
+                case 5: return "乡(镇、街道)";
+                case 6: return "村(居委会)";
                 default: return xzjb.ToString();
             }
         }
