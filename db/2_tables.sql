@@ -5,6 +5,18 @@ create table dm_fybj_gmsfwxm (
     dm varchar(50) not null,
     fwdm nvarchar(max),
     mc nvarchar(max),
+    dm_f varchar(50),
+    dqid varchar(50),
+    nf int,
+    mkid varchar(50),
+    cs int,
+    bzje decimal(18,4),
+    jcd bit,
+    jcd_keywords nvarchar(max),
+    fzjc bit,
+    sddw nvarchar(max),
+    kssd int,
+    jssd int,
     primary key (yhid, dm)
 )
 GO
@@ -33,6 +45,8 @@ create table dm_xtgl_dwdm_bmks_yy (
     pm nvarchar(max),
     pm_kssj nvarchar(max),
     pm_zzsj nvarchar(max),
+    dwid varchar(50),
+    jzsd nvarchar(max),
     primary key (yhid, ksid)
 )
 GO
@@ -45,6 +59,7 @@ create table dm_xtgl_dwdm_bmks_yy_mx (
     jcsm nvarchar(max),
     jcxm nvarchar(max),
     pm_rs int,
+    ksid varchar(50),
     primary key (yhid, xmid)
 )
 GO
@@ -85,16 +100,18 @@ GO
 -- FactorDictionaryEntry
 create table dm_xtgl_ycf_gwys (
     yhid varchar(50) not null,
-    ysid varchar(50) not null,
-    dm nvarchar(max),
-    dm_f nvarchar(max),
+    dm varchar(50) not null,
+    dm_f varchar(50),
     gd bit,
+    hc bit,
     jb nvarchar(max),
     mc nvarchar(max),
     pf decimal(18,4),
     ys nvarchar(max),
+    yshc nvarchar(max),
     zx bit,
-    primary key (yhid, ysid)
+    zt int,
+    primary key (yhid, dm)
 )
 GO
 
@@ -115,6 +132,8 @@ create table dm_xtgl_yzdm (
     jcdd nvarchar(max),
     mc nvarchar(max),
     yzfl nvarchar(max),
+    dwid varchar(50),
+    zt int,
     primary key (yhid, yzid)
 )
 GO
@@ -153,6 +172,19 @@ GO
 create table sj_cszm_qf (
     yhid varchar(50) not null,
     qfid varchar(50) not null,
+    zmid varchar(50),
+    etid varchar(50),
+    zmlx nvarchar(max),
+    tsqf bit,
+    tsqf_type nvarchar(max),
+    xm nvarchar(max),
+    xb nvarchar(max),
+    cssj datetime,
+    dwid varchar(50),
+    qfr nvarchar(max),
+    qfrid varchar(50),
+    qfrq datetime,
+    zt int,
     primary key (yhid, qfid)
 )
 GO
@@ -309,6 +341,15 @@ create table sj_fybj_gmsfw (
     tjr nvarchar(max),
     tjrid varchar(50),
     tjrq datetime,
+    daid varchar(50),
+    dqid varchar(50),
+    nf int,
+    dm varchar(50),
+    dyb nvarchar(max),
+    fwdm varchar(50),
+    fwrid varchar(50),
+    fwsd nvarchar(max),
+    fw_cs int,
     primary key (yhid, sjid)
 )
 GO
@@ -545,6 +586,7 @@ create table sj_fybj_ksyyjz (
     yysd nvarchar(max),
     yyxm nvarchar(max),
     zt int,
+    xmid varchar(50),
     primary key (yhid, yyid)
 )
 GO
@@ -668,6 +710,7 @@ create table sj_fybj_yysw_wcbj (
     yjs_xk nvarchar(max),
     yjs_zq nvarchar(max),
     zt int,
+    jdyyid varchar(50),
     primary key (yhid, swid)
 )
 GO
@@ -988,9 +1031,11 @@ GO
 -- sj_photo_img
 create table sj_photo_img (
     yhid varchar(50) not null,
-    tjbmc varchar(50) not null,
-    tjid varchar(50) not null,
-    primary key (yhid, tjbmc, tjid)
+    sjid varchar(50) not null,
+    img nvarchar(max),
+    tjbmc varchar(50),
+    tjid varchar(50),
+    primary key (yhid, sjid)
 )
 GO
 
@@ -2244,6 +2289,7 @@ GO
 create table sj_ycf_ck_xsedj (
     yhid varchar(50) not null,
     etid varchar(50) not null,
+    ckid varchar(50),
     aspf_1 nvarchar(max),
     aspf_10 nvarchar(max),
     aspf_5 nvarchar(max),
@@ -2563,7 +2609,6 @@ GO
 -- RiskFactor
 create table sj_ycf_gwycf_gwys (
     yhid varchar(50) not null,
-    sjid varchar(50) not null,
     dwid varchar(50),
     fxrq datetime,
     fxsj nvarchar(max),
@@ -2572,7 +2617,7 @@ create table sj_ycf_gwycf_gwys (
     fxyzdw nvarchar(max),
     gwlb nvarchar(max),
     gwycfid varchar(50),
-    gwycfysid varchar(50),
+    gwycfysid varchar(50) not null,
     gwys nvarchar(max),
     gwzg nvarchar(max),
     last_modified datetime,
@@ -2593,7 +2638,7 @@ create table sj_ycf_gwycf_gwys (
     zgsj datetime,
     zgsm nvarchar(max),
     zt int,
-    primary key (yhid, sjid)
+    primary key (yhid, gwycfysid)
 )
 GO
 
@@ -2644,13 +2689,20 @@ GO
 create table sj_ycf_gwycf_sfb (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    dwid varchar(50),
     gwycfid varchar(50),
+    last_modified datetime,
     sffs nvarchar(max),
     sfrq datetime,
     sfsm nvarchar(max),
     sfyy nvarchar(max),
     sfyyid varchar(50),
+    sfys nvarchar(max),
+    sfysid varchar(50),
+    yyrq datetime,
     yz nvarchar(max),
+    zs nvarchar(max),
+    zt int,
     primary key (yhid, sjid)
 )
 GO

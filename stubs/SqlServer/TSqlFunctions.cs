@@ -3,7 +3,7 @@
 //   convert(date|datetime|varchar(n)|int|decimal…, x[, style 23/120/20/121/21/112/102/111/108])
 //   cast(x as date|datetime)   dateadd(part, n, d)   datediff(part, a, b)   datepart(part, d)   year/month/day(d)
 //   left(s, n)   right(s, n)   charindex(a, b[, start])   substring(s, a, b)   concat(a, b, …)
-// and  a + b  joining strings (where an operand is a string literal or a string function, or beside another ||) → a || b;
+// and  a + b  joining strings (where an operand is a string literal, a string function or isnull(x, 'text'), or beside another ||) → a || b;
 // date literals written in the culture's format ('2026/12/14 5:25:34') → 'yyyy-MM-dd HH:mm:ss'; "with (nolock)" dropped.
 // Dates are text "yyyy-MM-dd HH:mm:ss.fff", as the command binds them and getdate() gives.
 using System;
@@ -244,6 +244,9 @@ namespace SqlServerStub
             if (fn.Success && fn.Groups[1].Value.Equals("cast", StringComparison.OrdinalIgnoreCase)
                 && Regex.IsMatch(operand, @"\bas\s+(n?var)?char\b|\bas\s+text\b", RegexOptions.IgnoreCase)) return true;
             if (operand.StartsWith("(") && operand.Contains("||")) return true;
+            // isnull(x, 'text'): a string
+            Match orText = Regex.Match(operand, @"^(?:ifnull|isnull)\s*\(.*,\s*(" + Lit + @")\s*\)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (orText.Success) return Stringy(orText.Groups[1].Value, lits);
             return false;
         }
 
@@ -300,13 +303,19 @@ namespace SqlServerStub
         {
             for (int i = 0; i < lits.Count; i++)
             {
-                Match m = CultureDate.Match(lits[i]);
-                if (!m.Success) continue;
-                string d = m.Groups[1].Value + "-" + m.Groups[2].Value.PadLeft(2, '0') + "-" + m.Groups[3].Value.PadLeft(2, '0');
-                if (m.Groups[4].Success)
-                    d += " " + m.Groups[4].Value.PadLeft(2, '0') + ":" + m.Groups[5].Value + ":" + (m.Groups[6].Success ? m.Groups[6].Value : "00");
-                lits[i] = "'" + d + "'";
+                lits[i] = NormalizeDate(lits[i]);
             }
+        }
+
+        /// <summary>A literal '2026/12/14 5:25:34' as '2026-12-14 05:25:34'; other literals as they are (also exec's arguments).</summary>
+        internal static string NormalizeDate(string literal)
+        {
+            Match m = CultureDate.Match(literal);
+            if (!m.Success) return literal;
+            string d = m.Groups[1].Value + "-" + m.Groups[2].Value.PadLeft(2, '0') + "-" + m.Groups[3].Value.PadLeft(2, '0');
+            if (m.Groups[4].Success)
+                d += " " + m.Groups[4].Value.PadLeft(2, '0') + ":" + m.Groups[5].Value + ":" + (m.Groups[6].Success ? m.Groups[6].Value : "00");
+            return "'" + d + "'";
         }
     }
 }
