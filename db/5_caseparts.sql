@@ -16,10 +16,11 @@ insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) select czyid, mkid, czfs from
     cross join (select 'czy01' as czyid union all select 'czy02') c
 GO
 -- 病区病床
-insert into dm_xtgl_dwdm_bmks (ksid, yhid, dwid, mc) values ('ks02', 'yh01', 'dw01', N'产科病区')
-insert into dm_xtgl_rydm (ryid, yhid, dwid, ksid, xm) values ('ry03', 'yh01', 'dw01', 'ks02', N'王护士')
-insert into dm_xtgl_dw_bcxx (yhid, sjid, bcid, bfh, bch, bczt) values ('yh01', 'bc01', 'bc01', N'一病区', '01', N'空闲')
-insert into dm_xtgl_dw_bcxx (yhid, sjid, bcid, bfh, bch, bczt) values ('yh01', 'bc02', 'bc02', N'一病区', '02', N'空闲')
+insert into dm_xtgl_dwdm_bmks (ksid, yhid, dwid, mc) values ('ks_bq', 'yh01', 'dw01', N'产科病区')
+insert into dm_xtgl_rydm (ryid, yhid, dwid, ksid, xm) values ('ry_bq', 'yh01', 'dw01', 'ks_bq', N'王护士')
+insert into dm_xtgl_dw_bcxx (yhid, sjid, bcid, bfh, bch, bczt) values ('yh01', 'bc_cp1', 'bc_cp1', N'一病区', '01', N'空闲')
+insert into dm_xtgl_dw_bcxx (yhid, sjid, bcid, bfh, bch, bczt) values ('yh01', 'bc_cp2', 'bc_cp2', N'一病区', '02', N'已分配')
+insert into dm_xtgl_dw_bcxx (yhid, sjid, bcid, bfh, bch, bczt) values ('yh01', 'bc_cp3', 'bc_cp3', N'一病区', '03', N'空闲')
 GO
 -- 入院单: 查询视图与打印视图(入院单及病人信息)
 create view vw_fybj_zzjl as
@@ -76,37 +77,46 @@ begin
     order by jdrq desc
 end
 GO
--- 档案: 王小美(ycf01, 孕12周, 有基本情况); 黄丽(ycf02, 已结案, 无基本情况)
+-- 档案: 王小美(ycf_cp1, 孕12周, 有基本情况); 黄丽(ycf_cp2, 已结案, 无基本情况)
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, hkdz_arrdqid, hkdz_dqid, hkdz_dqfhmc, hkdz_mx, jtzz_arrdqid, jtzz_dqid, jtzz_dqfhmc, jtzz_mx, dwid, zt, last_modified)
-    values ('yh01', 'gr01', N'王小美', N'女', N'居民身份证', '450102199501010021', '1995-01-01', '450000,450100,450102', '450102', N'广西壮族自治区南宁市兴宁区', N'朝阳路2号', '450000,450100,450102', '450102', N'广西壮族自治区南宁市兴宁区', N'朝阳路2号', 'dw01', 0, getdate())
+    values ('yh01', 'gr_cp1', N'王小美', N'女', N'居民身份证', '450102199501010021', '1995-01-01', '450000,450100,450102', '450102', N'广西壮族自治区南宁市兴宁区', N'朝阳路2号', '450000,450100,450102', '450102', N'广西壮族自治区南宁市兴宁区', N'朝阳路2号', 'dw01', 0, getdate())
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, dwid, zt, last_modified)
-    values ('yh01', 'gr02', N'黄丽', N'女', N'居民身份证', '450102199003030048', '1990-03-03', 'dw01', 0, getdate())
+    values ('yh01', 'gr_cp2', N'黄丽', N'女', N'居民身份证', '450102199003030048', '1990-03-03', 'dw01', 0, getdate())
 insert into sj_ycf_jbzl (yhid, ycfid, grid, ycfbh, kh, xm, sfz_lx, sfz_hm, csrq, nl, lxdh, hyzk, gj, mz, yc, cc, mcyj, ycq, jdrq, jdyz, jdyz2,
         jdyyid, jdyy, jdysid, jdys, dwid, gsdwid, hkdz_arrdqid, hkdz_dqid, hkdz_dqfhmc, jtzz_arrdqid, jtzz_dqid, jtzz_dqfhmc,
         jd, ja, ckdj, sbsc, gpcl, gwycf, zt, last_modified)
-    values ('yh01', 'ycf01', 'gr01', '2401010001', 'K0001', N'王小美', N'居民身份证', '450102199501010021', '1995-01-01', 29, '13900000001', N'已婚', N'中国', N'汉族', 1, 0,
+    values ('yh01', 'ycf_cp1', 'gr_cp1', '2401010001', 'K0001', N'王小美', N'居民身份证', '450102199501010021', '1995-01-01', 29, '13900000001', N'已婚', N'中国', N'汉族', 1, 0,
         dateadd(day, -84, getdate()), dateadd(day, 196, getdate()), dateadd(day, -14, getdate()), '10', 10,
         'dw01', N'妇幼保健院', 'ry01', N'张医生', 'dw01', 'dw01', '450000,450100,450102', '450102', N'广西壮族自治区南宁市兴宁区', '450000,450100,450102', '450102', N'广西壮族自治区南宁市兴宁区',
         1, 0, 0, 0, 0, 0, 0, getdate())
 insert into sj_ycf_jbqk (yhid, ycfid, dwid, tgjc_sc, tgjc_yqtz, tgjc_bmi, lxr, lxr_gx, lxr_lxdh, zt, last_modified)
-    values ('yh01', 'ycf01', 'dw01', 160, 55, 21.48, N'李强', N'丈夫', '13900000002', 0, getdate())
+    values ('yh01', 'ycf_cp1', 'dw01', 160, 55, 21.48, N'李强', N'丈夫', '13900000002', 0, getdate())
 insert into sj_ycf_jbzl (yhid, ycfid, grid, ycfbh, xm, sfz_hm, csrq, mcyj, jdrq, jdyyid, dwid, jd, ja, ckdj, sbsc, zt, last_modified)
-    values ('yh01', 'ycf02', 'gr02', '2401010002', N'黄丽', '450102199003030048', '1990-03-03', dateadd(day, -300, getdate()), dateadd(day, -250, getdate()), 'dw01', 'dw01', 1, 1, 0, 0, 0, getdate())
+    values ('yh01', 'ycf_cp2', 'gr_cp2', '2401010002', N'黄丽', '450102199003030048', '1990-03-03', dateadd(day, -300, getdate()), dateadd(day, -250, getdate()), 'dw01', 'dw01', 1, 1, 0, 0, 0, getdate())
 GO
 -- 王小美的一次产前检查(张医生诊查)及其胎儿情况, 一条病史
 insert into sj_ycf_cqjc (yhid, sjid, ycfid, dwid, jcrq, zdyyid, zdyy, zdysid, zdys, zt, last_modified)
-    values ('yh01', 'cqjc01', 'ycf01', 'dw01', dateadd(day, -7, getdate()), 'dw01', N'妇幼保健院', 'ry01', N'张医生', 0, getdate())
+    values ('yh01', 'cqjc_cp1', 'ycf_cp1', 'dw01', dateadd(day, -7, getdate()), 'dw01', N'妇幼保健院', 'ry01', N'张医生', 0, getdate())
 insert into sj_ycf_cqjc_teqk (yhid, sjid, ycfid, dyb, dybid, dwid, tx, xl, jlys, jlysid, zt, last_modified)
-    values ('yh01', 'te01', 'ycf01', 'sj_ycf_cqjc', 'cqjc01', 'dw01', N'头位', '140', N'张医生', 'ry01', 0, getdate())
+    values ('yh01', 'te_cp1', 'ycf_cp1', 'sj_ycf_cqjc', 'cqjc_cp1', 'dw01', N'头位', '140', N'张医生', 'ry01', 0, getdate())
 insert into dm_xtgl_icd (yhid, dm, lb, mc) values ('yh01', 'E11.9', N'内分泌', N'2型糖尿病')
 insert into sj_fybj_bsjl (yhid, sjid, dyb, dybid, lbmc, bsdm, bsmc, dl, sm, zy, dwid, djys, djyy, djsj, zt, last_modified)
-    values ('yh01', 'bs01', 'sj_fybj_grxx', 'gr01', 'jws', 'E11.9', N'2型糖尿病', N'内分泌', N'孕前确诊', 0, 'dw01', N'张医生', N'妇幼保健院', getdate(), 0, getdate())
+    values ('yh01', 'bs_cp1', 'sj_fybj_grxx', 'gr_cp1', 'jws', 'E11.9', N'2型糖尿病', N'内分泌', N'孕前确诊', 0, 'dw01', N'张医生', N'妇幼保健院', getdate(), 0, getdate())
 GO
--- 韦敏(ycf03): 已住院分娩, 产后10天
+-- 韦敏(ycf_cp3): 已住院分娩, 产后10天
 insert into sj_ycf_jbzl (yhid, ycfid, grid, ycfbh, xm, sfz_hm, csrq, mcyj, jdrq, jdyyid, dwid, jd, ja, ckdj, ckdj_fmrq, sbsc, zt, last_modified)
-    values ('yh01', 'ycf03', 'gr03', '2401010003', N'韦敏', '450102199306060023', '1993-06-06', dateadd(day, -290, getdate()), dateadd(day, -250, getdate()), 'dw01', 'dw01', 1, 0, 1, dateadd(day, -10, getdate()), 0, 0, getdate())
+    values ('yh01', 'ycf_cp3', 'gr_cp3', '2401010003', N'韦敏', '450102199306060023', '1993-06-06', dateadd(day, -290, getdate()), dateadd(day, -250, getdate()), 'dw01', 'dw01', 1, 0, 1, dateadd(day, -10, getdate()), 0, 0, getdate())
 insert into sj_ycf_ck_rydj (yhid, ckid, daid, grid, dwid, ryrq, fmdj, fmrq, cy, zt, last_modified)
-    values ('yh01', 'ck01', 'ycf03', 'gr03', 'dw01', dateadd(day, -11, getdate()), 1, dateadd(day, -10, getdate()), 0, 0, getdate())
+    values ('yh01', 'ck_cp1', 'ycf_cp3', 'gr_cp3', 'dw01', dateadd(day, -11, getdate()), 1, dateadd(day, -10, getdate()), 0, 0, getdate())
 insert into sj_ycf_ck_fmdj (yhid, ckid, grid, dwid, fmsj, fmfs, ts, ts2, zt, last_modified)
-    values ('yh01', 'ck01', 'gr03', 'dw01', dateadd(day, -10, getdate()), N'顺产', N'单胎', 1, 0, getdate())
+    values ('yh01', 'ck_cp1', 'gr_cp3', 'dw01', dateadd(day, -10, getdate()), N'顺产', N'单胎', 1, 0, getdate())
+GO
+-- 黄丽三天前办理的入院单(一病区02床)及发给病区的入院通知
+insert into sj_fybj_zzjl (yhid, sjid, mkid, zyh, grid, daid, dwid, jzkh, sq_ksid, sq_ksmc, sq_ysid, sq_ys, sq_rq, sq_yszd, sq_wjqk, sq_brly,
+        js_ksid, js_ksmc, js_bcid, js_bfh, js_bch, js, zz, zz_cy, zt, last_modified)
+    values ('yh01', 'zz_cp1', '204', '204000000001', 'gr_cp2', 'ycf_cp2', 'dw01', 'K0002', 'ks01', N'产科', 'ry01', N'张医生', dateadd(day, -3, getdate()), N'孕39周,入院待产', N'一般', N'门诊',
+        'ks_bq', N'产科病区', 'bc_cp2', N'一病区', '02', 0, 0, 0, 0, getdate())
+insert into sj_fybj_tzxx (tzid, yhid, dwid, xxlx, dyb, dybid, bt, nr, fsrid, fsr, fsrq, last_modified)
+    values ('tz_cp1', 'yh01', 'dw01', 'msg', 'sj_fybj_zzjl', 'zz_cp1', N'病人入院通知', N'病人黄丽办理入院,请及时处理', 'ry01', N'张医生', dateadd(day, -3, getdate()), getdate())
+insert into sj_fybj_tzxx_yd (tzid, yhid, ryid, xm, last_modified) values ('tz_cp1', 'yh01', 'ry_bq', N'王护士', getdate())
 GO
