@@ -93,6 +93,9 @@ create table dm_xtgl_xzdq_pqyy (
     yhid varchar(50) not null,
     dqid varchar(50) not null,
     dwid varchar(50),
+    pqyylb nvarchar(max),
+    xzdqid varchar(50),
+    zt int,
     primary key (yhid, dqid)
 )
 GO

@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using Data2;
 using JDBGeneral;
 using JGeneral;
@@ -53,13 +54,18 @@ namespace DataAccess
         }
 
         /// <summary>
-        /// 操作员是否有模块mkid的czfs权限(browse/add/edit/delete/permit…), 没有时置消息并返回false
+        /// 操作员是否有模块mkid(或以逗号分隔的几个模块之一)的czfs权限(browse/add/edit/delete/permit…), 没有时置消息并返回false
         /// </summary>
         public static bool AppCheckOperator(loginCzy czy, string mkid, string czfs, ref string strCode, ref string strMsg)
         {
-            SqlItem item = new SqlItem("select count(*) from dm_xtgl_qxgl_czyqx where czyid=@czyid and mkid=@mkid and czfs=@czfs");
+            string[] mkids = mkid.Split(',');
+            SqlItem item = new SqlItem("select count(*) from dm_xtgl_qxgl_czyqx where czyid=@czyid and mkid in ("
+                + string.Join(",", Enumerable.Range(0, mkids.Length).Select(i => "@mkid" + i)) + ") and czfs=@czfs");
             item.Parameters["@czyid"] = czy.czyid;
-            item.Parameters["@mkid"] = mkid;
+            for (int i = 0; i < mkids.Length; i++)
+            {
+                item.Parameters["@mkid" + i] = mkids[i];
+            }
             item.Parameters["@czfs"] = czfs;
             if (System.Convert.ToInt32(DbHelper.Query(item).Tables[0].Rows[0][0]) > 0)
             {
