@@ -66,6 +66,7 @@ create table dm_xtgl_xzdq (
     arrdqid varchar(50),
     dqfhmc nvarchar(max),
     dqmc nvarchar(max),
+    sjdqid varchar(50),
     xian nvarchar(max),
     xzjb tinyint,
     primary key (yhid, dqid)
@@ -134,7 +135,14 @@ GO
 create table dm_xtgl_zdlr (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    mc nvarchar(max),
+    mkid varchar(50),
+    mrx bit,
+    num varchar(50),
+    xh int,
+    yz bit,
     zdlr nvarchar(max),
+    zt int,
     primary key (yhid, sjid)
 )
 GO
@@ -2331,7 +2339,13 @@ create table sj_ycf_cqjc (
     mzh nvarchar(max),
     patientid varchar(50),
     sz bit,
+    tgjc_bmi decimal(18,4),
     tgjc_clid varchar(50),
+    tgjc_fw decimal(18,4),
+    tgjc_gg decimal(18,4),
+    tgjc_tzzz decimal(18,4),
+    tgjc_xy1 decimal(18,4),
+    tgjc_xy2 decimal(18,4),
     ycfid varchar(50),
     yszd nvarchar(max),
     yyrq datetime,

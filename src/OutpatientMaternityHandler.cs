@@ -246,7 +246,8 @@ namespace AppYcf
                     if (ar_grxxModel.Count > 0)
                     {
                         ar_grxxObj = JObject.Parse(JsonConvert.SerializeObject(ar_grxxModel[0]));
-                        obj.Merge(ar_grxxObj);
+                        ar_grxxObj.Merge(obj);
+                        obj = ar_grxxObj;
                     }
                 }
             }

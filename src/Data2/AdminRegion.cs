@@ -13,6 +13,7 @@ namespace Data2
         public string arrdqid { get; set; }
         public string dqfhmc { get; set; }
         public string dqmc { get; set; }
+        public string sjdqid { get; set; }
         public string xian { get; set; }
         public byte xzjb { get; set; } = DefaultValue.DefaultValueForByte;
     }

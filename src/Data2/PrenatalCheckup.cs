@@ -23,7 +23,13 @@ namespace Data2
         public string mzh { get; set; }
         public string patientid { get; set; }
         public bool sz { get; set; }
+        public decimal tgjc_bmi { get; set; } = DefaultValue.DefaultValueForDecimal;
         public string tgjc_clid { get; set; }
+        public decimal tgjc_fw { get; set; } = DefaultValue.DefaultValueForDecimal;
+        public decimal tgjc_gg { get; set; } = DefaultValue.DefaultValueForDecimal;
+        public decimal tgjc_tzzz { get; set; } = DefaultValue.DefaultValueForDecimal;
+        public decimal tgjc_xy1 { get; set; } = DefaultValue.DefaultValueForDecimal;
+        public decimal tgjc_xy2 { get; set; } = DefaultValue.DefaultValueForDecimal;
         public string ycfid { get; set; }
         public string yszd { get; set; }
         public DateTime yyrq { get; set; } = DefaultValue.DefaultValueForNullDate;

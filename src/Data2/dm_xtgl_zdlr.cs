@@ -8,6 +8,13 @@ namespace Data2
     {
         public string yhid { get; set; }
         public string sjid { get; set; }
+        public string mc { get; set; }
+        public string mkid { get; set; }
+        public bool mrx { get; set; }
+        public string num { get; set; }
+        public int xh { get; set; } = eroStandComm.DefaultValue.DefaultValueForInt;
+        public bool yz { get; set; }
         public string zdlr { get; set; }
+        public int zt { get; set; }
     }
 }

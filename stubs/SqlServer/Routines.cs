@@ -5,7 +5,9 @@
 // is stored in the table sqlserverstub_routines of the database.
 //   exec p 'x', 2, null, @v   runs the body with its parameters bound to those values. The body is a list of statements
 //                             separated by ';', with "declare @v type [= e]", "set @v = e" and
-//                             "if <cond> begin … end [else begin … end | else if …]"; each select gives one result set.
+//                             "if <cond> begin … end [else begin … end | else if …]"; each select gives one result set;
+//                             "exec(<expression>)" runs the text the expression gives as statements of the body.
+//                             A quoted argument in the culture's date format is passed as 'yyyy-MM-dd HH:mm:ss'.
 //   f(e1, e2) in a statement  is replaced by the scalar subquery of f's body, its parameters taken from a table of
 //                             the arguments: (select (<body>) from (select (e1) as a0, (e2) as a1) args).
 using System;
@@ -208,7 +210,12 @@ namespace SqlServerStub
         private static object Value(string v, Func<string, object> parameter)
         {
             if (v.StartsWith("N'", StringComparison.OrdinalIgnoreCase)) v = v.Substring(1);
-            if (v.StartsWith("'") && v.EndsWith("'") && v.Length >= 2) return v.Substring(1, v.Length - 2).Replace("''", "'");
+            if (v.StartsWith("'") && v.EndsWith("'") && v.Length >= 2)
+            {
+                var lit = new List<string> { v };
+                TSql.NormalizeDates(lit);
+                return lit[0].Substring(1, lit[0].Length - 2).Replace("''", "'");
+            }
             if (v.Equals("null", StringComparison.OrdinalIgnoreCase)) return DBNull.Value;
             if (v.StartsWith("@")) return parameter(v);
             if (long.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out long l)) return l;
@@ -281,6 +288,7 @@ namespace SqlServerStub
 
         private static readonly Regex Declare = new Regex(@"^declare\s+(?<v>@\w+)\s+[\w(),\s]+?(?:=\s*(?<e>.+))?$", Opt);
         private static readonly Regex Set = new Regex(@"^set\s+(?<v>@\w+)\s*=\s*(?<e>.+)$", Opt);
+        private static readonly Regex ExecText = new Regex(@"^exec(?:ute)?\s*\((?<e>.+)\)$", Opt);
 
         private static void Statement(string stmt, SqliteConnection conn, SqliteTransaction tx, Dictionary<string, Routine> routines,
             Dictionary<string, object> vars, List<DataTable> results)
@@ -295,6 +303,13 @@ namespace SqlServerStub
             if (m.Success)
             {
                 vars[m.Groups["v"].Value] = Scalar("select " + m.Groups["e"].Value, conn, tx, routines, vars);
+                return;
+            }
+            m = ExecText.Match(stmt);
+            if (m.Success)
+            {
+                Block(Convert.ToString(Scalar("select " + m.Groups["e"].Value, conn, tx, routines, vars), CultureInfo.InvariantCulture),
+                    conn, tx, routines, vars, results);
                 return;
             }
             using (var cmd = Command(stmt, conn, tx, routines, vars))

@@ -299,7 +299,7 @@ namespace SqlServerStub
         private static readonly Regex CultureDate = new Regex(
             @"^'(\d{4})[/-](\d{1,2})[/-](\d{1,2})(?:\s+(\d{1,2}):(\d{2})(?::(\d{2}))?)?'$");
 
-        private static void NormalizeDates(List<string> lits)
+        internal static void NormalizeDates(List<string> lits)
         {
             for (int i = 0; i < lits.Count; i++)
             {
