@@ -80,15 +80,6 @@ GO
 insert into dm_ycf_cqjc_chart (lb, fl, yz, maxvalue, minvalue, avtvalue) values
     ('tzbz', '2', 16, 4.0, 1.0, 2.5), ('tzbz', '2', 18, 5.0, 1.5, 3.5), ('tzbz', '2', 20, 6.5, 2.0, 4.5),
     ('gg', '', 16, 16.0, 10.0, 13.0), ('gg', '', 18, 18.0, 13.0, 15.5), ('gg', '', 20, 21.4, 15.3, 18.0)
--- 地区(有则不加): 行政级别 2 省, 3 市, 4 县(区)
-insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, sjdqid, xzjb) select 'yh01', '450000', '450000', N'广西壮族自治区', N'广西壮族自治区', '', 2
-    where not exists (select 1 from dm_xtgl_xzdq where yhid='yh01' and dqid='450000')
-insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, sjdqid, xzjb) select 'yh01', '450100', '450000,450100', N'广西壮族自治区南宁市', N'南宁市', '450000', 3
-    where not exists (select 1 from dm_xtgl_xzdq where yhid='yh01' and dqid='450100')
-insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, sjdqid, xzjb) select 'yh01', '450103', '450000,450100,450103', N'广西壮族自治区南宁市青秀区', N'青秀区', '450100', 4
-    where not exists (select 1 from dm_xtgl_xzdq where yhid='yh01' and dqid='450103')
-insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, sjdqid, xzjb) select 'yh01', '450102', '450000,450100,450102', N'广西壮族自治区南宁市兴宁区', N'兴宁区', '450100', 4
-    where not exists (select 1 from dm_xtgl_xzdq where yhid='yh01' and dqid='450102')
 -- 门诊挂号从 HIS 检索(109025): 妇幼保健院 dw01, 及直接读 HIS 挂号表的第二人民医院 dw23070001(黄医生 czy2307)
 insert into dm_xtgl_dwdm (dwid, yhid, mc, dqid, dqid_xq, xzjb, yyjb, lxdh) values ('dw23070001', 'yh01', N'第二人民医院', '450102', '450102', 4, N'二级甲等', '0771-5552307')
 insert into dm_xtgl_dwdm_bmks (ksid, yhid, dwid, mc) values ('ks2307', 'yh01', 'dw23070001', N'产科')
@@ -104,11 +95,11 @@ alter table sj_his_registerlist add xm_code varchar(100)
 insert into sj_his_registerlist (RegisterId, PatientID, Number, Name, ContactID, BirtDay, Age, PhoneNumber, Address, PatientType, DepartmentsName, DoctorName, RegisterTime, xm_code) values
     ('gh2301', 'p2301', 'mz2301', N'黄丽', '450102199608080026', '1996-08-08', '30', '13800002301', N'广西壮族自治区南宁市兴宁区民生路5号', N'门诊', N'产科', N'黄医生', getdate(), 'huangli'),
     ('gh2302', 'p2302', 'mz2302', N'周敏', '450102199309090047', '1993-09-09', '33', '13800002302', N'广西壮族自治区南宁市兴宁区新华街2号', N'门诊', N'产科', N'李医生', getdate(), 'zhoumin')
--- 孕产妇档案: pn01 王芳(HIS 病人 p001, 孕20周, 今天和28天前各有一次体格测量, 今天有一个待到的产检预约),
+-- 孕产妇档案: pn01 赵敏(孕20周, 今天和28天前各有一次体格测量, 今天有一个待到的产检预约),
 -- pn02 刘洋(HIS 病人 p002, 孕18周, 14天前一次产检(带测量值)及其就诊, 约在14天后上午、下午各一)
 insert into sj_ycf_jbzl (yhid, ycfid, grid, dwid, jdyyid, jdyy, jdysid, jdys, jd, ja, zt, xm, sfz_lx, sfz_hm, csrq, nl, kh, ycfbh, lxdh, kxxid,
     mcyj, ycq, jdrq, yc, cc, gwycf, ckdj, sbsc, zzrc, ycfsw, hkdz_dqid, hkdz_dqfhmc, jtzz_dqid, jtzz_dqfhmc, gsd_dqid, gsdwid, last_modified) values
-    ('yh01', 'pn01', 'pg01', 'dw01', 'dw01', N'妇幼保健院', 'ry01', N'张医生', 1, 0, 0, N'王芳', N'居民身份证', '450103199203150022', '1992-03-15', 34, 'mz001', 'YCF0001', '13800000001', 'kx01',
+    ('yh01', 'pn01', 'pg01', 'dw01', 'dw01', N'妇幼保健院', 'ry01', N'张医生', 1, 0, 0, N'赵敏', N'居民身份证', '450103199204040028', '1992-04-04', 34, 'mz101', 'YCF0001', '13800000101', 'kx01',
         dateadd(day, -140, convert(varchar(10), getdate(), 23)), dateadd(day, 140, convert(varchar(10), getdate(), 23)), dateadd(day, -30, getdate()), 1, 0, 0, 0, 0, 0, 0,
         '450103', N'广西壮族自治区南宁市青秀区', '450103', N'广西壮族自治区南宁市青秀区', '450103', 'dw01', getdate()),
     ('yh01', 'pn02', 'pg02', 'dw01', 'dw01', N'妇幼保健院', 'ry01', N'张医生', 1, 0, 0, N'刘洋', N'居民身份证', '450103199507200048', '1995-07-20', 31, 'mz002', 'YCF0002', '13800000002', 'kx02',
@@ -118,11 +109,11 @@ insert into sj_ycf_jbqk (yhid, ycfid, dwid, tgjc_sc, tgjc_yqtz, tgjc_bmi, tgjc_m
     ('yh01', 'pn01', 'dw01', 160, 55, 21.48, 69, 1, N'李军', 35, N'李军', N'丈夫', '13900000011', 0, getdate()),
     ('yh01', 'pn02', 'dw01', 158, 50, 20.03, 64, 1, N'陈刚', 32, N'陈刚', N'丈夫', '13900000012', 0, getdate())
 insert into sj_fybj_grxx (yhid, grid, dwid, xm, xb, csrq, sfz_lx, sfz_hm, gj, mz, whcd, hkdz_dqid, hkdz_dqfhmc, jtzz_dqid, jtzz_dqfhmc, zt, last_modified) values
-    ('yh01', 'pg01', 'dw01', N'王芳', N'女', '1992-03-15', N'居民身份证', '450103199203150022', N'中国', N'汉族', N'本科', '450103', N'广西壮族自治区南宁市青秀区', '450103', N'广西壮族自治区南宁市青秀区', 0, getdate())
+    ('yh01', 'pg01', 'dw01', N'赵敏', N'女', '1992-04-04', N'居民身份证', '450103199204040028', N'中国', N'汉族', N'本科', '450103', N'广西壮族自治区南宁市青秀区', '450103', N'广西壮族自治区南宁市青秀区', 0, getdate())
 insert into sj_fybj_grxx_ar (yhid, grid, fn_grid, fn_gx, dwid, xm, xb, csrq, sfz_lx, sfz_hm, gj, mz, zt, last_modified) values
     ('yh01', 'pa01', 'pg01', N'妻子', 'dw01', N'李军', N'男', '1991-06-01', N'居民身份证', '450103199106010013', N'中国', N'汉族', 0, getdate())
 insert into sj_fybj_kxx (yhid, kxxid, dwid, grid, kh, klx, patientid, zt, last_modified) values
-    ('yh01', 'kx01', 'dw01', 'pg01', 'mz001', N'诊疗卡', 'p001', 0, getdate()),
+    ('yh01', 'kx01', 'dw01', 'pg01', 'mz101', N'诊疗卡', 'p101', 0, getdate()),
     ('yh01', 'kx02', 'dw01', 'pg02', 'mz002', N'诊疗卡', 'p002', 0, getdate())
 insert into sj_ycf_tgcl (yhid, clid, ycfid, datatype, clrq, clyyid, clyy, clysid, clys, tgjc_sc, tgjc_tz, tgjc_bmi, tgjc_tzzz, tgjc_xy1, tgjc_xy2, tgjc_gg, tgjc_fw, zt, last_modified) values
     ('yh01', 'cl0101', 'pn01', 'cqjc', dateadd(day, -28, getdate()), 'dw01', N'妇幼保健院', 'ry02', N'李护士', 160, 57.5, 22.46, 2.5, 110, 70, 13.5, 80, 0, getdate()),

@@ -6,7 +6,7 @@ using Xunit;
 namespace AppYcf.Tests
 {
     /// <summary>The outpatient desk on the rows of db/4_his.sql and db/5_prenatal.sql: the HIS registrations of dw01 (through
-    /// BzInterFace) and of dw23070001 (read from the HIS table), the records pn01 王芳 and pn02 刘洋, the online filing
+    /// BzInterFace) and of dw23070001 (read from the HIS table), the records pn01 赵敏 and pn02 刘洋 (HIS patient p002), the online filing
     /// requests swpn01/swpn02.</summary>
     public class OutpatientMaternityHandlerTests : IClassFixture<Site>
     {
@@ -37,16 +37,19 @@ namespace AppYcf.Tests
         public void HisPatientsAreListedWithTheirRecordsAndFoundByThePinyinOfTheName()
         {
             JObject registered = Call("ckmzhsSearch", "");
-            Assert.Equal("王芳/pn01,刘洋/pn02,陈静", HisNames(registered["data"]["rows"]));
-            JToken wang = registered["data"]["rows"].Single(r => (string)r["patientid"] == "p001");
-            Assert.Equal("wangfang|gh001|mz001", wang["xm_code"] + "|" + wang["ghid"] + "|" + wang["jzkh"]);
+            Assert.Equal("王芳,刘洋/pn02,陈静", HisNames(registered["data"]["rows"]));
+            JToken liu = registered["data"]["rows"].Single(r => (string)r["patientid"] == "p002");
+            Assert.Equal("liuyang|gh002|mz002|YCF0002", liu["xm_code"] + "|" + liu["ghid"] + "|" + liu["jzkh"] + "|" + liu["ycfbh"]);
             Assert.Equal("没有操作权限", (string)Call("ckmzhsSearch", "", "czy02")["msg"]);
 
+            // the records and appointments of the unit are those of every module's rows: pn01 and pn02 among them
             JObject all = (JObject)Call("mzhsPaitenList", "")["data"];
-            Assert.Equal("王芳/pn01,刘洋/pn02,陈静|刘洋/pn02,王芳/pn01|yt0101", HisNames(all["jzlist"]) + "|" + Names(all["jdlist"]) + "|" + string.Join(",", all["sflist"].Select(r => r["yyid"])));
+            Assert.Equal("王芳,刘洋/pn02,陈静", HisNames(all["jzlist"]));
+            Assert.Contains("刘洋/pn02,赵敏/pn01", Names(all["jdlist"]));
+            Assert.Contains(all["sflist"], r => (string)r["yyid"] == "yt0101");
             JObject typed = (JObject)Call("mzhsPaitenList", "value=liuy")["data"];
             Assert.Equal("刘洋/pn02|", Names(typed["jzlist"]) + "|" + Names(typed["jdlist"]));
-            JObject byName = (JObject)Call("mzhsPaitenList", "searchType=ycf&value=" + Uri.EscapeDataString("刘"))["data"];
+            JObject byName = (JObject)Call("mzhsPaitenList", "searchType=ycf&value=" + Uri.EscapeDataString("刘洋"))["data"];
             Assert.Equal("|刘洋/pn02", Names(byName["jzlist"]) + "|" + Names(byName["jdlist"]));
 
             Assert.Equal("黄丽", Names(Call("mzhsPaitenList", "value=huang", "czy2307")["data"]["jzlist"]));
@@ -63,9 +66,9 @@ namespace AppYcf.Tests
             Assert.Equal("没有找到预约建档信息", (string)Call("jdDefaultValue", "swid=sw99")["msg"]);
 
             JObject record = (JObject)Call("jdDefaultValue", "ycfid=pn01&grid=pg01")["data"];
-            Assert.Equal("王芳|李军|pg01|妻子", record["xm"] + "|" + record["ar_xm"] + "|" + record["grid"] + "|" + record["fn_gx"]);
-            JObject person = (JObject)Call("jdDefaultValue", "grid=pg01&jzkh=mz001")["data"];
-            Assert.Equal("王芳|pg01|mz001|自然受孕", person["xm"] + "|" + person["grid"] + "|" + person["kh"] + "|" + person["rsfs"]);
+            Assert.Equal("赵敏|李军|pg01|妻子", record["xm"] + "|" + record["ar_xm"] + "|" + record["grid"] + "|" + record["fn_gx"]);
+            JObject person = (JObject)Call("jdDefaultValue", "grid=pg01&jzkh=mz101")["data"];
+            Assert.Equal("赵敏|pg01|mz101|自然受孕", person["xm"] + "|" + person["grid"] + "|" + person["kh"] + "|" + person["rsfs"]);
 
             // the region of a HIS patient: from the address when it names one, else from the ID card's first six digits
             string row = "{\"PatientID\":\"p009\",\"Name\":\"何丽\",\"Number\":\"mz009\",\"ContactID\":\"450102199001010020\",\"Address\":\"{0}\",\"EthnicGroup\":\"0\"}";
@@ -83,7 +86,7 @@ namespace AppYcf.Tests
             JObject scanned = Call("SearchPregnancyRecords", "scan=YCF0002");
             Assert.Equal("1|pn02|刘洋", scanned["data"]["total"] + "|" + scanned["data"]["rows"][0]["key"] + "|" + scanned["data"]["rows"][0]["xm"]);
             Assert.Equal("没有操作权限", (string)Call("SearchPregnancyRecords", "", "czy02")["msg"]);
-            Assert.Equal("王芳/pn01", Names(Call("ckmzhsSppechSearch", "speech=" + Uri.EscapeDataString("查找病人卡号mz001"))["data"]["rows"]));
+            Assert.Equal("赵敏/pn01", Names(Call("ckmzhsSppechSearch", "speech=" + Uri.EscapeDataString("查找病人卡号mz101"))["data"]["rows"]));
             JArray visits = (JArray)Call("ckmzhsSfSearch", "xm=" + Uri.EscapeDataString("刘洋"))["data"];
             Assert.Equal("yt0201,yt0202", string.Join(",", visits.Select(v => (string)v["yyid"]).OrderBy(v => v)));
         }

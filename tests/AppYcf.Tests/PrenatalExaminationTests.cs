@@ -40,7 +40,7 @@ namespace AppYcf.Tests
 
         private static string Check(int days, string more = "")
         {
-            return "ycfid=pn01&patientid=p001&mzh=mz001&zdysid=ry01&zdksid=ks01&zdrq=" + Day(days) + "&yszd=" + Uri.EscapeDataString("孕期正常妊娠医疗保健") + more;
+            return "ycfid=pn01&patientid=p101&mzh=mz101&zdysid=ry01&zdksid=ks01&zdrq=" + Day(days) + "&yszd=" + Uri.EscapeDataString("孕期正常妊娠医疗保健") + more;
         }
 
         [Fact]
@@ -60,7 +60,7 @@ namespace AppYcf.Tests
                 + " where stqk.ycfid='pn01' and jbzl.ycfid='pn01' and teqk.dybid='" + sjid + "'"));
             Assert.Equal("True", Sql("select yd from sj_fybj_yytz where yyid='yt0101'"));
             JArray sent = _site.Posted("api/OpenIFS/ServiceScoreSend", 4);
-            Assert.Contains(sent, p => (string)p["form"]["jzid"] == jzid && (string)p["form"]["xm"] == "王芳");
+            Assert.Contains(sent, p => (string)p["form"]["jzid"] == jzid && (string)p["form"]["xm"] == "赵敏");
             Assert.Equal("2", Sql("select count(*) from sj_fybj_myddc where dyb='sj_fybj_jzjl' and dybid in (select jzid from sj_fybj_jzjl where daid='pn01')"));
 
             JArray records = (JArray)Call("LoadRecords", "ycfid=pn01")["data"];
