@@ -102,6 +102,8 @@ create table dm_xtgl_ylfwxm (
     yhid varchar(50) not null,
     dm varchar(50) not null,
     mc nvarchar(max),
+    bhlr bit,
+    zt int,
     primary key (yhid, dm)
 )
 GO
@@ -114,6 +116,10 @@ create table dm_xtgl_yzdm (
     jcdd nvarchar(max),
     mc nvarchar(max),
     yzfl nvarchar(max),
+    bbfl nvarchar(max),
+    dwid varchar(50),
+    jcbw nvarchar(max),
+    zt int,
     primary key (yhid, yzid)
 )
 GO
@@ -121,10 +127,17 @@ GO
 -- OrderCatalogItemDetail
 create table dm_xtgl_yzdm_mx (
     yhid varchar(50) not null,
-    mxid varchar(50) not null,
+    xmid varchar(50) not null,
     yzid varchar(50) not null,
     xmmc nvarchar(max),
-    primary key (yhid, mxid, yzid)
+    ckbz nvarchar(max),
+    dw nvarchar(max),
+    dyb nvarchar(max),
+    dybid varchar(50),
+    xh int,
+    ywsx nvarchar(max),
+    zt int,
+    primary key (yhid, xmid, yzid)
 )
 GO
 
@@ -771,8 +784,15 @@ GO
 -- PrescriptionRecord
 create table sj_fybj_yzjl_cfd (
     yhid varchar(50) not null,
-    sjid varchar(50) not null,
-    primary key (yhid, sjid)
+    cfid varchar(50) not null,
+    cfdh nvarchar(max),
+    cfrq datetime,
+    cflx nvarchar(max),
+    cfys nvarchar(max),
+    jzid varchar(50),
+    zd nvarchar(max),
+    zt int,
+    primary key (yhid, cfid)
 )
 GO
 
@@ -780,6 +800,13 @@ GO
 create table sj_fybj_yzjl_cfd_mx (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    cfid varchar(50),
+    dw nvarchar(max),
+    gg nvarchar(max),
+    sl decimal(18,4),
+    yfyl nvarchar(max),
+    yplx nvarchar(max),
+    ypmc nvarchar(max),
     primary key (yhid, sjid)
 )
 GO
@@ -998,6 +1025,10 @@ create table sj_photo_yzjl (
     yhid varchar(50) not null,
     tjbmc varchar(50) not null,
     tjid varchar(50) not null,
+    bz nvarchar(max),
+    dwid varchar(50),
+    img nvarchar(max),
+    last_modified datetime,
     primary key (yhid, tjbmc, tjid)
 )
 GO
@@ -1009,6 +1040,11 @@ create table sj_sign_img (
     cjr nvarchar(max),
     fwrq nvarchar(max),
     txsm nvarchar(max),
+    daid varchar(50),
+    dyb nvarchar(max),
+    dybid varchar(50),
+    fwdm nvarchar(max),
+    last_modified datetime,
     primary key (yhid, sjid)
 )
 GO
@@ -2247,6 +2283,7 @@ create table sj_ycf_ck_xsedj (
     aspf_10 nvarchar(max),
     aspf_5 nvarchar(max),
     aspf_zf nvarchar(max),
+    ckid varchar(50),
     csjj nvarchar(max),
     csqx bit,
     cssj datetime,
@@ -2274,6 +2311,10 @@ GO
 create table sj_ycf_ck_xsedj_aspf (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    etid varchar(50),
+    pfsd nvarchar(max),
+    pfsj datetime,
+    zf int,
     primary key (yhid, sjid)
 )
 GO

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Web;
 
@@ -19,7 +20,9 @@ namespace AppYcf
         {
             HttpRequest request = context.Request;
             Type type = typeof(ApiHandler).Assembly.GetType("AppYcf." + request.QueryString["class"], true);
-            MethodInfo method = type.GetMethod(request.QueryString["method"]);
+            // 同名的重载中, 取无参数的实例方法或以 Request 为参数的静态方法
+            MethodInfo method = type.GetMethods().First(m => m.Name == request.QueryString["method"]
+                && m.GetParameters().Length == (m.IsStatic ? 1 : 0));
             object result = method.IsStatic
                 ? method.Invoke(null, new object[] { request })
                 : method.Invoke(Activator.CreateInstance(type, new object[] { request, null }), null);

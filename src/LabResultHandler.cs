@@ -537,7 +537,7 @@ namespace AppYcf
                         model.dwid = Czy.dwid;
                         model.zt = 0;
                         model.zdlb = "产前筛查";
-                        model.scrq = dr_AFP[0]["last_modified"] is DBNull ? Convert.ToDateTime(dr_AFP[0]["jzrq"]) : Convert.ToDateTime(dr_AFP[0]["last_modified"]);
+                        model.scrq = Convert.ToDateTime(dr_AFP[0]["jzrq"]);
                         JString.GetYzNlYl("yz", jbzl.mcyj, model.scrq, out yz, out yz2, out sd);
                         model.scsd = sd;
                         model.cysj = dr_AFP[0]["zxsj"] is DBNull ? Convert.ToDateTime(dr_AFP[0]["jzrq"]) : Convert.ToDateTime(dr_AFP[0]["zxsj"]);

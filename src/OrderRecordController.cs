@@ -1112,11 +1112,8 @@ namespace AppYcf
                                             }
                                         }
                                     }
-                                    else
-                                    {
-                                        wxmessage.Append(errMessage.ToString());
-                                    }
                                 }
+                                wxmessage.Append(errMessage.ToString());
                             }
                             else
                             {

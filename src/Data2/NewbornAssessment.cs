@@ -1,3 +1,6 @@
+using System;
+using eroStandComm;
+
 namespace Data2
 {
     /// <summary>
@@ -8,5 +11,9 @@ namespace Data2
     {
         public string yhid { get; set; }
         public string sjid { get; set; }
+        public string etid { get; set; }
+        public string pfsd { get; set; }
+        public DateTime pfsj { get; set; } = DefaultValue.DefaultValueForNullDate;
+        public int zf { get; set; } = DefaultValue.DefaultValueForInt;
     }
 }

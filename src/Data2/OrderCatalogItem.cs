@@ -12,5 +12,9 @@ namespace Data2
         public string jcdd { get; set; }
         public string mc { get; set; }
         public string yzfl { get; set; }
+        public string bbfl { get; set; }
+        public string dwid { get; set; }
+        public string jcbw { get; set; }
+        public int zt { get; set; }
     }
 }

@@ -9,5 +9,7 @@ namespace Data2
         public string yhid { get; set; }
         public string dm { get; set; }
         public string mc { get; set; }
+        public bool bhlr { get; set; }
+        public int zt { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using eroStandComm;
+
 namespace Data2
 {
     /// <summary>
@@ -8,5 +10,12 @@ namespace Data2
     {
         public string yhid { get; set; }
         public string sjid { get; set; }
+        public string cfid { get; set; }
+        public string dw { get; set; }
+        public string gg { get; set; }
+        public decimal sl { get; set; } = DefaultValue.DefaultValueForDecimal;
+        public string yfyl { get; set; }
+        public string yplx { get; set; }
+        public string ypmc { get; set; }
     }
 }

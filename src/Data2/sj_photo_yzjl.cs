@@ -1,3 +1,6 @@
+using System;
+using eroStandComm;
+
 namespace Data2
 {
     /// <summary>
@@ -9,5 +12,9 @@ namespace Data2
         public string yhid { get; set; }
         public string tjbmc { get; set; }
         public string tjid { get; set; }
+        public string bz { get; set; }
+        public string dwid { get; set; }
+        public string img { get; set; }
+        public DateTime last_modified { get; set; } = DefaultValue.DefaultValueForNullDate;
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using eroStandComm;
+
 namespace Data2
 {
     /// <summary>
@@ -11,5 +14,10 @@ namespace Data2
         public string cjr { get; set; }
         public string fwrq { get; set; }
         public string txsm { get; set; }
+        public string daid { get; set; }
+        public string dyb { get; set; }
+        public string dybid { get; set; }
+        public string fwdm { get; set; }
+        public DateTime last_modified { get; set; } = DefaultValue.DefaultValueForNullDate;
     }
 }

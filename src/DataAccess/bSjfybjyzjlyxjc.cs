@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Data2;
 using JDBGeneral;
 
@@ -11,6 +12,17 @@ namespace DataAccess
     /// </summary>
     public class bSjfybjyzjlyxjc : TableAccess<ExamResultRecord>
     {
+        /// <summary>
+        /// 一次就诊中一条医嘱的影像结果, 没有时返回null
+        /// </summary>
+        public static ExamResultRecord GetModel(string yhid, string jzid, string yzid)
+        {
+            SqlItem item = new SqlItem("select * from " + Table.Name + " where yhid=@yhid and jzid=@jzid and yzid=@yzid and zt=0");
+            item.Parameters["@yhid"] = yhid;
+            item.Parameters["@jzid"] = jzid;
+            item.Parameters["@yzid"] = yzid;
+            return Models(item).FirstOrDefault();
+        }
     }
 
     /// <summary>

@@ -300,8 +300,10 @@ namespace SqlServerStub
             {
                 if (FirstWord(stmt) == "select" || FirstWord(stmt) == "with")
                 {
+                    // filled as a data adapter fills (no keys): DataTable.Load would take the key columns of the
+                    // tables joined and merge the rows that share them
                     var dt = new DataTable();
-                    using (var rd = cmd.ExecuteReader()) dt.Load(rd);
+                    using (var adapter = new SqliteDataAdapter(cmd)) adapter.Fill(dt);
                     results.Add(dt);
                 }
                 else cmd.ExecuteNonQuery();

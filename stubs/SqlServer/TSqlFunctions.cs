@@ -4,7 +4,7 @@
 //   cast(x as date|datetime)   dateadd(part, n, d)   datediff(part, a, b)   datepart(part, d)   year/month/day(d)
 //   left(s, n)   right(s, n)   charindex(a, b[, start])   substring(s, a, b)   concat(a, b, …)
 // and  a + b  joining strings (where an operand is a string literal or a string function, or beside another ||) → a || b;
-// date literals written in the culture's format ('2026/12/14 5:25:34') → 'yyyy-MM-dd HH:mm:ss'; "with (nolock)" dropped.
+// date literals written in the culture's format ('2026/12/14 5:25:34') → 'yyyy-MM-dd HH:mm:ss.000' (equal to the bound values); "with (nolock)" dropped.
 // Dates are text "yyyy-MM-dd HH:mm:ss.fff", as the command binds them and getdate() gives.
 using System;
 using System.Collections.Generic;
@@ -304,7 +304,7 @@ namespace SqlServerStub
                 if (!m.Success) continue;
                 string d = m.Groups[1].Value + "-" + m.Groups[2].Value.PadLeft(2, '0') + "-" + m.Groups[3].Value.PadLeft(2, '0');
                 if (m.Groups[4].Success)
-                    d += " " + m.Groups[4].Value.PadLeft(2, '0') + ":" + m.Groups[5].Value + ":" + (m.Groups[6].Success ? m.Groups[6].Value : "00");
+                    d += " " + m.Groups[4].Value.PadLeft(2, '0') + ":" + m.Groups[5].Value + ":" + (m.Groups[6].Success ? m.Groups[6].Value : "00") + ".000";
                 lits[i] = "'" + d + "'";
             }
         }

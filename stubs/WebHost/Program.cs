@@ -35,7 +35,7 @@ namespace WebHost
                 try { ctx = listener.GetContext(); } catch { break; }
                 System.Threading.ThreadPool.QueueUserWorkItem(_ =>
                 {
-                    try { Handle(runner, ctx); }
+                    try { Handle(runner, ctx, port); }
                     catch (Exception ex)
                     {
                         Console.Error.WriteLine(ex);
@@ -46,7 +46,7 @@ namespace WebHost
             return 0;
         }
 
-        static void Handle(Runner runner, HttpListenerContext ctx)
+        static void Handle(Runner runner, HttpListenerContext ctx, int port)
         {
             var req = ctx.Request;
             byte[] body;
@@ -60,7 +60,7 @@ namespace WebHost
             string path = Uri.UnescapeDataString(q < 0 ? raw : raw.Substring(0, q));
             string query = q < 0 ? "" : raw.Substring(q + 1);
 
-            var res = runner.Process(req.HttpMethod, path, query, req.ContentType, body);
+            var res = runner.Process(req.HttpMethod, path, query, req.ContentType, body, port);
 
             var resp = ctx.Response;
             resp.StatusCode = res.Status;
@@ -93,9 +93,9 @@ namespace WebHost
     {
         public override object InitializeLifetimeService() { return null; }
 
-        public RunResult Process(string verb, string path, string query, string contentType, byte[] body)
+        public RunResult Process(string verb, string path, string query, string contentType, byte[] body, int port = 80)
         {
-            var wr = new Request(verb, path, query, contentType, body);
+            var wr = new Request(verb, path, query, contentType, body, port);
             HttpRuntime.ProcessRequest(wr);
             wr.Done.WaitOne(TimeSpan.FromMinutes(5));
             return new RunResult { Status = wr.Status, Headers = wr.Headers.ToArray(), Body = wr.Output.ToArray() };
@@ -104,18 +104,27 @@ namespace WebHost
 
     class Request : SimpleWorkerRequest
     {
-        readonly string verb, contentType;
+        readonly string verb, contentType, path;
         readonly byte[] body;
+        readonly int port;
         public int Status = 200;
         public readonly List<string> Headers = new List<string>();
         public readonly MemoryStream Output = new MemoryStream();
         public readonly System.Threading.ManualResetEvent Done = new System.Threading.ManualResetEvent(false);
 
-        public Request(string verb, string path, string query, string contentType, byte[] body)
+        public Request(string verb, string path, string query, string contentType, byte[] body, int port)
             : base(path.TrimStart('/'), query, new StringWriter())
         {
             this.verb = verb; this.contentType = contentType; this.body = body ?? new byte[0];
+            this.path = "/" + path.TrimStart('/'); this.port = port;
         }
+
+        // the whole path is the file's (SimpleWorkerRequest takes what follows its first '/' as path info),
+        // so that files under the site (e.g. Photo/…) are served; the port is the listener's, as in Request.Url
+        public override string GetUriPath() { return path; }
+        public override string GetFilePath() { return path; }
+        public override string GetPathInfo() { return ""; }
+        public override int GetLocalPort() { return port; }
 
         public override string GetHttpVerbName() { return verb; }
         public override byte[] GetPreloadedEntityBody() { return body; }
