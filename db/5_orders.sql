@@ -150,7 +150,7 @@ insert into sj_fybj_jzjl (yhid, jzid, daid, dyb, dybid, grid, jzdh, jzkh, jzksid
 values ('yh01', 'yzjz03', 'yzycf01', 'sj_ycf_jbzl', 'yzycf01', 'yzgr01', '2612140001', 'K0001', 'ks01', N'产科', '2026-12-14 08:30', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'dw01', N'孕28周, 产检', null, N'宫内孕28周', 0)
 GO
 
--- yzjz01 的医嘱: 已执行、待缴费的血常规, 已完成的 OGTT 和 B超, 待执行的传染病筛查和产前筛查
+-- yzjz01 的医嘱: 已执行、待缴费的血常规, 已完成的 OGTT 和 B超, 待执行的传染病筛查和产前筛查, 又一条待缴费的血常规
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, yz_zxqrr, yz_zxqrrid, yz_zxqrsj, lrr, lrrid, lrsj, dwid, dy, zt)
 values ('yh01', 'yzyz01', 'yzjz01', 'yz005', N'血常规', N'化验', '261210000101', 1, 0, 1, N'已执行', 1, N'李护士', 'ry02', '2026-12-10 10:00', N'张医生', 'ry01', '2026-12-10 09:40', 'dw01', 0, 0)
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, lrr, lrrid, lrsj, dwid, dy, zt)
@@ -163,6 +163,8 @@ insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh
 values ('yh01', 'yzyz05', 'yzjz01', 'yz001', N'传染病筛查', N'化验', '261210000105', 1, 0, 5, N'待执行', 0, '2026-12-10 10:00', N'张医生', 'ry01', '2026-12-10 09:40', 'dw01', 0, 0)
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, yz_zxsj, lrr, lrrid, lrsj, dwid, dy, zt)
 values ('yh01', 'yzyz06', 'yzjz01', 'yz002', N'产前筛查', N'化验', '261210000106', 1, 0, 6, N'待执行', 0, '2026-12-10 10:00', N'张医生', 'ry01', '2026-12-10 09:40', 'dw01', 0, 0)
+insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, lrr, lrrid, lrsj, dwid, dy, zt)
+values ('yh01', 'yzyz07', 'yzjz01', 'yz005', N'血常规', N'化验', '261210000107', 1, 0, 7, N'待缴费', 0, N'张医生', 'ry01', '2026-12-10 09:45', 'dw01', 0, 0)
 -- yzjz02 (病房) 的医嘱: 待执行的血常规和 B超
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, yz_zxsj, lrr, lrrid, lrsj, dwid, dy, zt)
 values ('yh01', 'yzyz11', 'yzjz02', 'yz005', N'血常规', N'化验', '261212000101', 1, 0, 1, N'待执行', 0, '2026-12-12 09:00', N'张医生', 'ry01', '2026-12-12 08:10', 'dw01', 0, 0)

@@ -38,7 +38,7 @@ namespace AppYcf.Tests
             _runner = (Runner)ApplicationHost.CreateApplicationHost(typeof(Runner), "/", site);
         }
 
-        /// <summary>GET api.ashx?class=…&amp;method=…&amp;query, answered as JSON</summary>
+        /// <summary>GET api.ashx?class=…&amp;method=…&amp;query, answered as JSON (empty when the job answers nothing)</summary>
         public JObject Call(string cls, string method, string query)
         {
             return Send(cls, method, query, null, null);
@@ -60,7 +60,8 @@ namespace AppYcf.Tests
         {
             RunResult result = _runner.Process(body == null ? "GET" : "POST", "/api.ashx", "class=" + cls + "&method=" + method + "&" + query,
                 contentType, body == null ? null : Encoding.UTF8.GetBytes(body));
-            return JObject.Parse(Encoding.UTF8.GetString(result.Body));
+            string text = Encoding.UTF8.GetString(result.Body);
+            return text.Length == 0 ? new JObject() : JObject.Parse(text);
         }
 
         public void Dispose()
