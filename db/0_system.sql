@@ -7,6 +7,7 @@ create table dm_xtgl_dwdm (
     dqid_xq varchar(50),
     xzdqid varchar(50),
     xzjb tinyint,
+    yyjb nvarchar(50),
     dz nvarchar(200),
     lxdh varchar(50),
     zt int not null default 0
@@ -53,5 +54,15 @@ create table rz_excption (
     yhid varchar(50),
     czyid varchar(50),
     rq datetime
+)
+GO
+-- 本地参数: 单位的各项设置, 参数编号csdm, 当前值dqz (LocalSettingsLogic.getDqz)
+create table dm_xtgl_bdcs (
+    yhid varchar(50) not null,
+    dwid varchar(50) not null,
+    csdm varchar(20) not null,
+    csmc nvarchar(100),
+    dqz nvarchar(200),
+    primary key (yhid, dwid, csdm)
 )
 GO

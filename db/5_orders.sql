@@ -131,72 +131,72 @@ insert into dm_xtgl_ylfwxm (yhid, dm, mc, bhlr, zt) values ('yh01', 'fw051', N'�
 insert into dm_xtgl_ylfwxm (yhid, dm, mc, bhlr, zt) values ('yh01', 'fw052', N'血细胞分析', 0, 0)
 GO
 
--- 孕妇王丽: 个人信息, 孕产妇档案(末次月经 2026-06-01), 住院登记及一条医生诊断
+-- 孕妇王丽: 个人信息, 孕产妇档案(末次月经 2025-06-01), 住院登记及一条医生诊断
 insert into sj_fybj_grxx (yhid, grid, xm, xb, csrq, sfz_hm, sfz_lx, ycs_yc, ycs_cc, dwid, zt) values ('yh01', 'yzgr01', N'王丽', N'女', '1995-03-08', '450103199503081526', N'居民身份证', 2, 1, 'dw01', 0)
 insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, csrq, nl, sfz_hm, lxdh, kh, ycfbh, bjscbh, mcyj, ycq, jdrq, jdys, jdysid, jdyy, jdyyid, dwid, sbsc, ckdj, zt)
-values ('yh01', 'yzycf01', 'yzgr01', N'王丽', '1995-03-08', 31, '450103199503081526', '13800000001', 'K0001', 'YCF2026001', 'JK45010300001', '2026-06-01', '2027-03-08', '2026-07-20', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'dw01', 0, 0, 0)
+values ('yh01', 'yzycf01', 'yzgr01', N'王丽', '1995-03-08', 30, '450103199503081526', '13800000001', 'K0001', 'YCF2025001', 'JK45010300001', '2025-06-01', '2026-03-08', '2025-07-20', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'dw01', 0, 0, 0)
 insert into sj_ycf_ck_rydj (yhid, ckid, grid, daid, dyb, dybid, ry_zyh, ry_bch, ry_bfh, hljb, bqdj, ryrq, ryksid, ryksmc, dwid, zt)
-values ('yh01', 'yzck01', 'yzgr01', 'yzycf01', 'sj_ycf_jbzl', 'yzycf01', 'Z2026001', '12', '3', N'二级护理', N'一般', '2026-12-12 07:30', 'ks01', N'产科', 'dw01', 0)
+values ('yh01', 'yzck01', 'yzgr01', 'yzycf01', 'sj_ycf_jbzl', 'yzycf01', 'Z2025001', '12', '3', N'二级护理', N'一般', '2025-12-12 07:30', 'ks01', N'产科', 'dw01', 0)
 insert into sj_ycf_ck_yszd (yhid, zdid, ckid, grid, dwid, zdrq, zdys, zdysid, bqzd, bqdj, yz, yz_zx, hljh, zt)
-values ('yh01', 'yzzd01', 'yzck01', 'yzgr01', 'dw01', '2026-12-12 08:00', N'张医生', 'ry01', N'孕27+5周, 妊娠期贫血', N'一般', 1, 0, 0, 0)
+values ('yh01', 'yzzd01', 'yzck01', 'yzgr01', 'dw01', '2025-12-12 08:00', N'张医生', 'ry01', N'孕27+5周, 妊娠期贫血', N'一般', 1, 0, 0, 0)
 GO
 
 -- 就诊: yzjz01 门诊产检(已开医嘱), yzjz02 病房医生诊断, yzjz03 门诊产检(尚无医嘱)
 insert into sj_fybj_jzjl (yhid, jzid, daid, dyb, dybid, grid, jzdh, jzkh, jzksid, jzksmc, jzrq, jzys, jzysid, jzyy, jzyyid, dwid, zssm, bssm, cbzd, zt)
-values ('yh01', 'yzjz01', 'yzycf01', 'sj_ycf_jbzl', 'yzycf01', 'yzgr01', '2612100001', 'K0001', 'ks01', N'产科', '2026-12-10 09:30', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'dw01', N'孕27周, 无不适', N'孕期经过顺利', N'宫内孕27+3周', 0)
+values ('yh01', 'yzjz01', 'yzycf01', 'sj_ycf_jbzl', 'yzycf01', 'yzgr01', '2512100001', 'K0001', 'ks01', N'产科', '2025-12-10 09:30', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'dw01', N'孕27周, 无不适', N'孕期经过顺利', N'宫内孕27+3周', 0)
 insert into sj_fybj_jzjl (yhid, jzid, daid, dyb, dybid, grid, jzdh, jzkh, jzksid, jzksmc, jzrq, jzys, jzysid, jzyy, jzyyid, dwid, zssm, bssm, cbzd, zt)
-values ('yh01', 'yzjz02', 'yzycf01', 'sj_ycf_ck_yszd', 'yzzd01', 'yzgr01', '2612120001', 'K0001', 'ks01', N'产科', '2026-12-12 08:00', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'dw01', N'头晕乏力3天', null, N'妊娠期贫血', 0)
+values ('yh01', 'yzjz02', 'yzycf01', 'sj_ycf_ck_yszd', 'yzzd01', 'yzgr01', '2512120001', 'K0001', 'ks01', N'产科', '2025-12-12 08:00', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'dw01', N'头晕乏力3天', null, N'妊娠期贫血', 0)
 insert into sj_fybj_jzjl (yhid, jzid, daid, dyb, dybid, grid, jzdh, jzkh, jzksid, jzksmc, jzrq, jzys, jzysid, jzyy, jzyyid, dwid, zssm, bssm, cbzd, zt)
-values ('yh01', 'yzjz03', 'yzycf01', 'sj_ycf_jbzl', 'yzycf01', 'yzgr01', '2612140001', 'K0001', 'ks01', N'产科', '2026-12-14 08:30', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'dw01', N'孕28周, 产检', null, N'宫内孕28周', 0)
+values ('yh01', 'yzjz03', 'yzycf01', 'sj_ycf_jbzl', 'yzycf01', 'yzgr01', '2512140001', 'K0001', 'ks01', N'产科', '2025-12-14 08:30', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'dw01', N'孕28周, 产检', null, N'宫内孕28周', 0)
 GO
 
 -- yzjz01 的医嘱: 已执行、待缴费的血常规, 已完成的 OGTT 和 B超, 待执行的传染病筛查和产前筛查, 又一条待缴费的血常规
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, yz_zxqrr, yz_zxqrrid, yz_zxqrsj, lrr, lrrid, lrsj, dwid, dy, zt)
-values ('yh01', 'yzyz01', 'yzjz01', 'yz005', N'血常规', N'化验', '261210000101', 1, 0, 1, N'已执行', 1, N'李护士', 'ry02', '2026-12-10 10:00', N'张医生', 'ry01', '2026-12-10 09:40', 'dw01', 0, 0)
+values ('yh01', 'yzyz01', 'yzjz01', 'yz005', N'血常规', N'化验', '251210000101', 1, 0, 1, N'已执行', 1, N'李护士', 'ry02', '2025-12-10 10:00', N'张医生', 'ry01', '2025-12-10 09:40', 'dw01', 0, 0)
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, lrr, lrrid, lrsj, dwid, dy, zt)
-values ('yh01', 'yzyz02', 'yzjz01', 'yz005', N'血常规', N'化验', '261210000102', 1, 0, 2, N'待缴费', 0, N'张医生', 'ry01', '2026-12-10 09:40', 'dw01', 0, 0)
+values ('yh01', 'yzyz02', 'yzjz01', 'yz005', N'血常规', N'化验', '251210000102', 1, 0, 2, N'待缴费', 0, N'张医生', 'ry01', '2025-12-10 09:40', 'dw01', 0, 0)
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, yz_zxsj, lrr, lrrid, lrsj, dwid, dy, zt)
-values ('yh01', 'yzyz03', 'yzjz01', 'yz004', N'OGTT', N'化验', '261210000103', 1, 0, 3, N'已完成', 0, '2026-12-10 10:30', N'张医生', 'ry01', '2026-12-10 09:40', 'dw01', 0, 0)
+values ('yh01', 'yzyz03', 'yzjz01', 'yz004', N'OGTT', N'化验', '251210000103', 1, 0, 3, N'已完成', 0, '2025-12-10 10:30', N'张医生', 'ry01', '2025-12-10 09:40', 'dw01', 0, 0)
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, yz_zxsj, lrr, lrrid, lrsj, dwid, dy, zt)
-values ('yh01', 'yzyz04', 'yzjz01', 'yz003', N'产科B超', N'影像', '261210000104', 1, 0, 4, N'已完成', 0, '2026-12-10 11:00', N'张医生', 'ry01', '2026-12-10 09:40', 'dw01', 0, 0)
+values ('yh01', 'yzyz04', 'yzjz01', 'yz003', N'产科B超', N'影像', '251210000104', 1, 0, 4, N'已完成', 0, '2025-12-10 11:00', N'张医生', 'ry01', '2025-12-10 09:40', 'dw01', 0, 0)
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, yz_zxsj, lrr, lrrid, lrsj, dwid, dy, zt)
-values ('yh01', 'yzyz05', 'yzjz01', 'yz001', N'传染病筛查', N'化验', '261210000105', 1, 0, 5, N'待执行', 0, '2026-12-10 10:00', N'张医生', 'ry01', '2026-12-10 09:40', 'dw01', 0, 0)
+values ('yh01', 'yzyz05', 'yzjz01', 'yz001', N'传染病筛查', N'化验', '251210000105', 1, 0, 5, N'待执行', 0, '2025-12-10 10:00', N'张医生', 'ry01', '2025-12-10 09:40', 'dw01', 0, 0)
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, yz_zxsj, lrr, lrrid, lrsj, dwid, dy, zt)
-values ('yh01', 'yzyz06', 'yzjz01', 'yz002', N'产前筛查', N'化验', '261210000106', 1, 0, 6, N'待执行', 0, '2026-12-10 10:00', N'张医生', 'ry01', '2026-12-10 09:40', 'dw01', 0, 0)
+values ('yh01', 'yzyz06', 'yzjz01', 'yz002', N'产前筛查', N'化验', '251210000106', 1, 0, 6, N'待执行', 0, '2025-12-10 10:00', N'张医生', 'ry01', '2025-12-10 09:40', 'dw01', 0, 0)
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, lrr, lrrid, lrsj, dwid, dy, zt)
-values ('yh01', 'yzyz07', 'yzjz01', 'yz005', N'血常规', N'化验', '261210000107', 1, 0, 7, N'待缴费', 0, N'张医生', 'ry01', '2026-12-10 09:45', 'dw01', 0, 0)
+values ('yh01', 'yzyz07', 'yzjz01', 'yz005', N'血常规', N'化验', '251210000107', 1, 0, 7, N'待缴费', 0, N'张医生', 'ry01', '2025-12-10 09:45', 'dw01', 0, 0)
 -- yzjz02 (病房) 的医嘱: 待执行的血常规和 B超
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, yz_zxsj, lrr, lrrid, lrsj, dwid, dy, zt)
-values ('yh01', 'yzyz11', 'yzjz02', 'yz005', N'血常规', N'化验', '261212000101', 1, 0, 1, N'待执行', 0, '2026-12-12 09:00', N'张医生', 'ry01', '2026-12-12 08:10', 'dw01', 0, 0)
+values ('yh01', 'yzyz11', 'yzjz02', 'yz005', N'血常规', N'化验', '251212000101', 1, 0, 1, N'待执行', 0, '2025-12-12 09:00', N'张医生', 'ry01', '2025-12-12 08:10', 'dw01', 0, 0)
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, yz_zxsj, lrr, lrrid, lrsj, dwid, dy, zt)
-values ('yh01', 'yzyz12', 'yzjz02', 'yz003', N'产科B超', N'影像', '261212000102', 1, 0, 2, N'待执行', 0, '2026-12-12 09:00', N'张医生', 'ry01', '2026-12-12 08:10', 'dw01', 0, 0)
+values ('yh01', 'yzyz12', 'yzjz02', 'yz003', N'产科B超', N'影像', '251212000102', 1, 0, 2, N'待执行', 0, '2025-12-12 09:00', N'张医生', 'ry01', '2025-12-12 08:10', 'dw01', 0, 0)
 GO
 
 -- 结果: OGTT 化验单及三项结果, B超影像结果及一张图, 产前筛查的已录项目, 病房血常规的两项结果
 insert into sj_fybj_yzjl_hyjc (yhid, hyid, jzid, yzid, dwid, hyjg, jglx, yqmc, zxsj, zxys, zxysid, shsj, shys, shysid, last_modified, zt)
-values ('yh01', 'yzhy03', 'yzjz01', 'yz004', 'dw01', N'异常', N'录入', N'全自动生化分析仪', '2026-12-10 10:30', N'李护士', 'ry02', '2026-12-10 12:00', N'张医生', 'ry01', '2026-12-10 12:00', 0)
+values ('yh01', 'yzhy03', 'yzjz01', 'yz004', 'dw01', N'异常', N'录入', N'全自动生化分析仪', '2025-12-10 10:30', N'李护士', 'ry02', '2025-12-10 12:00', N'张医生', 'ry01', '2025-12-10 12:00', 0)
 insert into sj_fybj_yzjl_hyjc_mx (yhid, sjid, hyid, jzid, yzid, dwid, xmmc, ywsx, jg, pj, dw, ckbz, xh, zt) values ('yh01', 'yzmx31', 'yzhy03', 'yzjz01', 'yz004', 'dw01', N'空腹血糖', 'GLU0', '4.6', '', 'mmol/L', '<5.1', 1, 0)
 insert into sj_fybj_yzjl_hyjc_mx (yhid, sjid, hyid, jzid, yzid, dwid, xmmc, ywsx, jg, pj, dw, ckbz, xh, zt) values ('yh01', 'yzmx32', 'yzhy03', 'yzjz01', 'yz004', 'dw01', N'餐后1小时', 'GLU1', '10.6', N'↑', 'mmol/L', '<10.0', 2, 0)
 insert into sj_fybj_yzjl_hyjc_mx (yhid, sjid, hyid, jzid, yzid, dwid, xmmc, ywsx, jg, pj, dw, ckbz, xh, zt) values ('yh01', 'yzmx33', 'yzhy03', 'yzjz01', 'yz004', 'dw01', N'餐后2小时', 'GLU2', '7.9', '', 'mmol/L', '<8.5', 3, 0)
 insert into sj_fybj_yzjl_yxjc (yhid, yxid, jzid, yzid, dwid, img, jglx, yxjg, yxlr, yxjl, zxsj, zxys, zxysid, shsj, shys, shysid, xh, last_modified, zt)
-values ('yh01', 'yzyx04', 'yzjz01', 'yz003', 'dw01', 1, N'录入', N'未见异常', N'宫内单活胎, 头位, 胎心规律', N'宫内妊娠, 单活胎', '2026-12-10 11:00', N'张医生', 'ry01', '2026-12-10 11:20', N'张医生', 'ry01', 0, '2026-12-10 11:20', 0)
-insert into sj_fybj_yzjl_yxjc_yx (yhid, sjid, yxid, jzid, yzid, yxlx, img, last_modified, zt) values ('yh01', 'yzyxf04', 'yzyx04', 'yzjz01', 'yz003', 'http', 'http://127.0.0.1:8080/Photo/YXJC/yzyxf04.png', '2026-12-10 11:20', 0)
+values ('yh01', 'yzyx04', 'yzjz01', 'yz003', 'dw01', 1, N'录入', N'未见异常', N'宫内单活胎, 头位, 胎心规律', N'宫内妊娠, 单活胎', '2025-12-10 11:00', N'张医生', 'ry01', '2025-12-10 11:20', N'张医生', 'ry01', 0, '2025-12-10 11:20', 0)
+insert into sj_fybj_yzjl_yxjc_yx (yhid, sjid, yxid, jzid, yzid, yxlx, img, last_modified, zt) values ('yh01', 'yzyxf04', 'yzyx04', 'yzjz01', 'yz003', 'http', 'http://127.0.0.1:8080/Photo/YXJC/yzyxf04.png', '2025-12-10 11:20', 0)
 insert into sj_fybj_yzjl_hyjc (yhid, hyid, jzid, yzid, dwid, jglx, zxsj, zxys, zxysid, last_modified, zt)
-values ('yh01', 'yzhy06', 'yzjz01', 'yz002', 'dw01', N'录入', '2026-12-10 10:00', N'李护士', 'ry02', '2026-12-10 15:00', 0)
+values ('yh01', 'yzhy06', 'yzjz01', 'yz002', 'dw01', N'录入', '2025-12-10 10:00', N'李护士', 'ry02', '2025-12-10 15:00', 0)
 insert into sj_fybj_yzjl_hyjc_mx (yhid, sjid, hyid, jzid, yzid, dwid, xmmc, ywsx, jg, pj, dw, ckbz, xh, zt) values ('yh01', 'yzmx61', 'yzhy06', 'yzjz01', 'yz002', 'dw01', N'甲胎蛋白', 'AFP', '1.12', '', 'MoM', '0.5-2.5', 1, 0)
 insert into sj_fybj_yzjl_hyjc_mx (yhid, sjid, hyid, jzid, yzid, dwid, xmmc, ywsx, jg, pj, dw, ckbz, xh, zt) values ('yh01', 'yzmx62', 'yzhy06', 'yzjz01', 'yz002', 'dw01', N'21三体风险', N'21三体风险', '1:1200', '', '', N'<1:270', 2, 0)
 insert into sj_fybj_yzjl_hyjc_mx (yhid, sjid, hyid, jzid, yzid, dwid, xmmc, ywsx, jg, pj, dw, ckbz, xh, zt) values ('yh01', 'yzmx63', 'yzhy06', 'yzjz01', 'yz002', 'dw01', N'采血时体重', 'TZ', '62', '', 'kg', null, 9, 0)
 insert into sj_fybj_yzjl_hyjc (yhid, hyid, jzid, yzid, dwid, jglx, zxsj, zxys, zxysid, last_modified, zt)
-values ('yh01', 'yzhy11', 'yzjz02', 'yz005', 'dw01', N'录入', '2026-12-12 09:00', N'李护士', 'ry02', '2026-12-12 09:30', 0)
+values ('yh01', 'yzhy11', 'yzjz02', 'yz005', 'dw01', N'录入', '2025-12-12 09:00', N'李护士', 'ry02', '2025-12-12 09:30', 0)
 insert into sj_fybj_yzjl_hyjc_mx (yhid, sjid, hyid, jzid, yzid, dwid, xmmc, ywsx, jg, pj, dw, ckbz, xh, zt) values ('yh01', 'yzmx11', 'yzhy11', 'yzjz02', 'yz005', 'dw01', N'血红蛋白', 'HGB', '98', N'↓', 'g/L', '110-150', 1, 0)
 insert into sj_fybj_yzjl_hyjc_mx (yhid, sjid, hyid, jzid, yzid, dwid, xmmc, ywsx, jg, pj, dw, ckbz, xh, zt) values ('yh01', 'yzmx12', 'yzhy11', 'yzjz02', 'yz005', 'dw01', N'白细胞', 'WBC', '6.2', '', '10^9/L', '3.5-9.5', 2, 0)
 -- yzjz01 的外院报告
 insert into sj_fybj_jzjl_wybg (yhid, sjid, jzid, daid, grid, dwid, bglx, bgmc, bgjg, bgurl, scrq, scys, scysid, scyy, scyyid, zt)
-values ('yh01', 'yzwb01', 'yzjz01', 'yzycf01', 'yzgr01', 'dw01', N'影像', N'外院胎儿系统超声', N'未见明显结构异常', 'http://127.0.0.1:8080/Photo/WYBG/yzwb01.png', '2026-12-10 09:35', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 0)
+values ('yh01', 'yzwb01', 'yzjz01', 'yzycf01', 'yzgr01', 'dw01', N'影像', N'外院胎儿系统超声', N'未见明显结构异常', 'http://127.0.0.1:8080/Photo/WYBG/yzwb01.png', '2025-12-10 09:35', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 0)
 GO
 
 -- yzjz01 的处方: 一张处方两种药
-insert into sj_fybj_yzjl_cfd (yhid, cfid, jzid, cfdh, cflx, zd, cfys, cfrq, zt) values ('yh01', 'yzcf01', 'yzjz01', 'CF2612100001', N'普通', N'妊娠期贫血', N'张医生', '2026-12-10 09:50', 0)
+insert into sj_fybj_yzjl_cfd (yhid, cfid, jzid, cfdh, cflx, zd, cfys, cfrq, zt) values ('yh01', 'yzcf01', 'yzjz01', 'CF2512100001', N'普通', N'妊娠期贫血', N'张医生', '2025-12-10 09:50', 0)
 insert into sj_fybj_yzjl_cfd_mx (yhid, sjid, cfid, yplx, ypmc, gg, sl, dw, yfyl) values ('yh01', 'yzcfmx01', 'yzcf01', N'西药', N'多糖铁复合物胶囊', N'150mg*10粒', 2, N'盒', N'口服 150mg 每日一次')
 insert into sj_fybj_yzjl_cfd_mx (yhid, sjid, cfid, yplx, ypmc, gg, sl, dw, yfyl) values ('yh01', 'yzcfmx02', 'yzcf01', N'西药', N'叶酸片', N'0.4mg*31片', 1, N'盒', N'口服 0.4mg 每日一次')
 GO
@@ -275,22 +275,24 @@ begin
 end
 GO
 
--- 门诊部(单位编号含51, 可打印门诊病历)及其操作员 czy51, 所在地区
+-- 门诊部(单位编号含51, 可打印门诊病历)及其操作员 czy71, 所在地区青秀区(其县名)
 insert into dm_xtgl_dwdm (dwid, yhid, mc, dqid, dz, lxdh) values ('dw5101', 'yh01', N'妇幼保健院门诊部', '450103', N'青秀区民族大道1号', '0771-5550001')
-insert into dm_xtgl_rydm (ryid, yhid, dwid, ksid, xm) values ('ry51', 'yh01', 'dw5101', 'ks01', N'赵医生')
-insert into dm_xtgl_qxgl_czy (czyid, yhid, dwid, ryid, czyjb) values ('czy51', 'yh01', 'dw5101', 'ry51', 1)
-insert into dm_xtgl_xzdq (yhid, dqid, dqmc, dqfhmc, xian, xzjb) values ('yh01', '450103', N'青秀区', N'广西壮族自治区南宁市青秀区', N'青秀区', 3)
+insert into dm_xtgl_rydm (ryid, yhid, dwid, ksid, xm) values ('ry71', 'yh01', 'dw5101', 'ks01', N'赵医生')
+insert into dm_xtgl_qxgl_czy (czyid, yhid, dwid, ryid, czyjb) values ('czy71', 'yh01', 'dw5101', 'ry71', 1)
+insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqmc, dqfhmc, xzjb) select 'yh01', '450103', '450000,450100,450103', N'青秀区', N'广西壮族自治区南宁市青秀区', 3
+where not exists (select 1 from dm_xtgl_xzdq where yhid = 'yh01' and dqid = '450103')
+update dm_xtgl_xzdq set xian = N'青秀区' where yhid = 'yh01' and dqid = '450103'
 GO
 -- 王丽的产检(三次)、胎儿情况, 高危专案及两次评估的因素, 基本情况, 建档签名
-insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, yz, yz2, zs, yszd, zdys, zdysid, yyrq, dwid, zt) values ('yh01', 'yzcj01', 'yzycf01', '2026-08-10 09:00', '10', 10, N'无不适', N'宫内早孕', N'张医生', 'ry01', '2026-09-07', 'dw01', 0)
-insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, yz, yz2, zs, yszd, zdys, zdysid, yyrq, dwid, zt) values ('yh01', 'yzcj02', 'yzycf01', '2026-09-07 09:00', '14', 14, N'无不适', N'宫内孕14周', N'张医生', 'ry01', '2026-10-19', 'dw01', 0)
-insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, yz, yz2, zs, yszd, zdys, zdysid, yyrq, dwid, zt) values ('yh01', 'yzcj03', 'yzycf01', '2026-10-19 09:00', '20', 20, N'偶有头晕', N'宫内孕20周, 轻度贫血', N'张医生', 'ry01', '2026-12-10', 'dw01', 0)
+insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, yz, yz2, zs, yszd, zdys, zdysid, yyrq, dwid, zt) values ('yh01', 'yzcj01', 'yzycf01', '2025-08-10 09:00', '10', 10, N'无不适', N'宫内早孕', N'张医生', 'ry01', '2025-09-07', 'dw01', 0)
+insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, yz, yz2, zs, yszd, zdys, zdysid, yyrq, dwid, zt) values ('yh01', 'yzcj02', 'yzycf01', '2025-09-07 09:00', '14', 14, N'无不适', N'宫内孕14周', N'张医生', 'ry01', '2025-10-19', 'dw01', 0)
+insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, yz, yz2, zs, yszd, zdys, zdysid, yyrq, dwid, zt) values ('yh01', 'yzcj03', 'yzycf01', '2025-10-19 09:00', '20', 20, N'偶有头晕', N'宫内孕20周, 轻度贫血', N'张医生', 'ry01', '2025-12-10', 'dw01', 0)
 insert into sj_ycf_cqjc_teqk (yhid, sjid, dyb, dybid, ycfid, tfw, tx, dwid, zt) values ('yh01', 'yzte03', 'sj_ycf_cqjc', 'yzcj03', 'yzycf01', N'头位', '148', 'dw01', 0)
-insert into sj_ycf_gwycf (yhid, gwycfid, ycfid, gwjb, gwjdrq, gwjdys, dwid, gldwid, zt) values ('yh01', 'yzgw01', 'yzycf01', N'黄色', '2026-10-19 09:30', N'张医生', 'dw01', 'dw01', 0)
-insert into sj_ycf_gwycf_gwys (yhid, sjid, gwycfid, fxrq, fxyz, gwys, gwlb, zdys, zdysid, dwid, zt) values ('yh01', 'yzgy01', 'yzgw01', '2026-10-19 09:30', '20', N'轻度贫血(血红蛋白100-109g/L)', N'黄色', N'张医生', 'ry01', 'dw01', 0)
-insert into sj_ycf_gwycf_gwys (yhid, sjid, gwycfid, fxrq, fxyz, gwys, gwlb, zdys, zdysid, dwid, zt) values ('yh01', 'yzgy02', 'yzgw01', '2026-12-12 08:30', '27+5', N'中度贫血(血红蛋白70-99g/L)', N'橙色', N'张医生', 'ry01', 'dw01', 0)
+insert into sj_ycf_gwycf (yhid, gwycfid, ycfid, gwjb, gwjdrq, gwjdys, dwid, gldwid, zt) values ('yh01', 'yzgw01', 'yzycf01', N'黄色', '2025-10-19 09:30', N'张医生', 'dw01', 'dw01', 0)
+insert into sj_ycf_gwycf_gwys (yhid, gwycfysid, gwycfid, fxrq, fxyz, gwys, gwlb, zdys, zdysid, dwid, zt) values ('yh01', 'yzgy01', 'yzgw01', '2025-10-19 09:30', '20', N'轻度贫血(血红蛋白100-109g/L)', N'黄色', N'张医生', 'ry01', 'dw01', 0)
+insert into sj_ycf_gwycf_gwys (yhid, gwycfysid, gwycfid, fxrq, fxyz, gwys, gwlb, zdys, zdysid, dwid, zt) values ('yh01', 'yzgy02', 'yzgw01', '2025-12-12 08:30', '27+5', N'中度贫血(血红蛋白70-99g/L)', N'橙色', N'张医生', 'ry01', 'dw01', 0)
 insert into sj_ycf_jbqk (yhid, ycfid, ar_xm, ar_nl, ar_lxdh) values ('yh01', 'yzycf01', N'李强', 33, '13800000002')
-insert into sj_sign_img (yhid, sjid, daid, dyb, dybid, fwdm, txsm, fwrq, cjr, last_modified) values ('yh01', 'yzqm01', 'yzycf01', 'sj_ycf_jbzl', 'yzycf01', 'mzbl_jbzl', 'http://127.0.0.1:8080/Photo/SIGN/yzqm01.png', '2026-07-20', N'张医生', '2026-07-20 10:00')
+insert into sj_sign_img (yhid, sjid, daid, dyb, dybid, fwdm, txsm, fwrq, cjr, last_modified) values ('yh01', 'yzqm01', 'yzycf01', 'sj_ycf_jbzl', 'yzycf01', 'mzbl_jbzl', 'http://127.0.0.1:8080/Photo/SIGN/yzqm01.png', '2025-07-20', N'张医生', '2025-07-20 10:00')
 GO
 -- 王丽的上一次妊娠(2022): 档案、住院、分娩、产程、新生儿及其 Apgar 评分
 insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, csrq, nl, sfz_hm, ycfbh, mcyj, jdrq, dwid, ckdj, ckdj_fmrq, ja, zt)

@@ -22,6 +22,7 @@ namespace WebHost
             string exeDir = AppDomain.CurrentDomain.BaseDirectory;
             string siteDir = Path.GetFullPath(args.Length > 1 ? args[1] : Path.Combine(exeDir, ".."));
             var runner = (Runner)ApplicationHost.CreateApplicationHost(typeof(Runner), "/", siteDir);
+            runner.Port = port;
 
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -35,7 +36,7 @@ namespace WebHost
                 try { ctx = listener.GetContext(); } catch { break; }
                 System.Threading.ThreadPool.QueueUserWorkItem(_ =>
                 {
-                    try { Handle(runner, ctx, port); }
+                    try { Handle(runner, ctx); }
                     catch (Exception ex)
                     {
                         Console.Error.WriteLine(ex);
@@ -46,7 +47,7 @@ namespace WebHost
             return 0;
         }
 
-        static void Handle(Runner runner, HttpListenerContext ctx, int port)
+        static void Handle(Runner runner, HttpListenerContext ctx)
         {
             var req = ctx.Request;
             byte[] body;
@@ -60,7 +61,7 @@ namespace WebHost
             string path = Uri.UnescapeDataString(q < 0 ? raw : raw.Substring(0, q));
             string query = q < 0 ? "" : raw.Substring(q + 1);
 
-            var res = runner.Process(req.HttpMethod, path, query, req.ContentType, body, port);
+            var res = runner.Process(req.HttpMethod, path, query, req.ContentType, body);
 
             var resp = ctx.Response;
             resp.StatusCode = res.Status;
@@ -93,9 +94,12 @@ namespace WebHost
     {
         public override object InitializeLifetimeService() { return null; }
 
-        public RunResult Process(string verb, string path, string query, string contentType, byte[] body, int port = 80)
+        // The listener's port, for the URLs the site builds (Request.Url); 80 when unset.
+        public int Port = 80;
+
+        public RunResult Process(string verb, string path, string query, string contentType, byte[] body)
         {
-            var wr = new Request(verb, path, query, contentType, body, port);
+            var wr = new Request(verb, path, query, contentType, body, Port);
             HttpRuntime.ProcessRequest(wr);
             wr.Done.WaitOne(TimeSpan.FromMinutes(5));
             return new RunResult { Status = wr.Status, Headers = wr.Headers.ToArray(), Body = wr.Output.ToArray() };
@@ -119,11 +123,11 @@ namespace WebHost
             this.path = "/" + path.TrimStart('/'); this.port = port;
         }
 
-        // the whole path is the file's (SimpleWorkerRequest takes what follows its first '/' as path info),
-        // so that files under the site (e.g. Photo/…) are served; the port is the listener's, as in Request.Url
+        // The whole path is the file's (SimpleWorkerRequest would take what follows its first segment as path info).
         public override string GetUriPath() { return path; }
         public override string GetFilePath() { return path; }
         public override string GetPathInfo() { return ""; }
+        public override string GetFilePathTranslated() { return Path.Combine(HttpRuntime.AppDomainAppPath, path.TrimStart('/')); }
         public override int GetLocalPort() { return port; }
 
         public override string GetHttpVerbName() { return verb; }

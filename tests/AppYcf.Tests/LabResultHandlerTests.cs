@@ -74,7 +74,7 @@ namespace AppYcf.Tests
         public void ResultsSetTheScreeningFieldsAndTheRiskOfTheNewestRatios()
         {
             // visit yzjz03's results: HIV positive twice over, TP negative, AFP with a high trisomy-21 and a low NTD risk
-            ArrayList sql = new ArrayList { new SqlItem("insert into sj_fybj_yzjl_hyjc (yhid, hyid, jzid, yzid, dwid, zxsj, last_modified, zt) values ('yh01', 'hy9', 'yzjz03', 'yz001', 'dw01', '2026-12-14 09:00', '2026-12-14 11:00', 0)") };
+            ArrayList sql = new ArrayList { new SqlItem("insert into sj_fybj_yzjl_hyjc (yhid, hyid, jzid, yzid, dwid, zxsj, last_modified, zt) values ('yh01', 'hy9', 'yzjz03', 'yz001', 'dw01', '2025-12-14 09:00', '2025-12-14 11:00', 0)") };
             foreach (string item in new[] { "'a','HIV','阳性(+)'", "'b','HIV','阳性(+)'", "'c','TPPA','阴性'", "'d','AFP','2.8'", "'e','21三体风险','1:200'", "'f','NTD风险','1.2'" })
             {
                 sql.Add(new SqlItem("insert into sj_fybj_yzjl_hyjc_mx (yhid, hyid, jzid, yzid, dwid, zt, xmmc, sjid, ywsx, jg) values ('yh01', 'hy9', 'yzjz03', 'yz001', 'dw01', 0, 'x', " + item + ")"));
@@ -83,7 +83,7 @@ namespace AppYcf.Tests
 
             LabResultHandler.hyjgLoad(CaseFileRepository.GetModel("yh01", "yzycf01"), bLoginCzy.LoadCzy("czy01", null), null);
 
-            Assert.Equal("1|阳性(+)|1|阴性|2026-12-14 08:30:00.000|28", Single("select sbsc || '|' || sbsc_hiv_jg || '|' || sbsc_hiv_yxqz || '|' || sbsc_tp_jg || '|' || sbsc_scrq || '|' || sbsc_yz from sj_ycf_jbzl where ycfid='yzycf01'"));
+            Assert.Equal("1|阳性(+)|1|阴性|2025-12-14 08:30:00.000|28", Single("select sbsc || '|' || sbsc_hiv_jg || '|' || sbsc_hiv_yxqz || '|' || sbsc_tp_jg || '|' || sbsc_scrq || '|' || sbsc_yz from sj_ycf_jbzl where ycfid='yzycf01'"));
             Assert.Equal("高风险|低风险|高风险|AFP", Single("select fxl_21_jg || '|' || fxl_ntd_jg || '|' || scjg || '|' || scxm from sj_ycf_cscz where jzid='yzjz03'"));
         }
     }

@@ -46,7 +46,7 @@ namespace AppYcf.Tests
             Assert.Equal(new[] { "化验", "影像" }, groups.Select(g => (string)g["title"]));
             JToken ogtt = groups[0]["children"].Single(c => (string)c["key"] == "yz004");
             Assert.Equal(new[] { "4.6", "10.6", "7.9" }, ogtt["itemList"].Select(i => (string)i["jg"]));
-            JToken bc = groups[1]["children"].Single();
+            JToken bc = groups[1]["children"].Single(c => (string)c["key"] == "yz003");
             Assert.Equal("yzyx04", (string)bc["itemList"][0]["yxid"]);
             Assert.EndsWith("/Photo/YXJC/yzyxf04.png", (string)bc["itemList"][0]["fileList"][0]["url"]);
         }
@@ -78,8 +78,8 @@ namespace AppYcf.Tests
             // the visit classes' call; an existing order needs no request (a new one reads its "process")
             var controller = new OrderRecordController(null, DataAccess.bLoginCzy.LoadCzy("czy01", null));
 
-            List<OrderRecord> orders = controller.yzjlSave("yzjz01", "2612100001",
-                "[{\"key\":\"yzyz02\",\"yzid\":\"yz005\",\"sl\":2},{\"key\":\"yzyz03\",\"yzid\":\"yz004\",\"sl\":3}]", "2026-12-10 10:00", out List<OrderRecord> old);
+            List<OrderRecord> orders = controller.yzjlSave("yzjz01", "2512100001",
+                "[{\"key\":\"yzyz02\",\"yzid\":\"yz005\",\"sl\":2},{\"key\":\"yzyz03\",\"yzid\":\"yz004\",\"sl\":3}]", "2025-12-10 10:00", out List<OrderRecord> old);
 
             Assert.Equal("yzyz02|2|待执行", string.Join(",", orders.Select(o => o.sjid + "|" + o.sl + "|" + o.process)));
             Assert.Equal("yzyz02", old.Single().sjid);
@@ -96,7 +96,7 @@ namespace AppYcf.Tests
         [Fact]
         public void ResultEntryUpdatesAndAddsItemsAndCompletesTheOrder()
         {
-            JObject result = Post("yzjlSaveCallback", "czyid=czy01", "sjid=yzyz06", "zxysid=ry02", "shysid=ry01", "shsj=2026-12-11 09:00",
+            JObject result = Post("yzjlSaveCallback", "czyid=czy01", "sjid=yzyz06", "zxysid=ry02", "shysid=ry01", "shsj=2025-12-11 09:00",
                 "list=[{\"key\":\"yzmx61\",\"jg\":\"1.30\",\"pj\":\"\",\"xh\":1},{\"key\":\"tempxm023\",\"jg\":\"1:5000\",\"pj\":\"\",\"xh\":3}]");
 
             Assert.Equal("数据提交成功", (string)result["msg"]);
@@ -163,7 +163,7 @@ namespace AppYcf.Tests
         {
             JObject data = (JObject)Call("sqdPrintView", "czyid=czy01&datatype=影像&sjid=yzyz04&dyb=sj_fybj_yzjl")["data"];
 
-            Assert.Equal("(孕27周3天)LMP：2026-06-01；孕期经过顺利", (string)data["zztz"]);
+            Assert.Equal("(孕27周3天)LMP：2025-06-01；孕期经过顺利", (string)data["zztz"]);
             Assert.Equal(new[] { "检查地点：B超室(门诊二楼)", "请适度憋尿", "检查时带好就诊卡" }, data["wxts"].Select(t => (string)t));
         }
 
@@ -201,7 +201,7 @@ namespace AppYcf.Tests
             Assert.Equal("王丽|12", row["xm"] + "|" + row["ry_bch"]);
             Assert.Equal(2, (int)row["dzxyz"]);
             Assert.Equal("yzzd01", (string)init["activeKey"]);
-            Assert.Equal("Z2026001", (string)init["dataSource"][0]["ry_zyh"]);
+            Assert.Equal("Z2025001", (string)init["dataSource"][0]["ry_zyh"]);
             Assert.Equal(new[] { "yzyz11", "yzyz12" }, init["dataSource"][0]["dataSource"].Select(o => (string)o["sjid"]));
             Assert.Equal(2, children.Count);
         }
@@ -211,11 +211,11 @@ namespace AppYcf.Tests
         {
             // a second diagnosis of 王丽 on the ward, its visit and two open orders
             DbHelper.ExecuteSqlTran(new System.Collections.ArrayList {
-                new SqlItem("insert into sj_ycf_ck_yszd (yhid, zdid, ckid, grid, dwid, zdrq, yz, yz_zx, zt) values ('yh01', 'yzzd02', 'yzck01', 'yzgr01', 'dw01', '2026-12-13', 1, 0, 0)"),
+                new SqlItem("insert into sj_ycf_ck_yszd (yhid, zdid, ckid, grid, dwid, zdrq, yz, yz_zx, zt) values ('yh01', 'yzzd02', 'yzck01', 'yzgr01', 'dw01', '2025-12-13', 1, 0, 0)"),
                 new SqlItem("insert into sj_fybj_jzjl (yhid, jzid, dyb, dybid, grid, jzksid, dwid, zt) values ('yh01', 'yzjz04', 'sj_ycf_ck_yszd', 'yzzd02', 'yzgr01', 'ks01', 'dw01', 0)"),
                 new SqlItem("insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, process, yz_zxqr, dwid, zt) values ('yh01', 'yzyz21', 'yzjz04', 'yz005', '待执行', 0, 'dw01', 0)"),
                 new SqlItem("insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, process, yz_zxqr, dwid, zt) values ('yh01', 'yzyz22', 'yzjz04', 'yz003', '待执行', 0, 'dw01', 0)") });
-            const string checks = "&hdsj=2026-12-13 09:05&shrid=ry02&fhrid=ry01";
+            const string checks = "&hdsj=2025-12-13 09:05&shrid=ry02&fhrid=ry01";
 
             Assert.Equal("数据处理完成", (string)Call("yzzxSaveCallBack", "czyid=czy02&sjid=yzyz21" + checks)["msg"]);
             Assert.Equal("False", Single("select yz_zx from sj_ycf_ck_yszd where zdid='yzzd02'"));

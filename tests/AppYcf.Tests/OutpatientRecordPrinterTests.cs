@@ -5,7 +5,7 @@ using Xunit;
 
 namespace AppYcf.Tests
 {
-    /// <summary>王丽's record yzycf01 (db/5_orders.sql): three prenatal checks, a high-risk case, an earlier delivery (yzck00); czy51 works at unit dw5101.</summary>
+    /// <summary>王丽's record yzycf01 (db/5_orders.sql): three prenatal checks, a high-risk case, an earlier delivery (yzck00); czy71 works at unit dw5101.</summary>
     public class OutpatientRecordPrinterTests : IClassFixture<Site>
     {
         private readonly Site _site;
@@ -30,7 +30,7 @@ namespace AppYcf.Tests
             JToken ycs = data["mzbl_jbzl"]["ycs"].Single();
             Assert.Equal("YCF2022001|王丽之子,|3300,|√,", ycs["ycfbh"] + "|" + ycs["xse_xm"] + "|" + ycs["xse_tz"] + "|" + ycs["xse_csjj"]);
             Assert.Equal(3, data["mzbl_fzjl"].Count());
-            Assert.Equal(new[] { "初次|2026-10-19", "第2次|2026-12-12" }, data["mzbl_fxpg"].Select(f => f["xh"] + "|" + f["fxrq"]));
+            Assert.Equal(new[] { "初次|2025-10-19", "第2次|2025-12-12" }, data["mzbl_fxpg"].Select(f => f["xh"] + "|" + f["fxrq"]));
             Assert.Equal("中度贫血(血红蛋白70-99g/L)", (string)data["mzbl_fxgz"]);
             Assert.EndsWith("yzqm01.png", (string)data["signObj"]["mzbl_jbzl"]["sign"]);
             Assert.Equal("", (string)data["signObj"]["mzbl_fzjl"]["sign"]);
@@ -39,7 +39,7 @@ namespace AppYcf.Tests
         [Fact]
         public void OutpatientUnitPrintsVisitDeliveryAndHealthRecordParts()
         {
-            JObject data = (JObject)Print("mzblLoadPri", "czy51", "type=mzbl_dasy,mzys_fzjl,ckbl_fmdj,jkda_ycf_fzjl&jzid=yzjz01&ckid=yzck00")["data"];
+            JObject data = (JObject)Print("mzblLoadPri", "czy71", "type=mzbl_dasy,mzys_fzjl,ckbl_fmdj,jkda_ycf_fzjl&jzid=yzjz01&ckid=yzck00")["data"];
 
             Assert.Equal("青秀区|K0001|sj_ycf_jbzl", data["xian"] + "|" + data["kh"] + "|" + data["mzys_fzjl"]["dyb"]);
             JObject fmdj = (JObject)data["fmdj"];
