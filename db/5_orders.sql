@@ -288,9 +288,10 @@ insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, yz, yz2, zs, yszd, zdys, zdysi
 insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, yz, yz2, zs, yszd, zdys, zdysid, yyrq, dwid, zt) values ('yh01', 'yzcj02', 'yzycf01', '2025-09-07 09:00', '14', 14, N'无不适', N'宫内孕14周', N'张医生', 'ry01', '2025-10-19', 'dw01', 0)
 insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, yz, yz2, zs, yszd, zdys, zdysid, yyrq, dwid, zt) values ('yh01', 'yzcj03', 'yzycf01', '2025-10-19 09:00', '20', 20, N'偶有头晕', N'宫内孕20周, 轻度贫血', N'张医生', 'ry01', '2025-12-10', 'dw01', 0)
 insert into sj_ycf_cqjc_teqk (yhid, sjid, dyb, dybid, ycfid, tfw, tx, dwid, zt) values ('yh01', 'yzte03', 'sj_ycf_cqjc', 'yzcj03', 'yzycf01', N'头位', '148', 'dw01', 0)
-insert into sj_ycf_gwycf (yhid, gwycfid, ycfid, gwjb, gwjdrq, gwjdys, dwid, gldwid, zt) values ('yh01', 'yzgw01', 'yzycf01', N'黄色', '2025-10-19 09:30', N'张医生', 'dw01', 'dw01', 0)
-insert into sj_ycf_gwycf_gwys (yhid, gwycfysid, gwycfid, fxrq, fxyz, gwys, gwlb, zdys, zdysid, dwid, zt) values ('yh01', 'yzgy01', 'yzgw01', '2025-10-19 09:30', '20', N'轻度贫血(血红蛋白100-109g/L)', N'黄色', N'张医生', 'ry01', 'dw01', 0)
-insert into sj_ycf_gwycf_gwys (yhid, gwycfysid, gwycfid, fxrq, fxyz, gwys, gwlb, zdys, zdysid, dwid, zt) values ('yh01', 'yzgy02', 'yzgw01', '2025-12-12 08:30', '27+5', N'中度贫血(血红蛋白70-99g/L)', N'橙色', N'张医生', 'ry01', 'dw01', 0)
+insert into sj_ycf_gwycf (yhid, gwycfid, ycfid, gwjb, topcolor, gwjdrq, gwjdys, gwjdysid, gwjdyy, gwjdyyid, gwjdyz, yzdw, dwid, gldwid, gldwmc, gwqz, gwja, gwzg, zt)
+values ('yh01', 'yzgw01', 'yzycf01', N'贫血', 'orange', '2025-10-19 09:30', N'张医生', 'ry01', N'妇幼保健院', 'dw01', '20', N'周', 'dw01', 'dw01', N'妇幼保健院', 0, 0, 0, 0)
+insert into sj_ycf_gwycf_gwys (yhid, gwycfysid, gwycfid, fxrq, fxyz, fxyzdw, gwys, gwlb, ysdm, zdys, zdysid, zg, dwid, zt) values ('yh01', 'yzgy01', 'yzgw01', '2025-10-19 09:30', '20', N'周', N'轻度贫血(血红蛋白100-109g/L)', 'yellow', N'贫血', N'张医生', 'ry01', 0, 'dw01', 0)
+insert into sj_ycf_gwycf_gwys (yhid, gwycfysid, gwycfid, fxrq, fxyz, fxyzdw, gwys, gwlb, ysdm, zdys, zdysid, zg, dwid, zt) values ('yh01', 'yzgy02', 'yzgw01', '2025-12-12 08:30', '27+5', N'周', N'中度贫血(血红蛋白70-99g/L)', 'orange', N'贫血', N'张医生', 'ry01', 0, 'dw01', 0)
 insert into sj_ycf_jbqk (yhid, ycfid, ar_xm, ar_nl, ar_lxdh) values ('yh01', 'yzycf01', N'李强', 33, '13800000002')
 insert into sj_sign_img (yhid, sjid, daid, dyb, dybid, fwdm, txsm, fwrq, cjr, last_modified) values ('yh01', 'yzqm01', 'yzycf01', 'sj_ycf_jbzl', 'yzycf01', 'mzbl_jbzl', 'http://127.0.0.1:8080/Photo/SIGN/yzqm01.png', '2025-07-20', N'张医生', '2025-07-20 10:00')
 GO

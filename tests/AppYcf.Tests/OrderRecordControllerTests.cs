@@ -68,8 +68,12 @@ namespace AppYcf.Tests
             Assert.Equal("2", Single("select count(*) from sj_fybj_yzjl_hyjc_mx where jzid='yzjz03'"));
             Assert.Equal("宫内妊娠", Single("select yxjl from sj_fybj_yzjl_yxjc where jzid='yzjz03' and img=1"));
             Assert.Contains("/Photo/YXJC/", Single("select img from sj_fybj_yzjl_yxjc_yx where jzid='yzjz03'"));
-            // hyjgLoad: the positive HIV result is the case file's first screening, at the visit's date and week
+            Assert.Equal(new[] { "传染病筛查", "产科B超" }, _site.Posted("api/OpenIFS/MessageInfoSend", 2).Select(p => (string)p["form"]["yzmc"]).OrderBy(m => m == "产科B超"));
+            // hyjgLoad: the positive HIV result is the case file's first screening, at the visit's date and week, and the
+            // high-risk analysis adds it to the record's open case
             Assert.Equal("1|阳性(+)|阴性|28", Single("select sbsc || '|' || sbsc_hiv_jg || '|' || sbsc_tp_jg || '|' || sbsc_yz from sj_ycf_jbzl where ycfid='yzycf01'"));
+            Assert.Equal("purple|28", Single("select gwlb || '|' || fxyz from sj_ycf_gwycf_gwys where gwycfid='yzgw01' and gwys='艾滋病病毒感染'"));
+            Assert.Equal("purple", Single("select topcolor from sj_ycf_gwycf where gwycfid='yzgw01'"));
         }
 
         [Fact]
