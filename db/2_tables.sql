@@ -120,6 +120,8 @@ create table dm_xtgl_ylfwxm (
     yhid varchar(50) not null,
     dm varchar(50) not null,
     mc nvarchar(max),
+    bhlr bit,
+    zt int,
     primary key (yhid, dm)
 )
 GO
@@ -132,7 +134,9 @@ create table dm_xtgl_yzdm (
     jcdd nvarchar(max),
     mc nvarchar(max),
     yzfl nvarchar(max),
+    bbfl nvarchar(max),
     dwid varchar(50),
+    jcbw nvarchar(max),
     zt int,
     primary key (yhid, yzid)
 )
@@ -141,10 +145,17 @@ GO
 -- OrderCatalogItemDetail
 create table dm_xtgl_yzdm_mx (
     yhid varchar(50) not null,
-    mxid varchar(50) not null,
+    xmid varchar(50) not null,
     yzid varchar(50) not null,
     xmmc nvarchar(max),
-    primary key (yhid, mxid, yzid)
+    ckbz nvarchar(max),
+    dw nvarchar(max),
+    dyb nvarchar(max),
+    dybid varchar(50),
+    xh int,
+    ywsx nvarchar(max),
+    zt int,
+    primary key (yhid, xmid, yzid)
 )
 GO
 
@@ -822,8 +833,15 @@ GO
 -- PrescriptionRecord
 create table sj_fybj_yzjl_cfd (
     yhid varchar(50) not null,
-    sjid varchar(50) not null,
-    primary key (yhid, sjid)
+    cfid varchar(50) not null,
+    cfdh nvarchar(max),
+    cfrq datetime,
+    cflx nvarchar(max),
+    cfys nvarchar(max),
+    jzid varchar(50),
+    zd nvarchar(max),
+    zt int,
+    primary key (yhid, cfid)
 )
 GO
 
@@ -831,6 +849,13 @@ GO
 create table sj_fybj_yzjl_cfd_mx (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    cfid varchar(50),
+    dw nvarchar(max),
+    gg nvarchar(max),
+    sl decimal(18,4),
+    yfyl nvarchar(max),
+    yplx nvarchar(max),
+    ypmc nvarchar(max),
     primary key (yhid, sjid)
 )
 GO
@@ -1051,6 +1076,10 @@ create table sj_photo_yzjl (
     yhid varchar(50) not null,
     tjbmc varchar(50) not null,
     tjid varchar(50) not null,
+    bz nvarchar(max),
+    dwid varchar(50),
+    img nvarchar(max),
+    last_modified datetime,
     primary key (yhid, tjbmc, tjid)
 )
 GO
@@ -1062,6 +1091,11 @@ create table sj_sign_img (
     cjr nvarchar(max),
     fwrq nvarchar(max),
     txsm nvarchar(max),
+    daid varchar(50),
+    dyb nvarchar(max),
+    dybid varchar(50),
+    fwdm nvarchar(max),
+    last_modified datetime,
     primary key (yhid, sjid)
 )
 GO
@@ -2328,6 +2362,10 @@ GO
 create table sj_ycf_ck_xsedj_aspf (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    etid varchar(50),
+    pfsd nvarchar(max),
+    pfsj datetime,
+    zf int,
     primary key (yhid, sjid)
 )
 GO

@@ -3,7 +3,7 @@
 // "create procedure p @a type, … as <body>" or "create function [dbo.]f(@a type, …) returns … as begin return (<select>) end"
 // (or, a function returning a table, "… returns table as return (<select>)")
 // is stored in the table sqlserverstub_routines of the database.
-//   exec p 'x', 2, null, @v   runs the body with its parameters bound to those values (a date in the culture's format as 'yyyy-MM-dd HH:mm:ss'). The body is a list of statements
+//   exec p 'x', 2, null, @v   runs the body with its parameters bound to those values (a date in the culture's format as 'yyyy-MM-dd HH:mm:ss.000'). The body is a list of statements
 //                             separated by ';', with "declare @v type [= e]", "set @v = e" and
 //                             "if <cond> begin … end [else begin … end | else if …]"; each select gives one result set;
 //                             "exec(<expression>)" runs the text the expression gives as statements of the body.
@@ -310,8 +310,10 @@ namespace SqlServerStub
             {
                 if (FirstWord(stmt) == "select" || FirstWord(stmt) == "with")
                 {
+                    // filled as a data adapter fills (no keys): DataTable.Load would take the key columns of the
+                    // tables joined and merge the rows that share them
                     var dt = new DataTable();
-                    using (var rd = cmd.ExecuteReader()) dt.Load(rd);
+                    using (var adapter = new SqliteDataAdapter(cmd)) adapter.Fill(dt);
                     results.Add(dt);
                 }
                 else cmd.ExecuteNonQuery();
