@@ -99,6 +99,15 @@ namespace AppYcf.Tests
         }
 
         [Fact]
+        public void TheCheckFormOffersTodaysMeasureAndTheRemindersOfTheWeek()
+        {
+            JObject form = (JObject)Call("cqjcInit", "ycfid=pn01&grid=pg01&jzid=jz0201&jzkh=mz101")["data"];
+            Assert.Equal("cl0102|59|p101", form["tgcl"]["clid"] + "|" + form["tgcl"]["tgjc_tz"] + "|" + form["editObj"]["patientid"]);
+            Assert.Equal("孕20周正常妊娠医疗保健|☆胎儿系统超声筛查(20-24周)|☆血常规、尿常规", form["yszd"]["yszd"] + "|" + ((string)form["yszd"]["bjzd"]).Trim().Replace(Environment.NewLine, "|"));
+            Assert.Equal("孕16周正常妊娠医疗保健", (string)Call("cqjcInit", "ycfid=pn02&sjid=cq0201&jzid=jz0201")["data"]["yszd"]["yszd"]);
+        }
+
+        [Fact]
         public void TheRegisterAndTheAppointmentsOfADay()
         {
             JObject register = Call("mzdjbSearch", "cqjcStatus=&sfz_hm=450103199507200048&jcrq=" + Day(-14) + "," + Day(-14));
