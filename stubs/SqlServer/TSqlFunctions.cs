@@ -4,7 +4,7 @@
 //   cast(x as date|datetime)   dateadd(part, n, d)   datediff(part, a, b)   datepart(part, d)   year/month/day(d)
 //   left(s, n)   right(s, n)   charindex(a, b[, start])   substring(s, a, b)   concat(a, b, …)
 // and  a + b  joining strings (where an operand is a string literal, a string function or isnull(x, 'text'), or beside another ||) → a || b;
-// date literals written in the culture's format ('2026/12/14 5:25:34') → 'yyyy-MM-dd HH:mm:ss'; "with (nolock)" dropped.
+// date literals written in the culture's format ('2026/12/14 5:25:34') → 'yyyy-MM-dd HH:mm:ss.000' (as a bound value); "with (nolock)" dropped.
 // Dates are text "yyyy-MM-dd HH:mm:ss.fff", as the command binds them and getdate() gives.
 using System;
 using System.Collections.Generic;
@@ -307,14 +307,14 @@ namespace SqlServerStub
             }
         }
 
-        /// <summary>A literal '2026/12/14 5:25:34' as '2026-12-14 05:25:34'; other literals as they are (also exec's arguments).</summary>
+        /// <summary>A literal '2026/12/14 5:25:34' as '2026-12-14 05:25:34.000'; other literals as they are (also exec's arguments).</summary>
         internal static string NormalizeDate(string literal)
         {
             Match m = CultureDate.Match(literal);
             if (!m.Success) return literal;
             string d = m.Groups[1].Value + "-" + m.Groups[2].Value.PadLeft(2, '0') + "-" + m.Groups[3].Value.PadLeft(2, '0');
             if (m.Groups[4].Success)
-                d += " " + m.Groups[4].Value.PadLeft(2, '0') + ":" + m.Groups[5].Value + ":" + (m.Groups[6].Success ? m.Groups[6].Value : "00");
+                d += " " + m.Groups[4].Value.PadLeft(2, '0') + ":" + m.Groups[5].Value + ":" + (m.Groups[6].Success ? m.Groups[6].Value : "00") + ".000";
             return "'" + d + "'";
         }
     }
