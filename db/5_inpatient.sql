@@ -181,7 +181,9 @@ begin
     where rydj.yhid = @yhid and rydj.ckid = @ckid
 end
 else if @type = 'ckbl_hlpg'
+begin
     select * from sj_ycf_ck_hlpg where yhid = @yhid and ckid = @ckid and zt = 0 order by pgrq desc
+end
 else if @type = 'ckbl_fxpg'
 begin
     select N'自理能力' as pgmc, bi_pgrq as pgrq, bi_pgzf as pgzf, bi_pgdj as pgdj, bi_pgys as pgys from sj_ycf_ck_pgb_bi where yhid = @yhid and ckid = @ckid and pgid = @pgid and zt = 0
@@ -192,15 +194,25 @@ begin
     union all select N'疼痛', tt_pgrq, tt_pgzf, tt_pgdj, tt_pgys from sj_ycf_ck_pgb_tt where yhid = @yhid and ckid = @ckid and pgid = @pgid and zt = 0
 end
 else if @type = 'ckbl_hljh'
+begin
     select * from sj_ycf_ck_hljh where yhid = @yhid and ckid = @ckid and zt = 0 order by jhrq desc
+end
 else if @type = 'ckbl_hlcf'
+begin
     select * from sj_ycf_ck_hlcf where yhid = @yhid and ckid = @ckid and zt = 0 order by cfsj desc
+end
 else if @type = 'ckbl_hljl'
+begin
     select * from sj_ycf_ck_hljl where yhid = @yhid and ckid = @ckid and zt = 0 order by hlsj desc
+end
 else if @type = 'ckbl_yszd'
+begin
     select * from sj_ycf_ck_yszd where yhid = @yhid and ckid = @ckid and zt = 0 order by zdrq desc
+end
 else if @type = 'ckbl_ccjl'
+begin
     select * from sj_ycf_ck_ccjl where yhid = @yhid and ckid = @ckid and zt = 0 order by kssj asc
+end
 else if @type = 'ckbl_fmdj'
 begin
     select fmdj.*, grxx.xm, rydj.ry_zyh, rydj.ry_bch, grxx.ycs_yc, grxx.ycs_cc, dbo.fun_ycf_getgwys(rydj.daid) as gwys
@@ -210,17 +222,27 @@ begin
     where fmdj.yhid = @yhid and fmdj.ckid = @ckid and fmdj.zt = 0
 end
 else if @type = 'ckbl_chfs'
+begin
     select * from sj_ycf_chfs_cffs where yhid = @yhid and ckid = @ckid and zt = 0 order by sfrq asc
+end
 else if @type = 'ckbl_sshcd'
+begin
     select * from sj_ycf_ck_sshcd where yhid = @yhid and ckid = @ckid and zt = 0 order by ssrq asc
+end
 else if @type = 'ckbl_twt'
+begin
     select distinct convert(varchar(10), hlsj, 120) as hlsj from sj_ycf_ck_hljl where yhid = @yhid and ckid = @ckid and zt = 0 order by hlsj asc
+end
 else if @type = 'ckbl_cct'
+begin
     select ccid, ccmc, kssj as inspectTime, gk_dx as gjkd, gg as ttxj, xy1 as systolicPressure, xy2 as diastolicPressure, gsjxsj as contractionsTime,
         gscxsj as contractionsTimes, gcjcz as processRecord, jlr as autograph
     from sj_ycf_ck_ccjl where yhid = @yhid and ckid = @ckid and zt = 0 order by kssj asc
+end
 else
+begin
     select ckid from sj_ycf_ck_rydj where 1 = 0
+end
 GO
 -- 产房(ks_cf), 病区二病区的病床; 权限: 张医生(czy01)与李护士(czy02)
 insert into dm_xtgl_dwdm_bmks (ksid, yhid, dwid, mc) values ('ks_cf', 'yh01', 'dw01', N'产房')
@@ -370,4 +392,15 @@ insert into sj_ycf_ck_ccjl_jjjl (yhid, jjid, ckid, grid, dwid, dyb, dybid, dybsm
 insert into sj_ycf_ck_ccjl_jjjl (yhid, jjid, ckid, grid, dwid, dyb, dybid, dybsm, tbsj, tbhs, tbhsid, tbksid, tbksmc, jsksid, jsksmc, xdbl, jsqz, jsr, jsrid, jsjs, zt, last_modified)
     values ('yh01', 'jj_zy3', 'ck_zy2', 'gr_zy2', 'dw01', 'sj_ycf_ck_ccjl', 'cc_zy21', N'病房转待产室', dateadd(minute, -2100, getdate()), N'李护士', 'ry02', 'ks_bq', N'产科病区',
         'ks_cf', N'产房', N'是', 1, N'张医生', 'ry01', dateadd(minute, -2090, getdate()), 0, getdate())
+GO
+-- 青秀区产后访视由本院负责
+insert into dm_xtgl_xzdq_pqyy (yhid, dqid, dwid, pqyylb, xzdqid, zt) values ('yh01', 'pq_zy1', 'dw01', '1', '450103', 0)
+GO
+update sj_ycf_ck_rydj set zl_fxpg = 0, dd_fxpg = 0, dg_fxpg = 0, tt_fxpg = 0, vte_fxpg = 0, yc_fxpg = 0 where ckid in ('ck_zy1', 'ck_zy2', 'ck_zy3', 'ck_zy4', 'ck_zy5')
+-- 韦红已做护理评估, 尚无诊断
+update sj_ycf_ck_rydj set hlpg = 1 where ckid = 'ck_zy5'
+GO
+-- 周丽之子一的阿普加评分
+insert into sj_ycf_ck_xsedj_aspf (yhid, sjid, etid, pfsd, pfsj, zf) values ('yh01', 'as_zy21', 'et_zy21', N'1分钟', dateadd(minute, -1591, getdate()), 9)
+insert into sj_ycf_ck_xsedj_aspf (yhid, sjid, etid, pfsd, pfsj, zf) values ('yh01', 'as_zy22', 'et_zy21', N'5分钟', dateadd(minute, -1587, getdate()), 10)
 GO

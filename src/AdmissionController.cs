@@ -306,7 +306,8 @@ namespace AppYcf
                         }
                     }
 
-                    //核对入院信息
+                    //核对入院信息(已有接收办理的消息时不再核对)
+                    if (String.IsNullOrEmpty(strMsg))
                     if (string.IsNullOrEmpty(_ryjl.ry_zd))
                     {
                         strMsg = "入院诊断不能为空";

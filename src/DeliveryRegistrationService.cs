@@ -610,18 +610,18 @@ namespace AppYcf
                         {
                             _cssj = _cssj + model.cssj.ToString("yyyy年MM月dd日 HH时mm分") + "/";
                             _xb = _xb + model.xb + "/";
-                            _sc = _sc + model.sc.ToString() + "/";
+                            _sc = _sc + model.sc?.ToString() + "/";
                             _tz = _tz + model.tz.ToString() + "/";
-                            _aspf1 = _aspf1 + model.aspf_1.ToString() + "/";
-                            _aspf5 = _aspf5 + model.aspf_5.ToString() + "/";
-                            _aspf10 = _aspf10 + model.aspf_10.ToString() + "/";
-                            _aspfzf = _aspfzf + model.aspf_zf.ToString() + "/";
+                            _aspf1 = _aspf1 + model.aspf_1?.ToString() + "/";
+                            _aspf5 = _aspf5 + model.aspf_5?.ToString() + "/";
+                            _aspf10 = _aspf10 + model.aspf_10?.ToString() + "/";
+                            _aspfzf = _aspfzf + model.aspf_zf?.ToString() + "/";
                             _xsexz += (model.xsezx ? "有" : "无") + "/";
-                            _kjmjz = _kjmjz + model.kjm.ToString() + "/";
-                            _ygjz = _ygjz + model.ygmyqdb.ToString() + "/";
-                            _qxys = _qxys + model.qxys.ToString() + "/";
-                            _csjj = _csjj + model.csjj.ToString() + "/";
-                            _zz = _zz + model.zz.ToString() + "/";
+                            _kjmjz = _kjmjz + model.kjm?.ToString() + "/";
+                            _ygjz = _ygjz + model.ygmyqdb?.ToString() + "/";
+                            _qxys = _qxys + model.qxys?.ToString() + "/";
+                            _csjj = _csjj + model.csjj?.ToString() + "/";
+                            _zz = _zz + model.zz?.ToString() + "/";
                         }
                         obj.Add("cssj", _cssj.TrimEnd('/'));
                         obj.Add("xb", _xb.TrimEnd('/'));

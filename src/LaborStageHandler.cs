@@ -733,6 +733,8 @@ namespace AppYcf
                             }
 
 
+                            //已有分娩登记的消息时不再核对产程记录
+                            if (string.IsNullOrEmpty(strMsg))
                             if (queryresult.jlsj == eroStandComm.DefaultValue.DefaultValueForNullDate)
                             {
                                 strMsg = "记录时间不能为空";

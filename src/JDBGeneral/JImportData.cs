@@ -24,7 +24,9 @@ namespace JDBGeneral
             string condition = " where 1=1" + where.Replace("''", "'");
             DataSet ds = DbHelper.Query("select * from (select ROW_NUMBER() over(order by " + sidx + " " + sord + ", " + key + ") as rownum, " + fld + " from " + tbl + condition
                 + ") t where rownum between " + ym1 + " and " + ym2 + " order by rownum");
-            ds.Tables.Add(DbHelper.Query("select count(*) from " + tbl + condition).Tables[0].Copy());
+            DataTable total = DbHelper.Query("select count(*) from " + tbl + condition).Tables[0].Copy();
+            total.TableName = "Total";
+            ds.Tables.Add(total);
             return ds;
         }
 
