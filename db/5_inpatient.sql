@@ -261,7 +261,7 @@ insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) select czyid, mkid, czfs from
     union all select 'sj_ycf_ck_fmdj', 'edit' union all select 'sj_ycf_ck_fmdj', 'browse') m
     cross join (select 'czy01' as czyid union all select 'czy02') c
 GO
--- 病人: 刘芳(ck_zy1, 临产, 高危 瘢痕子宫), 周丽(ck_zy2, 昨天双胎顺产, 产后, 各项护理、病历记录), 蒙燕(ck_zy3, 已出院),
+-- 病人: 刘芳(ck_zy1, 临产, 高危 瘢痕子宫), 周丽(ck_zy2, 前天8点入院, 昨天双胎顺产, 产后, 各项护理、病历记录), 蒙燕(ck_zy3, 已出院),
 -- 蓝静(ck_zy4, 三天前单胎分娩, 新生儿未登记), 韦红(ck_zy5, 第一产程, 有待执行医嘱); 都在产科病区(ks_bq), 床位医生张医生, 责任护士李护士
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, ycs_yc, ycs_cc, hkdz_arrdqid, hkdz_dqid, hkdz_dqfhmc, jtzz_arrdqid, jtzz_dqid, jtzz_dqfhmc, jtzz_mx, dwid, zt, last_modified)
     values ('yh01', 'gr_zy1', N'刘芳', N'女', N'居民身份证', '450103199405050026', '1994-05-05', 2, 0, '450000,450100,450103', '450103', N'广西壮族自治区南宁市青秀区',
@@ -302,7 +302,7 @@ insert into sj_ycf_ck_rydj (yhid, ckid, daid, grid, dwid, jzkh, ry_zyh, ryrq, ry
         N'孕39+2周,瘢痕子宫', 'ry01', N'张医生', 'ry02', N'李护士', N'三级', N'二级护理', N'临产', dateadd(day, -275, getdate()), 1, 0, 0, 0, 0, getdate())
 insert into sj_ycf_ck_rydj (yhid, ckid, daid, grid, dwid, jzkh, ry_zyh, ryrq, ryfs, brly, ryksid, ryksmc, ry_bcid, ry_bfh, ry_bch, ry_zd, cwysid, cwys, zrhsid, zrhs,
         bqdj, hljb, process, mcyj, ry_yc_gw, cy, fmdj, fmrq, hlpg, pgid, zdid, tt_fxpg_zf, zt, last_modified)
-    values ('yh01', 'ck_zy2', 'ycf_zy2', 'gr_zy2', 'dw01', 'K_zy2', '204000000012', dateadd(day, -2, getdate()), N'步行', N'门诊', 'ks_bq', N'产科病区', 'bc_zy2', N'二病区', '02',
+    values ('yh01', 'ck_zy2', 'ycf_zy2', 'gr_zy2', 'dw01', 'K_zy2', '204000000012', dateadd(hour, 8, dateadd(day, -2, convert(varchar(10), getdate(), 120))), N'步行', N'门诊', 'ks_bq', N'产科病区', 'bc_zy2', N'二病区', '02',
         N'孕37+2周,双胎妊娠', 'ry01', N'张医生', 'ry02', N'李护士', N'二级', N'一级护理', N'产后', dateadd(day, -262, getdate()), 0, 0, 1, dateadd(minute, -1590, getdate()),
         1, 'pg_zy2', 'zd_zy2', 3, 0, getdate())
 insert into sj_ycf_ck_rydj (yhid, ckid, daid, grid, dwid, ry_zyh, ryrq, ryksid, ryksmc, ry_zd, cwysid, cwys, zrhsid, zrhs, process, cy, cy_rq, fmdj, hlpg, zt, last_modified)
@@ -347,7 +347,7 @@ insert into sj_ycf_ck_xsedj (yhid, etid, ckid, tc, xm, xb, cssj, csyz, tz, sc, a
 insert into sj_ycf_ck_xsedj (yhid, etid, ckid, tc, xm, xb, cssj, csyz, tz, sc, aspf_1, aspf_5, aspf_10, aspf_zf, csjj, xsezx, xsesw, csqx, kjm, ygmyqdb, qxys, zz, zt, last_modified)
     values ('yh01', 'et_zy22', 'ck_zy2', '2', N'周丽之子二', N'女', dateadd(minute, -1590, getdate()), '37+3', 2450, '46', '8', '9', '10', '27', N'活产', 1, 0, 0, N'已接种', N'已接种', N'无', N'否', 0, getdate())
 GO
--- 周丽的护理评估(出血、新生儿、疼痛)、护理计划、查房、护理记录(出入量、导管、新生儿护理)、诊断及其就诊、产后访视、手术核查、过敏史
+-- 周丽的护理评估(出血、新生儿、疼痛)、护理计划、查房、护理记录(入院那天10点的及其后的: 出入量、导管、新生儿护理)、诊断及其就诊、产后访视、手术核查、过敏史
 insert into sj_ycf_ck_hlpg (yhid, pgid, ckid, grid, dwid, pgrq, pgsd, pgys, pgysid, zt, last_modified)
     values ('yh01', 'pg_zy2', 'ck_zy2', 'gr_zy2', 'dw01', dateadd(hour, -25, getdate()), N'产后', N'李护士', 'ry02', 0, getdate())
 insert into sj_ycf_ck_hlpg_chpg (yhid, pgid, ckid, grid, dwid, zgss, ydcx, zt, last_modified) values ('yh01', 'pg_zy2', 'ck_zy2', 'gr_zy2', 'dw01', N'良好', 150, 0, getdate())
@@ -359,7 +359,7 @@ insert into sj_ycf_ck_hljh (yhid, jhid, ckid, grid, dwid, zdid, jhrq, hlwt, hlmb
 insert into sj_ycf_ck_hlcf (yhid, cfid, ckid, grid, dwid, cfsj, cflb, cftm, ldr, ldrid, zt, last_modified)
     values ('yh01', 'cf_zy2', 'ck_zy2', 'gr_zy2', 'dw01', dateadd(hour, -18, getdate()), N'临床护理查房', N'双胎产后护理', N'李护士', 'ry02', 0, getdate())
 insert into sj_ycf_ck_hljl (yhid, hlid, ckid, grid, dwid, hlsj, hlsj_xc, gs, xy1, xy2, tz_tw, tz_mb, tz_hx, hlhs, hlhsid, zt, last_modified)
-    values ('yh01', 'hl_zy21', 'ck_zy2', 'gr_zy2', 'dw01', dateadd(hour, -40, getdate()), dateadd(hour, -36, getdate()), N'规律', 118, 76, 36.5, 80, 18, N'李护士', 'ry02', 0, getdate())
+    values ('yh01', 'hl_zy21', 'ck_zy2', 'gr_zy2', 'dw01', dateadd(hour, 10, dateadd(day, -2, convert(varchar(10), getdate(), 120))), dateadd(hour, -36, getdate()), N'规律', 118, 76, 36.5, 80, 18, N'李护士', 'ry02', 0, getdate())
 insert into sj_ycf_ck_hljl (yhid, hlid, ckid, grid, dwid, hlsj, hlsj_xc, pq, jsqk, xy1, xy2, tz_tw, tz_mb, tz_hx, hlhs, hlhsid, zt, last_modified)
     values ('yh01', 'hl_zy22', 'ck_zy2', 'gr_zy2', 'dw01', dateadd(hour, -20, getdate()), dateadd(hour, -16, getdate()), N'已', N'半流质', 122, 78, 36.8, 84, 19, N'李护士', 'ry02', 0, getdate())
 insert into sj_ycf_ck_hljl_crl (yhid, crid, ckid, hlid, dwid, jlsj, rl_mc, rl_liang, cl_ny, zt, last_modified)
@@ -396,6 +396,7 @@ GO
 -- 青秀区产后访视由本院负责
 insert into dm_xtgl_xzdq_pqyy (yhid, dqid, dwid, pqyylb, xzdqid, zt) values ('yh01', 'pq_zy1', 'dw01', '1', '450103', 0)
 GO
+update sj_fybj_grxx set ycs_pgc = 0, ycs_ssc = 0, ycs_ydzc = 0, ycs_zc = 0 where grid in ('gr_zy1', 'gr_zy2', 'gr_zy3', 'gr_zy4', 'gr_zy5')
 update sj_ycf_ck_rydj set zl_fxpg = 0, dd_fxpg = 0, dg_fxpg = 0, tt_fxpg = 0, vte_fxpg = 0, yc_fxpg = 0 where ckid in ('ck_zy1', 'ck_zy2', 'ck_zy3', 'ck_zy4', 'ck_zy5')
 -- 韦红已做护理评估, 尚无诊断
 update sj_ycf_ck_rydj set hlpg = 1 where ckid = 'ck_zy5'
