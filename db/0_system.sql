@@ -28,6 +28,7 @@ create table dm_xtgl_rydm (
     ksid varchar(50),
     xm nvarchar(50),
     lxdh varchar(50),
+    zw nvarchar(50),
     zt int not null default 0
 )
 GO

@@ -1577,7 +1577,7 @@ GO
 -- CatheterEntity
 create table sj_ycf_ck_hljl_dg (
     yhid varchar(50) not null,
-    dgid varchar(50) not null,
+    sjid varchar(50) not null,
     bg bit,
     bzsm nvarchar(max),
     ckid varchar(50),
@@ -1589,9 +1589,8 @@ create table sj_ycf_ck_hljl_dg (
     jlhsid varchar(50),
     jlsj datetime,
     last_modified datetime,
-    sjid varchar(50),
     zt int,
-    primary key (yhid, dgid)
+    primary key (yhid, sjid)
 )
 GO
 
@@ -1876,6 +1875,7 @@ create table sj_ycf_ck_pgb_bi (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     zt int,
     primary key (yhid, biid)
 )
@@ -1906,6 +1906,7 @@ create table sj_ycf_ck_pgb_dd (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     zt int,
     primary key (yhid, ddid)
 )
@@ -1952,6 +1953,7 @@ create table sj_ycf_ck_pgb_dg (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     zt int,
     primary key (yhid, dgid)
 )
@@ -1967,6 +1969,7 @@ create table sj_ycf_ck_pgb_tt (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     tt_T0 int,
     tt_T1 int,
     tt_T10 int,
@@ -1999,6 +2002,7 @@ create table sj_ycf_ck_pgb_vte (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     vte_pgdj nvarchar(max),
     vte_pgrq datetime,
     vte_pgrq_xc datetime,
@@ -2058,7 +2062,11 @@ create table sj_ycf_ck_pgb_yc (
     dwid varchar(50),
     grid varchar(50),
     last_modified datetime,
+    nmyc bit,
+    nmyc_sjid varchar(50),
     pgid varchar(50),
+    pgrq datetime,
+    type nvarchar(50),
     yc_cs int,
     yc_gj int,
     yc_gyjh nvarchar(max),

@@ -476,7 +476,7 @@ namespace AppYcf
                                 foreach (var item in xsedjList)
                                 {
                                     bool append = false;
-                                    var xsehl = hl.xsehlSave("", "sj_ycf_ck_hljl", model.hlid, item, out append);
+                                    var xsehl = hl.xsehlSave(model.hlid, "sj_ycf_ck_hljl", model.hlid, item, out append);
 
                                     if (!isAdd)
                                     {

@@ -93,8 +93,8 @@ namespace AppYcf
             model.yc_yy = (requst["yc_yy"] != null && !string.IsNullOrEmpty(requst["yc_yy"])) ? Convert.ToInt32(requst["yc_yy"]) : model.yc_yy;
             model.yc_mc = (requst["yc_mc"] != null && !string.IsNullOrEmpty(requst["yc_mc"])) ? Convert.ToInt32(requst["yc_mc"]) : model.yc_mc;
             model.yc_yc_mj = (requst["yc_yc_mj"] == null) ? model.yc_yc_mj : Convert.ToString(requst["yc_yc_mj"]);
-            model.yc_gyjh = (requst["gyjh"] == null) ? model.yc_gyjh : Convert.ToString(requst["yc_gyjh"]);
-            model.yc_hlcs = (requst["hlcs"] == null) ? model.yc_hlcs : Convert.ToString(requst["yc_hlcs"]);
+            model.yc_gyjh = (requst["yc_gyjh"] == null) ? model.yc_gyjh : Convert.ToString(requst["yc_gyjh"]);
+            model.yc_hlcs = (requst["yc_hlcs"] == null) ? model.yc_hlcs : Convert.ToString(requst["yc_hlcs"]);
             model.yc_pgrq_xc = (requst["yc_pgrq_xc"] != null && !string.IsNullOrEmpty(requst["yc_pgrq_xc"])) ? JString.GMTToLocal(requst["yc_pgrq_xc"]) : model.yc_pgrq_xc;  //日期用这样的办法取值
 
             model.last_modified = DateTime.Now;

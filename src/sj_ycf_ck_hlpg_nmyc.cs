@@ -148,7 +148,7 @@ namespace AppYcf
                         nmycWriteModel(model);
                         if (newModel)
                         {
-                            List<Data2.sj_ycf_ck_hlpg_nmyc> ListMd = bSjycfckhlpgnmyc.GetModelFilter(Czy.yhid, " and sh=0 and ckid='" + SqlValue(rydj.ckid) + "'");
+                            List<Data2.sj_ycf_ck_hlpg_nmyc> ListMd = bSjycfckhlpgnmyc.GetModelFilter(Czy.yhid, " and sh=0 and zt=0 and ckid='" + SqlValue(rydj.ckid) + "'");
                             if (ListMd.Count > 0)
                             {
                                 strMsg = "当前病人已提交难免压疮申请，不能重复提交";

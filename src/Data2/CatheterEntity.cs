@@ -6,11 +6,11 @@ namespace Data2
     /// <summary>
     /// sj_ycf_ck_hljl_dg
     /// </summary>
-    [Table("sj_ycf_ck_hljl_dg", "dgid")]
+    [Table("sj_ycf_ck_hljl_dg", "sjid")]
     public class CatheterEntity
     {
         public string yhid { get; set; }
-        public string dgid { get; set; }
+        public string sjid { get; set; }
         public bool bg { get; set; }
         public string bzsm { get; set; }
         public string ckid { get; set; }
@@ -22,7 +22,6 @@ namespace Data2
         public string jlhsid { get; set; }
         public DateTime jlsj { get; set; } = DefaultValue.DefaultValueForNullDate;
         public DateTime last_modified { get; set; } = DefaultValue.DefaultValueForNullDate;
-        public string sjid { get; set; }
         public int zt { get; set; }
     }
 }

@@ -33,6 +33,7 @@ namespace Data2
         public string grid { get; set; }
         public DateTime last_modified { get; set; } = DefaultValue.DefaultValueForNullDate;
         public string pgid { get; set; }
+        public DateTime pgrq { get; set; } = DefaultValue.DefaultValueForNullDate;
         public int zt { get; set; }
     }
 }

@@ -12,6 +12,7 @@ namespace Data2
         public string ksid { get; set; }
         public string xm { get; set; }
         public string lxdh { get; set; }
+        public string zw { get; set; }
         public int zt { get; set; }
     }
 }

@@ -17,6 +17,7 @@ namespace Data2
         public string grid { get; set; }
         public DateTime last_modified { get; set; } = DefaultValue.DefaultValueForNullDate;
         public string pgid { get; set; }
+        public DateTime pgrq { get; set; } = DefaultValue.DefaultValueForNullDate;
         public int tt_T0 { get; set; } = DefaultValue.DefaultValueForInt;
         public int tt_T1 { get; set; } = DefaultValue.DefaultValueForInt;
         public int tt_T10 { get; set; } = DefaultValue.DefaultValueForInt;

@@ -17,6 +17,7 @@ namespace Data2
         public string grid { get; set; }
         public DateTime last_modified { get; set; } = DefaultValue.DefaultValueForNullDate;
         public string pgid { get; set; }
+        public DateTime pgrq { get; set; } = DefaultValue.DefaultValueForNullDate;
         public string vte_pgdj { get; set; }
         public DateTime vte_pgrq { get; set; } = DefaultValue.DefaultValueForNullDate;
         public DateTime vte_pgrq_xc { get; set; } = DefaultValue.DefaultValueForNullDate;

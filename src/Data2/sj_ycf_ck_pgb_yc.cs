@@ -15,7 +15,11 @@ namespace Data2
         public string dwid { get; set; }
         public string grid { get; set; }
         public DateTime last_modified { get; set; } = DefaultValue.DefaultValueForNullDate;
+        public bool nmyc { get; set; }
+        public string nmyc_sjid { get; set; }
         public string pgid { get; set; }
+        public DateTime pgrq { get; set; } = DefaultValue.DefaultValueForNullDate;
+        public string type { get; set; }
         public int yc_cs { get; set; } = DefaultValue.DefaultValueForInt;
         public int yc_gj { get; set; } = DefaultValue.DefaultValueForInt;
         public string yc_gyjh { get; set; }

@@ -11,7 +11,25 @@ namespace DataAccess
     /// </summary>
     public class NursingAssessmentRepository : TableAccess<sj_ycf_ck_hlpg>
     {
-        public static sj_ycf_ck_hlpg GetInitModel(loginCzy Czy, string pgid) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 护理评估表: 已有的评估, 否则操作员今天评估的新表
+        /// </summary>
+        public static sj_ycf_ck_hlpg GetInitModel(loginCzy Czy, string pgid)
+        {
+            sj_ycf_ck_hlpg model = GetModel(Czy.yhid, pgid);
+            if (model == null)
+            {
+                model = new sj_ycf_ck_hlpg();
+                model.yhid = Czy.yhid;
+                model.dwid = Czy.dwid;
+                model.pgrq = DateTime.Now;
+                model.pgksid = Czy.ksid;
+                model.pgksmc = Czy.ksmc;
+                model.pgysid = Czy.ryid;
+                model.pgys = Czy.xm;
+            }
+            return model;
+        }
     }
 
     /// <summary>

@@ -11,7 +11,21 @@ namespace DataAccess
     /// </summary>
     public class bSjycfckhlpgxsepg : TableAccess<XsepgModel>
     {
-        public static XsepgModel GetInitModel(string yhid, string pgid, string etid) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 新生儿etid在评估pgid中的评估, 没有时为该新生儿的空白评估
+        /// </summary>
+        public static XsepgModel GetInitModel(string yhid, string pgid, string etid)
+        {
+            XsepgModel model = GetModel(yhid, pgid, etid);
+            if (model == null)
+            {
+                model = new XsepgModel();
+                model.yhid = yhid;
+                model.pgid = pgid;
+                model.etid = etid;
+            }
+            return model;
+        }
     }
 
     /// <summary>

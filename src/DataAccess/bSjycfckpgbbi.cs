@@ -11,7 +11,20 @@ namespace DataAccess
     /// </summary>
     public class bSjycfckpgbbi : TableAccess<PgbBiModel>
     {
-        public static PgbBiModel GetInitModel(loginCzy Czy, string p1) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 自理能力风险评估的新表: 操作员今天评估
+        /// </summary>
+        public static PgbBiModel GetInitModel(loginCzy Czy, string biid)
+        {
+            PgbBiModel model = new PgbBiModel();
+            model.yhid = Czy.yhid;
+            model.biid = biid;
+            model.dwid = Czy.dwid;
+            model.bi_pgrq = DateTime.Now;
+            model.bi_pgysid = Czy.ryid;
+            model.bi_pgys = Czy.xm;
+            return model;
+        }
     }
 
     /// <summary>

@@ -11,7 +11,24 @@ namespace DataAccess
     /// </summary>
     public class bSjycfckpgbdd : TableAccess<PgbDdModel>
     {
-        public static PgbDdModel GetInitModel(loginCzy Czy, PatientInfo grmodel, string p2) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 跌倒风险评估的新表: 操作员今天评估, 病人grmodel
+        /// </summary>
+        public static PgbDdModel GetInitModel(loginCzy Czy, PatientInfo grmodel, string ddid)
+        {
+            PgbDdModel model = new PgbDdModel();
+            model.yhid = Czy.yhid;
+            model.ddid = ddid;
+            model.dwid = Czy.dwid;
+            if (grmodel != null)
+            {
+                model.grid = grmodel.grid;
+            }
+            model.dd_pgrq = DateTime.Now;
+            model.dd_pgysid = Czy.ryid;
+            model.dd_pgys = Czy.xm;
+            return model;
+        }
     }
 
     /// <summary>

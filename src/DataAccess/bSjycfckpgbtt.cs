@@ -11,7 +11,20 @@ namespace DataAccess
     /// </summary>
     public class bSjycfckpgbtt : TableAccess<sj_ycf_ck_pgb_tt>
     {
-        public static sj_ycf_ck_pgb_tt GetInitModel(loginCzy Czy, string p1) { throw new NotImplementedException(); }
+        /// <summary>
+        /// T管风险评估的新表: 操作员今天评估
+        /// </summary>
+        public static sj_ycf_ck_pgb_tt GetInitModel(loginCzy Czy, string ttid)
+        {
+            sj_ycf_ck_pgb_tt model = new sj_ycf_ck_pgb_tt();
+            model.yhid = Czy.yhid;
+            model.ttid = ttid;
+            model.dwid = Czy.dwid;
+            model.tt_pgrq = DateTime.Now;
+            model.tt_pgysid = Czy.ryid;
+            model.tt_pgys = Czy.xm;
+            return model;
+        }
     }
 
     /// <summary>

@@ -11,7 +11,21 @@ namespace DataAccess
     /// </summary>
     public class bSjycfckpgbvte : TableAccess<sj_ycf_ck_pgb_vte>
     {
-        public static sj_ycf_ck_pgb_vte GetInitModel(loginCzy Czy, string p1) { throw new NotImplementedException(); }
+        /// <summary>
+        /// VTE风险评估的新表: 操作员今天评估, 无危险因素(w0)
+        /// </summary>
+        public static sj_ycf_ck_pgb_vte GetInitModel(loginCzy Czy, string vteid)
+        {
+            sj_ycf_ck_pgb_vte model = new sj_ycf_ck_pgb_vte();
+            model.yhid = Czy.yhid;
+            model.vteid = vteid;
+            model.dwid = Czy.dwid;
+            model.vte_pgrq = DateTime.Now;
+            model.vte_pgysid = Czy.ryid;
+            model.vte_pgys = Czy.xm;
+            model.vte_w0 = 0;
+            return model;
+        }
     }
 
     /// <summary>

@@ -1,0 +1,42 @@
+using System;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using static AppYcf.Tests.CaseParts;
+
+namespace AppYcf.Tests
+{
+    /// <summary>Newborn care of 覃芳's son et_hl1 (ck_hl2; 蒙丽, ck_hl1, has not given birth; db/5_nursing.sql), by 李护士 (czy02).</summary>
+    public class NewbornNursingHandlerTests : IClassFixture<Site>
+    {
+        private readonly Site _site;
+
+        public NewbornNursingHandlerTests(Site site)
+        {
+            _site = site;
+        }
+
+        private JObject Call(string method, string form, string czyid = "czy02")
+        {
+            return _site.Post("NewbornNursingHandler", method, "czyid=" + czyid, form);
+        }
+
+        [Fact]
+        public void InitGivesEachNewbornsDefaults()
+        {
+            JToken d = Call("xseHlInit", "ckid=ck_hl2")["data"];
+            Assert.Equal("ry02|et_hl1|覃芳之子|好|红润", d["xse_hlrid"] + "|" + d["dataSource"][0]["etid"] + "|" + d["dataSource"][0]["xm"] + "|" + d["dataSource"][0]["zz_fyet_hl1"] + "|" + d["dataSource"][0]["zz_pfet_hl1"]);
+        }
+
+        [Fact]
+        public void SaveAndDeleteANewbornsCare()
+        {
+            Refused(Call("xsehlSaveCallBack", "ckid=ck_hl1"), "还没有对应的分娩信息");
+            Ok(Call("xsehlSaveCallBack", "ckid=ck_hl2&xse_hlsj=" + DateTime.Now.AddHours(-1).ToString("s") + "&tz_twet_hl1=36.8&cn_cset_hl1=3&wyfset_hl1=母乳"), "数据提交成功");
+            string hlid = Sql("select hlid from sj_ycf_ck_hljl_xsehl where etid='et_hl1' and dyb='-'");
+            Assert.Equal("36.8|3|母乳|李护士|产科", Sql("select tz_tw, cn_cs, wyfs, hlr, hlksmc from sj_ycf_ck_hljl_xsehl where hlid='" + hlid + "'"));
+            Refused(Call("xsehlDeleteCallBack", "etid=et_hl1&hlid=" + hlid, "czy01"), "非录入人不能删除");
+            Ok(Call("xsehlDeleteCallBack", "etid=et_hl1&hlid=" + hlid), "数据删除成功");
+            Assert.Equal("1", Sql("select zt from sj_ycf_ck_hljl_xsehl where hlid='" + hlid + "'"));
+        }
+    }
+}
