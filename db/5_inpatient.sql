@@ -364,7 +364,7 @@ insert into sj_ycf_ck_hljl (yhid, hlid, ckid, grid, dwid, hlsj, hlsj_xc, pq, jsq
     values ('yh01', 'hl_zy22', 'ck_zy2', 'gr_zy2', 'dw01', dateadd(hour, -20, getdate()), dateadd(hour, -16, getdate()), N'已', N'半流质', 122, 78, 36.8, 84, 19, N'李护士', 'ry02', 0, getdate())
 insert into sj_ycf_ck_hljl_crl (yhid, crid, ckid, hlid, dwid, jlsj, rl_mc, rl_liang, cl_ny, zt, last_modified)
     values ('yh01', 'cr_zy2', 'ck_zy2', 'hl_zy22', 'dw01', dateadd(hour, -20, getdate()), N'饮水', 500, 300, 0, getdate())
-insert into sj_ycf_ck_hljl_dg (yhid, dgid, ckid, hlid, dwid, jlsj, dgmc, dgqk, zt, last_modified)
+insert into sj_ycf_ck_hljl_dg (yhid, sjid, ckid, hlid, dwid, jlsj, dgmc, dgqk, zt, last_modified)
     values ('yh01', 'dg_zy2', 'ck_zy2', 'hl_zy22', 'dw01', dateadd(hour, -20, getdate()), N'导尿管', N'通畅', 0, getdate())
 insert into sj_ycf_ck_hljl_xsehl (yhid, hlid, etid, dwid, dyb, dybid, hlsj, tz_tw, wyfs, zt, last_modified)
     values ('yh01', 'xh_zy2', 'et_zy21', 'dw01', 'sj_ycf_ck_hljl', 'hl_zy22', dateadd(hour, -20, getdate()), 36.7, N'母乳喂养', 0, getdate())
