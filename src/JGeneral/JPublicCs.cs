@@ -1,22 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Data;
-using System.Web;
-using System.Threading.Tasks;
-using Newtonsoft.Json.Linq;
-using Data2;
-using DataAccess;
-using JGeneral;
-using JDBGeneral;
-using AppInterFace;
-using AppOpenIFS;
-using AppSocket;
-using eroStandComm;
-using AppEtbj;
-using AppPhoto;
 namespace JGeneral
 {
+    /// <summary>
+    /// 以 using static 引入的公共成员
+    /// </summary>
     public static class JPublicCs
     {
     }
