@@ -56,3 +56,13 @@ create table rz_excption (
     rq datetime
 )
 GO
+-- 本地参数: 单位的各项设置, 参数编号csdm, 当前值dqz (LocalSettingsLogic.getDqz)
+create table dm_xtgl_bdcs (
+    yhid varchar(50) not null,
+    dwid varchar(50) not null,
+    csdm varchar(20) not null,
+    csmc nvarchar(100),
+    dqz nvarchar(200),
+    primary key (yhid, dwid, csdm)
+)
+GO

@@ -54,6 +54,7 @@ create table dm_xtgl_icd (
     yhid varchar(50) not null,
     dm varchar(50) not null,
     lb nvarchar(max),
+    leaf bit,
     mc nvarchar(max),
     primary key (yhid, dm)
 )
@@ -132,7 +133,14 @@ GO
 create table dm_xtgl_zdlr (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    mc nvarchar(max),
+    mkid varchar(50),
+    mrx bit,
+    num int,
+    xh int,
+    yz bit,
     zdlr nvarchar(max),
+    zt int,
     primary key (yhid, sjid)
 )
 GO
@@ -987,9 +995,11 @@ GO
 -- sj_photo_img
 create table sj_photo_img (
     yhid varchar(50) not null,
-    tjbmc varchar(50) not null,
-    tjid varchar(50) not null,
-    primary key (yhid, tjbmc, tjid)
+    sjid varchar(50) not null,
+    img nvarchar(max),
+    tjbmc varchar(50),
+    tjid varchar(50),
+    primary key (yhid, sjid)
 )
 GO
 
@@ -2247,6 +2257,7 @@ create table sj_ycf_ck_xsedj (
     aspf_10 nvarchar(max),
     aspf_5 nvarchar(max),
     aspf_zf nvarchar(max),
+    ckid varchar(50),
     csjj nvarchar(max),
     csqx bit,
     cssj datetime,

@@ -8,10 +8,59 @@ namespace AppPhoto
 {
     public class sj_photo_img
     {
-        public sj_photo_img(HttpRequest p0, loginCzy p1) { }
+        private HttpRequest requst;
+
+        public sj_photo_img(HttpRequest p0, loginCzy p1)
+        {
+            requst = p0;
+        }
         public sj_photo_img() { }
         public Data2.sj_photo_img photoWriteModel(string p0, string grid, string p2, string p3, ref bool sffxImg) { throw new NotImplementedException(); }
-        public JArray sfdjImageList(string p0, string fsid, string p2) { throw new NotImplementedException(); }
-        public void sfdjImageParse(string p0, string yhid, string dwid, string p3, string sjid, JArray p5, string xm, string ryid, ArrayList list) {  throw new NotImplementedException(); }
+        /// <summary>
+        /// 记录(表tjbmc的tjid)所附的图片, 上传控件的文件列表: [{uid, name, status:"done", url}]; p2不用(调用方均为"")
+        /// </summary>
+        public JArray sfdjImageList(string tjbmc, string tjid, string p2)
+        {
+            JDBGeneral.SqlItem item = new JDBGeneral.SqlItem("select * from sj_photo_img where tjbmc=@tjbmc and tjid=@tjid order by sjid");
+            item.Parameters["@tjbmc"] = tjbmc;
+            item.Parameters["@tjid"] = tjid;
+            JArray fileList = new JArray();
+            foreach (Data2.sj_photo_img img in DataAccess.bSjphotoimg.Models(item))
+            {
+                fileList.Add(new JObject { { "uid", img.sjid }, { "name", img.sjid }, { "status", "done" }, { "url", img.img } });
+            }
+            return fileList;
+        }
+        /// <summary>
+        /// 保存记录(表p3的sjid)所附的图片: 上传控件的文件列表p5中新上传的(uid 为 rc-upload…, url 为 data:image 的 base64)
+        /// 存为 Photo/p0 下的文件并新增一行, 列表中已没有的原有图片删除; SQL 加入 list
+        /// </summary>
+        public void sfdjImageParse(string p0, string yhid, string dwid, string p3, string sjid, JArray p5, string xm, string ryid, ArrayList list)
+        {
+            List<string> keep = new List<string>();
+            foreach (JObject file in p5)
+            {
+                string uid = JGeneral.JString.ToObjStr(file["uid"]);
+                if (uid.IndexOf("rc-upload") > -1)
+                {
+                    Data2.sj_photo_img img = new Data2.sj_photo_img();
+                    img.yhid = yhid;
+                    img.sjid = JDBGeneral.JImportData.GetTableid(dwid);
+                    img.tjbmc = p3;
+                    img.tjid = sjid;
+                    img.img = JGeneral.JString.Base64toHttpUrl(requst, JGeneral.JString.ToObjStr(file["url"]), img.sjid, p0);
+                    list.Add(DataAccess.bSjphotoimg.AddSql(img));
+                }
+                else
+                {
+                    keep.Add(uid);
+                }
+            }
+            JDBGeneral.SqlItem item = new JDBGeneral.SqlItem("select * from sj_photo_img where yhid=@yhid and tjbmc=@tjbmc and tjid=@tjid");
+            item.Parameters["@yhid"] = yhid;
+            item.Parameters["@tjbmc"] = p3;
+            item.Parameters["@tjid"] = sjid;
+            list.AddRange(DataAccess.bSjphotoimg.DeleteArr(DataAccess.bSjphotoimg.Models(item).FindAll(img => !keep.Contains(img.sjid))));
+        }
     }
 }

@@ -9,6 +9,7 @@ namespace Data2
         public string yhid { get; set; }
         public string dm { get; set; }
         public string lb { get; set; }
+        public bool leaf { get; set; }
         public string mc { get; set; }
     }
 }

@@ -15,6 +15,7 @@ namespace Data2
         public string aspf_10 { get; set; }
         public string aspf_5 { get; set; }
         public string aspf_zf { get; set; }
+        public string ckid { get; set; }
         public string csjj { get; set; }
         public bool csqx { get; set; }
         public DateTime cssj { get; set; } = DefaultValue.DefaultValueForNullDate;

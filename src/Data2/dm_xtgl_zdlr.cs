@@ -1,3 +1,5 @@
+using eroStandComm;
+
 namespace Data2
 {
     /// <summary>
@@ -8,6 +10,13 @@ namespace Data2
     {
         public string yhid { get; set; }
         public string sjid { get; set; }
+        public string mc { get; set; }
+        public string mkid { get; set; }
+        public bool mrx { get; set; }
+        public int num { get; set; } = DefaultValue.DefaultValueForInt;
+        public int xh { get; set; } = DefaultValue.DefaultValueForInt;
+        public bool yz { get; set; }
         public string zdlr { get; set; }
+        public int zt { get; set; }
     }
 }

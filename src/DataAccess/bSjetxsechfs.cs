@@ -12,7 +12,18 @@ namespace DataAccess
     /// </summary>
     public class bSjetxsechfs : TableAccess<FollowUpRecord>
     {
-        public static JObject GetModelObj(FollowUpRecord etMode) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 新生儿访视的表单对象: 各列名后加新生儿编号(etid)为键, 表示空值的默认值为空串
+        /// </summary>
+        public static JObject GetModelObj(FollowUpRecord etMode)
+        {
+            JObject obj = new JObject();
+            foreach (KeyValuePair<string, object> column in Values(etMode))
+            {
+                obj.Add(column.Key + etMode.etid, column.Value == null ? "" : JToken.FromObject(column.Value));
+            }
+            return obj;
+        }
     }
 
     /// <summary>

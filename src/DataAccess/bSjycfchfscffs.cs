@@ -11,7 +11,13 @@ namespace DataAccess
     /// </summary>
     public class bSjycfchfscffs : TableAccess<PrenatalPrescriptionMode>
     {
-        public static PrenatalPrescriptionMode GetModelYw(string yhid, string fsid) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 访视表单所显示的产妇访视记录
+        /// </summary>
+        public static PrenatalPrescriptionMode GetModelYw(string yhid, string fsid)
+        {
+            return GetModel(yhid, fsid);
+        }
     }
 
     /// <summary>
