@@ -85,16 +85,18 @@ GO
 -- FactorDictionaryEntry
 create table dm_xtgl_ycf_gwys (
     yhid varchar(50) not null,
-    ysid varchar(50) not null,
-    dm nvarchar(max),
-    dm_f nvarchar(max),
+    dm varchar(50) not null,
+    dm_f varchar(50),
     gd bit,
+    hc bit,
     jb nvarchar(max),
     mc nvarchar(max),
     pf decimal(18,4),
     ys nvarchar(max),
+    yshc nvarchar(max),
     zx bit,
-    primary key (yhid, ysid)
+    zt int,
+    primary key (yhid, dm)
 )
 GO
 
@@ -2253,11 +2255,11 @@ GO
 create table sj_ycf_ck_xsedj (
     yhid varchar(50) not null,
     etid varchar(50) not null,
+    ckid varchar(50),
     aspf_1 nvarchar(max),
     aspf_10 nvarchar(max),
     aspf_5 nvarchar(max),
     aspf_zf nvarchar(max),
-    ckid varchar(50),
     csjj nvarchar(max),
     csqx bit,
     cssj datetime,
@@ -2573,7 +2575,6 @@ GO
 -- RiskFactor
 create table sj_ycf_gwycf_gwys (
     yhid varchar(50) not null,
-    sjid varchar(50) not null,
     dwid varchar(50),
     fxrq datetime,
     fxsj nvarchar(max),
@@ -2582,7 +2583,7 @@ create table sj_ycf_gwycf_gwys (
     fxyzdw nvarchar(max),
     gwlb nvarchar(max),
     gwycfid varchar(50),
-    gwycfysid varchar(50),
+    gwycfysid varchar(50) not null,
     gwys nvarchar(max),
     gwzg nvarchar(max),
     last_modified datetime,
@@ -2603,7 +2604,7 @@ create table sj_ycf_gwycf_gwys (
     zgsj datetime,
     zgsm nvarchar(max),
     zt int,
-    primary key (yhid, sjid)
+    primary key (yhid, gwycfysid)
 )
 GO
 
@@ -2654,13 +2655,20 @@ GO
 create table sj_ycf_gwycf_sfb (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    dwid varchar(50),
     gwycfid varchar(50),
+    last_modified datetime,
     sffs nvarchar(max),
     sfrq datetime,
     sfsm nvarchar(max),
     sfyy nvarchar(max),
     sfyyid varchar(50),
+    sfys nvarchar(max),
+    sfysid varchar(50),
+    yyrq datetime,
     yz nvarchar(max),
+    zs nvarchar(max),
+    zt int,
     primary key (yhid, sjid)
 )
 GO

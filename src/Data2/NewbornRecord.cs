@@ -11,11 +11,11 @@ namespace Data2
     {
         public string yhid { get; set; }
         public string etid { get; set; }
+        public string ckid { get; set; }
         public string aspf_1 { get; set; }
         public string aspf_10 { get; set; }
         public string aspf_5 { get; set; }
         public string aspf_zf { get; set; }
-        public string ckid { get; set; }
         public string csjj { get; set; }
         public bool csqx { get; set; }
         public DateTime cssj { get; set; } = DefaultValue.DefaultValueForNullDate;

@@ -251,11 +251,12 @@ namespace JGeneral
         {
             switch (xzjb)
             {
-                case 1: return "省";
-                case 2: return "市";
-                case 3: return "县(区)";
-                case 4: return "乡(镇、街道)";
-                case 5: return "村(居委会)";
+                case 1: return "国家";
+                case 2: return "省";
+                case 3: return "市";
+                case 4: return "县(区)";
+                case 5: return "乡(镇、街道)";
+                case 6: return "村(居委会)";
                 default: return xzjb.ToString();
             }
         }
@@ -275,12 +276,12 @@ namespace JGeneral
         }
 
         /// <summary>
-        /// 操作员级别(1省 2市 3县 4乡 5村)对应的地区编码: 保留该级的位数, 其余补0
+        /// 操作员级别(1国家 2省 3市 4县 5乡 6村, 同单位的xzjb)对应的地区编码: 保留该级的位数, 其余补0
         /// </summary>
         public static string GetRegionIdByLevel(int xzjb, string dqid)
         {
-            int[] len = { 0, 2, 4, 6, 9, 12 };
-            if (string.IsNullOrEmpty(dqid) || xzjb < 1 || xzjb > 5) return dqid;
+            int[] len = { 0, 0, 2, 4, 6, 9, 12 };
+            if (string.IsNullOrEmpty(dqid) || xzjb < 1 || xzjb > 6) return dqid;
             int n = Math.Min(len[xzjb], dqid.Length);
             return dqid.Substring(0, n).PadRight(dqid.Length, '0');
         }
