@@ -12,16 +12,16 @@ namespace DataAccess
     public class AdminRegionLogic : TableAccess<AdminRegion>
     {
         /// <summary>
-        /// 级联选择的地区编码串(arrdqid, 各级编码以逗号分隔)中最末一级的编码; 单个编码原样返回
+        /// 地区编码串(由省到本级, 逗号分隔)中本级的地区编码
         /// </summary>
-        public static string GetDqid(string hkdq_bh)
+        public static string GetDqid(string arrdqid)
         {
-            if (string.IsNullOrEmpty(hkdq_bh))
+            if (string.IsNullOrEmpty(arrdqid))
             {
-                return string.Empty;
+                return arrdqid;
             }
-            string[] arr = hkdq_bh.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            return arr.Length == 0 ? string.Empty : arr[arr.Length - 1].Trim();
+            string[] ids = arrdqid.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            return ids.Length == 0 ? string.Empty : ids[ids.Length - 1].Trim();
         }
     }
 }
