@@ -144,17 +144,10 @@ begin
     order by scrq desc
 end
 GO
--- 地区(统计按地区名称分组)
-insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, xzjb) select 'yh01', '450000', '450000', N'广西壮族自治区', N'广西壮族自治区', 1
-where not exists (select 1 from dm_xtgl_xzdq where yhid = 'yh01' and dqid = '450000')
-insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, xzjb) select 'yh01', '450100', '450000,450100', N'广西壮族自治区南宁市', N'南宁市', 2
-where not exists (select 1 from dm_xtgl_xzdq where yhid = 'yh01' and dqid = '450100')
-insert into dm_xtgl_xzdq (yhid, dqid, arrdqid, dqfhmc, dqmc, xzjb) select 'yh01', '450103', '450000,450100,450103', N'广西壮族自治区南宁市青秀区', N'青秀区', 3
-where not exists (select 1 from dm_xtgl_xzdq where yhid = 'yh01' and dqid = '450103')
-GO
 -- 医嘱目录、常用医嘱、ICD、诊断指导语、医疗服务项目
-insert into dm_xtgl_yzdm (yhid, yzid, mc, yzfl, jcdd) values ('yh01', 'yz91', N'血常规', N'化验', N'一楼检验科')
-insert into dm_xtgl_yzdm (yhid, yzid, mc, yzfl, jcdd) values ('yh01', 'yz92', N'产科B超', N'影像', N'二楼超声室')
+insert into dm_xtgl_yzdm (yhid, yzid, dwid, mc, yzfl, jcdd, zt) values ('yh01', 'yz91', 'dw01', N'血常规', N'化验', N'一楼检验科', 0)
+insert into dm_xtgl_yzdm (yhid, yzid, dwid, mc, yzfl, jcdd, zt) values ('yh01', 'yz92', 'dw01', N'产科B超', N'影像', N'二楼超声室', 0)
+insert into dm_xtgl_yysdqd (yhid, sjid, dwid, yyfl, sd, kssd, jssd, yzid, bzsm) values ('yh01', 'qd91', 'dw01', N'常规就诊', N'孕', 20, 27, 'yz91', N'空腹')
 insert into dm_xtgl_cyyz (yhid, sjid, dwid, mbmc, yzid, sl, xh) values ('yh01', 'my91', 'dw01', N'孕20周产前检查', 'yz91', 1, 1)
 insert into dm_xtgl_cyyz (yhid, sjid, dwid, mbmc, yzid, sl, xh) values ('yh01', 'my92', 'dw01', N'孕20周产前检查', 'yz92', 1, 2)
 insert into dm_xtgl_icd (yhid, dm, lb, leaf, mc) values ('yh01', '0121030519439', N'Z34', 1, N'正常妊娠医疗保健')
@@ -165,7 +158,7 @@ insert into dm_xtgl_ylfwxm (yhid, dm, mc) values ('yh01', 'fw91', N'盆底肌电
 insert into dm_xtgl_ylfwxm (yhid, dm, mc) values ('yh01', 'fw92', N'产后康复操')
 GO
 -- 孕妇王芳(gr91/ycf91, 孕20周, 高危; HIS的门诊病人p001): 就诊记录 jz91(就诊中, 可删除)、jz92(已有已缴费的医嘱)、
--- jz93(产前检查 cq93 生成, 有体格检查、预约及检查清单、外院报告)
+-- jz93(产前检查 cq93 生成, 有体格检查、预约及检查清单、外院报告)、jz97(常规就诊, 尚无预约)
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, hkdz_dqid, hkdz_dqfhmc, jtzz_dqid, jtzz_dqfhmc, dwid, zt, last_modified)
     values ('yh01', 'gr91', N'王芳', N'女', N'居民身份证', '450103199203150022', '1992-03-15', '450103', N'广西壮族自治区南宁市青秀区', '450103', N'广西壮族自治区南宁市青秀区', 'dw01', 0, getdate())
 insert into sj_ycf_jbzl (yhid, ycfid, grid, ycfbh, kh, xm, sfz_hm, csrq, nl, lxdh, yc, cc, mcyj, ycq, jdrq, jdyy, jdyyid, dwid, gsdwid,
@@ -185,6 +178,10 @@ insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, dyb, dybid, mkid, jzdh, 
         N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'张医生', 'ry01', 'ks01', N'产科', N'腹痛', N'无', N'正常妊娠医疗保健', N'就诊中', 0, 0, 0, getdate())
 insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, dwid, lrr, lrrid, lrsj, dy, zt, last_modified)
     values ('yh01', 'yj92', 'jz92', 'yz91', N'血常规', N'化验', '204010100000201', 1, 0, 1, N'已缴费', 'dw01', N'张医生', 'ry01', dateadd(day, -2, getdate()), 0, 0, getdate())
+insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, dyb, dybid, mkid, jzdh, jzkh, jzrq, jzlb, jzyy, jzyyid, jzksid, jzksmc, jzys, jzysid,
+        zdys, zdysid, zdksid, zdksmc, zssm, bssm, cbzd, process, wxyz, wxcf, zt, last_modified)
+    values ('yh01', 'jz97', 'gr91', 'ycf91', 'dw01', 'sj_fybj_jzjl', 'jz97', '204', '2040101000007', 'K9101', dateadd(day, -3, getdate()), N'普通就诊',
+        N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'张医生', 'ry01', 'ks01', N'产科', N'咳嗽', N'无', N'正常妊娠医疗保健', N'已完成', 1, 1, 0, getdate())
 insert into sj_ycf_cqjc (yhid, sjid, ycfid, dwid, jcrq, sz, yz, yz2, yszd, bjzd, zdrq, zdys, zdysid, zdyy, zdyyid, zdksid, zdksmc, mzh, ghid, zt, last_modified)
     values ('yh01', 'cq93', 'ycf91', 'dw01', dateadd(day, -28, getdate()), 1, '16', 16, N'孕16周正常妊娠医疗保健', N'注意休息', dateadd(day, -28, getdate()),
         N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'ks01', N'产科', 'K9101', 'gh093', 0, getdate())
@@ -203,33 +200,58 @@ insert into sj_fybj_yytz_yyqd (yhid, sjid, yyid, yzid, bzsm, dwid, zt) values ('
 insert into sj_fybj_jzjl_wybg (yhid, sjid, jzid, grid, daid, bgmc, bglx, bgjg, scys, scysid, scyy, scyyid, scrq, dwid, zt, last_modified)
     values ('yh01', 'wb93', 'jz93', 'gr91', 'ycf91', N'唐氏筛查', N'化验', N'低风险', N'张医生', 'ry01', N'妇幼保健院', 'dw01', dateadd(day, -28, getdate()), 'dw01', 0, getdate())
 GO
--- 产妇刘洋(gr92/ycf92, HIS的门诊病人p002): 45天前分娩(ck92)两名新生儿 et921、et922, 已出院, 有产后访视 fs92(就诊记录 jz95) 及产后康复诊断
+-- 王芳的高危专案 gw91(两项因素), 产前筛查 cs91(低风险, 外院报告 wb93, 就诊记录 jz98)、cs93(可删除, jz99), 产前诊断 cs92(正常核型),
+-- 高危随访 sf91(2小时前)
+insert into sj_ycf_gwycf (yhid, gwycfid, ycfid, dwid, gldwid, gldwmc, gwjdrq, gwjdys, gwjdysid, gwjdyy, gwjdyyid, gwjdyz, yzdw, gwjb, topcolor, gwqz, gwja, gwzg, zt, last_modified)
+    values ('yh01', 'gw91', 'ycf91', 'dw01', 'dw01', N'妇幼保健院', dateadd(day, -28, getdate()), N'张医生', 'ry01', N'妇幼保健院', 'dw01', '16', N'周', N'较高风险', 'orange', 0, 0, 0, 0, getdate())
+insert into sj_ycf_gwycf_gwys (yhid, gwycfysid, gwycfid, ysid, gwys, gwlb, fxrq, fxyz, fxyz2, fxyzdw, zg, dwid, zt, last_modified)
+    values ('yh01', 'ys911', 'gw91', '60301', N'乙型病毒性肝炎', 'orange', dateadd(day, -28, getdate()), '16', 16, N'周', 0, 'dw01', 0, getdate())
+insert into sj_ycf_gwycf_gwys (yhid, gwycfysid, gwycfid, ysid, gwys, gwlb, fxrq, fxyz, fxyz2, fxyzdw, zg, dwid, zt, last_modified)
+    values ('yh01', 'ys912', 'gw91', '201', N'妊娠期高血压', 'red', dateadd(day, -7, getdate()), '19', 19, N'周', 0, 'dw01', 0, getdate())
+insert into sj_ycf_cscz (yhid, csid, ycfid, jzid, dwid, dyb, dybid, zdlb, scbh, scrq, scsd, cyyz, cyyz2, fxl_21_v, fxl_21_jg, scjg, lcjy, jcyy, jcyyid, bgrq, zt, last_modified)
+    values ('yh01', 'cs91', 'ycf91', 'jz98', 'dw01', 'sj_fybj_jzjl_wybg', 'wb93', N'产前筛查', '20926111612001234', dateadd(day, -28, getdate()), N'孕16周', '16', 16,
+        '1:2000', N'低风险', N'低风险', N'定期产检', N'妇幼保健院', 'dw01', dateadd(day, -28, getdate()), 0, getdate())
+insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, dyb, dybid, mkid, jzdh, jzkh, jzrq, jzlb, jzyy, jzyyid, jzksid, jzksmc, jzys, jzysid,
+        zdys, zdysid, zdksid, zdksmc, zssm, bssm, cbzd, zdjl, process, wxyz, wxcf, zt, last_modified)
+    values ('yh01', 'jz98', 'gr91', 'ycf91', 'dw01', 'sj_ycf_cscz_cs', 'cs91', '204', '2040101000008', 'K9101', dateadd(day, -28, getdate()), N'产前筛查',
+        N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'张医生', 'ry01', 'ks01', N'产科', N'产前筛查', N'未询问', N'产前筛查 NOS', N'定期产检', N'已完成', 1, 1, 0, getdate())
+insert into sj_ycf_cscz (yhid, csid, ycfid, dwid, zdlb, scbh, scrq, cqzd_yy, cqzd_zdfs, rstzs, scjg, lcjy, jcyy, jcyyid, bgrq, zt, last_modified)
+    values ('yh01', 'cs92', 'ycf91', 'dw01', N'产前诊断', '20926111912005678', dateadd(day, -7, getdate()), N'高龄', N'羊膜腔穿刺', '46,XX', N'正常核型', N'定期产检',
+        N'妇幼保健院', 'dw01', dateadd(day, -7, getdate()), 0, getdate())
+insert into sj_ycf_cscz (yhid, csid, ycfid, jzid, dwid, zdlb, scbh, scrq, scjg, jcyyid, zt, last_modified)
+    values ('yh01', 'cs93', 'ycf91', 'jz99', 'dw01', N'产前筛查', '20926120112009999', dateadd(day, -5, getdate()), N'低风险', 'dw01', 0, getdate())
+insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, dyb, dybid, mkid, jzkh, jzrq, jzlb, jzyyid, jzksid, jzysid, process, zt, last_modified)
+    values ('yh01', 'jz99', 'gr91', 'ycf91', 'dw01', 'sj_ycf_cscz_cs', 'cs93', '204', 'K9101', dateadd(day, -5, getdate()), N'产前筛查', 'dw01', 'ks01', 'ry01', N'已完成', 0, getdate())
+insert into sj_ycf_sfb (yhid, sjid, ycfid, dwid, dyb, dybid, sfrq, yz, yz2, sffs, sfsm, sfyy, sfyyid, sfys, sfysid, zt, last_modified)
+    values ('yh01', 'sf91', 'ycf91', 'dw01', 'sj_ycf_jbzl', 'ycf91', dateadd(hour, -2, getdate()), '20', 20, N'电话', N'血压平稳', N'妇幼保健院', 'dw01', N'张医生', 'ry01', 0, getdate())
+GO
+-- 产妇刘洋(gr92/ycf92, HIS的门诊病人p002): 46天前分娩(ck92)两名新生儿 et921、et922, 已出院, 有产后访视 fs92(就诊记录 jz95) 及产后康复诊断
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, dwid, zt, last_modified)
     values ('yh01', 'gr92', N'刘洋', N'女', N'居民身份证', '450103199507200048', '1995-07-20', 'dw01', 0, getdate())
 insert into sj_ycf_jbzl (yhid, ycfid, grid, ycfbh, kh, xm, sfz_hm, csrq, nl, lxdh, yc, cc, mcyj, jdrq, jdyyid, dwid, gsdwid,
         hkdz_dqid, jtzz_dqid, jd, ja, ckdj, ckdj_fmrq, gwycf, zt, last_modified)
     values ('yh01', 'ycf92', 'gr92', '2409010002', 'K9201', N'刘洋', '450103199507200048', '1995-07-20', 31, '13800000002', 1, 1,
-        dateadd(day, -322, getdate()), dateadd(day, -250, getdate()), 'dw01', 'dw01', 'dw01', '450103', '450103', 1, 0, 1, dateadd(day, -45, getdate()), 0, 0, getdate())
+        dateadd(day, -322, getdate()), dateadd(day, -250, getdate()), 'dw01', 'dw01', 'dw01', '450103', '450103', 1, 0, 1, dateadd(day, -46, getdate()), 0, 0, getdate())
 insert into sj_ycf_jbqk (yhid, ycfid, dwid, zt, last_modified) values ('yh01', 'ycf92', 'dw01', 0, getdate())
 insert into sj_ycf_ck_rydj (yhid, ckid, daid, grid, dwid, jzkh, patientid, ryrq, fmrq, fmdj, cy, cy_rq, ryksid, ryksmc, zt, last_modified)
-    values ('yh01', 'ck92', 'ycf92', 'gr92', 'dw01', 'K9201', 'p002', dateadd(day, -46, getdate()), dateadd(day, -45, getdate()), 1, 1, dateadd(day, -42, getdate()),
+    values ('yh01', 'ck92', 'ycf92', 'gr92', 'dw01', 'K9201', 'p002', dateadd(day, -47, getdate()), dateadd(day, -46, getdate()), 1, 1, dateadd(day, -43, getdate()),
         'ks01', N'产科', 0, getdate())
 insert into sj_ycf_ck_fmdj (yhid, ckid, grid, dwid, fmsj, fmfs, fmyz, fmyz2, hyqk, gjls, zt, last_modified)
-    values ('yh01', 'ck92', 'gr92', 'dw01', dateadd(day, -45, getdate()), N'顺产', '39+2', 39, N'完整', N'无', 0, getdate())
-insert into sj_ycf_ck_xsedj (yhid, etid, ckid, xm, xb, cssj, tz, zt, last_modified) values ('yh01', 'et921', 'ck92', N'刘洋之子一', N'男', dateadd(day, -45, getdate()), 3200, 0, getdate())
-insert into sj_ycf_ck_xsedj (yhid, etid, ckid, xm, xb, cssj, tz, zt, last_modified) values ('yh01', 'et922', 'ck92', N'刘洋之子二', N'男', dateadd(day, -45, getdate()), 3000, 0, getdate())
+    values ('yh01', 'ck92', 'gr92', 'dw01', dateadd(day, -46, getdate()), N'顺产', '39+2', 39, N'完整', N'无', 0, getdate())
+insert into sj_ycf_ck_xsedj (yhid, etid, ckid, xm, xb, cssj, tz, zt, last_modified) values ('yh01', 'et921', 'ck92', N'刘洋之子一', N'男', dateadd(day, -46, getdate()), 3200, 0, getdate())
+insert into sj_ycf_ck_xsedj (yhid, etid, ckid, xm, xb, cssj, tz, zt, last_modified) values ('yh01', 'et922', 'ck92', N'刘洋之子二', N'男', dateadd(day, -46, getdate()), 3000, 0, getdate())
 insert into sj_ycf_chfs_cffs (yhid, fsid, ycfid, grid, ckid, dwid, sfrq, sfsd, sffs, tw, xy1, xy2, gg, bqzd, yszd, fsyy, fsyyid, fsys, fsysid, zz, ch42, zt, last_modified)
-    values ('yh01', 'fs92', 'ycf92', 'gr92', 'ck92', 'dw01', dateadd(day, -38, getdate()), '7', N'复诊', 36.6, 115, 75, 255, N'产后医疗照顾和检查', N'母乳喂养指导',
+    values ('yh01', 'fs92', 'ycf92', 'gr92', 'ck92', 'dw01', dateadd(day, -39, getdate()), '7', N'复诊', 36.6, 115, 75, 255, N'产后医疗照顾和检查', N'母乳喂养指导',
         N'妇幼保健院', 'dw01', N'张医生', 'ry01', 0, 0, 0, getdate())
 insert into sj_et_xse_chfs (yhid, fsid, etid, mq_fsid, mq_daid, mq_grid, mq_ckid, dwid, sfrq, csts, tz, hd, qx, ms, wyfs, fsyy, fsyyid, fsys, fsysid, zz, zt, last_modified)
-    values ('yh01', 'xf921', 'et921', 'fs92', 'ycf92', 'gr92', 'ck92', 'dw01', dateadd(day, -38, getdate()), 7, 3300, N'无黄疸', N'正常', N'红润', N'母乳喂养', N'妇幼保健院', 'dw01', N'张医生', 'ry01', 0, 0, getdate())
+    values ('yh01', 'xf921', 'et921', 'fs92', 'ycf92', 'gr92', 'ck92', 'dw01', dateadd(day, -39, getdate()), 7, 3300, N'无黄疸', N'正常', N'红润', N'母乳喂养', N'妇幼保健院', 'dw01', N'张医生', 'ry01', 0, 0, getdate())
 insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, dyb, dybid, mkid, jzdh, jzkh, jzrq, jzlb, jzyy, jzyyid, jzksid, jzksmc, jzys, jzysid,
         zdys, zdysid, zdksid, zdksmc, zssm, bssm, cbzd, zdjl, process, wxyz, wxcf, zt, last_modified)
-    values ('yh01', 'jz95', 'gr92', 'ycf92', 'dw01', 'sj_ycf_chfs_cffs', 'fs92', '204', '2040101000005', 'K9201', dateadd(day, -38, getdate()), N'产后复诊',
+    values ('yh01', 'jz95', 'gr92', 'ycf92', 'dw01', 'sj_ycf_chfs_cffs', 'fs92', '204', '2040101000005', 'K9201', dateadd(day, -39, getdate()), N'产后复诊',
         N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'张医生', 'ry01', 'ks01', N'产科', N'产后7天产后医疗照顾和检查', N'无', N'产后医疗照顾和检查',
         N'母乳喂养指导', N'已完成', 1, 1, 0, getdate())
 insert into sj_ycf_chkfzl (yhid, ycfid, dwid, zdrq, kfzl, kfzl_state, kfzl_zddwid, kfzl_zddwmc, kfzl_zdys, kfzl_zdysid, kfzl_zd_dyb, kfzl_zd_dybid, kfzl_js, zt, last_modified)
-    values ('yh01', 'ycf92', 'dw01', dateadd(day, -38, getdate()), 1, N'需要治疗', 'dw01', N'妇幼保健院', N'张医生', 'ry01', 'sj_fybj_jzjl', 'jz95', 0, 0, getdate())
+    values ('yh01', 'ycf92', 'dw01', dateadd(day, -39, getdate()), 1, N'需要治疗', 'dw01', N'妇幼保健院', N'张医生', 'ry01', 'sj_fybj_jzjl', 'jz95', 0, 0, getdate())
 GO
 -- 产妇陈静(gr94/ycf94): 30天前分娩, 有产后访视 fs94(就诊记录 jz96, 新生儿访视 xf94);
 -- 产后康复: 计划 jh91(2次, 已治疗1次 zl91)、jh92(尚无治疗)、jh93(已完成治疗待评估)
