@@ -144,6 +144,12 @@ begin
     order by scrq desc
 end
 GO
+-- HIS中王芳(p091)、刘洋(p092)的产科门诊挂号
+insert into sj_his_registerlist (RegisterId, PatientID, Number, Name, ContactID, BirtDay, PatientType, DepartmentsName, DoctorName, RegisterTime)
+    values ('gh091', 'p091', 'mz091', N'王芳', '450103199204100026', '1992-04-10', N'门诊', N'产科', N'张医生', getdate())
+insert into sj_his_registerlist (RegisterId, PatientID, Number, Name, ContactID, BirtDay, PatientType, DepartmentsName, DoctorName, RegisterTime)
+    values ('gh092', 'p092', 'mz092', N'刘洋', '450103199508080045', '1995-08-08', N'门诊', N'产科', N'张医生', getdate())
+GO
 -- 医嘱目录、常用医嘱、ICD、诊断指导语、医疗服务项目
 insert into dm_xtgl_yzdm (yhid, yzid, dwid, mc, yzfl, jcdd, zt) values ('yh01', 'yz91', 'dw01', N'血常规', N'化验', N'一楼检验科', 0)
 insert into dm_xtgl_yzdm (yhid, yzid, dwid, mc, yzfl, jcdd, zt) values ('yh01', 'yz92', 'dw01', N'产科B超', N'影像', N'二楼超声室', 0)
@@ -157,13 +163,13 @@ insert into dm_xtgl_zdlr (yhid, sjid, mc, mkid, mrx, num, xh, yz, zdlr, zt) valu
 insert into dm_xtgl_ylfwxm (yhid, dm, mc) values ('yh01', 'fw91', N'盆底肌电刺激')
 insert into dm_xtgl_ylfwxm (yhid, dm, mc) values ('yh01', 'fw92', N'产后康复操')
 GO
--- 孕妇王芳(gr91/ycf91, 孕20周, 高危; HIS的门诊病人p001): 就诊记录 jz91(就诊中, 可删除)、jz92(已有已缴费的医嘱)、
+-- 孕妇王芳(gr91/ycf91, 孕20周, 高危; HIS的门诊病人p091): 就诊记录 jz91(就诊中, 可删除)、jz92(已有已缴费的医嘱)、
 -- jz93(产前检查 cq93 生成, 有体格检查、预约及检查清单、外院报告)、jz97(常规就诊, 尚无预约)
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, hkdz_dqid, hkdz_dqfhmc, jtzz_dqid, jtzz_dqfhmc, dwid, zt, last_modified)
-    values ('yh01', 'gr91', N'王芳', N'女', N'居民身份证', '450103199203150022', '1992-03-15', '450103', N'广西壮族自治区南宁市青秀区', '450103', N'广西壮族自治区南宁市青秀区', 'dw01', 0, getdate())
+    values ('yh01', 'gr91', N'王芳', N'女', N'居民身份证', '450103199204100026', '1992-04-10', '450103', N'广西壮族自治区南宁市青秀区', '450103', N'广西壮族自治区南宁市青秀区', 'dw01', 0, getdate())
 insert into sj_ycf_jbzl (yhid, ycfid, grid, ycfbh, kh, xm, sfz_hm, csrq, nl, lxdh, yc, cc, mcyj, ycq, jdrq, jdyy, jdyyid, dwid, gsdwid,
         hkdz_dqid, hkdz_dqfhmc, jtzz_dqid, jtzz_dqfhmc, gsd_dqid, jd, ja, ckdj, gwycf, zt, last_modified)
-    values ('yh01', 'ycf91', 'gr91', '2409010001', 'K9101', N'王芳', '450103199203150022', '1992-03-15', 34, '13800000001', 1, 0,
+    values ('yh01', 'ycf91', 'gr91', '2409010001', 'K9101', N'王芳', '450103199204100026', '1992-04-10', 34, '13800000001', 1, 0,
         dateadd(day, -140, getdate()), dateadd(day, 140, getdate()), dateadd(day, -84, getdate()), N'妇幼保健院', 'dw01', 'dw01', 'dw01',
         '450103', N'广西壮族自治区南宁市青秀区', '450103', N'广西壮族自治区南宁市青秀区', '450103', 1, 0, 0, 1, 0, getdate())
 insert into sj_ycf_jbqk (yhid, ycfid, dwid, tgjc_sc, tgjc_yqtz, zt, last_modified) values ('yh01', 'ycf91', 'dw01', 160, 52, 0, getdate())
@@ -225,16 +231,16 @@ insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, dyb, dybid, mkid, jzkh, 
 insert into sj_ycf_sfb (yhid, sjid, ycfid, dwid, dyb, dybid, sfrq, yz, yz2, sffs, sfsm, sfyy, sfyyid, sfys, sfysid, zt, last_modified)
     values ('yh01', 'sf91', 'ycf91', 'dw01', 'sj_ycf_jbzl', 'ycf91', dateadd(hour, -2, getdate()), '20', 20, N'电话', N'血压平稳', N'妇幼保健院', 'dw01', N'张医生', 'ry01', 0, getdate())
 GO
--- 产妇刘洋(gr92/ycf92, HIS的门诊病人p002): 46天前分娩(ck92)两名新生儿 et921、et922, 已出院, 有产后访视 fs92(就诊记录 jz95) 及产后康复诊断
+-- 产妇刘洋(gr92/ycf92, HIS的门诊病人p092): 46天前分娩(ck92)两名新生儿 et921、et922, 已出院, 有产后访视 fs92(就诊记录 jz95) 及产后康复诊断
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, dwid, zt, last_modified)
-    values ('yh01', 'gr92', N'刘洋', N'女', N'居民身份证', '450103199507200048', '1995-07-20', 'dw01', 0, getdate())
+    values ('yh01', 'gr92', N'刘洋', N'女', N'居民身份证', '450103199508080045', '1995-08-08', 'dw01', 0, getdate())
 insert into sj_ycf_jbzl (yhid, ycfid, grid, ycfbh, kh, xm, sfz_hm, csrq, nl, lxdh, yc, cc, mcyj, jdrq, jdyyid, dwid, gsdwid,
         hkdz_dqid, jtzz_dqid, jd, ja, ckdj, ckdj_fmrq, gwycf, zt, last_modified)
-    values ('yh01', 'ycf92', 'gr92', '2409010002', 'K9201', N'刘洋', '450103199507200048', '1995-07-20', 31, '13800000002', 1, 1,
+    values ('yh01', 'ycf92', 'gr92', '2409010002', 'K9201', N'刘洋', '450103199508080045', '1995-08-08', 31, '13800000002', 1, 1,
         dateadd(day, -322, getdate()), dateadd(day, -250, getdate()), 'dw01', 'dw01', 'dw01', '450103', '450103', 1, 0, 1, dateadd(day, -46, getdate()), 0, 0, getdate())
 insert into sj_ycf_jbqk (yhid, ycfid, dwid, zt, last_modified) values ('yh01', 'ycf92', 'dw01', 0, getdate())
 insert into sj_ycf_ck_rydj (yhid, ckid, daid, grid, dwid, jzkh, patientid, ryrq, fmrq, fmdj, cy, cy_rq, ryksid, ryksmc, zt, last_modified)
-    values ('yh01', 'ck92', 'ycf92', 'gr92', 'dw01', 'K9201', 'p002', dateadd(day, -47, getdate()), dateadd(day, -46, getdate()), 1, 1, dateadd(day, -43, getdate()),
+    values ('yh01', 'ck92', 'ycf92', 'gr92', 'dw01', 'K9201', 'p092', dateadd(day, -47, getdate()), dateadd(day, -46, getdate()), 1, 1, dateadd(day, -43, getdate()),
         'ks01', N'产科', 0, getdate())
 insert into sj_ycf_ck_fmdj (yhid, ckid, grid, dwid, fmsj, fmfs, fmyz, fmyz2, hyqk, gjls, zt, last_modified)
     values ('yh01', 'ck92', 'gr92', 'dw01', dateadd(day, -46, getdate()), N'顺产', '39+2', 39, N'完整', N'无', 0, getdate())
@@ -256,9 +262,9 @@ GO
 -- 产妇陈静(gr94/ycf94): 30天前分娩, 有产后访视 fs94(就诊记录 jz96, 新生儿访视 xf94);
 -- 产后康复: 计划 jh91(2次, 已治疗1次 zl91)、jh92(尚无治疗)、jh93(已完成治疗待评估)
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, dwid, zt, last_modified)
-    values ('yh01', 'gr94', N'陈静', N'女', N'居民身份证', '450102199011110061', '1990-11-11', 'dw01', 0, getdate())
+    values ('yh01', 'gr94', N'陈静', N'女', N'居民身份证', '450102199012120060', '1990-12-12', 'dw01', 0, getdate())
 insert into sj_ycf_jbzl (yhid, ycfid, grid, ycfbh, kh, xm, sfz_hm, csrq, nl, lxdh, mcyj, jdyyid, dwid, gsdwid, jd, ja, ckdj, ckdj_fmrq, gwycf, zt, last_modified)
-    values ('yh01', 'ycf94', 'gr94', '2409010004', 'K9401', N'陈静', '450102199011110061', '1990-11-11', 36, '13800000003',
+    values ('yh01', 'ycf94', 'gr94', '2409010004', 'K9401', N'陈静', '450102199012120060', '1990-12-12', 36, '13800000003',
         dateadd(day, -310, getdate()), 'dw01', 'dw01', 'dw01', 1, 0, 1, dateadd(day, -30, getdate()), 0, 0, getdate())
 insert into sj_ycf_jbqk (yhid, ycfid, dwid, zt, last_modified) values ('yh01', 'ycf94', 'dw01', 0, getdate())
 insert into sj_ycf_chkfzl (yhid, ycfid, dwid, zdrq, kfzl, kfzl_state, kfzl_zddwid, kfzl_zddwmc, kfzl_zdys, kfzl_zdysid, kfzl_js, zt, last_modified)

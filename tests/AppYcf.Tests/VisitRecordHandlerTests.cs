@@ -48,8 +48,8 @@ namespace AppYcf.Tests
 
             Assert.Equal("数据提交成功", (string)saved["msg"]);
             string jzid = (string)saved["data"]["jzid"];
-            Assert.Equal("gh001", (string)saved["data"]["ghid"]);
-            Assert.Equal("p001", (string)saved["data"]["patientid"]);
+            Assert.Equal("gh091", (string)saved["data"]["ghid"]);
+            Assert.Equal("p091", (string)saved["data"]["patientid"]);
             Assert.StartsWith("204" + DateTime.Now.ToString("yyMMdd"), (string)saved["data"]["jzdh"]);
             Assert.Contains(jzid, _site.Posted(Survey, surveys + 1).Select(p => (string)p["form"]["jzid"]));
             string orders = "select group_concat(sjid) from (select sjid from sj_fybj_yzjl where jzid='" + jzid + "' and process='待缴费' order by xh)";
@@ -163,7 +163,7 @@ namespace AppYcf.Tests
             Assert.Equal(1L, Convert.ToInt64(Value("select ja from sj_ycf_jbzl where ycfid='ycf92'")));
             Assert.Equal("产后42天复诊自动结案", (string)Value("select ja_yy from sj_ycf_jbqk where ycfid='ycf92'"));
             Assert.Equal("3900,4100", (string)Value("select group_concat(tz) from (select cast(tz as int) as tz from sj_et_xse_chfs where mq_fsid='" + fsid + "' order by tz)"));
-            Assert.Equal("gh002", (string)Value("select ghid from sj_fybj_jzjl where jzid='" + (string)result["data"]["jzid"] + "' and jzlb='产后复诊'"));
+            Assert.Equal("gh092", (string)Value("select ghid from sj_fybj_jzjl where jzid='" + (string)result["data"]["jzid"] + "' and jzlb='产后复诊'"));
             Assert.Equal("产后45天", (string)Value("select fwsd from sj_fybj_gmsfw where dybid='" + fsid + "'"));
             string url = (string)Value("select img from sj_photo_img where tjbmc='sj_ycf_chfs' and tjid='" + fsid + "'");
             Assert.Contains("/Photo/CHFS/", url);
