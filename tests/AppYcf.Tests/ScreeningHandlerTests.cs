@@ -93,6 +93,12 @@ namespace AppYcf.Tests
         }
 
         [Fact]
+        public void AReportNeedsTheFile()
+        {
+            Assert.Equal("没有找到门诊病历", (string)Post("GetReportData", "type", "cscz_dasy", "ycfid", "nope")["msg"]);
+        }
+
+        [Fact]
         public void ScreeningsAreCountedByRegionOrUnit()
         {
             JObject county = (JObject)Assert.Single((JArray)Post("GetScreeningStatistics", "tjlx", "4")["data"]["rows"]);

@@ -207,6 +207,7 @@ namespace AppYcf.Tests
         public void TheAssessmentOfACompletedPlanClosesTheRehabAndTheCase()
         {
             Assert.Equal("治疗完成", (string)Post("chkfKfpgInit", "jhid", "jh92", "ycfid", "ycf94")["data"]["zlwc_state"]);
+            Assert.Equal("未找到对应的治疗计划", (string)Post("chkfKfpgInit", "jhid", "jh92", "ycfid", "ycf91")["msg"]);
             Assert.Equal("当前阶段治疗尚未完成", (string)Post("SaveRehabAssessment", "jhid", "jh92", "ycfid", "ycf94", "zlwc_state", "完成并结案")["msg"]);
 
             Assert.Equal("数据提交成功", (string)Post("SaveRehabAssessment", "jhid", "jh93", "ycfid", "ycf94", "zlwc_state", "完成并结案", "zlwc_sm", "腹直肌恢复")["msg"]);
