@@ -121,6 +121,8 @@ create table dm_xtgl_ylfwxm (
     yhid varchar(50) not null,
     dm varchar(50) not null,
     mc nvarchar(max),
+    bhlr bit,
+    zt int,
     primary key (yhid, dm)
 )
 GO
@@ -133,7 +135,9 @@ create table dm_xtgl_yzdm (
     jcdd nvarchar(max),
     mc nvarchar(max),
     yzfl nvarchar(max),
+    bbfl nvarchar(max),
     dwid varchar(50),
+    jcbw nvarchar(max),
     zt int,
     primary key (yhid, yzid)
 )
@@ -142,10 +146,17 @@ GO
 -- OrderCatalogItemDetail
 create table dm_xtgl_yzdm_mx (
     yhid varchar(50) not null,
-    mxid varchar(50) not null,
+    xmid varchar(50) not null,
     yzid varchar(50) not null,
     xmmc nvarchar(max),
-    primary key (yhid, mxid, yzid)
+    ckbz nvarchar(max),
+    dw nvarchar(max),
+    dyb nvarchar(max),
+    dybid varchar(50),
+    xh int,
+    ywsx nvarchar(max),
+    zt int,
+    primary key (yhid, xmid, yzid)
 )
 GO
 
@@ -156,7 +167,7 @@ create table dm_xtgl_zdlr (
     mc nvarchar(max),
     mkid varchar(50),
     mrx bit,
-    num int,
+    num varchar(50),
     xh int,
     yz bit,
     zdlr nvarchar(max),
@@ -823,8 +834,15 @@ GO
 -- PrescriptionRecord
 create table sj_fybj_yzjl_cfd (
     yhid varchar(50) not null,
-    sjid varchar(50) not null,
-    primary key (yhid, sjid)
+    cfid varchar(50) not null,
+    cfdh nvarchar(max),
+    cfrq datetime,
+    cflx nvarchar(max),
+    cfys nvarchar(max),
+    jzid varchar(50),
+    zd nvarchar(max),
+    zt int,
+    primary key (yhid, cfid)
 )
 GO
 
@@ -832,6 +850,13 @@ GO
 create table sj_fybj_yzjl_cfd_mx (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    cfid varchar(50),
+    dw nvarchar(max),
+    gg nvarchar(max),
+    sl decimal(18,4),
+    yfyl nvarchar(max),
+    yplx nvarchar(max),
+    ypmc nvarchar(max),
     primary key (yhid, sjid)
 )
 GO
@@ -1052,6 +1077,10 @@ create table sj_photo_yzjl (
     yhid varchar(50) not null,
     tjbmc varchar(50) not null,
     tjid varchar(50) not null,
+    bz nvarchar(max),
+    dwid varchar(50),
+    img nvarchar(max),
+    last_modified datetime,
     primary key (yhid, tjbmc, tjid)
 )
 GO
@@ -1063,6 +1092,11 @@ create table sj_sign_img (
     cjr nvarchar(max),
     fwrq nvarchar(max),
     txsm nvarchar(max),
+    daid varchar(50),
+    dyb nvarchar(max),
+    dybid varchar(50),
+    fwdm nvarchar(max),
+    last_modified datetime,
     primary key (yhid, sjid)
 )
 GO
@@ -2329,6 +2363,10 @@ GO
 create table sj_ycf_ck_xsedj_aspf (
     yhid varchar(50) not null,
     sjid varchar(50) not null,
+    etid varchar(50),
+    pfsd nvarchar(max),
+    pfsj datetime,
+    zf int,
     primary key (yhid, sjid)
 )
 GO
@@ -2381,7 +2419,13 @@ create table sj_ycf_cqjc (
     mzh nvarchar(max),
     patientid varchar(50),
     sz bit,
+    tgjc_bmi decimal(18,4),
     tgjc_clid varchar(50),
+    tgjc_fw decimal(18,4),
+    tgjc_gg decimal(18,4),
+    tgjc_tzzz decimal(18,4),
+    tgjc_xy1 decimal(18,4),
+    tgjc_xy2 decimal(18,4),
     ycfid varchar(50),
     yszd nvarchar(max),
     yyrq datetime,

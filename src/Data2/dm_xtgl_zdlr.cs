@@ -1,5 +1,3 @@
-using eroStandComm;
-
 namespace Data2
 {
     /// <summary>
@@ -13,8 +11,8 @@ namespace Data2
         public string mc { get; set; }
         public string mkid { get; set; }
         public bool mrx { get; set; }
-        public int num { get; set; } = DefaultValue.DefaultValueForInt;
-        public int xh { get; set; } = DefaultValue.DefaultValueForInt;
+        public string num { get; set; }
+        public int xh { get; set; } = eroStandComm.DefaultValue.DefaultValueForInt;
         public bool yz { get; set; }
         public string zdlr { get; set; }
         public int zt { get; set; }

@@ -132,7 +132,7 @@ namespace AppYcf.Tests
 
         [Theory]
         [InlineData("cqjc", "yszd", "孕20周正常妊娠医疗保健")]
-        [InlineData("cqjc", "bjzd", "☆注意胎动, 均衡饮食\n")]
+        [InlineData("cqjc", "bjzd", "☆胎儿系统超声筛查(20-24周)\n☆血常规、尿常规\n")]
         [InlineData("chfs", "bjzd", "1、母乳喂养指导\n2、产后42天到医院复查\n")]
         [InlineData("chfs", "hysk", "无伤口")]
         [InlineData("yszd", "dyb", "sj_ycf_grxx")]
