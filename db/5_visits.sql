@@ -1,9 +1,11 @@
 -- 就诊: 门诊就诊记录、产后访视与产后康复、产前筛查与诊断、医生工作台、高危随访表, 及其所需的设置、权限和档案行
 -- 设置: 109025 就诊记录连接HIS, 109041 就诊没有挂号时按病人从HIS取其挂号
-insert into dm_xtgl_bdcs (yhid, dwid, csdm, csmc, dqz) values ('yh01', 'dw01', '109025', N'就诊记录连接HIS', 'true')
-insert into dm_xtgl_bdcs (yhid, dwid, csdm, csmc, dqz) values ('yh01', 'dw01', '109041', N'就诊没有挂号时从HIS取挂号', 'true')
+insert into dm_xtgl_bdcs (yhid, dwid, csdm, csmc, dqz) select 'yh01', 'dw01', '109025', N'就诊记录连接HIS', 'true'
+    where not exists (select 1 from dm_xtgl_bdcs where yhid = 'yh01' and dwid = 'dw01' and csdm = '109025')
+insert into dm_xtgl_bdcs (yhid, dwid, csdm, csmc, dqz) select 'yh01', 'dw01', '109041', N'就诊没有挂号时从HIS取挂号', 'true'
+    where not exists (select 1 from dm_xtgl_bdcs where yhid = 'yh01' and dwid = 'dw01' and csdm = '109041')
 GO
--- 权限: 张医生(czy01) 与 李护士(czy02)
+-- 权限: 张医生(czy01); 李护士(czy02)只可删除产后访视和随访
 insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) select c.czyid, m.mkid, m.czfs from (
     select 'sj_ycf_jzjl' as mkid, 'add' as czfs union all select 'sj_ycf_jzjl', 'edit' union all select 'sj_ycf_jzjl', 'delete'
     union all select 'sj_ycf_cqjc', 'browse'
@@ -11,8 +13,10 @@ insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) select c.czyid, m.mkid, m.czf
     union all select 'sj_ycf_chkfzl_zljh', 'permit' union all select 'sj_ycf_chkfzl_zljh', 'delete' union all select 'sj_ycf_chkfzl_zljl', 'permit'
     union all select 'sj_ycf_cscz', 'permit' union all select 'sj_ycf_cscz', 'delete' union all select 'sj_ycf_cscz', 'browse' union all select 'sj_ycf_cscz', 'total'
     union all select 'sj_ycf_sfb', 'add' union all select 'sj_ycf_sfb', 'edit' union all select 'sj_ycf_sfb', 'delete') m
-    cross join (select 'czy01' as czyid union all select 'czy02') c
+    cross join (select 'czy01' as czyid) c
 where not exists (select 1 from dm_xtgl_qxgl_czyqx q where q.czyid = c.czyid and q.mkid = m.mkid and q.czfs = m.czfs)
+insert into dm_xtgl_qxgl_czyqx (czyid, mkid, czfs) select 'czy02', m.mkid, 'delete' from (select 'sj_ycf_chfs_cffs' as mkid union all select 'sj_ycf_sfb') m
+where not exists (select 1 from dm_xtgl_qxgl_czyqx q where q.czyid = 'czy02' and q.mkid = m.mkid and q.czfs = 'delete')
 GO
 -- 门诊就诊台账: 就诊记录及病人, zkh 为就诊卡号, dqid 为就诊单位所在地区
 create view vw_ycf_mzjztz as
@@ -144,11 +148,11 @@ begin
     order by scrq desc
 end
 GO
--- HIS中王芳(p091)、刘洋(p092)的产科门诊挂号
+-- HIS中王芳(p091)、刘洋(p092)在刘医生处的产科门诊挂号
 insert into sj_his_registerlist (RegisterId, PatientID, Number, Name, ContactID, BirtDay, PatientType, DepartmentsName, DoctorName, RegisterTime)
-    values ('gh091', 'p091', 'mz091', N'王芳', '450103199204100026', '1992-04-10', N'门诊', N'产科', N'张医生', getdate())
+    values ('gh091', 'p091', 'mz091', N'王芳', '450103199204100026', '1992-04-10', N'门诊', N'产科', N'刘医生', getdate())
 insert into sj_his_registerlist (RegisterId, PatientID, Number, Name, ContactID, BirtDay, PatientType, DepartmentsName, DoctorName, RegisterTime)
-    values ('gh092', 'p092', 'mz092', N'刘洋', '450103199508080045', '1995-08-08', N'门诊', N'产科', N'张医生', getdate())
+    values ('gh092', 'p092', 'mz092', N'刘洋', '450103199508080045', '1995-08-08', N'门诊', N'产科', N'刘医生', getdate())
 GO
 -- 医嘱目录、常用医嘱、ICD、诊断指导语、医疗服务项目
 insert into dm_xtgl_yzdm (yhid, yzid, dwid, mc, yzfl, jcdd, zt) values ('yh01', 'yz91', 'dw01', N'血常规', N'化验', N'一楼检验科', 0)
