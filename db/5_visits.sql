@@ -166,7 +166,7 @@ insert into dm_xtgl_zdlr (yhid, sjid, mc, mkid, mrx, num, xh, yz, zdlr, zt) valu
 insert into dm_xtgl_ylfwxm (yhid, dm, mc) values ('yh01', 'fw91', N'盆底肌电刺激')
 insert into dm_xtgl_ylfwxm (yhid, dm, mc) values ('yh01', 'fw92', N'产后康复操')
 GO
--- 孕妇王芳(gr91/ycf91, 孕20周, 高危; HIS的门诊病人p091): 就诊记录 jz91(就诊中, 可删除)、jz92(已有已缴费的医嘱)、
+-- 孕妇王芳(gr91/ycf91, 孕20周, 高危; HIS的门诊病人p091): 就诊记录 jz91(就诊中, 可删除)、jz92(已有已缴费的医嘱及处方)、
 -- jz93(产前检查 cq93 生成, 有体格检查、预约及检查清单、外院报告)、jz97(常规就诊, 尚无预约)
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, hkdz_dqid, hkdz_dqfhmc, jtzz_dqid, jtzz_dqfhmc, dwid, zt, last_modified)
     values ('yh01', 'gr91', N'王芳', N'女', N'居民身份证', '450103199204100026', '1992-04-10', '450103', N'广西壮族自治区南宁市青秀区', '450103', N'广西壮族自治区南宁市青秀区', 'dw01', 0, getdate())
@@ -191,6 +191,8 @@ insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, dyb, dybid, mkid, jzdh, 
         zdys, zdysid, zdksid, zdksmc, zssm, bssm, cbzd, process, wxyz, wxcf, zt, last_modified)
     values ('yh01', 'jz97', 'gr91', 'ycf91', 'dw01', 'sj_fybj_jzjl', 'jz97', '204', '2040101000007', 'K9101', dateadd(day, -3, getdate()), N'普通就诊',
         N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'张医生', 'ry01', 'ks01', N'产科', N'咳嗽', N'无', N'正常妊娠医疗保健', N'已完成', 1, 1, 0, getdate())
+insert into sj_fybj_yzjl_cfd (yhid, cfid, jzid, cfdh, cflx, zd, cfys, cfrq, zt) values ('yh01', 'cf92', 'jz92', 'CF9201', N'普通', N'妊娠期贫血', N'张医生', dateadd(day, -2, getdate()), 0)
+insert into sj_fybj_yzjl_cfd_mx (yhid, sjid, cfid, yplx, ypmc, gg, sl, dw, yfyl) values ('yh01', 'cm92', 'cf92', N'西药', N'多糖铁复合物胶囊', N'150mg*10粒', 2, N'盒', N'口服 150mg 每日一次')
 insert into sj_ycf_cqjc (yhid, sjid, ycfid, dwid, jcrq, sz, yz, yz2, yszd, bjzd, zdrq, zdys, zdysid, zdyy, zdyyid, zdksid, zdksmc, mzh, ghid, zt, last_modified)
     values ('yh01', 'cq93', 'ycf91', 'dw01', dateadd(day, -28, getdate()), 1, '16', 16, N'孕16周正常妊娠医疗保健', N'注意休息', dateadd(day, -28, getdate()),
         N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'ks01', N'产科', 'K9101', 'gh093', 0, getdate())

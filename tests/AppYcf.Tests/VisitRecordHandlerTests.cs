@@ -102,6 +102,17 @@ namespace AppYcf.Tests
             Assert.Equal("NULL", (string)Post("jzjlReadByKhCallBack", "jzkh", "K0000")["msg"]);
         }
 
+        [Fact]
+        public void TheVisitFormShowsItsOrdersReportsAndDiagnosis()
+        {
+            JObject data = (JObject)Post("jzjlInit", "jzid", "jz93", "grid", "gr91", "jzkh", "K9101")["data"];
+
+            Assert.Equal("唐氏筛查", (string)data["wybg"]["dataSource"][0]["bgmc"]);
+            Assert.Equal("孕16周正常妊娠医疗保健", (string)data["yszd"]["yszd"]);
+            Assert.Equal("血常规", (string)Post("jzjlInit", "jzid", "jz92", "grid", "gr91", "jzkh", "K9101")["data"]["hyjc"][0]["yzmc"]);
+            Assert.Equal("ry01", (string)Post("jzjlInit", "jzid", "", "grid", "gr91")["data"]["yszd"]["zdysid"]);
+        }
+
         [Theory]
         [InlineData("jz93", "ycf91", "zdjl", "dataSource[0].tx", "头位")]
         [InlineData("jz95", "ycf92", "zdjl", "kfzl_state", "需要治疗")]
@@ -109,6 +120,8 @@ namespace AppYcf.Tests
         [InlineData("jz93", "ycf91", "yytz", "dataSource[0].mc", "产科B超")]
         [InlineData("jz97", "ycf91", "yytz", "dataSource[0].mc", "血常规")]
         [InlineData("jz93", "ycf91", "tgcl", "clid", "tg93")]
+        [InlineData("jz92", "ycf91", "yzjl", "hyjc[0].title", "血常规")]
+        [InlineData("jz92", "ycf91", "cfjl", "dataSource[0].list[0].ypmc", "多糖铁复合物胶囊")]
         [InlineData("jz93", "ycf91", "wybg", "dataSource[0].bgmc", "唐氏筛查")]
         [InlineData("jz93", "ycf94", "kfzl", "[?(@.jhid=='jh91')].title", "盆底康复治疗")]
         [InlineData("jz93", "ycf91", "", "dybid", "cq93")]
