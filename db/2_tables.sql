@@ -1585,7 +1585,7 @@ GO
 -- CatheterEntity
 create table sj_ycf_ck_hljl_dg (
     yhid varchar(50) not null,
-    dgid varchar(50) not null,
+    sjid varchar(50) not null,
     bg bit,
     bzsm nvarchar(max),
     ckid varchar(50),
@@ -1597,9 +1597,8 @@ create table sj_ycf_ck_hljl_dg (
     jlhsid varchar(50),
     jlsj datetime,
     last_modified datetime,
-    sjid varchar(50),
     zt int,
-    primary key (yhid, dgid)
+    primary key (yhid, sjid)
 )
 GO
 
@@ -1884,6 +1883,7 @@ create table sj_ycf_ck_pgb_bi (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     zt int,
     primary key (yhid, biid)
 )
@@ -1914,6 +1914,7 @@ create table sj_ycf_ck_pgb_dd (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     zt int,
     primary key (yhid, ddid)
 )
@@ -1960,6 +1961,7 @@ create table sj_ycf_ck_pgb_dg (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     zt int,
     primary key (yhid, dgid)
 )
@@ -1975,6 +1977,7 @@ create table sj_ycf_ck_pgb_tt (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     tt_T0 int,
     tt_T1 int,
     tt_T10 int,
@@ -2007,6 +2010,7 @@ create table sj_ycf_ck_pgb_vte (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     vte_pgdj nvarchar(max),
     vte_pgrq datetime,
     vte_pgrq_xc datetime,
@@ -2066,7 +2070,11 @@ create table sj_ycf_ck_pgb_yc (
     dwid varchar(50),
     grid varchar(50),
     last_modified datetime,
+    nmyc bit,
+    nmyc_sjid varchar(50),
     pgid varchar(50),
+    pgrq datetime,
+    type nvarchar(50),
     yc_cs int,
     yc_gj int,
     yc_gyjh nvarchar(max),
