@@ -69,6 +69,7 @@ create table dm_xtgl_icd (
     yhid varchar(50) not null,
     dm varchar(50) not null,
     lb nvarchar(max),
+    leaf bit,
     mc nvarchar(max),
     primary key (yhid, dm)
 )
