@@ -93,6 +93,9 @@ create table dm_xtgl_xzdq_pqyy (
     yhid varchar(50) not null,
     dqid varchar(50) not null,
     dwid varchar(50),
+    pqyylb nvarchar(max),
+    xzdqid varchar(50),
+    zt int,
     primary key (yhid, dqid)
 )
 GO
@@ -2334,7 +2337,7 @@ create table sj_ycf_ck_xsedj (
     aspf_1 nvarchar(max),
     aspf_10 nvarchar(max),
     aspf_5 nvarchar(max),
-    aspf_zf nvarchar(max),
+    aspf_zf int,
     csjj nvarchar(max),
     csqx bit,
     cssj datetime,
@@ -2374,6 +2377,10 @@ GO
 create table sj_ycf_ck_xsedj_jbqk (
     yhid varchar(50) not null,
     etid varchar(50) not null,
+    pku bit,
+    ch bit,
+    g6pd bit,
+    tlsc bit,
     primary key (yhid, etid)
 )
 GO

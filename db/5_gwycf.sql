@@ -49,7 +49,8 @@ where grxx.zt = 0
 GO
 -- 专案及其管理台账、随访: 高危通知查询
 create view vw_ycf_gwycf_rsfx as
-select gwycf.yhid, gwycf.gwycfid, gwycf.ycfid, jbzl.grid, jbzl.xm, jbzl.sfz_hm, jbzl.jdrq, jbzl.ckdj, jbzl.ckdj_fmrq as fmsj, jbzl.gwycf,
+select gwycf.yhid, gwycf.gwycfid, gwycf.ycfid, jbzl.grid, jbzl.xm, jbzl.sfz_hm, jbzl.jdrq, jbzl.ckdj, jbzl.ckdj_fmrq as fmsj, jbzl.ckdj_fmrq, jbzl.gwycf,
+    (select top 1 rydj.ckid from sj_ycf_ck_rydj rydj where rydj.daid = gwycf.ycfid and rydj.yhid = gwycf.yhid and rydj.zt = 0 order by rydj.ryrq desc) as ckid,
     jbzl.hkdz_dqid, jbzl.jtzz_dqid, jbzl.gsd_dqid, gwycf.gwjdrq, gwycf.gwjb, gwycf.topcolor, gwycf.gldwid, gwycf.gldwmc,
     (select string_agg(gwys, ';') from sj_ycf_gwycf_gwys where gwycfid = gwycf.gwycfid and yhid = gwycf.yhid and zt = 0 and zg = 0) as gwys,
     gltz.tzid, isnull(gltz.gl_zz, 0) as gl_zz, gltz.gl_zz_sj,

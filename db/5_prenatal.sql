@@ -1,7 +1,9 @@
 -- 产前检查与产科门诊: 视图, 过程, 趋势图标准值, 及其起始数据
 -- 产科门诊在管档案: 孕产妇档案, 建档状态 jdzt(已建档 jd), 门诊病人号 patientid(建档医院的诊疗卡)
+-- 入院登记 rydj: 有未删除的住院登记
 create view vw_ycf_mzgzt_zg as
-select jbzl.*, jbzl.jd as jdzt, kxx.patientid
+select jbzl.*, jbzl.jd as jdzt, kxx.patientid,
+    case when exists (select 1 from sj_ycf_ck_rydj rydj where rydj.daid = jbzl.ycfid and rydj.yhid = jbzl.yhid and rydj.zt = 0) then 1 else 0 end as rydj
 from sj_ycf_jbzl jbzl
 left join sj_fybj_kxx kxx on kxx.kxxid = jbzl.kxxid and kxx.yhid = jbzl.yhid and kxx.dwid = jbzl.jdyyid
 GO
@@ -15,7 +17,9 @@ where jbzl.zt = 0 and jbzl.ja = 0
 GO
 -- 产科门诊预约随访: 预约通知(单位 dwid, 预约日期 yyrq)连同孕产妇档案
 create view vw_ckmz_yysf as
-select yytz.*, jbzl.xm, jbzl.sfz_hm, jbzl.kh, jbzl.lxdh, jbzl.ycfbh, jbzl.grid, jbzl.mcyj, jbzl.jdyyid, jbzl.hkdz_dqid, jbzl.jtzz_dqid, jbzl.gsd_dqid
+select yytz.*, jbzl.xm, jbzl.sfz_hm, jbzl.kh, jbzl.lxdh, jbzl.ycfbh, jbzl.grid, jbzl.mcyj, jbzl.jdyyid, jbzl.hkdz_dqid, jbzl.jtzz_dqid, jbzl.gsd_dqid,
+    jbzl.ja, jbzl.gsdwid, jbzl.ckdj, jbzl.gwycf, jbzl.ycq,
+    case when exists (select 1 from sj_ycf_ck_rydj rydj where rydj.daid = jbzl.ycfid and rydj.yhid = jbzl.yhid and rydj.zt = 0) then 1 else 0 end as rydj
 from sj_fybj_yytz yytz
 inner join sj_ycf_jbzl jbzl on jbzl.ycfid = yytz.daid and jbzl.yhid = yytz.yhid
 where yytz.zt = 0 and jbzl.zt = 0

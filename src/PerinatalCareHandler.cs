@@ -956,7 +956,7 @@ namespace AppYcf
                                     //孕妇基本信息
                                     MaternityBasicRecord ycfmodel = CaseFileRepository.GetModel(Czy.yhid, model.dybid);
                                     ListRz.Add(bRzsjycfjbzl.WrieteRzSql(ycfmodel, Czy, "edit", "档案管理变更"));
-                                    AdminRegion xzdqmodel = AdminRegionLogic.GetModel(Czy.yhid, Czy.dqid);
+                                    AdminRegion xzdqmodel = AdminRegionLogic.GetModel(Czy.yhid, OrgUnitLogic.GetModel(Czy.yhid, model.czjgid).dqid);
                                     if (model.type == "zr" || model.type == "gszr")
                                     {
                                         ycfmodel.gsdwid = model.czjgid;
@@ -982,8 +982,8 @@ namespace AppYcf
                                     if (ycfmodel4 != null)
                                     {
                                         ListRz.Add(bRzsjycfgwycf.WrieteRzSql(ycfmodel4, Czy, "edit", "高危管理档案变更"));
-                                        ycfmodel4.gldwid = model.js_dwid;
-                                        ycfmodel4.gldwmc = model.js_dwmc;
+                                        ycfmodel4.gldwid = model.czjgid;
+                                        ycfmodel4.gldwmc = model.czjgmc;
                                         list.Add(bSjycfgwycf.UpdateSql(ycfmodel4));
                                     }
                                     break;

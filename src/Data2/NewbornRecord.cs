@@ -15,7 +15,7 @@ namespace Data2
         public string aspf_1 { get; set; }
         public string aspf_10 { get; set; }
         public string aspf_5 { get; set; }
-        public string aspf_zf { get; set; }
+        public int aspf_zf { get; set; } = DefaultValue.DefaultValueForInt;
         public string csjj { get; set; }
         public bool csqx { get; set; }
         public DateTime cssj { get; set; } = DefaultValue.DefaultValueForNullDate;

@@ -9,5 +9,8 @@ namespace Data2
         public string yhid { get; set; }
         public string dqid { get; set; }
         public string dwid { get; set; }
+        public string pqyylb { get; set; }
+        public string xzdqid { get; set; }
+        public int zt { get; set; }
     }
 }

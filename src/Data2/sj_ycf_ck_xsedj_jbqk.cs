@@ -8,5 +8,9 @@ namespace Data2
     {
         public string yhid { get; set; }
         public string etid { get; set; }
+        public bool pku { get; set; }
+        public bool ch { get; set; }
+        public bool g6pd { get; set; }
+        public bool tlsc { get; set; }
     }
 }
