@@ -78,12 +78,6 @@ select cscz.*, (select max(yytz.yyrq) from sj_fybj_yytz yytz where yytz.dyb = 's
 from vw_ycf_cscz cscz
 GO
 -- 地区名称、单位名称
-create function dbo.fun_pub_getdqmc(@dqid varchar(50)) returns nvarchar(200) as
-begin return (select top 1 dqmc from dm_xtgl_xzdq where dqid = @dqid) end
-GO
-create function dbo.fun_pub_getdwmc(@dwid varchar(50)) returns nvarchar(200) as
-begin return (select top 1 mc from dm_xtgl_dwdm where dwid = @dwid) end
-GO
 -- 产前筛查与诊断的报告单: cscz_dasy 档案首页(孕产妇及是否高危), 其余为其筛查(cqsc_…)或诊断(cqzd_…)记录, 新的在前
 create procedure proc_cscz_bgd @yhid varchar(50), @ycfid varchar(50), @type varchar(20) as
 if @type = 'cscz_dasy'
