@@ -615,7 +615,7 @@ namespace AppYcf
                             _aspf1 = _aspf1 + model.aspf_1?.ToString() + "/";
                             _aspf5 = _aspf5 + model.aspf_5?.ToString() + "/";
                             _aspf10 = _aspf10 + model.aspf_10?.ToString() + "/";
-                            _aspfzf = _aspfzf + model.aspf_zf?.ToString() + "/";
+                            _aspfzf = _aspfzf + model.aspf_zf.ToString() + "/";
                             _xsexz += (model.xsezx ? "有" : "无") + "/";
                             _kjmjz = _kjmjz + model.kjm?.ToString() + "/";
                             _ygjz = _ygjz + model.ygmyqdb?.ToString() + "/";
