@@ -1045,10 +1045,21 @@ GO
 create table sj_myzd_jbzl (
     yhid varchar(50) not null,
     dybid varchar(50) not null,
+    dyb varchar(50),
+    grid varchar(50),
+    xm nvarchar(max),
+    sfz_hm varchar(18),
+    sbsc_hiv_yxqz bit,
+    sbsc_tp_yxqz bit,
+    sbsc_yg_yxqz bit,
     gldw nvarchar(max),
     gldwid varchar(50),
+    djrq datetime,
+    djys nvarchar(max),
     ja bit,
     ja_yy nvarchar(max),
+    zt int,
+    last_modified datetime,
     primary key (yhid, dybid)
 )
 GO

@@ -35,15 +35,17 @@ GO
 create view vw_ycf_jbqk as
 select jbqk.* from sj_ycf_jbqk jbqk
 GO
--- 个人的过敏、手术(S)、输血(B)及其他疾病史
+-- 个人的过敏(有过敏源时为'有')、手术(S)、输血(B)及其他疾病史, 病史询问记的既往史与父母家族史
 create view vw_ycf_mzgzt_grxx as
 select grxx.yhid, grxx.grid,
     (select string_agg(mc, ';') from sj_fybj_gmsj where grid = grxx.grid and yhid = grxx.yhid and zt = 0) as gmy,
-    (select case when count(*) > 0 then N'有' else N'无' end from sj_fybj_gmsj where grid = grxx.grid and yhid = grxx.yhid and zt = 0) as gms,
+    (select case when count(*) > 0 then N'有' end from sj_fybj_gmsj where grid = grxx.grid and yhid = grxx.yhid and zt = 0) as gms,
     (select string_agg(icd10_mc, ';') from sj_fybj_jbsj where grid = grxx.grid and yhid = grxx.yhid and zt = 0 and dl = 'S') as sss,
     (select string_agg(icd10_mc, ';') from sj_fybj_jbsj where grid = grxx.grid and yhid = grxx.yhid and zt = 0 and dl = 'B') as sxs,
     (select string_agg(icd10_mc, ';') from sj_fybj_jbsj where grid = grxx.grid and yhid = grxx.yhid and zt = 0 and isnull(dl, '') not in ('S', 'B')) as jbs,
-    cast(null as nvarchar(200)) as jws, cast(null as nvarchar(200)) as jzs_fq, cast(null as nvarchar(200)) as jzs_mq
+    (select string_agg(bsmc, ';') from sj_fybj_bsjl where dyb = 'sj_fybj_grxx' and dybid = grxx.grid and yhid = grxx.yhid and zt = 0 and lbmc = 'jws') as jws,
+    (select string_agg(bsmc, ';') from sj_fybj_bsjl where dyb = 'sj_fybj_grxx' and dybid = grxx.grid and yhid = grxx.yhid and zt = 0 and lbmc = 'jzs_fq') as jzs_fq,
+    (select string_agg(bsmc, ';') from sj_fybj_bsjl where dyb = 'sj_fybj_grxx' and dybid = grxx.grid and yhid = grxx.yhid and zt = 0 and lbmc = 'jzs_mq') as jzs_mq
 from sj_fybj_grxx grxx
 where grxx.zt = 0
 GO

@@ -163,6 +163,7 @@ namespace AppYcf
                         }
                     }
                     #endregion
+                    sbscSave(jo_disease, jo_husbanddisease, jbzl, jbqk, grxxar, sqllist);
                     if (ifadd)
                     {
                         sqllist.Add(DataAccess.CaseFileRepository.AddSql(jbzl));
@@ -180,7 +181,6 @@ namespace AppYcf
                         sqllist.Add(DataAccess.bSjycfjbqk.UpdateSql(jbqk));
                         if (kxxifadd) { sqllist.Add(DataAccess.bSjfybjkxx.UpdateSql(kxx)); }
                     }
-                    sbscSave(jo_disease, jo_husbanddisease, jbzl, jbqk, grxxar, sqllist);
                     if (ifadd)
                     {
                         bool exist_data = CheckYlfnData(jbzl.sfz_hm);
@@ -230,6 +230,7 @@ namespace AppYcf
                 }
             }
             catch (Exception ex) { jieguo = JString.ReplaceAll(ex.Message.ToString()); }
+            if (jsoncode != "0") { throw new Exception(jieguo); }
             return json_obj;
         }
         #region 孕产妇档案整理代码
@@ -249,8 +250,7 @@ namespace AppYcf
                         " inner join " + DbHelper.FreeServiceDatabase + ".dbo.sj_fybj_grxx_ar grxxar on grxx.grid=grxxar.fn_grid " +
                         "inner join " + DbHelper.FreeServiceDatabase + ".dbo.sj_ylfn_jbzl jbzl on grxx.grid=jbzl.grid and grxx.sfz_hm='" + EscapeSqlLiteral(sfz_hm) + "' ";
             object sigleval = DbHelper.GetSingle(sqlstr);
-            if (sigleval == null) { return true; }
-            else { return false; }
+            return sigleval != null;
         }
         private static string EscapeSqlLiteral(string value)
         {

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Web;
 using Data2;
+using DataAccess;
 using JDBGeneral;
+using JGeneral;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -13,6 +16,23 @@ namespace AppInterFace
     /// </summary>
     public class BzInterFace
     {
+        /// <summary>
+        /// 创建时所在的请求(派生类处理的请求)及其操作员、记录(key): 供请求结束后仍在运行的后台任务用
+        /// </summary>
+        private readonly HttpRequest baseRequest;
+        private readonly string baseCzyid, baseCzyKsid, baseKey;
+
+        public BzInterFace()
+        {
+            if (HttpContext.Current != null)
+            {
+                baseRequest = HttpContext.Current.Request;
+                baseCzyid = baseRequest["czyid"];
+                baseCzyKsid = baseRequest["czy_ksid"];
+                baseKey = baseRequest["key"];
+            }
+        }
+
         /// <summary>
         /// HIS的病人挂号: 按条件[{paramename: Name|ContactID|Number|PatientType|DepartmentsName|DoctorName, paramevalue}]查询, 最近的在前
         /// </summary>
@@ -35,8 +55,49 @@ namespace AppInterFace
             return JsonConvert.DeserializeObject<List<I_Patiens>>(JsonConvert.SerializeObject(dt));
         }
 
-        protected void BaseInitJbqkOne() { throw new NotImplementedException(); }
+        /// <summary>
+        /// 三病筛查后的高危分析: 请求所指的围产档案(key)按其筛查结果分析, 诊断为筛查日期、筛查时的孕周(已分娩为天数)、
+        /// 筛查单位(没有时为操作员单位)和操作员; 出错记入异常日志
+        /// </summary>
+        protected void BaseInitJbqkOne()
+        {
+            loginCzy czy = bLoginCzy.LoadCzy(baseCzyid, baseCzyKsid);
+            try
+            {
+                MaternityBasicRecord jbzl = CaseFileRepository.GetModel(czy.yhid, baseKey);
+                string yz, scsd;
+                int yz2;
+                JString.GetYzNlYl(jbzl.ckdj ? "day" : "yz", jbzl.mcyj, jbzl.sbsc_scrq, out yz, out yz2, out scsd);
+                ConsultationObject gwys = new ConsultationObject();
+                gwys.rq = jbzl.sbsc_scrq;
+                gwys.ys = czy.xm;
+                gwys.ysid = czy.ryid;
+                gwys.dwmc = string.IsNullOrEmpty(jbzl.sbsc_scdwmc) ? czy.dwmc : jbzl.sbsc_scdwmc;
+                gwys.dwid = string.IsNullOrEmpty(jbzl.sbsc_scdwid) ? czy.dwid : jbzl.sbsc_scdwid;
+                gwys.yzdw = jbzl.ckdj ? "天" : "周";
+                gwys.yz = yz;
+                new AppYcf.GwycfHandler(baseRequest, czy).gwycfSaveTask(jbzl, gwys);
+            }
+            catch (Exception ex)
+            {
+                bRzexcption.WriteExcption("sbscSaveCallBack[高危分析]", ex, czy);
+            }
+        }
 
-        protected void AddTheStatistics(MaternityBasicRecord model) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 三病阳性确诊的孕产妇列入母婴阻断管理(sj_myzd_jbzl); 出错记入异常日志
+        /// </summary>
+        protected void AddTheStatistics(MaternityBasicRecord model)
+        {
+            loginCzy czy = bLoginCzy.LoadCzy(baseCzyid, baseCzyKsid);
+            try
+            {
+                bSjmyzdjbzl.myzdJbzlSave(model, czy);
+            }
+            catch (Exception ex)
+            {
+                bRzexcption.WriteExcption("sbscSaveCallBack[母婴阻断]", ex, czy);
+            }
+        }
     }
 }

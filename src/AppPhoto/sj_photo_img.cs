@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 using Newtonsoft.Json.Linq;
 using Data2;
@@ -8,9 +9,38 @@ namespace AppPhoto
 {
     public class sj_photo_img
     {
-        public sj_photo_img(HttpRequest p0, loginCzy p1) { }
+        private HttpRequest requst;
+        private loginCzy Czy;
+
+        public sj_photo_img(HttpRequest p0, loginCzy p1)
+        {
+            requst = p0;
+            Czy = p1;
+        }
         public sj_photo_img() { }
-        public Data2.sj_photo_img photoWriteModel(string p0, string grid, string p2, string p3, ref bool sffxImg) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 记录(表p0的grid)的照片p3(data:image 的 base64 存为 Photo/p0 下的文件, 地址原样): 已有照片时换其图片(sffxImg为false),
+        /// 否则为新的一行(sffxImg为true); p2不用(调用方均为"")
+        /// </summary>
+        public Data2.sj_photo_img photoWriteModel(string p0, string grid, string p2, string p3, ref bool sffxImg)
+        {
+            JDBGeneral.SqlItem item = new JDBGeneral.SqlItem("select * from sj_photo_img where yhid=@yhid and tjbmc=@tjbmc and tjid=@tjid order by sjid");
+            item.Parameters["@yhid"] = Czy.yhid;
+            item.Parameters["@tjbmc"] = p0;
+            item.Parameters["@tjid"] = grid;
+            Data2.sj_photo_img model = DataAccess.bSjphotoimg.Models(item).FirstOrDefault();
+            sffxImg = model == null;
+            if (sffxImg)
+            {
+                model = new Data2.sj_photo_img();
+                model.yhid = Czy.yhid;
+                model.sjid = JDBGeneral.JImportData.GetTableid(Czy.dwid);
+                model.tjbmc = p0;
+                model.tjid = grid;
+            }
+            model.img = JGeneral.JString.Base64toHttpUrl(requst, p3, model.sjid, p0);
+            return model;
+        }
         /// <summary>
         /// 记录(表tjbmc的tjid)所附的图片, 上传控件的文件列表: [{uid, name, status:"done", url}]; p2不用(调用方均为"")
         /// </summary>

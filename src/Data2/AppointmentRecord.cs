@@ -43,7 +43,7 @@ namespace Data2
         public byte ycs_zc { get; set; } = DefaultValue.DefaultValueForByte;
         public byte ycs_zqyc { get; set; } = DefaultValue.DefaultValueForByte;
         public byte ycs_zrlc { get; set; } = DefaultValue.DefaultValueForByte;
-        public int yjs_cc { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte yjs_cc { get; set; } = DefaultValue.DefaultValueForByte;
         public string yjs_jq { get; set; }
         public string yjs_l { get; set; }
         public string yjs_s { get; set; }

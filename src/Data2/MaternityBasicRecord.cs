@@ -14,7 +14,7 @@ namespace Data2
         public string bjscbh { get; set; }
         public bool bsxw { get; set; }
         public string bz { get; set; }
-        public int cc { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte cc { get; set; } = DefaultValue.DefaultValueForByte;
         public string chxydz_arrdqid { get; set; }
         public string chxydz_dqfhmc { get; set; }
         public string chxydz_dqid { get; set; }
@@ -70,7 +70,7 @@ namespace Data2
         public string lxdh { get; set; }
         public DateTime mcyj { get; set; } = DefaultValue.DefaultValueForNullDate;
         public string mz { get; set; }
-        public int nl { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte nl { get; set; } = DefaultValue.DefaultValueForByte;
         public string rsfs { get; set; }
         public bool sbsc { get; set; }
         public string sbsc_hbcab { get; set; }
@@ -93,7 +93,7 @@ namespace Data2
         public string sfz_lx { get; set; }
         public string whcd { get; set; }
         public string xm { get; set; }
-        public int yc { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte yc { get; set; } = DefaultValue.DefaultValueForByte;
         public string ycfbh { get; set; }
         public bool ycfsw { get; set; }
         public DateTime ycfsw_sj { get; set; } = DefaultValue.DefaultValueForNullDate;

@@ -34,7 +34,7 @@ namespace Data2
         public string whcd { get; set; }
         public string xb { get; set; }
         public string xm { get; set; }
-        public int ycs_cc { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte ycs_cc { get; set; } = DefaultValue.DefaultValueForByte;
         public byte ycs_gwy { get; set; } = DefaultValue.DefaultValueForByte;
         public string ycs_mcfmfs { get; set; }
         public DateTime ycs_mcfmsj { get; set; } = DefaultValue.DefaultValueForNullDate;
@@ -51,7 +51,7 @@ namespace Data2
         public byte ycs_ssc { get; set; } = DefaultValue.DefaultValueForByte;
         public byte ycs_st { get; set; } = DefaultValue.DefaultValueForByte;
         public byte ycs_xsesw { get; set; } = DefaultValue.DefaultValueForByte;
-        public int ycs_yc { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte ycs_yc { get; set; } = DefaultValue.DefaultValueForByte;
         public byte ycs_ydzc { get; set; } = DefaultValue.DefaultValueForByte;
         public byte ycs_ywlc { get; set; } = DefaultValue.DefaultValueForByte;
         public byte ycs_zc { get; set; } = DefaultValue.DefaultValueForByte;
@@ -59,7 +59,7 @@ namespace Data2
         public string ycs_zn_v { get; set; }
         public byte ycs_zqyc { get; set; } = DefaultValue.DefaultValueForByte;
         public byte ycs_zrlc { get; set; } = DefaultValue.DefaultValueForByte;
-        public int yjs_cc { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte yjs_cc { get; set; } = DefaultValue.DefaultValueForByte;
         public bool yjs_jj { get; set; }
         public string yjs_jj_n { get; set; }
         public bool yjs_jj_ssjj { get; set; }

@@ -11,7 +11,7 @@ namespace Data2
     {
         public string yhid { get; set; }
         public string pgid { get; set; }
-        public int cc { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte cc { get; set; } = DefaultValue.DefaultValueForByte;
         public string ckid { get; set; }
         public string dwid { get; set; }
         public string gkzk { get; set; }
@@ -25,7 +25,7 @@ namespace Data2
         public string tm { get; set; }
         public DateTime tm_pmsj { get; set; } = DefaultValue.DefaultValueForNullDate;
         public int ts { get; set; } = DefaultValue.DefaultValueForInt;
-        public int yc { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte yc { get; set; } = DefaultValue.DefaultValueForByte;
         public string ydfmw { get; set; }
         public decimal ydfmw_l { get; set; } = DefaultValue.DefaultValueForDecimal;
         public string ydlx { get; set; }

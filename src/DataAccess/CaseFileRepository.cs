@@ -11,8 +11,28 @@ namespace DataAccess
     /// </summary>
     public class CaseFileRepository : TableAccess<MaternityBasicRecord>
     {
-        public static void jbzlGsdWrite(MaternityBasicRecord model, loginCzy currentOperator) { throw new NotImplementedException(); }
-        public static void jbzlGsdWrite(MaternityBasicRecord model) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 归属地: 档案归属现住地址所在地区; 尚无归属单位时归建档单位(操作员不影响归属)
+        /// </summary>
+        public static void jbzlGsdWrite(MaternityBasicRecord model, loginCzy currentOperator)
+        {
+            jbzlGsdWrite(model);
+        }
+
+        public static void jbzlGsdWrite(MaternityBasicRecord model)
+        {
+            if (!string.IsNullOrEmpty(model.jtzz_dqid))
+            {
+                model.gsd_arrdqid = model.jtzz_arrdqid;
+                model.gsd_dqid = model.jtzz_dqid;
+                model.gsd_dqfhmc = model.jtzz_dqfhmc;
+            }
+            if (string.IsNullOrEmpty(model.gsdwid))
+            {
+                model.gsdwid = model.jdyyid;
+                model.gsdwmc = model.jdyy;
+            }
+        }
     }
 
     /// <summary>

@@ -39,7 +39,7 @@ namespace DataAccess
         /// </summary>
         public static List<T> GetModelFilter(string yhid, string where)
         {
-            SqlItem item = new SqlItem("select * from " + Table.Name + " where yhid=@yhid" + where);
+            SqlItem item = new SqlItem("select * from " + Table.Name + " where yhid=@yhid " + where);
             item.Parameters["@yhid"] = yhid;
             return Models(item);
         }

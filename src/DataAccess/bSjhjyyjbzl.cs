@@ -6,8 +6,22 @@ using JDBGeneral;
 
 namespace DataAccess
 {
+    /// <summary>
+    /// sj_hjyy_jbzl: 婚检孕优(婚前、孕前检查)的个人资料
+    /// </summary>
     public class bSjhjyyjbzl
     {
-        public static void ycfidHx(string sfz_hm, string p1, string ycfid, loginCzy loginOperator) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 回写: 操作员用户下居民身份证号为sfz_hm的婚检孕优资料的字段p1(ycfid 围产档案, ckid 住院登记)写为ycfid
+        /// </summary>
+        public static void ycfidHx(string sfz_hm, string p1, string ycfid, loginCzy loginOperator)
+        {
+            SqlItem item = new SqlItem("update sj_hjyy_jbzl set " + p1 + "=@id, last_modified=@now where yhid=@yhid and sfz_hm=@sfz_hm and zt=0");
+            item.Parameters["@id"] = ycfid;
+            item.Parameters["@now"] = DateTime.Now;
+            item.Parameters["@yhid"] = loginOperator.yhid;
+            item.Parameters["@sfz_hm"] = sfz_hm;
+            DbHelper.ExecuteSqlTran(new ArrayList { item });
+        }
     }
 }
