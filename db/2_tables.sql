@@ -1123,7 +1123,41 @@ GO
 create table sj_wz_kcb (
     yhid varchar(50) not null,
     kcid varchar(50) not null,
+    mkid varchar(50),
+    wzmc nvarchar(max),
+    ph nvarchar(max),
+    kcdwid varchar(50),
+    kczt nvarchar(max),
+    kcsl int,
+    yxq datetime,
+    last_modified datetime,
     primary key (yhid, kcid)
+)
+GO
+
+-- sj_wz_ff
+create table sj_wz_ff (
+    yhid varchar(50) not null,
+    ffid varchar(50) not null,
+    mkid varchar(50),
+    kcid varchar(50),
+    wzmc nvarchar(max),
+    ph nvarchar(max),
+    ffsl int,
+    ffsm nvarchar(max),
+    dyb varchar(50),
+    dybid varchar(50),
+    grid varchar(50),
+    xm nvarchar(max),
+    xb nvarchar(max),
+    lxdh nvarchar(max),
+    ffdwid varchar(50),
+    ffr nvarchar(max),
+    ffrid varchar(50),
+    ffrq datetime,
+    zt int,
+    last_modified datetime,
+    primary key (yhid, ffid)
 )
 GO
 
@@ -1221,6 +1255,7 @@ create table sj_ycf_chkfzl_zljh (
     jhrq datetime,
     kfys nvarchar(max),
     kfysid varchar(50),
+    kfzllb nvarchar(max),
     kfzlxm nvarchar(max),
     last_modified datetime,
     title nvarchar(max),

@@ -15,6 +15,7 @@ namespace Data2
         public DateTime jhrq { get; set; } = DefaultValue.DefaultValueForNullDate;
         public string kfys { get; set; }
         public string kfysid { get; set; }
+        public string kfzllb { get; set; }
         public string kfzlxm { get; set; }
         public DateTime last_modified { get; set; } = DefaultValue.DefaultValueForNullDate;
         public string title { get; set; }

@@ -69,20 +69,31 @@ namespace SqlServerStub
             using (var c = Build()) return c.ExecuteScalar();
         }
 
-        /// <summary>"exec p …" of a procedure kept in the database, or null.</summary>
-        private Routines.Call Exec()
+        /// <summary>"exec p …" of a procedure kept in the database (several, separated by ";", run in turn), or null.</summary>
+        private List<Routines.Call> Exec()
         {
             Open();
-            return Routines.ParseExec(CommandText, _connection.Routines, name =>
+            var calls = new List<Routines.Call>();
+            foreach (string part in Routines.SplitTopLevel(CommandText, ';'))
             {
-                int i = _parameters.IndexOf(name);
-                return i < 0 ? DBNull.Value : ToSqlite(((DbParameter)_parameters[i]).Value);
-            });
+                if (part.Trim().Length == 0) continue;
+                var call = Routines.ParseExec(part, _connection.Routines, name =>
+                {
+                    int i = _parameters.IndexOf(name);
+                    return i < 0 ? DBNull.Value : ToSqlite(((DbParameter)_parameters[i]).Value);
+                });
+                if (call == null) return null;
+                calls.Add(call);
+            }
+            return calls.Count > 0 ? calls : null;
         }
 
-        private List<DataTable> Run(Routines.Call call)
+        private List<DataTable> Run(List<Routines.Call> calls)
         {
-            return Routines.Run(call, _connection.Inner, _transaction?.Inner, _connection.Routines);
+            var tables = new List<DataTable>();
+            foreach (var call in calls)
+                tables.AddRange(Routines.Run(call, _connection.Inner, _transaction?.Inner, _connection.Routines));
+            return tables;
         }
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
