@@ -99,10 +99,10 @@ insert into sj_wz_kcb (yhid, kcid, mkid, wzmc, ph, kcdwid, kczt, kcsl, yxq, last
     ('yh01', 'kc11', '211', N'母子健康手册', '2026B', 'dw01', N'存量', 20, dateadd(day, 365, getdate()), getdate()),
     ('yh01', 'kc12', '211', N'母子健康手册', '2026A', 'dw01', N'存量', 5, dateadd(day, 90, getdate()), getdate())
 GO
--- 覃燕: 将在本院建档; 其孕前检查 hj11(建档后回写档案号), HIS 门诊挂号(病人号 p11, 门诊号 mz11)
+-- 覃燕: 将在本院建档; 其孕前检查 hj11(建档后回写档案号), 昨天在陆医生的 HIS 门诊挂号(病人号 p11, 门诊号 mz11)
 insert into sj_hjyy_jbzl (yhid, hjid, xm, sfz_hm, jcrq, zt, last_modified) values ('yh01', 'hj11', N'覃燕', '450103199605120021', dateadd(day, -120, getdate()), 0, dateadd(day, -120, getdate()))
 insert into sj_his_registerlist (RegisterId, PatientID, Number, Name, ContactID, BirtDay, PhoneNumber, PatientType, DepartmentsName, DoctorName, RegisterTime)
-    values ('gh11', 'p11', 'mz11', N'覃燕', '450103199605120021', '1996-05-12', '13900000011', N'门诊', N'产科', N'张医生', getdate())
+    values ('gh11', 'p11', 'mz11', N'覃燕', '450103199605120021', '1996-05-12', '13900000011', N'门诊', N'产科', N'陆医生', dateadd(day, -1, getdate()))
 -- 蓝梅: 上一孕的档案 yc11 预产期已过半年仍未结案(再次建档时自动结案)
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, dwid, zt, last_modified) values ('yh01', 'gr11', N'蓝梅', N'女', N'居民身份证', '450103199003140025', '1990-03-14', 'dw01', 0, dateadd(day, -450, getdate()))
 insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, sfz_lx, sfz_hm, csrq, nl, lxdh, kh, ycfbh, mcyj, ycq, jdrq, jdyz, yc, cc, jd, ja, zt, dwid, jdyyid, jdyy, jdysid, jdys,

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using static AppYcf.Tests.CaseParts;
@@ -175,7 +176,8 @@ namespace AppYcf.Tests
             Refused(Call("jbzlZzrsCallBack", "ycfid=yc13&ja_yy=自然流产"), "孕产妇档案已结案，不能重复结案");
         }
 
-        /// <summary>Each part of the outpatient record of yc14 (mzbl_cqjc also needs proc_cqjc_chart of the prenatal rows).</summary>
+        /// <summary>Each part of the outpatient record of yc14; the checkups' trend (mzbl_cqjc) has three curves of
+        /// proc_cqjc_chart, with the fundal height measured at 19 weeks.</summary>
         [Fact]
         public void OutpatientRecordViewsShowEachPart()
         {
@@ -183,6 +185,10 @@ namespace AppYcf.Tests
             JToken dasy = part("mzbl_dasy");
             Assert.Equal("覃刚|12|妊娠期高血压;年龄≥35岁", dasy["dasy"]["ar_xm"] + "|" + dasy["gwys"][0]["fxyz"] + "|" + dasy["gwys"][0]["gwys"]);
             Assert.Equal("13|21.88", part("mzbl_jbqk")["yjs_cc"] + "|" + part("mzbl_jbqk")["tgjc_bmi"]);
+            JToken checkups = part("mzbl_cqjc");
+            JToken measured = checkups["ggdata"].Last(p => (string)p["yz"] == "19周");
+            Assert.Equal("cq14|60|测量值|18|3", checkups["cqjcList"][0]["sjid"] + "|" + checkups["cqjcList"][0]["tgjc_tz"] + "|"
+                + measured["city"] + "|" + measured["temperature"] + "|" + checkups.Count(p => ((JProperty)p).Name.EndsWith("data")));
             JToken visit = part("mzbl_jzjl")[0];
             Assert.Equal("jz14|cq14|cl14|0", visit["jzid"] + "|" + visit["sjid"] + "|" + visit["tgcl"]["clid"] + "|" + visit["cfdCount"]);
             Assert.Equal("fs14|黎红之女", part("mzbl_chfs")["cffs"][0]["fsid"] + "|" + part("mzbl_chfs")["cffs"][0]["xsefs"][0]["xm"]);
