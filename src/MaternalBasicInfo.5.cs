@@ -149,11 +149,11 @@ namespace AppYcf
                                 stqkRecord = stqkMd.stqkSave(jbzlMd.ycfid, out isAdd);
                                 // tgIsAdd is never set to true anywhere, so step 5 always issues
                                 // an update for the exam row and logs the exam row loaded for the
-                                // interview date.
+                                // interview date, or a blank one when there is none.
                                 tgRecord = new PhysicalExamRecord();
                                 if (!tgIsAdd)
                                 {
-                                    tgMdrz = bSjycftgcl.GetModel(jbzlMd.yhid, jbzlMd.ycfid, "bsxw", jbzlMd.jdrq.ToString("yyyy-MM-dd"));
+                                    tgMdrz = bSjycftgcl.GetModel(jbzlMd.yhid, jbzlMd.ycfid, "bsxw", jbzlMd.jdrq.ToString("yyyy-MM-dd")) ?? tgMdrz;
                                 }
                                 jbqkRecord = jbqkMd.jbqkSave(jbzlMd.ycfid);
                             }
