@@ -69,6 +69,7 @@ create table dm_xtgl_icd (
     yhid varchar(50) not null,
     dm varchar(50) not null,
     lb nvarchar(max),
+    leaf bit,
     mc nvarchar(max),
     primary key (yhid, dm)
 )
@@ -426,7 +427,7 @@ create table sj_fybj_grxx (
     whcd nvarchar(max),
     xb nvarchar(max),
     xm nvarchar(max),
-    ycs_cc int,
+    ycs_cc tinyint,
     ycs_gwy tinyint,
     ycs_mcfmfs nvarchar(max),
     ycs_mcfmsj datetime,
@@ -443,7 +444,7 @@ create table sj_fybj_grxx (
     ycs_ssc tinyint,
     ycs_st tinyint,
     ycs_xsesw tinyint,
-    ycs_yc int,
+    ycs_yc tinyint,
     ycs_ydzc tinyint,
     ycs_ywlc tinyint,
     ycs_zc tinyint,
@@ -1630,7 +1631,7 @@ GO
 -- CatheterEntity
 create table sj_ycf_ck_hljl_dg (
     yhid varchar(50) not null,
-    dgid varchar(50) not null,
+    sjid varchar(50) not null,
     bg bit,
     bzsm nvarchar(max),
     ckid varchar(50),
@@ -1642,9 +1643,8 @@ create table sj_ycf_ck_hljl_dg (
     jlhsid varchar(50),
     jlsj datetime,
     last_modified datetime,
-    sjid varchar(50),
     zt int,
-    primary key (yhid, dgid)
+    primary key (yhid, sjid)
 )
 GO
 
@@ -1876,7 +1876,7 @@ GO
 create table sj_ycf_ck_hlpg_zkpg (
     yhid varchar(50) not null,
     pgid varchar(50) not null,
-    cc int,
+    cc tinyint,
     ckid varchar(50),
     dwid varchar(50),
     gkzk nvarchar(max),
@@ -1890,7 +1890,7 @@ create table sj_ycf_ck_hlpg_zkpg (
     tm nvarchar(max),
     tm_pmsj datetime,
     ts int,
-    yc int,
+    yc tinyint,
     ydfmw nvarchar(max),
     ydfmw_l decimal(18,4),
     ydlx nvarchar(max),
@@ -1929,6 +1929,7 @@ create table sj_ycf_ck_pgb_bi (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     zt int,
     primary key (yhid, biid)
 )
@@ -1959,6 +1960,7 @@ create table sj_ycf_ck_pgb_dd (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     zt int,
     primary key (yhid, ddid)
 )
@@ -2005,6 +2007,7 @@ create table sj_ycf_ck_pgb_dg (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     zt int,
     primary key (yhid, dgid)
 )
@@ -2020,6 +2023,7 @@ create table sj_ycf_ck_pgb_tt (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     tt_T0 int,
     tt_T1 int,
     tt_T10 int,
@@ -2052,6 +2056,7 @@ create table sj_ycf_ck_pgb_vte (
     grid varchar(50),
     last_modified datetime,
     pgid varchar(50),
+    pgrq datetime,
     vte_pgdj nvarchar(max),
     vte_pgrq datetime,
     vte_pgrq_xc datetime,
@@ -2111,7 +2116,11 @@ create table sj_ycf_ck_pgb_yc (
     dwid varchar(50),
     grid varchar(50),
     last_modified datetime,
+    nmyc bit,
+    nmyc_sjid varchar(50),
     pgid varchar(50),
+    pgrq datetime,
+    type nvarchar(50),
     yc_cs int,
     yc_gj int,
     yc_gyjh nvarchar(max),
@@ -2931,7 +2940,7 @@ create table sj_ycf_jbzl (
     bjscbh nvarchar(max),
     bsxw bit,
     bz nvarchar(max),
-    cc int,
+    cc tinyint,
     chxydz_arrdqid varchar(50),
     chxydz_dqfhmc nvarchar(max),
     chxydz_dqid varchar(50),
@@ -3010,7 +3019,7 @@ create table sj_ycf_jbzl (
     sfz_lx nvarchar(max),
     whcd nvarchar(max),
     xm nvarchar(max),
-    yc int,
+    yc tinyint,
     ycfbh nvarchar(max),
     ycfsw bit,
     ycfsw_sj datetime,
