@@ -148,7 +148,7 @@ insert into sj_ycf_gwycf (yhid, gwycfid, ycfid, dwid, gldwid, gldwmc, gwjdrq, gw
 insert into sj_myzd_jbzl (yhid, dybid, dyb, grid, xm, sfz_hm, sbsc_tp_yxqz, gldw, gldwid, djrq, djys, ja, zt, last_modified)
     values ('yh01', 'yc13', 'sj_ycf_jbzl', 'gr13', N'石娟', '450103199512010069', 1, N'妇幼保健院', 'dw01', dateadd(day, -40, getdate()), N'张医生', 0, 0, dateadd(day, -40, getdate()))
 GO
--- 黎红 yc14(孕21周, 高危 gw14): 门诊病历各部分 —— 产检 cq14 及其测量 cl14 与就诊 jz14, 产后访视 fs14 与新生儿 et14 的访视 xf14,
+-- 黎红 yc14(孕21周, 高危 gw14): 门诊病历各部分 —— 产检 cq14 及其测量 cl14 与就诊 jz14(预约 B超 yy14), 产后访视 fs14 与新生儿 et14 的访视 xf14,
 -- 产前筛查 cs14, 高危随访 sf14, 康复治疗计划 jh14 及其治疗 zl14, 特殊情况 ts14
 insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, yjs_cc, yjs_zq, ycs_yc, ycs_cc, dwid, zt, last_modified)
     values ('yh01', 'gr14', N'黎红', N'女', N'居民身份证', '45010319930125002X', '1993-01-25', 13, '28', 2, 1, 'dw01', 0, dateadd(day, -90, getdate()))
@@ -171,6 +171,9 @@ insert into sj_ycf_cqjc (yhid, sjid, ycfid, dwid, jcrq, jccs, yz, yz2, zs, yszd,
     values ('yh01', 'cq14', 'yc14', 'dw01', dateadd(day, -14, getdate()), 2, '19', 19, N'头晕', N'妊娠期高血压', N'张医生', 'ry01', N'妇幼保健院', 'dw01', 'cl14', 0, dateadd(day, -14, getdate()))
 insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, dyb, dybid, mkid, jzkh, jzrq, jzyy, jzyyid, jzksid, jzksmc, jzys, jzysid, zssm, zt)
     values ('yh01', 'jz14', 'gr14', 'yc14', 'dw01', 'sj_ycf_cqjc', 'cq14', '204', 'K14', dateadd(day, -14, getdate()), N'妇幼保健院', 'dw01', 'ks01', N'产科', N'张医生', 'ry01', N'头晕', 0)
+insert into sj_fybj_yytz (yhid, yyid, dyb, dybid, daid, dwid, yyfl, yyrq, yyrq_sj, yd, gb, send, gq, zt, last_modified)
+    values ('yh01', 'yy14', 'sj_fybj_jzjl', 'jz14', 'yc14', 'dw01', N'产前检查', dateadd(day, 14, getdate()), N'上午', 0, 0, 0, 0, 0, dateadd(day, -14, getdate()))
+insert into sj_fybj_yytz_yyqd (yhid, sjid, yyid, yzid, bzsm, dwid, zt) values ('yh01', 'yq14', 'yy14', 'yz51', N'空腹', 'dw01', 0)
 insert into sj_ycf_chfs_cffs (yhid, fsid, ycfid, grid, dwid, sfrq, fsyy, fsyyid, fsys, fsysid, jkqk, zt, last_modified)
     values ('yh01', 'fs14', 'yc14', 'gr14', 'dw01', dateadd(day, -400, getdate()), N'妇幼保健院', 'dw01', N'张医生', 'ry01', N'良好', 0, dateadd(day, -400, getdate()))
 insert into sj_ycf_ck_xsedj (yhid, etid, ckid, xm, xb, cssj, tz, zt) values ('yh01', 'et14', 'ck14', N'黎红之女', N'女', dateadd(day, -410, getdate()), 3100, 0)

@@ -191,7 +191,7 @@ namespace AppYcf.Tests
             Assert.Equal("cq14|60|测量值|18|3", checkups["cqjcList"][0]["sjid"] + "|" + checkups["cqjcList"][0]["tgjc_tz"] + "|"
                 + measured["city"] + "|" + measured["temperature"] + "|" + checkups.Count(p => ((JProperty)p).Name.EndsWith("data")));
             JToken visit = part("mzbl_jzjl")[0];
-            Assert.Equal("jz14|cq14|cl14|0", visit["jzid"] + "|" + visit["sjid"] + "|" + visit["tgcl"]["clid"] + "|" + visit["cfdCount"]);
+            Assert.Equal("jz14|cq14|cl14|0|B超", visit["jzid"] + "|" + visit["sjid"] + "|" + visit["tgcl"]["clid"] + "|" + visit["cfdCount"] + "|" + visit["yyqdList"][0]["mc"]);
             Assert.Equal("fs14|黎红之女", part("mzbl_chfs")["cffs"][0]["fsid"] + "|" + part("mzbl_chfs")["cffs"][0]["xsefs"][0]["xm"]);
             Assert.Equal("cs14", (string)part("mzbl_sjgy")["sjgy"]["cscz"][0]["csid"]);
             Assert.Equal("sf14", (string)part("mzbl_sfdj")["sfdj"][0]["sjid"]);
