@@ -47,10 +47,10 @@ create table dm_ycf_cqjc_chart (
 )
 GO
 -- 产检趋势图: 档案@ycfid 各标准孕周的最大、最小、平均值, 及该孕周最近一次产检所测的值 jcvalue
--- (宫高 gg、腹围 fw 取其体格测量; 孕期增重 tzbz 为测量体重减孕前体重), 没有产检时为 null
+-- (宫高 gg 或 ggbz、腹围 fw 或 fwbz 取其体格测量; 孕期增重 tzbz 为测量体重减孕前体重), 没有产检时为 null
 create procedure proc_cqjc_chart @yhid varchar(50), @ycfid varchar(50), @lb varchar(20), @fl varchar(20) as
 select bz.yz, bz.maxvalue, bz.minvalue, bz.avtvalue,
-    (select top 1 case @lb when 'gg' then cl.tgjc_gg when 'fw' then cl.tgjc_fw else cl.tgjc_tz - jbqk.tgjc_yqtz end
+    (select top 1 case when @lb in ('gg', 'ggbz') then cl.tgjc_gg when @lb in ('fw', 'fwbz') then cl.tgjc_fw else cl.tgjc_tz - jbqk.tgjc_yqtz end
      from sj_ycf_cqjc cqjc
      inner join sj_ycf_tgcl cl on cl.clid = cqjc.tgjc_clid and cl.yhid = cqjc.yhid
      left join sj_ycf_jbqk jbqk on jbqk.ycfid = cqjc.ycfid and jbqk.yhid = cqjc.yhid
@@ -83,7 +83,10 @@ exec('select * from vw_ckmz_yysf where yhid=''' + @yhid + ''' and yd=0 and gb=0 
 GO
 insert into dm_ycf_cqjc_chart (lb, fl, yz, maxvalue, minvalue, avtvalue) values
     ('tzbz', '2', 16, 4.0, 1.0, 2.5), ('tzbz', '2', 18, 5.0, 1.5, 3.5), ('tzbz', '2', 20, 6.5, 2.0, 4.5),
-    ('gg', '', 16, 16.0, 10.0, 13.0), ('gg', '', 18, 18.0, 13.0, 15.5), ('gg', '', 20, 21.4, 15.3, 18.0)
+    ('gg', '', 16, 16.0, 10.0, 13.0), ('gg', '', 18, 18.0, 13.0, 15.5), ('gg', '', 20, 21.4, 15.3, 18.0),
+    -- 门诊病历(MaternalBasicInfo.mzblLoad)所用的宫高 ggbz、腹围 fwbz(分类 1)
+    ('ggbz', '1', 16, 16.0, 10.0, 13.0), ('ggbz', '1', 19, 20.0, 14.0, 17.0), ('ggbz', '1', 22, 23.0, 17.0, 20.0),
+    ('fwbz', '1', 16, 85.0, 72.0, 78.0), ('fwbz', '1', 19, 90.0, 76.0, 83.0), ('fwbz', '1', 22, 95.0, 80.0, 87.0)
 -- 门诊挂号从 HIS 检索(109025): 妇幼保健院 dw01, 及直接读 HIS 挂号表的第二人民医院 dw23070001(黄医生 czy2307)
 insert into dm_xtgl_dwdm (dwid, yhid, mc, dqid, dqid_xq, xzjb, yyjb, lxdh) values ('dw23070001', 'yh01', N'第二人民医院', '450102', '450102', 4, N'二级甲等', '0771-5552307')
 insert into dm_xtgl_dwdm_bmks (ksid, yhid, dwid, mc) values ('ks2307', 'yh01', 'dw23070001', N'产科')

@@ -70,7 +70,7 @@ namespace Data2
         public string lxdh { get; set; }
         public DateTime mcyj { get; set; } = DefaultValue.DefaultValueForNullDate;
         public string mz { get; set; }
-        public int nl { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte nl { get; set; } = DefaultValue.DefaultValueForByte;
         public string rsfs { get; set; }
         public bool sbsc { get; set; }
         public string sbsc_hbcab { get; set; }

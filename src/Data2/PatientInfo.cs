@@ -59,7 +59,7 @@ namespace Data2
         public string ycs_zn_v { get; set; }
         public byte ycs_zqyc { get; set; } = DefaultValue.DefaultValueForByte;
         public byte ycs_zrlc { get; set; } = DefaultValue.DefaultValueForByte;
-        public int yjs_cc { get; set; } = DefaultValue.DefaultValueForInt;
+        public byte yjs_cc { get; set; } = DefaultValue.DefaultValueForByte;
         public bool yjs_jj { get; set; }
         public string yjs_jj_n { get; set; }
         public bool yjs_jj_ssjj { get; set; }
