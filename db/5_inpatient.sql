@@ -405,3 +405,13 @@ GO
 insert into sj_ycf_ck_xsedj_aspf (yhid, sjid, etid, pfsd, pfsj, zf) values ('yh01', 'as_zy21', 'et_zy21', N'1分钟', dateadd(minute, -1591, getdate()), 9)
 insert into sj_ycf_ck_xsedj_aspf (yhid, sjid, etid, pfsd, pfsj, zf) values ('yh01', 'as_zy22', 'et_zy21', N'5分钟', dateadd(minute, -1587, getdate()), 10)
 GO
+-- 潘月(ck_zy6): 未建档, 两天前在产科二病区(ks_zy)单胎顺产, 待出院
+insert into dm_xtgl_dwdm_bmks (ksid, yhid, dwid, mc) values ('ks_zy', 'yh01', 'dw01', N'产科二病区')
+insert into sj_fybj_grxx (yhid, grid, xm, xb, sfz_lx, sfz_hm, csrq, ycs_yc, ycs_cc, jtzz_arrdqid, jtzz_dqid, jtzz_dqfhmc, dwid, zt, last_modified)
+    values ('yh01', 'gr_zy6', N'潘月', N'女', N'居民身份证', '450103199910100021', '1999-10-10', 1, 1, '450000,450100,450103', '450103', N'广西壮族自治区南宁市青秀区', 'dw01', 0, getdate())
+insert into sj_ycf_ck_rydj (yhid, ckid, daid, grid, dwid, jzkh, ry_zyh, ryrq, ryksid, ryksmc, ry_zd, cwysid, cwys, zrhsid, zrhs, process, mcyj, cy, fmdj, fmrq, hlpg, zt, last_modified)
+    values ('yh01', 'ck_zy6', N'未建档', 'gr_zy6', 'dw01', 'K_zy7', '204000000016', dateadd(day, -3, getdate()), 'ks_zy', N'产科二病区', N'孕39周,临产', 'ry01', N'张医生', 'ry02', N'李护士',
+        N'产后', dateadd(day, -275, getdate()), 0, 1, dateadd(day, -2, getdate()), 1, 0, getdate())
+insert into sj_ycf_ck_fmdj (yhid, ckid, grid, dwid, fmsj, fmyz, fmyz2, ts, ts2, fmfs, jsys, jsysid, jsyy, jsyyid, zg, zt, last_modified)
+    values ('yh01', 'ck_zy6', 'gr_zy6', 'dw01', dateadd(day, -2, getdate()), '39+1', 39, N'单胎', 1, N'阴道自然分娩', N'张医生', 'ry01', N'妇幼保健院', 'dw01', N'平安', 0, getdate())
+GO

@@ -97,6 +97,17 @@ namespace AppYcf.Tests
             Assert.Equal("产后42天检查|" + Day(39), Sql("select yyfl, substr(yyrq, 1, 10) from sj_fybj_yytz where dybid='ycf_zy4'"));
         }
 
+        /// <summary>A patient without a case file (潘月 ck_zy6 of the ward ks_zy) leaves with one made from her stay, under number 99 + admission number.</summary>
+        [Fact]
+        public void DischargeOfAPatientWithoutACaseFileFilesHer()
+        {
+            Ok(_site.Post("AdmissionController", "cydjCallBack", "czyid=czy02&czy_ksid=ks_zy", "ckid=ck_zy6&zlxg=治愈&cy_yz=产后42天复查"), "数据提交成功");
+            string daid = Sql("select daid from sj_ycf_ck_rydj where ckid='ck_zy6'");
+            Assert.Equal("99204000000016|潘月|True|未建档产妇出院自动建立档案|450103", Sql("select ycfbh, xm, ckdj, bz, chxydz_dqid from sj_ycf_jbzl where ycfid='" + daid + "'"));
+            Assert.Equal("jzk|K_zy7", Sql("select klx, kh from sj_fybj_kxx where grid='gr_zy6'"));
+            Assert.Equal("产后42天检查|" + Day(40), Sql("select yyfl, substr(yyrq, 1, 10) from sj_fybj_yytz where daid='" + daid + "'"));
+        }
+
         [Fact]
         public void WardListsPickTheirPatientsByType()
         {
