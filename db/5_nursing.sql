@@ -1,9 +1,4 @@
 -- 产科护理: 病床医护人员表, 权限, 护士长, 及两名住院病人(键以 _hl 结尾)
--- 档案在管高危专案未转归的高危因素, 以分号相连(与产科住院的同一函数)
-create function dbo.fun_ycf_getgwys(@daid varchar(50)) returns nvarchar(max) as
-begin return (select string_agg(gwys.gwys, ';') from sj_ycf_gwycf_gwys gwys inner join sj_ycf_gwycf gwycf on gwys.gwycfid = gwycf.gwycfid and gwys.yhid = gwycf.yhid
-    where gwycf.ycfid = @daid and gwycf.zt = 0 and gwycf.gwja = 0 and gwycf.gwzg = 0 and gwys.zt = 0 and gwys.zg = 0) end
-GO
 -- 病床的医护人员: lb 医生/护士
 create table dm_xtgl_dw_bcxx_yhry (
     yhid varchar(50) not null,
