@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -44,22 +44,22 @@ namespace AppYcf.Tests
             Assert.Equal("非诊断医生不能预约", (string)Save("czy02", yyrq)["msg"]);
             Assert.Equal("预约日期不能小于当前日期", (string)Save("czy01", DateTime.Today.ToString("yyyy-MM-dd"))["msg"]);
             Assert.Equal("预约提交成功", (string)Save("czy01", yyrq)["msg"]);
-            string yyid = (string)DbHelper.GetSingle("select yyid from sj_fybj_yytz where dybid='jz52'");
+            string yyid = Sql("select yyid from sj_fybj_yytz where dybid='jz52'");
             Assert.Equal("刘丽您好!为了您和宝宝的健康,请您于" + DateTime.Today.AddDays(28).ToString("yyyy年MM月dd日") + "上午到妇幼保健院进行孕12周产前检查(温馨提示：保持良好睡眠习惯)",
-                (string)DbHelper.GetSingle("select yylr from sj_fybj_yytz where yyid='" + yyid + "'"));
-            Assert.Equal(2L, Convert.ToInt64(DbHelper.GetSingle("select count(*) from sj_fybj_yytz_yyqd where zt=0 and yyid='" + yyid + "'")));
+                Sql("select yylr from sj_fybj_yytz where yyid='" + yyid + "'"));
+            Assert.Equal("2", Sql("select count(*) from sj_fybj_yytz_yyqd where zt=0 and yyid='" + yyid + "'"));
         }
 
         [Fact]
         public void AnItemIsDeletedAndAStatusChanged()
         {
             Assert.Equal("预约医嘱删除成功", (string)_site.Call("AppointmentNoticeHandler", "yytzDeleteCallBack", "czyid=czy01&sjid=yq52")["msg"]);
-            Assert.Equal(1L, Convert.ToInt64(DbHelper.GetSingle("select zt from sj_fybj_yytz_yyqd where sjid='yq52'")));
+            Assert.Equal("1", Sql("select zt from sj_fybj_yytz_yyqd where sjid='yq52'"));
             Assert.Equal("没有找到对应的预约医嘱数据", (string)_site.Call("AppointmentNoticeHandler", "yytzDeleteCallBack", "czyid=czy01&sjid=nope")["msg"]);
 
             Assert.Equal("状态改变成功", (string)_site.Call("AppointmentNoticeHandler", "UpdateStatus", "czyid=czy01&yyid=yy51&type=gb&status=true")["msg"]);
-            Assert.True(Convert.ToBoolean(DbHelper.GetSingle("select gb from sj_fybj_yytz where yyid='yy51'")));
-            Assert.Equal("预约状态手动改变", (string)DbHelper.GetSingle("select rz_czsm from rz_sj_fybj_yytz where yyid='yy51' and gb=0"));
+            Assert.Equal("True", Sql("select gb from sj_fybj_yytz where yyid='yy51'"));
+            Assert.Equal("预约状态手动改变", Sql("select rz_czsm from rz_sj_fybj_yytz where yyid='yy51' and gb=0"));
             Assert.Equal("没有找到对应的预约数据", (string)_site.Call("AppointmentNoticeHandler", "UpdateStatus", "czyid=czy01&yyid=nope&type=gb&status=true")["msg"]);
         }
     }

@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using static AppYcf.Tests.CaseParts;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -9,8 +9,6 @@ namespace AppYcf.Tests
     /// (ycf_cp1, 12 weeks, with her basic condition), 黄丽 (ycf_cp2, closed, none) and 韦敏 (ycf_cp3, delivered 10 days ago).</summary>
     public class BasicInfoHandlerTests : IClassFixture<Site>
     {
-        private const string User = "\"User\":{\"yhid\":\"yh01\",\"dwid\":\"dw01\",\"dwmc\":\"妇幼保健院\",\"ryid\":\"ry01\",\"ryxm\":\"张医生\"}";
-        private const string Image = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==";
         private readonly Site _site;
 
         public BasicInfoHandlerTests(Site site)
@@ -54,7 +52,7 @@ namespace AppYcf.Tests
         [Fact]
         public void NtOfTwinsWithAReportIsSavedChangedAndDeleted()
         {
-            string form = "ycfid=ycf_cp1&ckjc_nt_yz=12%2B3&ckjc_ts=双胎&ckjc_nt_crl=55/58&bgmc=NT检查&bglx=影像&imgstr=" + Uri.EscapeDataString(Image);
+            string form = "ycfid=ycf_cp1&ckjc_nt_yz=12%2B3&ckjc_ts=双胎&ckjc_nt_crl=55/58&bgmc=NT检查&bglx=影像&imgstr=" + Uri.EscapeDataString(Png);
             Ok(Call("ntSaveCallBack", form + "&ckjc_nt_nt=1.2/1.5&bgjg=未见异常"), "数据提交成功");
             string jzid = Sql("select jzid from sj_fybj_jzjl where dyb='sj_ycf_jbzl_nt' and dybid='ycf_cp1'");
             Assert.Equal("NT筛查|孕周：12+3;胎数：双胎;颈部透明带：1.2/1.5;头臀长：55/58;双顶径：", Sql("select jzlb, zdjl from sj_fybj_jzjl where jzid='" + jzid + "'"));

@@ -1,7 +1,7 @@
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using static AppYcf.Tests.CaseParts;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {

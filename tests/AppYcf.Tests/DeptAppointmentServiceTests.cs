@@ -1,8 +1,7 @@
 using System;
-using System.Linq;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -41,7 +40,7 @@ namespace AppYcf.Tests
         public void OnlyTheBookerCancelsOnce()
         {
             Book("p3", DateTime.Today.AddDays(5).ToString("yyyy-MM-dd"), "下午");
-            string yyid = (string)DbHelper.GetSingle("select yyid from sj_fybj_ksyyjz where personid='p3'");
+            string yyid = Sql("select yyid from sj_fybj_ksyyjz where personid='p3'");
 
             Assert.Equal("非本人身份不能取消", (string)_site.Call("DeptAppointmentService", "ksyyjzCancle", "yhid=yh01&personid=p9&yyid=" + yyid)["msg"]);
             Assert.Equal("预约取消成功", (string)_site.Call("DeptAppointmentService", "ksyyjzCancle", "yhid=yh01&personid=p3&yyid=" + yyid)["msg"]);

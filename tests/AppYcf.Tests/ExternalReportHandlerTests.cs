@@ -1,14 +1,13 @@
 using System;
 using System.IO;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
     public class ExternalReportHandlerTests : IClassFixture<Site>
     {
-        private const string Png = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
         private readonly Site _site;
 
         public ExternalReportHandlerTests(Site site)
@@ -27,11 +26,11 @@ namespace AppYcf.Tests
             JObject result = Save("czy01", "jzid=jz51&bgmc=B%E8%B6%85&bglx=x&bgjg=ok&bzsm=up1&imgstr=" + Uri.EscapeDataString(Png));
 
             Assert.Equal("报告上传成功", (string)result["msg"]);
-            string url = (string)DbHelper.GetSingle("select bgurl from sj_fybj_jzjl_wybg where bzsm='up1' and scysid='ry01' and grid='gr51' and zt=0");
+            string url = Sql("select bgurl from sj_fybj_jzjl_wybg where bzsm='up1' and scysid='ry01' and grid='gr51' and zt=0");
             Assert.StartsWith("http://127.0.0.1", url);
             string site = Path.GetDirectoryName((string)AppDomain.CurrentDomain.GetData("DataDirectory"));
             Assert.True(File.Exists(Path.Combine(site, url.Substring(url.IndexOf("/Photo/wybg/") + 1))));
-            Assert.Equal("新上传外院报告单", (string)DbHelper.GetSingle("select rz_czsm from rz_sj_fybj_jzjl_wybg where bzsm='up1'"));
+            Assert.Equal("新上传外院报告单", Sql("select rz_czsm from rz_sj_fybj_jzjl_wybg where bzsm='up1'"));
         }
 
         [Fact]
@@ -47,12 +46,12 @@ namespace AppYcf.Tests
         public void OnlyTheOwnUnitsReportIsDeleted()
         {
             Save("czy01", "jzid=jz51&bgmc=a&bgjg=ok&bzsm=del1&imgstr=http://h/Photo/a.png");
-            string sjid = (string)DbHelper.GetSingle("select sjid from sj_fybj_jzjl_wybg where bzsm='del1'");
+            string sjid = Sql("select sjid from sj_fybj_jzjl_wybg where bzsm='del1'");
 
             Assert.Equal("非本单位上传报告单不能删除", (string)_site.Call("ExternalReportHandler", "wybgDeleteCallBack", "czyid=czy01&sjid=wb52")["msg"]);
             Assert.Equal("报告单删除成功", (string)_site.Call("ExternalReportHandler", "wybgDeleteCallBack", "czyid=czy01&sjid=" + sjid)["msg"]);
-            Assert.Equal(1L, Convert.ToInt64(DbHelper.GetSingle("select zt from sj_fybj_jzjl_wybg where sjid='" + sjid + "'")));
-            Assert.Equal(0L, Convert.ToInt64(DbHelper.GetSingle("select zt from rz_sj_fybj_jzjl_wybg where sjid='" + sjid + "' and rz_czfs='delete'")));
+            Assert.Equal("1", Sql("select zt from sj_fybj_jzjl_wybg where sjid='" + sjid + "'"));
+            Assert.Equal("0", Sql("select zt from rz_sj_fybj_jzjl_wybg where sjid='" + sjid + "' and rz_czfs='delete'"));
             Assert.Equal("没有操作权限", (string)_site.Call("ExternalReportHandler", "wybgDeleteCallBack", "czyid=czy02&sjid=" + sjid)["msg"]);
         }
     }

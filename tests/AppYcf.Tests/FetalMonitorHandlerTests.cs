@@ -1,9 +1,8 @@
 using System;
 using System.Linq;
-using System.Threading;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -32,13 +31,7 @@ namespace AppYcf.Tests
         private string Save(string ycfid, int n)
         {
             Assert.Equal("数据进行提交队列", (string)_site.Post("FetalMonitorHandler", "tejhSave", "", "yhid=yh01&dwid=dw01&list=" + Uri.EscapeDataString(Stream(ycfid, n)))["msg"]);
-            object tjid = null;
-            for (int i = 0; i < 100 && tjid == null; i++)
-            {
-                Thread.Sleep(100);
-                tjid = DbHelper.GetSingle("select tjid from sj_ycf_tejh where ycfid='" + ycfid + "' and (nst=1 or " + n + "<40)");
-            }
-            return (string)tjid;
+            return SqlSoon("select tjid from sj_ycf_tejh where ycfid='" + ycfid + "' and (nst=1 or " + n + "<40)");
         }
 
         [Fact]
@@ -46,8 +39,8 @@ namespace AppYcf.Tests
         {
             string tjid = Save("ycf51s", 43);
 
-            Assert.Equal(43L, Convert.ToInt64(DbHelper.GetSingle("select count(*) from sj_ycf_tejh_mx where tjid='" + tjid + "'")));
-            Assert.Equal("↑15", (string)DbHelper.GetSingle("select fhr1_state || fhr1_state_value from sj_ycf_tejh_mx where tjid='" + tjid + "' and fhr1=160"));
+            Assert.Equal("43", Sql("select count(*) from sj_ycf_tejh_mx where tjid='" + tjid + "'"));
+            Assert.Equal("↑15", Sql("select fhr1_state || fhr1_state_value from sj_ycf_tejh_mx where tjid='" + tjid + "' and fhr1=160"));
             JObject tejh = (JObject)_site.Call("FetalMonitorHandler", "tejhLoadResult", "czyid=czy01&tjid=" + tjid)["data"];
             Assert.Equal(140, (int)tejh["nst_jxl"]);
             Assert.Equal(20, (int)tejh["nst_zf"]);

@@ -4,6 +4,7 @@ using System.Linq;
 using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -77,14 +78,14 @@ namespace AppYcf.Tests
             DataAccess.FreeServiceRecordLogic.GmsfwSave(czy, "ycf52", "sj_ycf_cqjc", "cq52", DateTime.Now, "dw01", "ry01", "孕20周", 20, item, sql);
             DataAccess.FreeServiceRecordLogic.GmsfwSave(czy, "ycf52", "sj_ycf_cqjc", "cq53", DateTime.Now, "dw01", "ry01", "孕21周", 21, item, sql);
             DbHelper.ExecuteSqlTran(sql);
-            string first = (string)DbHelper.GetSingle("select sjid from sj_fybj_gmsfw where dybid='cq52' and fwr='张医生'");
-            string second = (string)DbHelper.GetSingle("select sjid from sj_fybj_gmsfw where dybid='cq53'");
+            string first = Sql("select sjid from sj_fybj_gmsfw where dybid='cq52' and fwr='张医生'");
+            string second = Sql("select sjid from sj_fybj_gmsfw where dybid='cq53'");
 
             Assert.Equal("已享受服务删除完成", (string)_site.Call("FreeServiceHandler", "GmsfwDelete", "czyid=czy01&sjid=" + first)["msg"]);
-            Assert.Null(DbHelper.GetSingle("select sjid from sj_fybj_gmsfw where sjid='" + first + "'"));
+            Assert.Equal("", Sql("select sjid from sj_fybj_gmsfw where sjid='" + first + "'"));
             Assert.Equal("操作级别不够", (string)_site.Call("FreeServiceHandler", "FreezeServiceRecords", "czyid=czy51")["msg"]);
             Assert.Equal("数据处理完成", (string)_site.Call("FreeServiceHandler", "FreezeServiceRecords", "czyid=czy52&xm=%E5%88%98%E4%B8%BD")["msg"]);
-            Assert.Equal("陈医生", (string)DbHelper.GetSingle("select tjr from sj_fybj_gmsfw where sjid='" + second + "' and tj=1"));
+            Assert.Equal("陈医生", Sql("select tjr from sj_fybj_gmsfw where sjid='" + second + "' and tj=1"));
             Assert.Equal("已审核统计的免费服务不能删除", (string)_site.Call("FreeServiceHandler", "GmsfwDelete", "czyid=czy01&sjid=" + second)["msg"]);
         }
     }

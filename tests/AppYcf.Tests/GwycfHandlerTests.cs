@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using Data2;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -22,25 +22,8 @@ namespace AppYcf.Tests
             return _site.Call("GwycfHandler", method, "czyid=" + czyid + "&" + query);
         }
 
-        /// <summary>The first row's values joined by '|', or "" when there is none</summary>
-        private static string Sql(string sql)
-        {
-            System.Data.DataTable dt = DbHelper.Query(sql).Tables[0];
-            return dt.Rows.Count == 0 ? "" : string.Join("|", dt.Rows[0].ItemArray);
-        }
-
-        private static void Ok(JObject result, string msg)
-        {
-            Assert.Equal(msg, (string)result["msg"]);
-            Assert.Equal("200", (string)result["code"]);
-        }
-
-        private static void Refused(JObject result, string msg)
-        {
-            Assert.Equal(msg, (string)result["msg"]);
-            Assert.Equal("400", (string)result["code"]);
-        }
-
+        /// <summary>The case, then in the background its management ledger: a purple case is managed from the city down, the city's
+        /// and the county's confirmers (role 09002 at the operator's region of each level) found.</summary>
         [Fact]
         public void AnalysisMakesACaseOfThePositiveScreeningsThenFindsNothingNew()
         {
@@ -51,6 +34,9 @@ namespace AppYcf.Tests
             Assert.Equal("701|704|2", Sql("select min(ysid), max(ysid), count(*) from sj_ycf_gwycf_gwys where zt=0 and gwycfid='" + gwycfid + "'"));
             Assert.Equal("True", Sql("select gwycf from sj_ycf_jbzl where ycfid='yc01'"));
             Assert.Equal(gwycfid, Sql("select gwycfid from sj_ycf_gwycf_sfb where sjid='cq01'"));
+            const string ledger = "True|dw03|赵主任|True|dw02|王医生|True|False|True|False";
+            Assert.Equal(ledger, SqlSoon("select gl_shi, gl_shi_qr_dwid, gl_shi_qr_qrr, gl_xian, gl_xian_qr_dwid, gl_xian_qr_qrr, gl_xiang, gl_xiang_qr, gl_cun, gl_cun_qr"
+                + " from sj_ycf_gwycf_gltz where ycfid='yc01'", ledger));
             Ok(Call("gwycfSaveCallBack", "ycfid=yc01"), "None");
             Refused(Call("gwycfSaveCallBack", "ycfid=yc99"), "没有找到对应的围产档案信息");
             Refused(Call("gwycfSaveCallBack", "ycfid=yc01", "czy02"), "没有操作权限");
@@ -61,7 +47,7 @@ namespace AppYcf.Tests
         [Fact]
         public void StaticAnalysisAddsParentFactorsAndRemovesWhatTurnedNegative()
         {
-            DbHelper.ExecuteSqlTran(new System.Collections.ArrayList { "insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, mcyj, ckdj, ja, gwycf, sbsc, sbsc_hbsag, zt) values ('yh01', 'yt01', 'gr01', N'陈丽', dateadd(day, -70, getdate()), 0, 0, 0, 1, N'阳性', 0)" });
+            Run("insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, mcyj, ckdj, ja, gwycf, sbsc, sbsc_hbsag, zt) values ('yh01', 'yt01', 'gr01', N'陈丽', dateadd(day, -70, getdate()), 0, 0, 0, 1, N'阳性', 0)");
             var obj = new ConsultationObject { rq = DateTime.Now, ys = "张医生", ysid = "ry01", dwid = "dw01", dwmc = "妇幼保健院", yzdw = "周", yz = "10" };
 
             GwycfHandler.gwycfSaveTaskStatic(new JObject(), DataAccess.CaseFileRepository.GetModel("yh01", "yt01"), obj);
@@ -72,10 +58,11 @@ namespace AppYcf.Tests
             JObject alert = (JObject)JArray.Parse((string)_site.Posted("api/Socket/messageSend", 1).Last["form"]["message"])[0];
             Assert.Equal("czy01|高危提醒：【陈丽】分析出高危因素：乙型病毒性肝炎;乙肝表面抗原阳性", (string)alert["czyid"] + "|" + alert["message"]);
 
-            DbHelper.ExecuteSqlTran(new System.Collections.ArrayList { "update sj_ycf_jbzl set sbsc_hbsag=N'阴性' where ycfid='yt01'" });
+            Run("update sj_ycf_jbzl set sbsc_hbsag=N'阴性' where ycfid='yt01'");
             GwycfHandler.gwycfSaveTaskStatic(new JObject(), DataAccess.CaseFileRepository.GetModel("yh01", "yt01"), obj);
             Assert.Equal("0", Sql("select count(*) from sj_ycf_gwycf_gwys where zt=0 and gwycfid='" + gwycfid + "'"));
             Assert.Equal("1|False", Sql("select gwycf.zt, jbzl.gwycf from sj_ycf_gwycf gwycf join sj_ycf_jbzl jbzl on jbzl.ycfid=gwycf.ycfid where gwycfid='" + gwycfid + "'"));
+            Settle();
         }
 
         [Fact]

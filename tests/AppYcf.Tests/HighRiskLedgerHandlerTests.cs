@@ -1,8 +1,7 @@
 using System;
-using System.Threading;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -21,40 +20,6 @@ namespace AppYcf.Tests
             return _site.Call("HighRiskLedgerHandler", method, "czyid=" + czyid + "&" + query);
         }
 
-        /// <summary>The first row's values joined by '|', or "" when there is none</summary>
-        private static string Sql(string sql)
-        {
-            System.Data.DataTable dt = DbHelper.Query(sql).Tables[0];
-            return dt.Rows.Count == 0 ? "" : string.Join("|", dt.Rows[0].ItemArray);
-        }
-
-        /// <summary>The value of sql once a background task has written it.</summary>
-        private static string Await(string sql)
-        {
-            for (int i = 0; i < 50 && Sql(sql) == ""; i++)
-            {
-                Thread.Sleep(100);
-            }
-            return Sql(sql);
-        }
-
-        private static void Ok(JObject result, string msg)
-        {
-            Assert.Equal(msg, (string)result["msg"]);
-            Assert.Equal("200", (string)result["code"]);
-        }
-
-        /// <summary>A purple case is managed from the city down; the city's and the county's confirmers (role 09002 at the
-        /// operator's region of each level) are found.</summary>
-        [Fact]
-        public void AnalysisOpensALedgerConfirmedByTheCityAndCounty()
-        {
-            Ok(_site.Call("GwycfHandler", "gwycfSaveCallBack", "czyid=czy01&ycfid=yc01"), "Reload");
-
-            Assert.Equal("True|dw03|赵主任|True|dw02|王医生|True|False|True|False", Await("select gl_shi, gl_shi_qr_dwid, gl_shi_qr_qrr, gl_xian, gl_xian_qr_dwid, gl_xian_qr_qrr"
-                + ", gl_xiang, gl_xiang_qr, gl_cun, gl_cun_qr from sj_ycf_gwycf_gltz where ycfid='yc01'"));
-        }
-
         [Fact]
         public void BatchManagement()
         {
@@ -71,9 +36,7 @@ namespace AppYcf.Tests
             Assert.Equal("ry03|青秀区妇幼保健院", Sql("select js_ryid, js_dwmc from sj_fybj_ddjl where dybid='tz06' and dd_ryid='ry01' and fk=0"));
             Assert.Equal("ry03", Sql("select yd.ryid from sj_fybj_tzxx tz join sj_fybj_tzxx_yd yd on yd.tzid=tz.tzid where tz.dybid='tz06'"));
 
-            JObject unknown = Call("BatchManageLedgers", "status=xx&gwycfid=&tzid=tz06");
-            Assert.Equal("400", (string)unknown["code"]);
-            Assert.Equal("", (string)unknown["msg"]);
+            Refused(Call("BatchManageLedgers", "status=xx&gwycfid=&tzid=tz06"), "");
         }
 
         [Fact]

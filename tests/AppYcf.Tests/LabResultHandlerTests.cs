@@ -1,11 +1,10 @@
-using System;
 using System.Collections;
 using System.Linq;
-using System.Threading;
 using DataAccess;
 using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -17,20 +16,6 @@ namespace AppYcf.Tests
         public LabResultHandlerTests(Site site)
         {
             _site = site;
-        }
-
-        private static string Single(string sql)
-        {
-            return Convert.ToString(DbHelper.GetSingle(sql));
-        }
-
-        private static void WaitFor(string sql, string value)
-        {
-            for (int i = 0; i < 100 && Single(sql) != value; i++)
-            {
-                Thread.Sleep(100);
-            }
-            Assert.Equal(value, Single(sql));
         }
 
         [Fact]
@@ -48,8 +33,8 @@ namespace AppYcf.Tests
             JObject result = _site.Call("LabResultHandler", "hymxDeleteCallBack", "czyid=czy01&jzid=yzjz01&yzsjid=yzyz06&sjid=yzmx63");
 
             Assert.Equal("医嘱指标删除完成", (string)result["msg"]);
-            Assert.Equal("0", Single("select count(*) from sj_fybj_yzjl_hyjc_mx where sjid='yzmx63'"));
-            Assert.Equal("delete", Single("select rz_czfs from rz_sj_fybj_yzjl_hyjc_mx where sjid='yzmx63'"));
+            Assert.Equal("0", Sql("select count(*) from sj_fybj_yzjl_hyjc_mx where sjid='yzmx63'"));
+            Assert.Equal("delete", Sql("select rz_czfs from rz_sj_fybj_yzjl_hyjc_mx where sjid='yzmx63'"));
             Assert.Equal("已完成的医嘱不能删除", (string)_site.Call("LabResultHandler", "hymxDeleteCallBack", "czyid=czy01&jzid=yzjz01&yzsjid=yzyz03&sjid=yzmx33")["msg"]);
         }
 
@@ -58,16 +43,18 @@ namespace AppYcf.Tests
         {
             const string query = "dwid=dw01&yhid=yh01&dwmc=x&jzjlList=%5B%7B%22daid%22%3A%22yzycf01%22%7D%5D";
             const string logs = "select count(*) from rz_sj_ycf_cscz where ycfid='yzycf01'";
-            string before = Single(logs);
+            int before = int.Parse(Sql(logs));
+            string once = (before + 1).ToString(), twice = (before + 2).ToString();
 
             _site.Call("LabResultHandler", "yzjlWriteBack", query);
-            WaitFor(logs, (int.Parse(before) + 1).ToString());
-            string rows = Single("select count(*) from sj_ycf_cscz where ycfid='yzycf01'");
+            Assert.Equal(once, SqlSoon(logs, once));
+            string rows = Sql("select count(*) from sj_ycf_cscz where ycfid='yzycf01'");
             _site.Call("LabResultHandler", "yzjlWriteBack", query);
-            WaitFor(logs, (int.Parse(before) + 2).ToString());
+            Assert.Equal(twice, SqlSoon(logs, twice));
 
-            Assert.Equal(rows, Single("select count(*) from sj_ycf_cscz where ycfid='yzycf01'"));
-            Assert.Equal("edit", Single("select rz_czfs from rz_sj_ycf_cscz order by rz_czsj desc limit 1"));
+            Assert.Equal(rows, Sql("select count(*) from sj_ycf_cscz where ycfid='yzycf01'"));
+            Assert.Equal("edit", Sql("select rz_czfs from rz_sj_ycf_cscz order by rz_czsj desc limit 1"));
+            Settle();
         }
 
         [Fact]
@@ -83,8 +70,9 @@ namespace AppYcf.Tests
 
             LabResultHandler.hyjgLoad(CaseFileRepository.GetModel("yh01", "yzycf01"), bLoginCzy.LoadCzy("czy01", null), null);
 
-            Assert.Equal("1|阳性(+)|1|阴性|2025-12-14 08:30:00.000|28", Single("select sbsc || '|' || sbsc_hiv_jg || '|' || sbsc_hiv_yxqz || '|' || sbsc_tp_jg || '|' || sbsc_scrq || '|' || sbsc_yz from sj_ycf_jbzl where ycfid='yzycf01'"));
-            Assert.Equal("高风险|低风险|高风险|AFP", Single("select fxl_21_jg || '|' || fxl_ntd_jg || '|' || scjg || '|' || scxm from sj_ycf_cscz where jzid='yzjz03'"));
+            Assert.Equal("1|阳性(+)|1|阴性|2025-12-14 08:30:00.000|28", Sql("select sbsc || '|' || sbsc_hiv_jg || '|' || sbsc_hiv_yxqz || '|' || sbsc_tp_jg || '|' || sbsc_scrq || '|' || sbsc_yz from sj_ycf_jbzl where ycfid='yzycf01'"));
+            Assert.Equal("高风险|低风险|高风险|AFP", Sql("select fxl_21_jg || '|' || fxl_ntd_jg || '|' || scjg || '|' || scxm from sj_ycf_cscz where jzid='yzjz03'"));
+            Settle();
         }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using static AppYcf.Tests.CaseParts;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -11,8 +11,6 @@ namespace AppYcf.Tests
     /// record), 黎红 yc14 (the record views' rows), 韦丹 yc15; each test works on its own case.</summary>
     public class MaternalBasicInfoTests : IClassFixture<Site>
     {
-        private const string User = "\"User\":{\"yhid\":\"yh01\",\"dwid\":\"dw01\",\"dwmc\":\"妇幼保健院\",\"ryid\":\"ry01\",\"ryxm\":\"张医生\"}";
-        private const string Image = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==";
         private const string Street = "450000,450100,450103,450103001";
         private readonly Site _site;
 
@@ -42,7 +40,7 @@ namespace AppYcf.Tests
         public void FilingMakesTheCaseWithPersonPartnerCardPhotoAndHandbookThenAnEditKeepsItsNumber()
         {
             string form = Filing("覃燕", "450103199605120021", "K1001", "450103199001010016");
-            JObject result = Call("jbzlSaveCallBack", form + "&img=" + Uri.EscapeDataString(Image));
+            JObject result = Call("jbzlSaveCallBack", form + "&img=" + Uri.EscapeDataString(Png));
             Ok(result, "数据提交成功");
             string ycfid = (string)result["data"]["ycfid"], grid = (string)result["data"]["grid"];
             Assert.Equal(DateTime.Now.ToString("yyMMdd") + "|K1001|妇幼保健院|张医生|450103001", Sql("select substr(ycfbh, 1, 6), kh, jdyy, jdys, gsd_dqid from sj_ycf_jbzl where ycfid='" + ycfid + "'"));

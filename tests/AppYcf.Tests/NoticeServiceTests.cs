@@ -4,6 +4,7 @@ using Data2;
 using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -14,11 +15,6 @@ namespace AppYcf.Tests
         public NoticeServiceTests(Site site)
         {
             _site = site;
-        }
-
-        private static object Single(string sql)
-        {
-            return DbHelper.GetSingle(sql);
         }
 
         /// <summary>李护士 (czy02) sends 张医生 a notice about record dybid, as the jobs that call tzxxSave do.</summary>
@@ -46,28 +42,18 @@ namespace AppYcf.Tests
             Assert.Equal("tz01", (string)data[1]["tzid"]);
             Assert.Equal(2, (int)data[1]["xh"]);
             Assert.Empty((JArray)_site.Call("NoticeService", "tzxxListLoad", "czyid=czy02")["data"]);
-            Assert.Equal(1L, System.Convert.ToInt64(Single("select count(*) from rz_sj_fybj_tzxx_yd where rz_czfs='add' and tzid in (select tzid from sj_fybj_tzxx where dybid='zz01')")));
+            Assert.Equal("1", Sql("select count(*) from rz_sj_fybj_tzxx_yd where rz_czfs='add' and tzid in (select tzid from sj_fybj_tzxx where dybid='zz01')"));
         }
 
         [Fact]
-        public void MarkingReadSetsTheReadStateAndWritesItsLog()
+        public void MarkingReadSetsTheReadStateAndWritesItsLogForTheAddresseeOnly()
         {
-            JObject result = _site.Call("NoticeService", "tzxxStatusCallBack", "czyid=czy01&tzid=tz01");
+            Refused(_site.Call("NoticeService", "tzxxStatusCallBack", "czyid=czy02&tzid=tz01"), "非本人通知消息不能操作");
+            Ok(_site.Call("NoticeService", "tzxxStatusCallBack", "czyid=czy01&tzid=tz01"), "数据处理成功");
 
-            Assert.Equal("200", (string)result["code"]);
-            Assert.Equal("数据处理成功", (string)result["msg"]);
-            Assert.True(System.Convert.ToBoolean(Single("select yd from sj_fybj_tzxx_yd where tzid='tz01' and ryid='ry01'")));
-            Assert.Contains("张医生", (string)Single("select yd_bz from sj_fybj_tzxx_yd where tzid='tz01' and ryid='ry01'"));
-            Assert.Equal("通知信息查看", (string)Single("select rz_czsm from rz_sj_fybj_tzxx_yd where tzid='tz01' and rz_czfs='edit'"));
-        }
-
-        [Fact]
-        public void AnotherOperatorsNoticeIsRefused()
-        {
-            JObject result = _site.Call("NoticeService", "tzxxStatusCallBack", "czyid=czy02&tzid=tz01");
-
-            Assert.Equal("400", (string)result["code"]);
-            Assert.Equal("非本人通知消息不能操作", (string)result["msg"]);
+            Assert.Equal("True", Sql("select yd from sj_fybj_tzxx_yd where tzid='tz01' and ryid='ry01'"));
+            Assert.Contains("张医生", Sql("select yd_bz from sj_fybj_tzxx_yd where tzid='tz01' and ryid='ry01'"));
+            Assert.Equal("通知信息查看", Sql("select rz_czsm from rz_sj_fybj_tzxx_yd where tzid='tz01' and rz_czfs='edit'"));
         }
 
         [Fact]
@@ -77,9 +63,9 @@ namespace AppYcf.Tests
 
             new NoticeService(null, DataAccess.bLoginCzy.LoadCzy("czy01", null)).tzxxClose("sj_fybj_zzjl", "zz02", "转诊撤销");
 
-            Assert.Equal(0L, System.Convert.ToInt64(Single("select count(*) from vw_fybj_tzxx where dybid='zz02'")));
-            Assert.Equal(1L, System.Convert.ToInt64(Single("select zt from sj_fybj_tzxx where dybid='zz02'")));
-            Assert.Equal("转诊撤销", (string)Single("select rz_czsm from rz_sj_fybj_tzxx_yd where rz_czfs='edit' and tzid in (select tzid from sj_fybj_tzxx where dybid='zz02')"));
+            Assert.Equal("0", Sql("select count(*) from vw_fybj_tzxx where dybid='zz02'"));
+            Assert.Equal("1", Sql("select zt from sj_fybj_tzxx where dybid='zz02'"));
+            Assert.Equal("转诊撤销", Sql("select rz_czsm from rz_sj_fybj_tzxx_yd where rz_czfs='edit' and tzid in (select tzid from sj_fybj_tzxx where dybid='zz02')"));
         }
     }
 }

@@ -1,6 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Xunit;
-using static AppYcf.Tests.CaseParts;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {

@@ -1,7 +1,7 @@
 using System;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -33,8 +33,8 @@ namespace AppYcf.Tests
             Online("type=WCBJ", "{\"yhid\":\"yh01\",\"dwid\":\"dw01\",\"swid\":\"" + swid + "\",\"lxr_xm\":\"x\"}");
             Assert.Equal("x", (string)Online("type=WCBJREAD&sw_hos_yh=yh01&swid=" + swid)["data"]["lxr_xm"]);
             Assert.Equal("数据删除成功", (string)Online("type=WCBJDELETE&sw_hos_yh=yh01&bzsm=b&swid=" + swid)["msg"]);
-            Assert.Equal(1L, Convert.ToInt64(DbHelper.GetSingle("select zt from sj_fybj_yysw_wcbj where swid='" + swid + "'")));
-            Assert.Equal("add,edit,delete", (string)DbHelper.GetSingle("select group_concat(rz_czfs) from rz_sj_fybj_yysw_wcbj where swid='" + swid + "'"));
+            Assert.Equal("1", Sql("select zt from sj_fybj_yysw_wcbj where swid='" + swid + "'"));
+            Assert.Equal("add,edit,delete", Sql("select group_concat(rz_czfs) from rz_sj_fybj_yysw_wcbj where swid='" + swid + "'"));
             Assert.Equal("未找到对应的数据", (string)Online("type=WCBJDELETE&sw_hos_yh=yh01&swid=nope")["msg"]);
         }
 
@@ -62,7 +62,7 @@ namespace AppYcf.Tests
 
             string swid = (string)Online("type=CSZMQF", "{\"yhid\":\"yh01\",\"dwid\":\"dw01\"}")["data"]["dybid"];
             Assert.Equal("数据删除成功", (string)Online("type=CSZMQFDELETE&sw_hos_yh=yh01&bzsm=b&swid=" + swid)["msg"]);
-            Assert.Equal("在线签发申请提交", (string)DbHelper.GetSingle("select rz_czsm from rz_sj_fybj_yysw_cszm where swid='" + swid + "' and rz_czfs='add'"));
+            Assert.Equal("在线签发申请提交", Sql("select rz_czsm from rz_sj_fybj_yysw_cszm where swid='" + swid + "' and rz_czfs='add'"));
         }
 
         [Fact]
@@ -74,7 +74,7 @@ namespace AppYcf.Tests
 
             Assert.Equal("已建档不能直接删除,需要先删除档案信息", (string)_site.Call("OnlineAppointmentService", "OnLineWcbjDelete", "czyid=czy01&swid=sw51")["msg"]);
             Assert.Equal("数据删除成功", (string)_site.Call("OnlineAppointmentService", "OnLineWcbjDelete", "czyid=czy01&swid=sw52&bzsm=b")["msg"]);
-            Assert.Equal("b", (string)DbHelper.GetSingle("select bz from sj_fybj_yysw_wcbj where swid='sw52' and zt=1"));
+            Assert.Equal("b", Sql("select bz from sj_fybj_yysw_wcbj where swid='sw52' and zt=1"));
             JObject form = (JObject)_site.Posted("api/User/yyswAutoDelete", 1)[0]["form"];
             Assert.Equal("sw52", (string)form["sw_dybid"]);
             Assert.Equal("张医生", (string)form["scczy"]);

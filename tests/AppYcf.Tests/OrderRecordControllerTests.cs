@@ -2,26 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Data2;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
     /// <summary>Orders of 王丽 (db/5_orders.sql): visit yzjz01 with orders yzyz01..06, ward visit yzjz02 with yzyz11/12, visit yzjz03 without orders.</summary>
     public class OrderRecordControllerTests : IClassFixture<Site>
     {
-        private const string Png = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC";
         private readonly Site _site;
 
         public OrderRecordControllerTests(Site site)
         {
             _site = site;
-        }
-
-        private static string Single(string sql)
-        {
-            return Convert.ToString(DbHelper.GetSingle(sql));
         }
 
         private JObject Call(string method, string query)
@@ -63,17 +57,17 @@ namespace AppYcf.Tests
             JObject result = Post("yzjlSave", "czyid=czy01", "jzid=yzjz03", "ycfid=yzycf01", "list=" + list);
 
             Assert.Equal("200", (string)result["code"]);
-            Assert.Equal("已完成,已完成", Single("select group_concat(process) from sj_fybj_yzjl where jzid='yzjz03'"));
-            Assert.Equal("异常", Single("select hyjg from sj_fybj_yzjl_hyjc where jzid='yzjz03'"));
-            Assert.Equal("2", Single("select count(*) from sj_fybj_yzjl_hyjc_mx where jzid='yzjz03'"));
-            Assert.Equal("宫内妊娠", Single("select yxjl from sj_fybj_yzjl_yxjc where jzid='yzjz03' and img=1"));
-            Assert.Contains("/Photo/YXJC/", Single("select img from sj_fybj_yzjl_yxjc_yx where jzid='yzjz03'"));
+            Assert.Equal("已完成,已完成", Sql("select group_concat(process) from sj_fybj_yzjl where jzid='yzjz03'"));
+            Assert.Equal("异常", Sql("select hyjg from sj_fybj_yzjl_hyjc where jzid='yzjz03'"));
+            Assert.Equal("2", Sql("select count(*) from sj_fybj_yzjl_hyjc_mx where jzid='yzjz03'"));
+            Assert.Equal("宫内妊娠", Sql("select yxjl from sj_fybj_yzjl_yxjc where jzid='yzjz03' and img=1"));
+            Assert.Contains("/Photo/YXJC/", Sql("select img from sj_fybj_yzjl_yxjc_yx where jzid='yzjz03'"));
             Assert.Equal(new[] { "传染病筛查", "产科B超" }, _site.Posted("api/OpenIFS/MessageInfoSend", 2).Select(p => (string)p["form"]["yzmc"]).OrderBy(m => m == "产科B超"));
             // hyjgLoad: the positive HIV result is the case file's first screening, at the visit's date and week, and the
             // high-risk analysis adds it to the record's open case
-            Assert.Equal("1|阳性(+)|阴性|28", Single("select sbsc || '|' || sbsc_hiv_jg || '|' || sbsc_tp_jg || '|' || sbsc_yz from sj_ycf_jbzl where ycfid='yzycf01'"));
-            Assert.Equal("purple|28", Single("select gwlb || '|' || fxyz from sj_ycf_gwycf_gwys where gwycfid='yzgw01' and gwys='艾滋病病毒感染'"));
-            Assert.Equal("purple", Single("select topcolor from sj_ycf_gwycf where gwycfid='yzgw01'"));
+            Assert.Equal("1|阳性(+)|阴性|28", Sql("select sbsc || '|' || sbsc_hiv_jg || '|' || sbsc_tp_jg || '|' || sbsc_yz from sj_ycf_jbzl where ycfid='yzycf01'"));
+            Assert.Equal("purple|28", Sql("select gwlb || '|' || fxyz from sj_ycf_gwycf_gwys where gwycfid='yzgw01' and gwys='艾滋病病毒感染'"));
+            Assert.Equal("purple", Sql("select topcolor from sj_ycf_gwycf where gwycfid='yzgw01'"));
         }
 
         [Fact]
@@ -104,10 +98,10 @@ namespace AppYcf.Tests
                 "list=[{\"key\":\"yzmx61\",\"jg\":\"1.30\",\"pj\":\"\",\"xh\":1},{\"key\":\"tempxm023\",\"jg\":\"1:5000\",\"pj\":\"\",\"xh\":3}]");
 
             Assert.Equal("数据提交成功", (string)result["msg"]);
-            Assert.Equal("已完成", Single("select process from sj_fybj_yzjl where sjid='yzyz06'"));
-            Assert.Equal("李护士|张医生", Single("select zxys || '|' || shys from sj_fybj_yzjl_hyjc where hyid='yzhy06'"));
-            Assert.Equal("1.30", Single("select jg from sj_fybj_yzjl_hyjc_mx where sjid='yzmx61'"));
-            Assert.Equal("1:5000", Single("select jg from sj_fybj_yzjl_hyjc_mx where hyid='yzhy06' and xmmc='18三体风险'"));
+            Assert.Equal("已完成", Sql("select process from sj_fybj_yzjl where sjid='yzyz06'"));
+            Assert.Equal("李护士|张医生", Sql("select zxys || '|' || shys from sj_fybj_yzjl_hyjc where hyid='yzhy06'"));
+            Assert.Equal("1.30", Sql("select jg from sj_fybj_yzjl_hyjc_mx where sjid='yzmx61'"));
+            Assert.Equal("1:5000", Sql("select jg from sj_fybj_yzjl_hyjc_mx where hyid='yzhy06' and xmmc='18三体风险'"));
         }
 
         [Fact]
@@ -116,7 +110,7 @@ namespace AppYcf.Tests
             JObject result = Post("yzjlSaveCallback", "czyid=czy01", "sjid=yzyz12", "yxjl=宫内妊娠");
 
             Assert.Equal("影像所见不能为空", (string)result["msg"]);
-            Assert.Equal("0", Single("select count(*) from sj_fybj_yzjl_yxjc where jzid='yzjz02'"));
+            Assert.Equal("0", Sql("select count(*) from sj_fybj_yzjl_yxjc where jzid='yzjz02'"));
         }
 
         [Fact]
@@ -125,9 +119,9 @@ namespace AppYcf.Tests
             JObject result = Post("yzjlPhotoSaveCallBack", "czyid=czy01", "jzid=yzjz01", "sjid=yzyz05", "imgstr=" + Png);
 
             Assert.Equal("200", (string)result["code"]);
-            string hyid = Single("select hyid from sj_fybj_yzjl_hyjc where jzid='yzjz01' and yzid='yz001'");
-            Assert.Equal("拍照", Single("select jglx from sj_fybj_yzjl_hyjc where hyid='" + hyid + "'"));
-            Assert.Contains("/Photo/HYJC/" + hyid + "_", Single("select img from sj_photo_yzjl where tjbmc='sj_fybj_yzjl_hyjc' and tjid='" + hyid + "'"));
+            string hyid = Sql("select hyid from sj_fybj_yzjl_hyjc where jzid='yzjz01' and yzid='yz001'");
+            Assert.Equal("拍照", Sql("select jglx from sj_fybj_yzjl_hyjc where hyid='" + hyid + "'"));
+            Assert.Contains("/Photo/HYJC/" + hyid + "_", Sql("select img from sj_photo_yzjl where tjbmc='sj_fybj_yzjl_hyjc' and tjid='" + hyid + "'"));
             Assert.Equal("已完成的医嘱不能进操作", (string)Post("yzjlPhotoSaveCallBack", "czyid=czy01", "jzid=yzjz01", "sjid=yzyz05", "imgstr=" + Png)["msg"]);
         }
 
@@ -135,8 +129,8 @@ namespace AppYcf.Tests
         public void ResultDeleteMarksTheItemDeleted()
         {
             Assert.Equal("数据删除成功", (string)Call("yzjlDelete", "czyid=czy01&type=hyjc&sjid=yzmx63")["msg"]);
-            Assert.Equal("1", Single("select zt from sj_fybj_yzjl_hyjc_mx where sjid='yzmx63'"));
-            Assert.Equal("医嘱手工删除", Single("select rz_czsm from rz_sj_fybj_yzjl_hyjc_mx where sjid='yzmx63'"));
+            Assert.Equal("1", Sql("select zt from sj_fybj_yzjl_hyjc_mx where sjid='yzmx63'"));
+            Assert.Equal("医嘱手工删除", Sql("select rz_czsm from rz_sj_fybj_yzjl_hyjc_mx where sjid='yzmx63'"));
             Assert.Equal("没有找到对应的化验结果", (string)Call("yzjlDelete", "czyid=czy01&type=hyjc&sjid=none")["msg"]);
         }
 
@@ -145,8 +139,8 @@ namespace AppYcf.Tests
         {
             Assert.Equal("医嘱已执行，不能删除", (string)Call("yzjlDeleteCallBack", "czyid=czy01&jzid=yzjz01&sjid=yzyz01")["msg"]);
             Assert.Equal("数据删除成功", (string)Call("yzjlDeleteCallBack", "czyid=czy01&jzid=yzjz01&sjid=yzyz07")["msg"]);
-            Assert.Equal("0", Single("select count(*) from sj_fybj_yzjl where sjid='yzyz07'"));
-            Assert.Equal("医嘱删除", Single("select rz_czsm from rz_sj_fybj_yzjl where sjid='yzyz07' and rz_czfs='delete'"));
+            Assert.Equal("0", Sql("select count(*) from sj_fybj_yzjl where sjid='yzyz07'"));
+            Assert.Equal("医嘱删除", Sql("select rz_czsm from rz_sj_fybj_yzjl where sjid='yzyz07' and rz_czfs='delete'"));
         }
 
         [Fact]
@@ -214,18 +208,17 @@ namespace AppYcf.Tests
         public void ExecutingTheLastOpenOrderMarksTheDiagnosisExecuted()
         {
             // a second diagnosis of 王丽 on the ward, its visit and two open orders
-            DbHelper.ExecuteSqlTran(new System.Collections.ArrayList {
-                new SqlItem("insert into sj_ycf_ck_yszd (yhid, zdid, ckid, grid, dwid, zdrq, yz, yz_zx, zt) values ('yh01', 'yzzd02', 'yzck01', 'yzgr01', 'dw01', '2025-12-13', 1, 0, 0)"),
-                new SqlItem("insert into sj_fybj_jzjl (yhid, jzid, dyb, dybid, grid, jzksid, dwid, zt) values ('yh01', 'yzjz04', 'sj_ycf_ck_yszd', 'yzzd02', 'yzgr01', 'ks01', 'dw01', 0)"),
-                new SqlItem("insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, process, yz_zxqr, dwid, zt) values ('yh01', 'yzyz21', 'yzjz04', 'yz005', '待执行', 0, 'dw01', 0)"),
-                new SqlItem("insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, process, yz_zxqr, dwid, zt) values ('yh01', 'yzyz22', 'yzjz04', 'yz003', '待执行', 0, 'dw01', 0)") });
+            Run("insert into sj_ycf_ck_yszd (yhid, zdid, ckid, grid, dwid, zdrq, yz, yz_zx, zt) values ('yh01', 'yzzd02', 'yzck01', 'yzgr01', 'dw01', '2025-12-13', 1, 0, 0)",
+                "insert into sj_fybj_jzjl (yhid, jzid, dyb, dybid, grid, jzksid, dwid, zt) values ('yh01', 'yzjz04', 'sj_ycf_ck_yszd', 'yzzd02', 'yzgr01', 'ks01', 'dw01', 0)",
+                "insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, process, yz_zxqr, dwid, zt) values ('yh01', 'yzyz21', 'yzjz04', 'yz005', '待执行', 0, 'dw01', 0)",
+                "insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, process, yz_zxqr, dwid, zt) values ('yh01', 'yzyz22', 'yzjz04', 'yz003', '待执行', 0, 'dw01', 0)");
             const string checks = "&hdsj=2025-12-13 09:05&shrid=ry02&fhrid=ry01";
 
             Assert.Equal("数据处理完成", (string)Call("yzzxSaveCallBack", "czyid=czy02&sjid=yzyz21" + checks)["msg"]);
-            Assert.Equal("False", Single("select yz_zx from sj_ycf_ck_yszd where zdid='yzzd02'"));
+            Assert.Equal("False", Sql("select yz_zx from sj_ycf_ck_yszd where zdid='yzzd02'"));
             Call("yzzxSaveCallBack", "czyid=czy02&sjid=yzyz22" + checks);
-            Assert.Equal("True", Single("select yz_zx from sj_ycf_ck_yszd where zdid='yzzd02'"));
-            Assert.Equal("已执行|1|张医生", Single("select process || '|' || yz_zxqr || '|' || fhr from sj_fybj_yzjl where sjid='yzyz22'"));
+            Assert.Equal("True", Sql("select yz_zx from sj_ycf_ck_yszd where zdid='yzzd02'"));
+            Assert.Equal("已执行|1|张医生", Sql("select process || '|' || yz_zxqr || '|' || fhr from sj_fybj_yzjl where sjid='yzyz22'"));
             Assert.Equal("医嘱已执行", (string)Call("yzzxSaveCallBack", "czyid=czy02&sjid=yzyz01" + checks)["msg"]);
         }
     }

@@ -1,9 +1,7 @@
-using System;
 using System.Linq;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using static AppYcf.Tests.VisitRecordHandlerTests;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -19,11 +17,6 @@ namespace AppYcf.Tests
         private JObject Post(string method, params string[] nv)
         {
             return _site.Post("PostnatalVisitHandler", method, "czyid=czy01", Form(nv));
-        }
-
-        private static object Value(string sql)
-        {
-            return DbHelper.GetSingle(sql);
         }
 
         [Fact]
@@ -50,13 +43,13 @@ namespace AppYcf.Tests
             Assert.Equal("访视时间不能大于当前时间", (string)Post("ycfChfsSaveCallBack", visit.Concat(new[] { "sfrq", Ago(-1) }).ToArray())["msg"]);
 
             Assert.Equal("数据提交成功", (string)Post("ycfChfsSaveCallBack", visit.Concat(new[] { "sfrq", Ago(24 * 41) }).ToArray())["msg"]);
-            Assert.Equal(0L, Convert.ToInt64(Value("select ja from sj_ycf_jbzl where ycfid='ycf92'")));
+            Assert.Equal("False", Sql("select ja from sj_ycf_jbzl where ycfid='ycf92'"));
 
             Assert.Equal("数据提交成功", (string)Post("ycfChfsSaveCallBack", visit.Concat(new[] { "sfrq", Ago(1) }).ToArray())["msg"]);
-            string fsid = (string)Value("select fsid from sj_ycf_chfs_cffs where ch42=1 and sfsd='45'");
-            Assert.Equal(1L, Convert.ToInt64(Value("select ja from sj_ycf_jbzl where ycfid='ycf92'")));
-            Assert.Equal("产后访视天数满足结案天数要求", (string)Value("select ja_sm from sj_ycf_jbqk where ycfid='ycf92'"));
-            Assert.Equal(2L, Convert.ToInt64(Value("select count(*) from sj_et_xse_chfs where mq_fsid='" + fsid + "' and mq_daid='ycf92'")));
+            string fsid = Sql("select fsid from sj_ycf_chfs_cffs where ch42=1 and sfsd='45'");
+            Assert.Equal("True", Sql("select ja from sj_ycf_jbzl where ycfid='ycf92'"));
+            Assert.Equal("产后访视天数满足结案天数要求", Sql("select ja_sm from sj_ycf_jbqk where ycfid='ycf92'"));
+            Assert.Equal("2", Sql("select count(*) from sj_et_xse_chfs where mq_fsid='" + fsid + "' and mq_daid='ycf92'"));
         }
 
         [Fact]
@@ -66,8 +59,8 @@ namespace AppYcf.Tests
 
             Assert.Equal("数据删除成功", (string)Post("chfsDeleteCallBack", "fsid", "fs94")["msg"]);
 
-            Assert.Equal(3L, Convert.ToInt64(Value("select (select zt from sj_ycf_chfs_cffs where fsid='fs94') + (select zt from sj_et_xse_chfs where fsid='xf94')"
-                + " + (select zt from sj_fybj_jzjl where jzid='jz96')")));
+            Assert.Equal("3", Sql("select (select zt from sj_ycf_chfs_cffs where fsid='fs94') + (select zt from sj_et_xse_chfs where fsid='xf94')"
+                + " + (select zt from sj_fybj_jzjl where jzid='jz96')"));
             Assert.Equal("没有找到对应的数据", (string)Post("chfsDeleteCallBack", "fsid", "nope")["msg"]);
         }
 

@@ -1,6 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Xunit;
-using static AppYcf.Tests.CaseParts;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -67,16 +67,15 @@ namespace AppYcf.Tests
         [Fact]
         public void FeedUpdatesTheMeasurementLinkedToItsOutsideKey()
         {
-            const string user = "\"User\":{\"yhid\":\"yh01\",\"dwid\":\"dw01\",\"dwmc\":\"妇幼保健院\",\"ryid\":\"ry01\",\"ryxm\":\"张医生\"}";
-            JObject first = _site.PostJson("MaternalBasicInfo", "WriteData", "{" + user + ",\"CheckData\":{\"daid\":\"ycf_cp3\",\"outkey\":\"EXT-1\",\"datatype\":\"cqjc\",\"tgjc_tz\":\"61\"}}");
+            JObject first = _site.PostJson("MaternalBasicInfo", "WriteData", "{" + User + ",\"CheckData\":{\"daid\":\"ycf_cp3\",\"outkey\":\"EXT-1\",\"datatype\":\"cqjc\",\"tgjc_tz\":\"61\"}}");
             Assert.Equal("0|体格测量数据写入完成", first["code"] + "|" + first["data"]["msg"]);
             string checkid = (string)first["data"]["checkid"];
             Run("insert into sj_link_outkey (yhid, dyb, dybid, outkey, zt) values ('yh01', 'sj_ycf_tgcl', '" + checkid + "', 'EXT-1', 0)");
 
-            JObject again = _site.PostJson("MaternalBasicInfo", "WriteData", "{" + user + ",\"CheckData\":{\"daid\":\"ycf_cp3\",\"outkey\":\"EXT-1\",\"datatype\":\"wb\",\"tgjc_tz\":\"61.5\"}}");
+            JObject again = _site.PostJson("MaternalBasicInfo", "WriteData", "{" + User + ",\"CheckData\":{\"daid\":\"ycf_cp3\",\"outkey\":\"EXT-1\",\"datatype\":\"wb\",\"tgjc_tz\":\"61.5\"}}");
             Assert.Equal(checkid, (string)again["data"]["checkid"]);
             Assert.Equal("61.5", Sql("select tgjc_tz from sj_ycf_tgcl where clid='" + checkid + "'"));
-            Assert.Contains("无效的个案信息", (string)_site.PostJson("MaternalBasicInfo", "WriteData", "{" + user + ",\"CheckData\":{\"daid\":\"nope\"}}")["message"]);
+            Assert.Contains("无效的个案信息", (string)_site.PostJson("MaternalBasicInfo", "WriteData", "{" + User + ",\"CheckData\":{\"daid\":\"nope\"}}")["message"]);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace AppYcf.Tests
         }
 
         [Fact]
-        public void SearchFiltersByStatusRegionAndUnit()
+        public void SearchFiltersByStatusRegionAndUnitAndRefusesABadDate()
         {
             Assert.Equal(new[] { "ycf52", "ycf51" }, Search("yqglSearch", ""));
             Assert.Equal(new[] { "ycf51" }, Search("yqglSearch", "yqglStatus=GWYQ,JD"));
@@ -30,18 +30,13 @@ namespace AppYcf.Tests
             Assert.Equal(new[] { "ycf52" }, Search("yqglSearch", "dqid=450103&dqlx=jtzz"));
             Assert.Empty(Search("yqglSearch", "dqid=450103&dqlx=and"));
             Assert.Equal(new[] { "ycf51" }, Search("yqglSearch", "gldwid=dw01&dwlx=hkjg"));
+            Assert.Equal("400", (string)_site.Call("PregnancyRecordSearch", "yqglSearch", "czyid=czy01&djrq=abc")["code"]);
         }
 
         [Fact]
         public void WaitingListHoldsRecentUnfiledRegistrations()
         {
             Assert.Equal(new[] { "ycf52" }, Search("yqglWaitSearch", ""));
-        }
-
-        [Fact]
-        public void ABadDateIsAnswered400()
-        {
-            Assert.Equal("400", (string)_site.Call("PregnancyRecordSearch", "yqglSearch", "czyid=czy01&djrq=abc")["code"]);
         }
     }
 }

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -27,17 +27,6 @@ namespace AppYcf.Tests
             return _site.Post("PrenatalExamination", "cqjcSaveCallBack", "czyid=" + czyid, form);
         }
 
-        private static string Sql(string sql)
-        {
-            System.Data.DataTable dt = DbHelper.Query(sql).Tables[0];
-            return string.Join(";", dt.Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray)));
-        }
-
-        private static string Day(int days)
-        {
-            return DateTime.Today.AddDays(days).ToString("yyyy-MM-dd");
-        }
-
         private static string Check(int days, string more = "")
         {
             return "ycfid=pn01&patientid=p101&mzh=mz101&zdysid=ry01&zdksid=ks01&zdrq=" + Day(days) + "&yszd=" + Uri.EscapeDataString("孕期正常妊娠医疗保健") + more;
@@ -53,15 +42,15 @@ namespace AppYcf.Tests
             Assert.Equal("200", (string)Save("czy01", Check(0))["code"]);
 
             string sjid = (string)result["data"]["sjid"], jzid = (string)result["data"]["jzid"];
-            Assert.Equal("16|True|1|cl0101;20|False|2|cl0102", Sql("select yz, sz, jccs, tgjc_clid from sj_ycf_cqjc where ycfid='pn01' order by jcrq"));
-            Assert.Equal("首次产检|" + sjid + "|2042", Sql("select jzlb, dybid, substr(jzdh, 1, 4) from sj_fybj_jzjl where jzid='" + jzid + "'"));
-            Assert.Equal("产前复检", Sql("select jzlb from sj_fybj_jzjl where daid='pn01' and jzid<>'" + jzid + "'"));
-            Assert.Equal("心律齐|是|145|有", Sql("select stqk.tgjc_xin, jbzl.dqfl, teqk.xl, teqk.td from sj_ycf_stqk stqk, sj_ycf_jbzl jbzl, sj_ycf_cqjc_teqk teqk"
+            Assert.Equal("16|True|1|cl0101;20|False|2|cl0102", Rows("select yz, sz, jccs, tgjc_clid from sj_ycf_cqjc where ycfid='pn01' order by jcrq"));
+            Assert.Equal("首次产检|" + sjid + "|2042", Rows("select jzlb, dybid, substr(jzdh, 1, 4) from sj_fybj_jzjl where jzid='" + jzid + "'"));
+            Assert.Equal("产前复检", Rows("select jzlb from sj_fybj_jzjl where daid='pn01' and jzid<>'" + jzid + "'"));
+            Assert.Equal("心律齐|是|145|有", Rows("select stqk.tgjc_xin, jbzl.dqfl, teqk.xl, teqk.td from sj_ycf_stqk stqk, sj_ycf_jbzl jbzl, sj_ycf_cqjc_teqk teqk"
                 + " where stqk.ycfid='pn01' and jbzl.ycfid='pn01' and teqk.dybid='" + sjid + "'"));
-            Assert.Equal("True", Sql("select yd from sj_fybj_yytz where yyid='yt0101'"));
+            Assert.Equal("True", Rows("select yd from sj_fybj_yytz where yyid='yt0101'"));
             JArray sent = _site.Posted("api/OpenIFS/ServiceScoreSend", 4);
             Assert.Contains(sent, p => (string)p["form"]["jzid"] == jzid && (string)p["form"]["xm"] == "赵敏");
-            Assert.Equal("2", Sql("select count(*) from sj_fybj_myddc where dyb='sj_fybj_jzjl' and dybid in (select jzid from sj_fybj_jzjl where daid='pn01')"));
+            Assert.Equal("2", Rows("select count(*) from sj_fybj_myddc where dyb='sj_fybj_jzjl' and dybid in (select jzid from sj_fybj_jzjl where daid='pn01')"));
 
             JArray records = (JArray)Call("LoadRecords", "ycfid=pn01")["data"];
             Assert.Equal(Day(0) + "|20;" + Day(-28) + "|16", string.Join(";", records.Select(r => r["jcrq"] + "|" + r["yz"])));
@@ -76,7 +65,7 @@ namespace AppYcf.Tests
             Assert.Equal("诊断时间不能大于当前时间", (string)Save("czy01", Check(1))["msg"]);
             Assert.Equal("非诊断医生不能操作", (string)Save("czy01", Check(0).Replace("zdysid=ry01", "zdysid=ry02"))["msg"]);
             Assert.Equal("没有操作权限", (string)Save("czy02", Check(0))["msg"]);
-            Assert.Equal("", Sql("select sjid from sj_ycf_cqjc where ycfid='pn01' and jcrq>'" + Day(0) + " 00:00:01'"));
+            Assert.Equal("", Rows("select sjid from sj_ycf_cqjc where ycfid='pn01' and jcrq>'" + Day(0) + " 00:00:01'"));
         }
 
         /// <summary>The feed's Examination body, through MaternalBasicInfo.WriteData: the check, its visit, its appointment
@@ -90,10 +79,10 @@ namespace AppYcf.Tests
 
             Assert.Equal("产检数据提交完成", (string)result["data"]["msg"]);
             string dataid = (string)result["data"]["dataid"];
-            Assert.Equal("17|张医生", Sql("select yz, zdys from sj_ycf_cqjc where sjid='" + dataid + "'"));
-            Assert.Equal("产前复检", Sql("select jzlb from sj_fybj_jzjl where dybid='" + dataid + "'"));
-            Assert.Equal("28|下午", Sql("select yyrq_jgts, yyrq_sj from sj_fybj_yytz where dybid='" + dataid + "'"));
-            Assert.Equal("DA-2|CJ-9", Sql("select outkey, outkey1 from sj_link_outkey where dybid='" + dataid + "'"));
+            Assert.Equal("17|张医生", Rows("select yz, zdys from sj_ycf_cqjc where sjid='" + dataid + "'"));
+            Assert.Equal("产前复检", Rows("select jzlb from sj_fybj_jzjl where dybid='" + dataid + "'"));
+            Assert.Equal("28|下午", Rows("select yyrq_jgts, yyrq_sj from sj_fybj_yytz where dybid='" + dataid + "'"));
+            Assert.Equal("DA-2|CJ-9", Rows("select outkey, outkey1 from sj_link_outkey where dybid='" + dataid + "'"));
             result = _site.PostJson("MaternalBasicInfo", "WriteData", body.Replace("{0}", Day(1)).Replace("{1}", Day(21)));
             Assert.Contains("诊断时间不能大于当前时间", (string)result["message"]);
         }

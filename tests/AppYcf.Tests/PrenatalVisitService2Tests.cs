@@ -1,9 +1,8 @@
 using System;
 using System.Linq;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using static AppYcf.Tests.VisitRecordHandlerTests;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -27,11 +26,11 @@ namespace AppYcf.Tests
             string yyrq = DateTime.Now.AddDays(7).ToString("yyyy-MM-dd");
             JObject result = Post("sfbSaveCallBack", "ycfid", "ycf91", "dyb", "sj_ycf_jbzl", "dybid", "ycf91", "sfrq", Ago(0.5), "yz", "孕20+1周",
                 "sffs", "电话", "sfsm", "血压平稳", "yyStatus", "gq", "yyid", "yy93", "yyrq", yyrq,
-                "fileList", "[{\"uid\":\"rc-upload-1\",\"url\":\"data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==\"}]");
+                "fileList", "[{\"uid\":\"rc-upload-1\",\"url\":\"" + Png + "\"}]");
 
             Assert.Equal("随访记录提交成功", (string)result["msg"]);
-            Assert.Equal(1L, Convert.ToInt64(DbHelper.GetSingle("select gq from sj_fybj_yytz where yyid='yy93'")));
-            Assert.Equal(1L, Convert.ToInt64(DbHelper.GetSingle("select count(*) from sj_fybj_yytz where dybid='cq93' and gq=0 and yyrq>='" + yyrq + "'")));
+            Assert.Equal("True", Sql("select gq from sj_fybj_yytz where yyid='yy93'"));
+            Assert.Equal("1", Sql("select count(*) from sj_fybj_yytz where dybid='cq93' and gq=0 and yyrq>='" + yyrq + "'"));
             JObject saved = (JObject)((JArray)Post("sfbList", "ycfid", "ycf91")["data"]).Single(r => (string)r["sfsm"] == "血压平稳" && (int)r["yz2"] == 20 && (string)r["yz"] == "20+1");
             string url = (string)Assert.Single((JArray)saved["fileList"])["url"];
             Assert.Contains("/Photo/SFDJ/", url);
@@ -62,7 +61,7 @@ namespace AppYcf.Tests
         {
             Assert.Equal("非随访人不能删除", (string)_site.Post("PrenatalVisitService2", "sfbDeleteCallBack", "czyid=czy02", "sjid=sf91")["msg"]);
             Assert.Equal("数据删除完成", (string)Post("sfbDeleteCallBack", "sjid", "sf91")["msg"]);
-            Assert.Equal(1L, Convert.ToInt64(DbHelper.GetSingle("select zt from sj_ycf_sfb where sjid='sf91'")));
+            Assert.Equal("1", Sql("select zt from sj_ycf_sfb where sjid='sf91'"));
         }
     }
 }

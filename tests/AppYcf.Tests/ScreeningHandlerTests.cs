@@ -1,9 +1,8 @@
 using System;
 using System.Linq;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using static AppYcf.Tests.VisitRecordHandlerTests;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -21,27 +20,22 @@ namespace AppYcf.Tests
             return _site.Post("ScreeningHandler", method, "czyid=czy01", Form(nv));
         }
 
-        private static object Value(string sql)
-        {
-            return DbHelper.GetSingle(sql);
-        }
-
         [Fact]
         public void AScreeningGetsItsNumberVisitOrderReportAndMidtermAppointment()
         {
             string yyrq = DateTime.Now.AddDays(20).ToString("yyyy-MM-dd");
             JObject result = Post("csczSaveCallBack", "ycfid", "ycf91", "zdlb", "产前筛查", "scrq", Ago(2), "cyyz", "13+2", "fxl_21_v", "1:800",
                 "fxl_21_jg", "低风险", "scjg", "低风险", "lcjy", "定期产检", "jcyyid", "dw01", "bgjg", "低风险", "yyrq", yyrq,
-                "imgstr", "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
+                "imgstr", Png);
 
             Assert.Equal("数据提交成功", (string)result["msg"]);
-            string csid = (string)Value("select csid from sj_ycf_cscz where cyyz='13+2'");
-            Assert.Matches("^209" + DateTime.Now.ToString("yyMMdd") + @"\d{8}$", (string)Value("select scbh from sj_ycf_cscz where csid='" + csid + "'"));
-            string jzid = (string)Value("select jzid from sj_fybj_jzjl where dyb='sj_ycf_cscz_cs' and dybid='" + csid + "' and jzlb='产前筛查' and process='已完成'");
-            Assert.Equal("血清学产前筛查", (string)Value("select yzmc from sj_fybj_yzjl where jzid='" + jzid + "' and yzid='5101070000119111609332298545'"));
-            Assert.Contains("/Photo/wybg/", (string)Value("select bgurl from sj_fybj_jzjl_wybg where jzid='" + jzid + "'"));
+            string csid = Sql("select csid from sj_ycf_cscz where cyyz='13+2'");
+            Assert.Matches("^209" + DateTime.Now.ToString("yyMMdd") + @"\d{8}$", Sql("select scbh from sj_ycf_cscz where csid='" + csid + "'"));
+            string jzid = Sql("select jzid from sj_fybj_jzjl where dyb='sj_ycf_cscz_cs' and dybid='" + csid + "' and jzlb='产前筛查' and process='已完成'");
+            Assert.Equal("血清学产前筛查", Sql("select yzmc from sj_fybj_yzjl where jzid='" + jzid + "' and yzid='5101070000119111609332298545'"));
+            Assert.Contains("/Photo/wybg/", Sql("select bgurl from sj_fybj_jzjl_wybg where jzid='" + jzid + "'"));
             Assert.Equal("王芳您好!您的早唐筛查为低风险,为了宝宝的健康,请您于" + DateTime.Now.AddDays(20).ToString("yyyy年MM月dd日") + "上午到妇幼保健院进行中期唐筛筛查",
-                (string)Value("select yylr from sj_fybj_yytz where dyb='sj_ycf_cscz' and dybid='" + csid + "' and yyfl='中期筛查预约'"));
+                Sql("select yylr from sj_fybj_yytz where dyb='sj_ycf_cscz' and dybid='" + csid + "' and yyfl='中期筛查预约'"));
             Assert.Equal("没有找到对应的围产保健档案信息", (string)Post("csczSaveCallBack", "ycfid", "nope", "zdlb", "产前筛查")["msg"]);
         }
 
@@ -63,7 +57,7 @@ namespace AppYcf.Tests
         {
             Assert.Equal("数据删除成功", (string)Post("csczDelete", "ycfid", "ycf91", "csid", "cs93")["msg"]);
 
-            Assert.Equal(2L, Convert.ToInt64(Value("select (select zt from sj_ycf_cscz where csid='cs93') + (select zt from sj_fybj_jzjl where jzid='jz99')")));
+            Assert.Equal("2", Sql("select (select zt from sj_ycf_cscz where csid='cs93') + (select zt from sj_fybj_jzjl where jzid='jz99')"));
             Assert.Equal("没有找到需要删除的数据", (string)Post("csczDelete", "ycfid", "ycf91", "csid", "nope")["msg"]);
         }
 

@@ -1,9 +1,8 @@
 using System;
 using System.Linq;
-using System.Net;
-using JDBGeneral;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static AppYcf.Tests.Db;
 
 namespace AppYcf.Tests
 {
@@ -16,27 +15,11 @@ namespace AppYcf.Tests
             _site = site;
         }
 
-        /// <summary>name, value, name, value… as a URL-encoded form</summary>
-        internal static string Form(params string[] nv)
-        {
-            return string.Join("&", Enumerable.Range(0, nv.Length / 2).Select(i => nv[2 * i] + "=" + WebUtility.UrlEncode(nv[2 * i + 1])));
-        }
-
-        internal static string Ago(double hours)
-        {
-            return DateTime.Now.AddHours(-hours).ToString("yyyy-MM-dd HH:mm:ss");
-        }
-
         private const string Survey = "api/OpenIFS/ServiceScoreSend";
 
         private JObject Post(string method, params string[] nv)
         {
             return _site.Post("VisitRecordHandler", method, "czyid=czy01", Form(nv));
-        }
-
-        private static object Value(string sql)
-        {
-            return DbHelper.GetSingle(sql);
         }
 
         [Fact]
@@ -53,16 +36,16 @@ namespace AppYcf.Tests
             Assert.StartsWith("204" + DateTime.Now.ToString("yyMMdd"), (string)saved["data"]["jzdh"]);
             Assert.Contains(jzid, _site.Posted(Survey, surveys + 1).Select(p => (string)p["form"]["jzid"]));
             string orders = "select group_concat(sjid) from (select sjid from sj_fybj_yzjl where jzid='" + jzid + "' and process='待缴费' order by xh)";
-            string[] keys = ((string)Value(orders)).Split(',');
+            string[] keys = Sql(orders).Split(',');
             Assert.Equal(2, keys.Length);
 
             JObject edited = Post("jzjlSaveCallBack", "jzid", jzid, "grid", "gr91", "daid", "ycf91", "zssm", "孕20周, 头晕三天",
                 "list", "[{\"key\":\"" + keys[0] + "\",\"yzid\":\"yz91\",\"sl\":2},{\"key\":\"" + keys[1] + "\",\"yzid\":\"yz92\",\"sl\":1}]");
 
             Assert.Equal("200", (string)edited["code"]);
-            Assert.Equal("孕20周, 头晕三天", (string)Value("select zssm from sj_fybj_jzjl where jzid='" + jzid + "'"));
-            Assert.Equal(2L, Convert.ToInt64(Value("select sl from sj_fybj_yzjl where sjid='" + keys[0] + "'")));
-            Assert.Equal(2L, Convert.ToInt64(Value("select count(*) from sj_fybj_yzjl where jzid='" + jzid + "'")));
+            Assert.Equal("孕20周, 头晕三天", Sql("select zssm from sj_fybj_jzjl where jzid='" + jzid + "'"));
+            Assert.Equal("2", Sql("select sl from sj_fybj_yzjl where sjid='" + keys[0] + "'"));
+            Assert.Equal("2", Sql("select count(*) from sj_fybj_yzjl where jzid='" + jzid + "'"));
         }
 
         [Fact]
@@ -82,9 +65,9 @@ namespace AppYcf.Tests
         public void AVisitIsDeletedWithItsOrdersUnlessAnOrderIsPaidOrTheVisitIsDone()
         {
             Assert.Equal("数据删除成功", (string)Post("jzjlDelete", "jzid", "jz91")["msg"]);
-            Assert.Equal(1L, Convert.ToInt64(Value("select zt from sj_fybj_jzjl where jzid='jz91'")));
+            Assert.Equal("1", Sql("select zt from sj_fybj_jzjl where jzid='jz91'"));
             Assert.Equal("本次就诊已有医嘱是已缴费,不能删除", (string)Post("jzjlDelete", "jzid", "jz92")["msg"]);
-            Assert.Equal(0L, Convert.ToInt64(Value("select zt from sj_fybj_yzjl where sjid='yj92'")));
+            Assert.Equal("0", Sql("select zt from sj_fybj_yzjl where sjid='yj92'"));
             Assert.Equal("已完结就诊记录不能删除", (string)Post("jzjlDelete", "jzid", "jz97")["msg"]);
             Assert.Equal("没有找到对应的就诊记录", (string)Post("jzjlDelete", "jzid", "nope")["msg"]);
         }
@@ -118,7 +101,6 @@ namespace AppYcf.Tests
         [InlineData("jz95", "ycf92", "zdjl", "kfzl_state", "需要治疗")]
         [InlineData("jz97", "ycf91", "zdjl", "jzid", "jz97")]
         [InlineData("jz93", "ycf91", "yytz", "dataSource[0].mc", "产科B超")]
-        [InlineData("jz97", "ycf91", "yytz", "dataSource[0].mc", "血常规")]
         [InlineData("jz93", "ycf91", "tgcl", "clid", "tg93")]
         [InlineData("jz92", "ycf91", "yzjl", "hyjc[0].title", "血常规")]
         [InlineData("jz92", "ycf91", "cfjl", "dataSource[0].list[0].ypmc", "多糖铁复合物胶囊")]
@@ -136,49 +118,48 @@ namespace AppYcf.Tests
         [Fact]
         public void TheNextAppointmentOfAVisitWithoutOneFollowsTheWeeksOfPregnancy()
         {
-            JObject data = (JObject)Post("yszdDataLoad", "jzid", "jz97", "ycfid", "ycf91", "type", "yytz")["data"];
-
+            JObject result = Post("yszdDataLoad", "jzid", "jz97", "ycfid", "ycf91", "type", "yytz");
+            Assert.Equal("数据读取成功", (string)result["msg"]);
+            JToken data = result["data"];
             Assert.Equal("间隔四周", (string)data["yyrq_jgts"]);
             Assert.Equal(DateTime.Now.AddDays(25).Date, ((DateTime)data["yyrq"]).Date);
+            Assert.Equal("血常规", (string)data["dataSource"][0]["mc"]);
             Assert.Equal("没有找到就诊数据", (string)Post("yszdDataLoad", "jzid", "nope", "ycfid", "ycf91", "type", "zdjl")["msg"]);
         }
 
         [Theory]
-        [InlineData("cqjc", "yszd", "孕20周正常妊娠医疗保健")]
-        [InlineData("cqjc", "bjzd", "☆胎儿系统超声筛查(20-24周)\n☆血常规、尿常规\n")]
-        [InlineData("chfs", "bjzd", "1、母乳喂养指导\n2、产后42天到医院复查\n")]
-        [InlineData("chfs", "hysk", "无伤口")]
+        [InlineData("cqjc", "yszd,bjzd", "孕20周正常妊娠医疗保健|☆胎儿系统超声筛查(20-24周)\n☆血常规、尿常规\n")]
+        [InlineData("chfs", "bjzd,hysk", "1、母乳喂养指导\n2、产后42天到医院复查\n|无伤口")]
         [InlineData("yszd", "dyb", "sj_ycf_grxx")]
-        public void TheDefaultsOfAForm(string type, string key, string expected)
+        public void TheDefaultsOfAForm(string type, string keys, string expected)
         {
             string ycfid = type == "chfs" ? "ycf92" : "ycf91";
             JObject result = Post("jzjlDataInit", "ycfid", ycfid, "ckid", "ck92", "type", type);
 
             Assert.Equal("数据加载成功", (string)result["msg"]);
-            Assert.Equal(expected, (string)result["data"][key]);
+            Assert.Equal(expected, string.Join("|", keys.Split(',').Select(k => (string)result["data"][k])));
         }
 
         [Fact]
         public void APostnatalVisitAtFortyFiveDaysClosesTheCaseAndKeepsNewbornsImagesAndFreeServices()
         {
-            string png = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==";
             Assert.Equal("非诊断医生不能操作", (string)Post("chfsSaveCallBack", "ycfid", "ycf92", "ckid", "ck92", "fsysid", "ry02", "yszd", "母乳喂养指导")["msg"]);
 
             JObject result = Post("chfsSaveCallBack", "ycfid", "ycf92", "ckid", "ck92", "jzkh", "K9201", "sfrq", Ago(1), "fsysid", "ry01",
                 "yszd", "母乳喂养指导", "kfzl_state", "无需治疗", "objEtid", "et921,et922", "tzet921", "4100", "tzet922", "3900",
-                "fileList", "[{\"uid\":\"rc-upload-1\",\"url\":\"" + png + "\"}]",
+                "fileList", "[{\"uid\":\"rc-upload-1\",\"url\":\"" + Png + "\"}]",
                 "freeData", "[{\"sjid\":\"temp_1\",\"dm\":\"fw01\",\"fwdm\":\"CH42\",\"dqid\":\"450103\",\"nf\":2026}]");
 
             Assert.Equal("数据提交成功", (string)result["msg"]);
             string fsid = (string)result["data"]["fsid"];
             Assert.False((bool)result["data"]["chkf"]);
-            Assert.Equal("45", (string)Value("select sfsd from sj_ycf_chfs_cffs where fsid='" + fsid + "'"));
-            Assert.Equal(1L, Convert.ToInt64(Value("select ja from sj_ycf_jbzl where ycfid='ycf92'")));
-            Assert.Equal("产后42天复诊自动结案", (string)Value("select ja_yy from sj_ycf_jbqk where ycfid='ycf92'"));
-            Assert.Equal("3900,4100", (string)Value("select group_concat(tz) from (select cast(tz as int) as tz from sj_et_xse_chfs where mq_fsid='" + fsid + "' order by tz)"));
-            Assert.Equal("gh092", (string)Value("select ghid from sj_fybj_jzjl where jzid='" + (string)result["data"]["jzid"] + "' and jzlb='产后复诊'"));
-            Assert.Equal("产后45天", (string)Value("select fwsd from sj_fybj_gmsfw where dybid='" + fsid + "'"));
-            string url = (string)Value("select img from sj_photo_img where tjbmc='sj_ycf_chfs' and tjid='" + fsid + "'");
+            Assert.Equal("45", Sql("select sfsd from sj_ycf_chfs_cffs where fsid='" + fsid + "'"));
+            Assert.Equal("True", Sql("select ja from sj_ycf_jbzl where ycfid='ycf92'"));
+            Assert.Equal("产后42天复诊自动结案", Sql("select ja_yy from sj_ycf_jbqk where ycfid='ycf92'"));
+            Assert.Equal("3900,4100", Sql("select group_concat(tz) from (select cast(tz as int) as tz from sj_et_xse_chfs where mq_fsid='" + fsid + "' order by tz)"));
+            Assert.Equal("gh092", Sql("select ghid from sj_fybj_jzjl where jzid='" + (string)result["data"]["jzid"] + "' and jzlb='产后复诊'"));
+            Assert.Equal("产后45天", Sql("select fwsd from sj_fybj_gmsfw where dybid='" + fsid + "'"));
+            string url = Sql("select img from sj_photo_img where tjbmc='sj_ycf_chfs' and tjid='" + fsid + "'");
             Assert.Contains("/Photo/CHFS/", url);
         }
 
@@ -189,12 +170,12 @@ namespace AppYcf.Tests
             Assert.Equal("陈静", (string)plans.Single(p => (string)p["jhid"] == "jh93")["xm"]);
 
             Assert.Equal("计划提交成功", (string)Post("chkfSave", "data", "{\"ycfid\":\"ycf94\",\"title\":\"盆底康复\",\"zlcs\":5,\"kfysid\":\"ry01\",\"zlksid\":\"ks01\"}")["msg"]);
-            Assert.Equal("产科", (string)Value("select zlksmc from sj_ycf_chkfzl_zljh where title='盆底康复' and kfys='张医生'"));
+            Assert.Equal("产科", Sql("select zlksmc from sj_ycf_chkfzl_zljh where title='盆底康复' and kfys='张医生'"));
             Assert.Equal("非康复医生不能操作", (string)Post("chkfSave", "data", "{\"ycfid\":\"ycf94\",\"kfysid\":\"ry02\"}")["msg"]);
             Assert.Equal("已有治疗记录不能删除", (string)Post("chkfDelete", "jhid", "jh91", "ycfid", "ycf94")["msg"]);
             Assert.Equal("未找到对应的治疗计划", (string)Post("chkfDelete", "jhid", "jh91", "ycfid", "ycf92")["msg"]);
             Assert.Equal("康复计划删除成功", (string)Post("chkfDelete", "jhid", "jh92", "ycfid", "ycf94")["msg"]);
-            Assert.Equal(1L, Convert.ToInt64(Value("select zt from sj_ycf_chkfzl_zljh where jhid='jh92'")));
+            Assert.Equal("1", Sql("select zt from sj_ycf_chkfzl_zljh where jhid='jh92'"));
         }
 
         [Fact]
@@ -212,8 +193,8 @@ namespace AppYcf.Tests
             Assert.Equal("数据提交成功", (string)saved["msg"]);
             Assert.True((bool)saved["data"]["zlwc"]);
             Assert.Equal("盆底肌电刺激,产后康复操", (string)((JArray)Post("chkfZljlSearch", "jhid", "jh91", "ycfid", "ycf94")["data"]).Last(r => (string)r["sjid"] != "zl91")["zlxm_mc"]);
-            Assert.NotNull(Value("select kfzl_kssj from sj_ycf_chkfzl where ycfid='ycf94'"));
-            Assert.Equal("产后康复治疗", (string)Value("select yyfl from sj_fybj_yytz where daid='ycf94'"));
+            Assert.NotEqual("", Sql("select kfzl_kssj from sj_ycf_chkfzl where ycfid='ycf94'"));
+            Assert.Equal("产后康复治疗", Sql("select yyfl from sj_fybj_yytz where daid='ycf94'"));
         }
 
         [Fact]
@@ -225,9 +206,9 @@ namespace AppYcf.Tests
 
             Assert.Equal("数据提交成功", (string)Post("SaveRehabAssessment", "jhid", "jh93", "ycfid", "ycf94", "zlwc_state", "完成并结案", "zlwc_sm", "腹直肌恢复")["msg"]);
 
-            Assert.Equal("完成并结案", (string)Value("select kfzl_jslx from sj_ycf_chkfzl where ycfid='ycf94' and kfzl_js=1"));
-            Assert.Equal(1L, Convert.ToInt64(Value("select ja from sj_ycf_jbzl where ycfid='ycf94'")));
-            Assert.Equal("产后康复治疗结束(腹直肌恢复)", (string)Value("select ja_yy from sj_ycf_jbqk where ycfid='ycf94'"));
+            Assert.Equal("完成并结案", Sql("select kfzl_jslx from sj_ycf_chkfzl where ycfid='ycf94' and kfzl_js=1"));
+            Assert.Equal("True", Sql("select ja from sj_ycf_jbzl where ycfid='ycf94'"));
+            Assert.Equal("产后康复治疗结束(腹直肌恢复)", Sql("select ja_yy from sj_ycf_jbqk where ycfid='ycf94'"));
             Assert.Equal("当前产妇已治疗完成并结案,不能操作", (string)Post("SaveRehabAssessment", "jhid", "jh93", "ycfid", "ycf94", "zlwc_state", "完成并结案")["msg"]);
         }
     }
