@@ -42,12 +42,13 @@ namespace SqlServerStub
         private static readonly Dictionary<string, Dictionary<string, Routine>> Cache =
             new Dictionary<string, Dictionary<string, Routine>>(StringComparer.Ordinal);
 
-        /// <summary>A script batch that creates a procedure or function is stored; returns false for other batches.</summary>
-        internal static bool Store(SqliteConnection conn, SqliteTransaction tx, string batch)
+        /// <summary>A script batch that creates a procedure or function is stored, and added to routines; returns false for other batches.</summary>
+        internal static bool Store(SqliteConnection conn, SqliteTransaction tx, string batch, Dictionary<string, Routine> routines)
         {
             string text = StripComments(batch);
             Routine r = Parse(text);
             if (r == null) return false;
+            routines[r.Name] = r;
             using (var cmd = conn.CreateCommand())
             {
                 cmd.Transaction = tx;
@@ -84,18 +85,17 @@ namespace SqlServerStub
             lock (Cache)
             {
                 if (Cache.TryGetValue(file, out var found)) return found;
-                var all = Load(conn, null);
+                var all = Load(conn);
                 Cache[file] = all;
                 return all;
             }
         }
 
-        internal static Dictionary<string, Routine> Load(SqliteConnection conn, SqliteTransaction tx)
+        private static Dictionary<string, Routine> Load(SqliteConnection conn)
         {
                 var all = new Dictionary<string, Routine>(StringComparer.OrdinalIgnoreCase);
                 using (var cmd = conn.CreateCommand())
                 {
-                    if (tx != null) cmd.Transaction = tx;
                     cmd.CommandText = "select name from sqlite_master where type='table' and name='sqlserverstub_routines'";
                     if (cmd.ExecuteScalar() != null)
                     {

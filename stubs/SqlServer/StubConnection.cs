@@ -168,14 +168,15 @@ namespace SqlServerStub
                 .OrderBy(f => Path.GetFileName(f), StringComparer.Ordinal).ToList();
             using (var tx = conn.BeginTransaction())
             {
+                var routines = new Dictionary<string, Routine>(StringComparer.OrdinalIgnoreCase);
                 foreach (var f in files)
                 {
                     var batches = GoLine.Split(File.ReadAllText(f));
                     for (int n = 0; n < batches.Length; n++)
                     {
                         string batch = batches[n];
-                        if (SqlServerStub.Routines.Store(conn, tx, batch)) continue;
-                        string sql = TSql.Translate(SqlServerStub.Routines.InlineFunctions(batch, SqlServerStub.Routines.Load(conn, tx)));
+                        if (SqlServerStub.Routines.Store(conn, tx, batch, routines)) continue;
+                        string sql = TSql.Translate(SqlServerStub.Routines.InlineFunctions(batch, routines));
                         if (sql.Trim().Trim(';').Trim().Length == 0) continue;
                         try
                         {
