@@ -14,10 +14,10 @@ namespace AppEtbj
         private HttpRequest requst;
         private loginCzy Czy;
 
-        public sj_fybj_kxx(HttpRequest p0, loginCzy p1)
+        public sj_fybj_kxx(HttpRequest res, loginCzy _Czy)
         {
-            requst = p0;
-            Czy = p1;
+            requst = res;
+            Czy = _Czy;
         }
         public sj_fybj_kxx() { }
 

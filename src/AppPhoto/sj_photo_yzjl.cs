@@ -14,9 +14,9 @@ namespace AppPhoto
     {
         private loginCzy Czy;
 
-        public sj_photo_yzjl(HttpRequest p0, loginCzy p1)
+        public sj_photo_yzjl(HttpRequest res, loginCzy _Czy)
         {
-            Czy = p1;
+            Czy = _Czy;
         }
 
         public sj_photo_yzjl() { }
@@ -24,7 +24,7 @@ namespace AppPhoto
         /// <summary>
         /// 报告的图像记录: 已有时更新其地址(_bGengxin 为 true), 没有时新建
         /// </summary>
-        public Data2.sj_photo_yzjl photoWriteModel(string _tjbmc, string _tjid, string _photoPath, string p3, ref bool _bGengxin)
+        public Data2.sj_photo_yzjl photoWriteModel(string _tjbmc, string _tjid, string _photoPath, string _bz, ref bool _bGengxin)
         {
             Data2.sj_photo_yzjl model = bSjphotoyzjl.GetModel(Czy.yhid, _tjbmc, _tjid);
             _bGengxin = model != null;
@@ -37,7 +37,7 @@ namespace AppPhoto
                 model.dwid = Czy.dwid;
             }
             model.img = _photoPath;
-            model.bz = p3;
+            model.bz = _bz;
             model.last_modified = DateTime.Now;
             return model;
         }

@@ -12,11 +12,11 @@ namespace DataAccess
     public class bSjhjyyjbzl
     {
         /// <summary>
-        /// 回写: 操作员用户下居民身份证号为sfz_hm的婚检孕优资料的字段p1(ycfid 围产档案, ckid 住院登记)写为ycfid
+        /// 回写: 操作员用户下居民身份证号为sfz_hm的婚检孕优资料的字段hxzd(ycfid 围产档案, ckid 住院登记)写为ycfid
         /// </summary>
-        public static void ycfidHx(string sfz_hm, string p1, string ycfid, loginCzy loginOperator)
+        public static void ycfidHx(string sfz_hm, string hxzd, string ycfid, loginCzy loginOperator)
         {
-            SqlItem item = new SqlItem("update sj_hjyy_jbzl set " + p1 + "=@id, last_modified=@now where yhid=@yhid and sfz_hm=@sfz_hm and zt=0");
+            SqlItem item = new SqlItem("update sj_hjyy_jbzl set " + hxzd + "=@id, last_modified=@now where yhid=@yhid and sfz_hm=@sfz_hm and zt=0");
             item.Parameters["@id"] = ycfid;
             item.Parameters["@now"] = DateTime.Now;
             item.Parameters["@yhid"] = loginOperator.yhid;

@@ -126,9 +126,9 @@ namespace DataAccess
         /// <summary>
         /// 高危分析: 档案上的筛查结果(阳性: 含"阳性"或"+")对照因素字典(dm_xtgl_ycf_gwys)。阳性而在管专案中没有的因素加入
         /// ListGwycfGwys(及其日志ListGwycfGwysRz), 结果已为阴性的未转归因素加入ListGwycfGwysRemove; 专案颜色和级别取最重的因素。
-        /// 没有在管专案时新建(_bgwycf为true), 否则_ogwycf为分析前的专案。没有要新增或去除的因素时返回null。p2不用(调用方均为null)
+        /// 没有在管专案时新建(_bgwycf为true), 否则_ogwycf为分析前的专案。没有要新增或去除的因素时返回null。dybid不用(调用方均为null)
         /// </summary>
-        public static HighRiskMaternity gwycfSave(MaternityBasicRecord _jbzl, ConsultationObject Obj, string p2, ref bool _bgwycf, ref HighRiskMaternity _ogwycf, ref List<RiskFactor> ListGwycfGwys, ref List<RiskFactor> ListGwycfGwysRz, ref List<RiskFactor> ListGwycfGwysRemove)
+        public static HighRiskMaternity gwycfSave(MaternityBasicRecord _jbzl, ConsultationObject Obj, string dybid, ref bool _bgwycf, ref HighRiskMaternity _ogwycf, ref List<RiskFactor> ListGwycfGwys, ref List<RiskFactor> ListGwycfGwysRz, ref List<RiskFactor> ListGwycfGwysRemove)
         {
             HighRiskMaternity gwycf = ActiveCase(_jbzl.yhid, _jbzl.ycfid);
             List<RiskFactor> active = gwycf == null ? new List<RiskFactor>() : ActiveFactors(_jbzl.yhid, gwycf.gwycfid);

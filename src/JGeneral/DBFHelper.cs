@@ -25,7 +25,7 @@ namespace JGeneral
         /// 分娩记录写成 dBASE III 文件(站点 DBF/单位/名称.dbf): 列取第一行的各项, 都为字符型(C), 宽度为最长值的字节数,
         /// 文字按 GB2312(代码页936); 返回文件的地址
         /// </summary>
-        public static string FmjlDBFCreat(string dwid, string p1, JArray data, HttpRequest requst)
+        public static string FmjlDBFCreat(string dwid, string wjmc, JArray data, HttpRequest requst)
         {
             Encoding gbk = Encoding.GetEncoding(936);
             List<string> names = new List<string>();
@@ -48,7 +48,7 @@ namespace JGeneral
             }
             string dir = System.IO.Path.Combine(HttpRuntime.AppDomainAppPath, "DBF", dwid);
             System.IO.Directory.CreateDirectory(dir);
-            using (System.IO.BinaryWriter w = new System.IO.BinaryWriter(System.IO.File.Create(System.IO.Path.Combine(dir, p1 + ".dbf"))))
+            using (System.IO.BinaryWriter w = new System.IO.BinaryWriter(System.IO.File.Create(System.IO.Path.Combine(dir, wjmc + ".dbf"))))
             {
                 DateTime now = DateTime.Now;
                 w.Write((byte)0x03);
@@ -83,7 +83,7 @@ namespace JGeneral
                 }
                 w.Write((byte)0x1A);
             }
-            return requst.Url.GetLeftPart(UriPartial.Authority) + HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/DBF/" + dwid + "/" + p1 + ".dbf";
+            return requst.Url.GetLeftPart(UriPartial.Authority) + HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/DBF/" + dwid + "/" + wjmc + ".dbf";
         }
     }
 }
