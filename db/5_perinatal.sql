@@ -107,7 +107,8 @@ GO
 -- 孕产妇(2024年的孕期与分娩, 供统计; ycf1405、ycf1406 为当前的孕期):
 -- ycf1401 吴芳 dw1401建档(10周), 已在dw1401分娩(单胎); ycf1402 郑丽 dw1401建档(13周), 高危(红), HIV阳性, 未分娩;
 -- ycf1403 何静 dw1402建档(12周), 在dw1402剖宫产(巨大儿); ycf1404 林梅 dw1401建档(8周), 在dw1402分娩双胎(一死胎), 高危(黄, dw1402管理);
--- ycf1405 孙燕 dw1401建档(17周), 孕38周待产(双胎), 高危(黄, 尚无管理单位); ycf1406 黄娟 dw1402登记(未建档), 无管理单位
+-- ycf1405 孙燕 dw1401建档(17周), 孕38周待产(双胎), 高危(黄, 尚无管理单位); ycf1406 黄娟 dw1402登记(未建档), 无管理单位;
+-- gr1407 陈玲 只有个人信息(无孕产妇档案), 丈夫陈刚
 insert into sj_fybj_grxx (yhid, grid, dwid, xm, xb, csrq, sfz_lx, sfz_hm, hkdz_arrdqid, hkdz_dqid, hkdz_dqfhmc, jtzz_arrdqid, jtzz_dqid, jtzz_dqfhmc, jtzz_mx,
     ycs_yc, ycs_cc, ycs_pgc, ycs_ssc, ycs_ydzc, ycs_zc, zt, last_modified) values
     ('yh01', 'gr1401', 'dw1401', N'吴芳', N'女', '1993-05-01', N'居民身份证', '460105199305010022', '460000,460100,460105', '460105', N'海南省海口市秀英区', '460000,460100,460105', '460105', N'海南省海口市秀英区', N'滨海大道1号', 1, 1, 0, 0, 1, 0, 0, getdate()),
@@ -115,9 +116,11 @@ insert into sj_fybj_grxx (yhid, grid, dwid, xm, xb, csrq, sfz_lx, sfz_hm, hkdz_a
     ('yh01', 'gr1403', 'dw1402', N'何静', N'女', '1996-09-09', N'居民身份证', '460202199609090028', '460000,460200,460202', '460202', N'海南省三亚市海棠区', '460000,460200,460202', '460202', N'海南省三亚市海棠区', N'海棠湾3号', 1, 1, 1, 1, 0, 0, 0, getdate()),
     ('yh01', 'gr1404', 'dw1401', N'林梅', N'女', '1985-02-02', N'居民身份证', '460105198502020046', '460000,460100,460105', '460105', N'海南省海口市秀英区', '460000,460100,460105', '460105', N'海南省海口市秀英区', N'秀英路4号', 2, 2, 0, 0, 2, 1, 0, getdate()),
     ('yh01', 'gr1405', 'dw1401', N'孙燕', N'女', '1995-07-07', N'居民身份证', '460105199507070040', '460000,460100,460105', '460105', N'海南省海口市秀英区', '460000,460100,460105', '460105', N'海南省海口市秀英区', N'海秀路5号', 1, 0, 0, 0, 0, 0, 0, getdate()),
-    ('yh01', 'gr1406', 'dw1402', N'黄娟', N'女', '1999-01-01', N'居民身份证', '460105199901010068', '460000,460100,460105', '460105', N'海南省海口市秀英区', '460000,460100,460105', '460105', N'海南省海口市秀英区', N'港湾路6号', 1, 0, 0, 0, 0, 0, 0, getdate())
+    ('yh01', 'gr1406', 'dw1402', N'黄娟', N'女', '1999-01-01', N'居民身份证', '460105199901010068', '460000,460100,460105', '460105', N'海南省海口市秀英区', '460000,460100,460105', '460105', N'海南省海口市秀英区', N'港湾路6号', 1, 0, 0, 0, 0, 0, 0, getdate()),
+    ('yh01', 'gr1407', 'dw1401', N'陈玲', N'女', '1998-08-08', N'居民身份证', '460105199808080027', '460000,460100,460105', '460105', N'海南省海口市秀英区', '460000,460100,460105', '460105', N'海南省海口市秀英区', N'龙昆路7号', 1, 0, 0, 0, 0, 0, 0, getdate())
 insert into sj_fybj_grxx_ar (yhid, grid, fn_grid, fn_gx, dwid, xm, xb, csrq, sfz_lx, sfz_hm, zt, last_modified) values
-    ('yh01', 'ar1401', 'gr1401', N'妻子', 'dw1401', N'吴强', N'男', '1991-01-01', N'居民身份证', '460105199101010011', 0, getdate())
+    ('yh01', 'ar1401', 'gr1401', N'妻子', 'dw1401', N'吴强', N'男', '1991-01-01', N'居民身份证', '460105199101010011', 0, getdate()),
+    ('yh01', 'ar1407', 'gr1407', N'妻子', 'dw1401', N'陈刚', N'男', '1996-06-06', N'居民身份证', '460105199606060013', 0, getdate())
 insert into sj_ycf_jbzl (yhid, ycfid, grid, dwid, jdyyid, jdyy, jdysid, jdys, jd, ja, zt, xm, sfz_lx, sfz_hm, csrq, kh, ycfbh, lxdh, dqfl,
     mcyj, ycq, jdrq, jdyz, jdyz2, yc, cc, gwycf, ckdj, ckdj_fmrq, ycfsw, sbsc, sbsc_yz2, sbsc_scrq, sbsc_scdwid, sbsc_hiv_jg, sbsc_hiv_yxqz, sbsc_tp_jg, sbsc_tp_yxqz,
     sbsc_hbsab, sbsc_hbeab, sbsc_yg_yxqz, hkdz_arrdqid, hkdz_dqid, hkdz_dqfhmc, jtzz_arrdqid, jtzz_dqid, jtzz_dqfhmc, jtzz_mx, gsd_arrdqid, gsd_dqid, gsd_dqfhmc, gsdwid, gsdwmc,
@@ -170,12 +173,14 @@ insert into sj_ycf_cqjc (yhid, sjid, ycfid, dwid, jcrq, yz, yz2, free, zdyyid, z
     ('yh01', 'cq140404', 'ycf1404', 'dw1401', '2024-08-17', '30', 30, 0, 'dw1401', N'海口市妇幼保健院', 'ry1401', N'陈医生', 0, getdate()),
     ('yh01', 'cq140405', 'ycf1404', 'dw1401', '2024-09-14', '34', 34, 0, 'dw1401', N'海口市妇幼保健院', 'ry1401', N'陈医生', 0, getdate()),
     ('yh01', 'cq140501', 'ycf1405', 'dw1401', dateadd(day, -140, convert(varchar(10), getdate(), 23)), '18', 18, 0, 'dw1401', N'海口市妇幼保健院', 'ry1401', N'陈医生', 0, getdate())
--- 医嘱: 吴芳10周的血常规(免费), 何静12周的B超
+-- 医嘱: 吴芳10周的血常规(免费)与产后42天检查的B超, 何静12周的B超
 insert into sj_fybj_jzjl (yhid, jzid, dwid, daid, grid, mkid, jzkh, jzrq, jzyyid, jzyy, jzksid, jzksmc, jzysid, jzys, zt, last_modified) values
     ('yh01', 'jz1401', 'dw1401', 'ycf1401', 'gr1401', '204', 'K1401', '2024-03-11', 'dw1401', N'海口市妇幼保健院', 'ks1401', N'产科', 'ry1401', N'陈医生', 0, getdate()),
+    ('yh01', 'jz1402', 'dw1401', 'ycf1401', 'gr1401', '204', 'K1401', '2024-11-08', 'dw1401', N'海口市妇幼保健院', 'ks1401', N'产科', 'ry1401', N'陈医生', 0, getdate()),
     ('yh01', 'jz1403', 'dw1402', 'ycf1403', 'gr1403', '204', 'K1403', '2024-04-25', 'dw1402', N'三亚市妇幼保健院', 'ks1402', N'产科', 'ry1402', N'林医生', 0, getdate())
 insert into sj_fybj_yzjl (yhid, sjid, jzid, dwid, yzid, yzmc, yzfl, lrsj, lrrid, lrr, free, process, zt, last_modified) values
     ('yh01', 'yz1401', 'jz1401', 'dw1401', 'yzdm1401', N'血常规', N'化验', '2024-03-11', 'ry1401', N'陈医生', 1, N'已完成', 0, getdate()),
+    ('yh01', 'yz1402', 'jz1402', 'dw1401', 'yzdm1403', N'B超', N'影像', '2024-11-08', 'ry1401', N'陈医生', 0, N'已完成', 0, getdate()),
     ('yh01', 'yz1403', 'jz1403', 'dw1402', 'yzdm1403', N'B超', N'影像', '2024-04-25', 'ry1402', N'林医生', 0, N'已完成', 0, getdate())
 -- 高危专案: gw1402 郑丽(红, 妊娠期高血压, dw1401管理, 一次随访), gw1404 林梅(黄, 年龄≥35岁, dw1402管理), gw1405 孙燕(黄, 乙肝, 尚无管理单位)
 insert into sj_ycf_gwycf (yhid, gwycfid, ycfid, dwid, gwjdyyid, gwjdyy, gwjdrq, gwjb, topcolor, gldwid, gldwmc, gwja, gwzg, zt, last_modified) values

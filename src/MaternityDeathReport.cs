@@ -277,6 +277,7 @@ namespace AppYcf
                             sqllist.Add(DataAccess.bSjycfswbgk.AddSql(model));
                             rzsqllist.Add(DataAccess.bRzsjycfswbgk.WrieteRzSql(model, Czy, "add", "孕产妇死亡登记"));
                             DbHelper.ExecuteSqlTran(sqllist);
+                            DbHelper.ExecuteSqlTran(rzsqllist);
                             strCode = StatusCode._200; strMsg = "数据提交成功";
                         }
                     }

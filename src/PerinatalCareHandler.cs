@@ -468,7 +468,6 @@ namespace AppYcf
                             if (yclist3.Count > 0)
                             {
                                 job11 = JObject.Parse(JsonHelper.SerializeObject(yclist3[0]));
-                                job.Merge(job11);
                             }
                         }
                         strMsg = "1";
@@ -516,7 +515,7 @@ namespace AppYcf
                             }
                             job4 = JObject.Parse(JsonHelper.SerializeObject(model3));
                             JString.GetYzNlYl("ar_nl", model3.ar_csrq, DateTime.Now, out _nhoury, out _nl, out _yl);
-                            job2.Merge(model3);
+                            job2.Merge(job4);
                             job4.Add("nl", _nl);
                         }
                         job.Merge(job2);

@@ -61,9 +61,9 @@ namespace AppYcf.Tests
             Figures("GetDeliveryRegistrationReport", Year + "type=pgc", "1 0 0|2 1 1", "cf_zs", "cf_pgc_zs", "cf_zz_jde_zs");
             JToken rows = Call("GetDeliveryRegistrationReport", Year + "type=gzqk&dqfl=3&tjlx=99")["data"]["rows"];
             Assert.Equal("三亚市妇幼保健院 1 2", string.Join("|", rows.Select(r => r["dqmc"] + " " + r["cf_zs"] + " " + r["xse_zc_zs"])));
-            // 早孕(建档孕周)的比较符缺省 "<" 映射为 ">": 13周前建档的不计; 给 ＜ 才按13周前计
-            Figures("GetHospitalDeliveryRatioReport", Year, "1 1 0 1|2 2 0 1", "cfs", "jd_cfs", "jd_zycfs", "cj_hgs");
-            Figures("GetHighRiskGaStatistics", Year + "zyyz_lj=＜", "1 1 1 1|2 2 2 1", "cfs", "jd_cfs", "jd_zycfs", "cj_hgs");
+            // 早孕(建档孕周)缺省为13周前建档
+            Figures("GetHospitalDeliveryRatioReport", Year, "1 1 1 1|2 2 2 1", "cfs", "jd_cfs", "jd_zycfs", "cj_hgs");
+            Figures("GetHighRiskGaStatistics", Year, "1 1 1 1|2 2 2 1", "cfs", "jd_cfs", "jd_zycfs", "cj_hgs");
             Figures("GetHospitalDeliveryStatus", "dqid=460000&fmrq=2024-01-01,2024-12-31", "1 1 1 0|2 2 2 1", "cfs", "zyfms", "hcs", "pgcs");
             Figures("GetInstitutionDeliveryStatus", "dqid=460000&csrq=2024-01-01,2024-12-31", "1 1 0 0 0|2 2 1 1 2", "cfs", "hcs", "stscs", "pgcs", "zces");
         }
@@ -71,8 +71,9 @@ namespace AppYcf.Tests
         [Fact]
         public void ServicesAndWorkload()
         {
-            Figures("GetHealthServiceReport", Year + "bblx=tjfx", "2 1 2 3 3 1 1 1|1 0 0 0 0 0 1 0",
-                "cqjc_14", "cqjc_free_14", "cqjc_20", "cqjc_24", "cqjc_36", "cqjc_40", "chfs_cs", "jc42_cs");
+            // 医嘱: 吴芳10周的免费血常规与产后的B超(非免费), 何静12周的B超
+            Figures("GetHealthServiceReport", Year + "bblx=tjfx", "2 1 2 3 3 1 1 1 1 1 0 1 0|1 0 0 0 0 0 1 0 0 0 1 0 0",
+                "cqjc_14", "cqjc_free_14", "cqjc_20", "cqjc_24", "cqjc_36", "cqjc_40", "chfs_cs", "jc42_cs", "xcg_cs", "xcg_free_cs", "bc_cs", "bc_ch_cs", "bc_ch_free_cs");
             JToken rows = Call("GetHealthServiceReport", Year + "gwycf=1")["data"]["rows"];
             Assert.Equal("海口市妇幼保健院 7 0 0|三亚市妇幼保健院 0 0 1", string.Join("|", rows.Select(r => r["dqmc"] + " " + r["cqjc_cs"] + " " + r["yzjl_cs"] + " " + r["chfs_cs"])));
             Figures("GetCompletionStatusReport", Year, "3 2 3 12 1 1 1|1 1 1 1 2 1 0", "jdrs", "zyjdrs", "cqjcrs", "cqjccs", "fms", "chfsrs", "jc42rs");

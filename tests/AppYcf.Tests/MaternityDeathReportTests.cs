@@ -29,7 +29,7 @@ namespace AppYcf.Tests
             Assert.Equal("林梅|Z1404|True|ycf1404", d["xm"] + "|" + d["zyh"] + "|" + d["sw_fm"] + "|" + d["daid"]);
         }
 
-        /// <summary>黄娟's (ycf1406, 14 weeks) death closes her record and gives the region's first report number; a second
+        /// <summary>黄娟's (ycf1406, 14 weeks) death closes her record, logs it and gives the region's first report number; a second
         /// registration is refused, as is a report without the place of death.</summary>
         [Fact]
         public void DeathOnTheCaseFileClosesItAndIsRead()
@@ -41,6 +41,7 @@ namespace AppYcf.Tests
             Ok(_site.Post("MaternityDeathReport", "swbgkSaveCallBack", "czyid=czy1401", form + "&sw_swdd=" + Uri.EscapeDataString("医院")), "数据提交成功");
             Assert.Equal("True|True", Sql("select ja, ycfsw from sj_ycf_jbzl where ycfid='ycf1406'"));
             Assert.Equal("孕产妇死亡登记|羊水栓塞|14", Sql("select ja_yy, ja_sm, sw_yz2 from sj_ycf_jbqk where ycfid='ycf1406'"));
+            Assert.Equal("edit|edit|add", Sql("select jbzl.rz_czfs, jbqk.rz_czfs, swbgk.rz_czfs from rz_sj_ycf_jbzl jbzl, rz_sj_ycf_jbqk jbqk, rz_sj_ycf_swbgk swbgk"));
             Refused(_site.Post("MaternityDeathReport", "swbgkSaveCallBack", "czyid=czy1401", form + "&sw_swdd=x"), "死亡信息已登记");
             Refused(_site.Post("MaternityDeathReport", "swbgkSaveCallBack", "czyid=czy1401", "type=wcbh&key=ycf0000"), "没有找到对应的围产档案");
 

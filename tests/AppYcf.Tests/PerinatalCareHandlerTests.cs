@@ -49,7 +49,8 @@ namespace AppYcf.Tests
             Assert.Equal("ycf1405", Ids("wcbjSfSearch", "", "daid"));
         }
 
-        /// <summary>A new pregnancy prefilled from the last record (yc+1, the partner's age); an unknown ID answers "0".</summary>
+        /// <summary>A new pregnancy prefilled from the last record (yc+1, the partner's age) or from the person alone (陈玲), the woman's
+        /// own fields with her partner in ar_*; an unknown ID answers "0".</summary>
         [Fact]
         public void LoadMessageByIdCardPrefillsTheNextPregnancy()
         {
@@ -57,6 +58,9 @@ namespace AppYcf.Tests
             Ok(result, "1");
             JToken d = result["data"];
             Assert.Equal("ycf1401|2|K9|dw1401|吴强|35|33", d["ycfid"] + "|" + d["yc"] + "|" + d["kh"] + "|" + d["jdyyid"] + "|" + d["ar_xm"] + "|" + d["ar_nl"] + "|" + d["nl"]);
+            Assert.Equal("吴芳|460105199305010022|gr1401", d["xm"] + "|" + d["sfz_hm"] + "|" + d["grid"]);
+            d = Call("LoadMessageByIdCard", "sfz_hm=460105199808080027&jzkh=K7")["data"];
+            Assert.Equal("陈玲|1|K7|陈刚|460105199606060013", d["xm"] + "|" + d["yc"] + "|" + d["kh"] + "|" + d["ar_xm"] + "|" + d["ar_sfzh"]);
             Ok(Call("LoadMessageByIdCard", "sfz_hm=460105000000000000"), "0");
         }
 
