@@ -202,14 +202,14 @@ namespace AppYcf
                     }
                     else
                     {
-                        //检查该时段是否有预约人
-                        object am = DbHelper.GetSingle("select COUNT(*) from " + DbHelper.FreeServiceDatabase + ".dbo.sj_fybj_ksyyjz where ksid='" + SqlValue(model.ksid) + "' and yyxm='" + SqlValue(model.yyxm) + "' and dwid='" + SqlValue(model.dwid) + "' and zt=0 and qx=0 and yyrq>='" + model.yyrq + "' and yyrq<'" + Convert.ToDateTime(model.yyrq).AddDays(1) + "' and yysd='" + SqlValue(model.yysd) + "'");
+                        //检查本人该时段是否已有预约
+                        object am = DbHelper.GetSingle("select COUNT(*) from " + DbHelper.FreeServiceDatabase + ".dbo.sj_fybj_ksyyjz where ksid='" + SqlValue(model.ksid) + "' and yyxm='" + SqlValue(model.yyxm) + "' and dwid='" + SqlValue(model.dwid) + "' and zt=0 and qx=0 and yyrq>='" + model.yyrq + "' and yyrq<'" + Convert.ToDateTime(model.yyrq).AddDays(1) + "' and yysd='" + SqlValue(model.yysd) + "' and personid='" + SqlValue(model.personid) + "'");
                         if (Convert.ToInt32(am) > 0)
                         {
                             strMsg = "当前时段已有预约,不能重复预约";
                         }
                         //检查30天内取消次数
-                        object qxCount= DbHelper.GetSingle("select COUNT(*) from " + DbHelper.FreeServiceDatabase + ".dbo.sj_fybj_ksyyjz where ksid='" + SqlValue(model.ksid) + "' and yyxm='" + SqlValue(model.yyxm) + "' and dwid='" + SqlValue(model.dwid) + "' and zt=0 and qd=0 and qx=1 and yyrq>='" + model.yyrq.AddDays(-30) + "' and yyrq<'" + model.yyrq.AddDays(1) + "'");
+                        object qxCount= DbHelper.GetSingle("select COUNT(*) from " + DbHelper.FreeServiceDatabase + ".dbo.sj_fybj_ksyyjz where ksid='" + SqlValue(model.ksid) + "' and yyxm='" + SqlValue(model.yyxm) + "' and dwid='" + SqlValue(model.dwid) + "' and zt=0 and qd=0 and qx=1 and yyrq>='" + model.yyrq.AddDays(-30) + "' and yyrq<'" + model.yyrq.AddDays(1) + "' and personid='" + SqlValue(model.personid) + "'");
                         if (Convert.ToInt32(qxCount) > 3)
                         {
                             strMsg = "30天内有多次取消预约情况,预约功能冻结30天";

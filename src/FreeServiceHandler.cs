@@ -303,7 +303,7 @@ namespace AppYcf
                         JObject row = new JObject();
                         row.Add("daid", item["daid"].ToString());
                         row.Add("xh", index);
-                        arrFwdx = DbHelper.Query("select * from " + DbHelper.FreeServiceDatabase + ".dbo.vw_fybj_gmsfwtz where 1=1 " + where + " and daid='" + item["daid"].ToString() + "' order by fwrq desc").Tables[0];
+                        arrFwdx = DbHelper.Query("select * from " + DbHelper.FreeServiceDatabase + ".dbo.vw_fybj_gmsfwtz where 1=1 " + where + " and daid='" + item["daid"].ToString() + "' and convert(varchar,fwrq,23)='" + item["fwrq"].ToString() + "' order by fwrq desc").Tables[0];
                         if (arrFwdx.Rows.Count > 0)
                         {
                             row.Add("xm", arrFwdx.Rows[0]["xm"].ToString());
@@ -862,7 +862,7 @@ namespace AppYcf
                         JObject row = new JObject();
                         row.Add("daid", model["daid"].ToString());
                         row.Add("xh", index);
-                        arrFwdx = DbHelper.Query("select * from " + DbHelper.FreeServiceDatabase + ".dbo.vw_fybj_gmsfwtz where 1=1 " + where + " and daid='" + model["daid"].ToString() + "' order by fwrq desc").Tables[0];
+                        arrFwdx = DbHelper.Query("select * from " + DbHelper.FreeServiceDatabase + ".dbo.vw_fybj_gmsfwtz where 1=1 " + where + " and daid='" + model["daid"].ToString() + "' and convert(varchar,fwrq,23)='" + model["fwrq"].ToString() + "' order by fwrq desc").Tables[0];
                         if (arrFwdx.Rows.Count > 0)
                         {
                             row.Add("xm", arrFwdx.Rows[0]["xm"].ToString());

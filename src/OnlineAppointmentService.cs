@@ -540,7 +540,7 @@ namespace AppYcf
 
                 if (!string.IsNullOrEmpty(requst["xm"]))
                 {
-                    sb.Append($" and jdyyid like '%{SqlText(requst["xm"])}%'");
+                    sb.Append($" and lxr_xm like '%{SqlText(requst["xm"])}%'");
                 }
 
                 if (!string.IsNullOrEmpty(requst["qr"]))

@@ -33,7 +33,12 @@ namespace AppYcf.Tests
             JObject day = (JObject)_site.Call("DeptAppointmentService", "ksyyXmList", Dept + "&yyrq=" + yyrq)["data"];
             Assert.Equal("08:00", (string)day["am_kssj"]);
             Assert.Equal(1, (int)day["yyxmList"][0]["yy_am_rs"]);
-            Assert.Equal("当前时段已有预约,不能重复预约", (string)Book("p2", yyrq, "上午")["msg"]);
+            Assert.Equal("预约成功", (string)Book("p2", yyrq, "上午")["msg"]);
+            Assert.Equal("当前时段已有预约,不能重复预约", (string)Book("p1", yyrq, "上午")["msg"]);
+            for (int i = 0; i < 4; i++)
+                _site.Call("DeptAppointmentService", "ksyyjzCancle", "yhid=yh01&personid=p5&yyid=" + (string)Book("p5", yyrq, "下午")["data"]["yyid"]);
+            Assert.Equal("30天内有多次取消预约情况,预约功能冻结30天", (string)Book("p5", yyrq, "下午")["msg"]);
+            Assert.Equal("预约成功", (string)Book("p6", yyrq, "下午")["msg"]);
         }
 
         [Fact]

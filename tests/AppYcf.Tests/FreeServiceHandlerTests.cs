@@ -43,14 +43,17 @@ namespace AppYcf.Tests
         {
             JObject ledger = (JObject)Data("GetServiceLedger", Wang);
             Assert.Equal(new[] { "孕期服务", "产后服务" }, ledger["header"].Skip(10).Select(h => (string)h["title"]).ToArray());
-            JObject row = (JObject)ledger["result"][0];
+            JObject row = (JObject)ledger["result"][1];
+            Assert.Equal("孕12周", (string)row["fwsd"]);
+            Assert.Equal("", (string)ledger["result"][0]["fnbj_jc_zyjc"]);
             Assert.Equal("√", (string)row["fnbj_jc_zyjc"]);
             Assert.Equal("2", (string)row["fnbj_ys"]);
             Assert.Equal("", (string)row["fnbj_jc_yzq"]);
 
             JObject county = (JObject)Data("SearchServiceLedger", Wang);
             Assert.EndsWith("青秀区“县级”孕产妇健康管理购买式服务台账", (string)county["title"]);
-            Assert.Equal("√", (string)county["result"][0]["fw53"]);
+            Assert.Equal("√", (string)county["result"][1]["fw53"]);
+            Assert.Equal("", (string)county["result"][0]["fw53"]);
 
             JObject day42 = (JObject)Data("GetPostpartum42DayReport", Wang);
             Assert.Equal("产后38天", (string)Assert.Single(day42["result"])["fwsd"]);

@@ -71,6 +71,8 @@ namespace AppYcf.Tests
             JArray list = (JArray)_site.Call("OnlineAppointmentService", "OnLineWcbjList", "czyid=czy01&qr=0")["data"];
             Assert.Contains(list, r => (string)r["swid"] == "sw52");
             Assert.DoesNotContain(list, r => (string)r["swid"] == "sw51");
+            JArray named = (JArray)_site.Call("OnlineAppointmentService", "OnLineWcbjList", "czyid=czy01&xm=%E7%8E%8B%E8%8A%B3")["data"];
+            Assert.Equal("sw51", (string)Assert.Single(named)["swid"]);
 
             Assert.Equal("已建档不能直接删除,需要先删除档案信息", (string)_site.Call("OnlineAppointmentService", "OnLineWcbjDelete", "czyid=czy01&swid=sw51")["msg"]);
             Assert.Equal("数据删除成功", (string)_site.Call("OnlineAppointmentService", "OnLineWcbjDelete", "czyid=czy01&swid=sw52&bzsm=b")["msg"]);
