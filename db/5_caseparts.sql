@@ -53,15 +53,18 @@ begin
 end
 else if @type = 'linechart'
 begin
-    select month(jdrq) as yf, count(*) as jds,
-        (select count(distinct ycfid) from sj_ycf_cqjc c where c.zt = 0 and c.zdyyid = @dwid and month(c.jcrq) = month(j.jdrq) and year(c.jcrq) = year(j.jdrq)) as cjs,
-        (select count(*) from sj_ycf_cqjc c where c.zt = 0 and c.zdyyid = @dwid and month(c.jcrq) = month(j.jdrq) and year(c.jcrq) = year(j.jdrq)) as cjcs,
+    select month(jdrq) as yf, sum(jd) as jds,
+        count(distinct case when jd = 0 then ycfid end) as cjs,
+        sum(1 - jd) as cjcs,
         sum(case when sbsc = 1 then 1 else 0 end) as sbscs,
         sum(case when jdyz2 < 13 then 1 else 0 end) as zyjds,
         sum(case when gwycf = 1 then 1 else 0 end) as gwjds,
         sum(case when ja = 1 and isnull(ckdj, 0) = 0 then 1 else 0 end) as ycflss
-    from sj_ycf_jbzl j
-    where zt = 0 and jdyyid = @dwid and (@rq1 = '' or jdrq >= @rq1) and (@rq2 = '' or jdrq < @rq2)
+    from (select jdrq, 1 as jd, ycfid, sbsc, jdyz2, gwycf, ja, ckdj from sj_ycf_jbzl
+        where zt = 0 and jdyyid = @dwid and (@rq1 = '' or jdrq >= @rq1) and (@rq2 = '' or jdrq < @rq2)
+        union all
+        select jcrq, 0, ycfid, null, null, null, null, null from sj_ycf_cqjc
+        where zt = 0 and zdyyid = @dwid and (@rq1 = '' or jcrq >= @rq1) and (@rq2 = '' or jcrq < @rq2)) j
     group by year(jdrq), month(jdrq)
     order by year(jdrq), month(jdrq)
 end

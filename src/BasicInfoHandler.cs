@@ -644,7 +644,7 @@ namespace AppYcf
                             {
                                 Sb.Append(",孕前体重 " + JString.DefulteValue(jbqk.tgjc_yqtz) + "千克 ");
                                 Sb.Append(",目标体重 " + JString.DefulteValue(jbqk.tgjc_mbtz) + "千克 ");
-                                var tgcl = bSjycftgcl.GetModelFilter(Czy.yhid, " and ycfid='" + SqlText(model.ycfid) + "' and tgjc_tz is not null order by clrq desc");
+                                var tgcl = bSjycftgcl.GetModelFilter(Czy.yhid, " and zt=0 and ycfid='" + SqlText(model.ycfid) + "' and tgjc_tz is not null order by clrq desc");
                                 if (tgcl.Count > 0)
                                 {
                                     string tgjc_tzzz = JString.DefulteValue(tgcl[0].tgjc_tzzz);
@@ -954,7 +954,7 @@ namespace AppYcf
 
                             //医嘱桥梁
                             var yzjl = new Data2.OrderRecord();
-                            yzjl = bSjfybjyzjl.GetModel(Czy.yhid, requst["yzid"]);
+                            yzjl = bSjfybjyzjl.GetModelFilter(Czy.yhid, " and zt=0 and yzid='5101070000119111609332298545' and jzid='" + SqlText(jzjl.jzid) + "'").FirstOrDefault();
                             if (yzjl == null)
                             {
                                 yzjl = new Data2.OrderRecord();

@@ -446,7 +446,7 @@ namespace AppYcf
                 model.tgjc_bmi = Convert.ToDecimal(b.ToString("0.00"));
             }
 
-            List<PhysicalExamRecord> fill = bSjycftgcl.GetModelFilter(this.Czy.yhid, " and clid<>'" + SqlText(model.clid) + "' and ycfid='" + SqlText(model.ycfid) + "' and clrq<'" + model.clrq.ToString() + "' order by clrq desc");
+            List<PhysicalExamRecord> fill = bSjycftgcl.GetModelFilter(this.Czy.yhid, " and zt=0 and clid<>'" + SqlText(model.clid) + "' and ycfid='" + SqlText(model.ycfid) + "' and clrq<'" + model.clrq.ToString() + "' order by clrq desc");
             if (fill.Count > 0)
             {
                 if (fill[0].tgjc_tz != eroStandComm.DefaultValue.DefaultValueForDecimal)
@@ -499,7 +499,7 @@ namespace AppYcf
                 model.tgjc_bmi = Convert.ToDecimal(b.ToString("0.00"));
             }
 
-            List<PhysicalExamRecord> fill = bSjycftgcl.GetModelFilter(model.yhid, " and clid<>'" + SqlText(model.clid) + "' and ycfid='" + SqlText(model.ycfid) + "' and clrq<'" + model.clrq.ToString() + "' order by clrq desc");
+            List<PhysicalExamRecord> fill = bSjycftgcl.GetModelFilter(model.yhid, " and zt=0 and clid<>'" + SqlText(model.clid) + "' and ycfid='" + SqlText(model.ycfid) + "' and clrq<'" + model.clrq.ToString() + "' order by clrq desc");
             if (fill.Count > 0)
             {
                 if (fill[0].tgjc_tz != eroStandComm.DefaultValue.DefaultValueForDecimal)
@@ -548,7 +548,7 @@ namespace AppYcf
             try
             {
                 JArray oja = new JArray();
-                List<PhysicalExamRecord> fill = DataAccess.bSjycftgcl.GetModelFilter(this.Czy.yhid, " and ycfid='" + SqlText(requst["ycfid"]) + "' order by clrq desc");
+                List<PhysicalExamRecord> fill = DataAccess.bSjycftgcl.GetModelFilter(this.Czy.yhid, " and zt=0 and ycfid='" + SqlText(requst["ycfid"]) + "' order by clrq desc");
                 if (fill.Count > 0)
                 {
                     int i = 1;

@@ -56,10 +56,9 @@ namespace AppYcf.Tests
             Ok(Call("ntSaveCallBack", form + "&ckjc_nt_nt=1.2/1.5&bgjg=未见异常"), "数据提交成功");
             string jzid = Sql("select jzid from sj_fybj_jzjl where dyb='sj_ycf_jbzl_nt' and dybid='ycf_cp1'");
             Assert.Equal("NT筛查|孕周：12+3;胎数：双胎;颈部透明带：1.2/1.5;头臀长：55/58;双顶径：", Sql("select jzlb, zdjl from sj_fybj_jzjl where jzid='" + jzid + "'"));
-            string order = Sql("select sjid from sj_fybj_yzjl where yzmc='胎儿NT' and jzid='" + jzid + "'");
             Assert.Equal("1.2,1.5", Sql("select group_concat(tejbtmd) from (select tejbtmd from sj_ycf_cqjc_teqk where dybid='" + jzid + "' order by tejbtmd)"));
 
-            Ok(Call("ntSaveCallBack", form + "&ckjc_nt_nt=1.3/1.6&bgjg=颈项透明层增厚&jzid=" + jzid + "&yzid=" + order), "数据提交成功");
+            Ok(Call("ntSaveCallBack", form + "&ckjc_nt_nt=1.3/1.6&bgjg=颈项透明层增厚&jzid=" + jzid), "数据提交成功");
             Assert.Equal("1|1", Sql("select count(*), (select count(*) from sj_fybj_jzjl_wybg where jzid='" + jzid + "') from sj_fybj_yzjl where jzid='" + jzid + "'"));
             Assert.Equal("1.3,1.6", Sql("select group_concat(tejbtmd) from (select tejbtmd from sj_ycf_cqjc_teqk where dybid='" + jzid + "' order by tejbtmd)"));
             string report = Sql("select sjid from sj_fybj_jzjl_wybg where jzid='" + jzid + "'");
@@ -87,7 +86,8 @@ namespace AppYcf.Tests
         }
 
         /// <summary>On the day 王小美's case was filed (14 days ago): her filing and no births; 张医生's unread notice;
-        /// the month's line; any other type lists the cases filed.</summary>
+        /// the month's line; a day with a checkup and no filing has its month's line too; any other type
+        /// lists the cases filed.</summary>
         [Fact]
         public void OutpatientAssistantGivesEachTypeOfFigures()
         {
@@ -97,6 +97,9 @@ namespace AppYcf.Tests
             JToken line = Call("mzzxDataLoad", "type=linechart" + range)["data"];
             Assert.Equal(DateTime.Now.AddDays(-14).Month + "月|建档人数|1", line["linedata"][0]["month"] + "|" + line["linedata"][0]["name"] + "|" + line["linedata"][0]["value"]);
             Assert.Equal("<13周建档|1", line["pieone"][1]["item"] + "|" + line["pieone"][1]["count"]);
+            Run("insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, zdyyid, zt) values ('yh01', 'cqjc_t2', 'ycf_cp1', '" + Day(-2) + "', 'dw01', 0)");
+            JToken checkups = Call("mzzxDataLoad", "type=linechart&rq1=" + Day(-2) + "&rq2=" + Day(-2))["data"]["linedata"];
+            Assert.Equal("0|1|1", checkups[0]["value"] + "|" + checkups[1]["value"] + "|" + checkups[2]["value"]);
             Assert.Contains("tz01", Call("mzzxDataLoad", "type=tzxxdata")["data"]["tipsdata"].ToString());
             JToken list = Call("mzzxDataLoad", "type=jdmd" + range)["data"];
             Assert.Equal("1|王小美", list["total"] + "|" + list["rows"][0]["xm"]);
@@ -105,9 +108,12 @@ namespace AppYcf.Tests
         [Fact]
         public void SpokenSummaryTellsThePregnancyOrTheBirth()
         {
+            Run("insert into sj_ycf_tgcl (yhid, clid, ycfid, clrq, tgjc_tz, tgjc_tzzz, zt) values ('yh01', 'cl_t1', 'ycf_cp1', '" + Day(-14) + "', 62.5, 7.5, 0)",
+                "insert into sj_ycf_tgcl (yhid, clid, ycfid, clrq, tgjc_tz, zt) values ('yh01', 'cl_t2', 'ycf_cp1', '" + Day(-7) + "', 64, 1)");
             string pregnant = (string)Call("mzblPlay", "ycfid=ycf_cp1&gwys=瘢痕子宫&gwtopcolor=yellow")["data"]["msg"];
             Assert.StartsWith(" 姓名 王小美,", pregnant);
             Assert.Contains(",当前孕 12周 ,孕前体重 55千克 ", pregnant);
+            Assert.Contains(",当前体重 62.5千克 ,体重增长 7.5千克 ", pregnant);
             Assert.Contains("三病未筛查", pregnant);
             Assert.Contains("高危黄色风险", pregnant);
             Assert.Contains("高危因素 瘢痕子宫", pregnant);

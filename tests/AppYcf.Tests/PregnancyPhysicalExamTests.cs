@@ -28,7 +28,8 @@ namespace AppYcf.Tests
         }
 
         /// <summary>BMI of the weight, gain over the measurement before (else over the weight before pregnancy), the target
-        /// weight as far as the week (11 of 40: 55 + 14 x 11/40), the basic condition's BMI and target; the list newest first.</summary>
+        /// weight as far as the week (11 of 40: 55 + 14 x 11/40), the basic condition's BMI and target; the list newest first.
+        /// A measurement deleted between them counts in neither the gain nor the list.</summary>
         [Fact]
         public void TwoMeasurementsGiveBmiGainAndTargetAndAreListedNewestFirst()
         {
@@ -37,6 +38,8 @@ namespace AppYcf.Tests
             JToken d = first["data"];
             Assert.Equal("22.46|2.5|58.85|cqjc", d["tgjc_bmi"] + "|" + d["tgjc_tzzz"] + "|" + d["tgjc_mbtz"] + "|" + d["datatype"]);
             Assert.Equal("21.48|69|70", d["jbqk_tgjc_bmi"] + "|" + d["jbqk_tgjc_mbtz"] + "|" + d["ysww"]);
+            string deleted = (string)Call("tgclSaveCallBack", "ycfid=ycf_cp1&clrq=" + Day(-3) + "&tgjc_tz=64")["data"]["clid"];
+            Ok(Call("tgclDelete", "clid=" + deleted), "体格测量数据删除成功");
 
             JToken second = Call("tgclSaveCallBack", "ycfid=ycf_cp1&clrq=" + Day(0) + "&tgjc_tz=58.3&tgjc_xy1=115&tgjc_xy2=75")["data"];
             Assert.Equal("0.8|jzjl", second["tgjc_tzzz"] + "|" + second["datatype"]);
@@ -63,10 +66,12 @@ namespace AppYcf.Tests
         }
 
         /// <summary>The outside feed (MaternalBasicInfo.WriteData, CheckData): a measurement linked to its outside key is found
-        /// again by that key.</summary>
+        /// again by that key; its gain is over the last measurement not deleted.</summary>
         [Fact]
         public void FeedUpdatesTheMeasurementLinkedToItsOutsideKey()
         {
+            Run("insert into sj_ycf_tgcl (yhid, clid, ycfid, clrq, tgjc_tz, zt) values ('yh01', 'cl_t1', 'ycf_cp3', '" + Day(-2) + "', 60, 0)",
+                "insert into sj_ycf_tgcl (yhid, clid, ycfid, clrq, tgjc_tz, zt) values ('yh01', 'cl_t2', 'ycf_cp3', '" + Day(-1) + "', 64, 1)");
             JObject first = _site.PostJson("MaternalBasicInfo", "WriteData", "{" + User + ",\"CheckData\":{\"daid\":\"ycf_cp3\",\"outkey\":\"EXT-1\",\"datatype\":\"cqjc\",\"tgjc_tz\":\"61\"}}");
             Assert.Equal("0|体格测量数据写入完成", first["code"] + "|" + first["data"]["msg"]);
             string checkid = (string)first["data"]["checkid"];
@@ -74,7 +79,7 @@ namespace AppYcf.Tests
 
             JObject again = _site.PostJson("MaternalBasicInfo", "WriteData", "{" + User + ",\"CheckData\":{\"daid\":\"ycf_cp3\",\"outkey\":\"EXT-1\",\"datatype\":\"wb\",\"tgjc_tz\":\"61.5\"}}");
             Assert.Equal(checkid, (string)again["data"]["checkid"]);
-            Assert.Equal("61.5", Sql("select tgjc_tz from sj_ycf_tgcl where clid='" + checkid + "'"));
+            Assert.Equal("61.5|1.5", Sql("select tgjc_tz, tgjc_tzzz from sj_ycf_tgcl where clid='" + checkid + "'"));
             Assert.Contains("无效的个案信息", (string)_site.PostJson("MaternalBasicInfo", "WriteData", "{" + User + ",\"CheckData\":{\"daid\":\"nope\"}}")["message"]);
         }
     }
