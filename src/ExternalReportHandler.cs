@@ -159,7 +159,7 @@ namespace AppYcf
             }
             List<Data2.ExternalReport> nList = DataAccess.bSjfybjjzjlwybg.GetModelFilter(Czy.yhid, " and jzid in (" + jzids.TrimEnd(',') + ") order by bglx asc");
             string xm = _grxx != null ? _grxx.xm : "";
-            string xb = _grxx != null ? _grxx.xm : "";
+            string xb = _grxx != null ? _grxx.xb : "";
             DateTime csrq = _grxx != null ? _grxx.csrq : DateTime.Now;
             string nl = string.Empty;
             int yl = 0;

@@ -220,28 +220,28 @@ namespace AppYcf
                 {//查询条件执行
                     if (!string.IsNullOrEmpty(this.requst["jzkh"]))
                     {
-                        whereSql.Append(" and rydj.jzkh like '%" + SqlText(requst["jzkh"]) + "%'");
+                        whereSql.Append(" and jzkh like '%" + SqlText(requst["jzkh"]) + "%'");
                     }
                     if (!string.IsNullOrEmpty(this.requst["xm"]))
                     {
-                        whereSql.Append(" and grxx.xm like '%" + SqlText(requst["xm"]) + "%'");
+                        whereSql.Append(" and xm like '%" + SqlText(requst["xm"]) + "%'");
                     }
                     if (!string.IsNullOrEmpty(this.requst["sfz_hm"]))
                     {
-                        whereSql.Append(" and grxx.sfz_hm like '%" + SqlText(requst["sfz_hm"]) + "%'");
+                        whereSql.Append(" and sfz_hm like '%" + SqlText(requst["sfz_hm"]) + "%'");
                     }
 
                     if (!string.IsNullOrEmpty(this.requst["zyh"]))
                     {
-                        whereSql.Append(" and rydj.ry_zyh like '%" + SqlText(requst["zyh"]) + "%'");
+                        whereSql.Append(" and ry_zyh like '%" + SqlText(requst["zyh"]) + "%'");
                     }
                     if (!string.IsNullOrEmpty(this.requst["js_bfh"]))
                     {
-                        whereSql.Append(" and rydj.ry_bfh like '%" + SqlText(requst["js_bfh"]) + "%'");
+                        whereSql.Append(" and ry_bfh like '%" + SqlText(requst["js_bfh"]) + "%'");
                     }
                     if (!string.IsNullOrEmpty(this.requst["js_bch"]))
                     {
-                        whereSql.Append(" and rydj.ry_bch like '%" + SqlText(requst["js_bch"]) + "%'");
+                        whereSql.Append(" and ry_bch like '%" + SqlText(requst["js_bch"]) + "%'");
                     }
                     if (!string.IsNullOrEmpty(this.requst["jjjlStatus"]))
                     {

@@ -1568,7 +1568,7 @@ namespace AppYcf
                             {
                                 var hymx_bhdryz = false;
                                 string _sjid = item["sjid"].ToString();
-                                var _hymx_model = bSjfybjyzjlhyjcmx.GetModel(Czy.dwid, _sjid);
+                                var _hymx_model = bSjfybjyzjlhyjcmx.GetModel(Czy.yhid, _sjid);
                                 if (_hymx_model == null)
                                 {
                                     _hymx_model = new LabOrderItem();

@@ -321,7 +321,7 @@ namespace AppYcf
                             {
                                 JObject hhhhh = new JObject();
                                 string fxrq = drr["fxrq"].ToString();
-                                dtjbxx = DbHelper.Query("select * from " + DbHelper.FreeServiceDatabase + ".dbo.vw_mzbl_fxpg_sc where ycfid='" + jbzl.ycfid + "'").Tables[0];
+                                dtjbxx = DbHelper.Query(new SqlItem("select * from " + DbHelper.FreeServiceDatabase + ".dbo.vw_mzbl_fxpg_sc where ycfid='" + jbzl.ycfid + "' and convert(varchar(10), fxrq, 23)=@fxrq") { Parameters = { { "@fxrq", fxrq } } }).Tables[0];
 
                                 string rq = fxcl == 1 ? "初次" : "第" + fxcl.ToString() + "次";
                                 string fxyzs = string.Empty;

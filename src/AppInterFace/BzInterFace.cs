@@ -34,7 +34,7 @@ namespace AppInterFace
         }
 
         /// <summary>
-        /// HIS的病人挂号: 按条件[{paramename: Name|ContactID|Number|PatientType|DepartmentsName|DoctorName, paramevalue}]查询, 最近的在前
+        /// HIS的病人挂号: 按条件[{paramename: Name|ContactID|Number|PatientType|DepartmentsName|DoctorName|RegisterTime1|RegisterTime2(挂号时间[起, 止)), paramevalue}]查询, 最近的在前
         /// </summary>
         public static List<I_Patiens> BZ_IO_PatienList(loginCzy Czy, JArray paraJarr)
         {
@@ -42,12 +42,12 @@ namespace AppInterFace
             foreach (JObject para in paraJarr)
             {
                 string name = (string)para["paramename"];
-                if (Array.IndexOf(new[] { "Name", "ContactID", "Number", "PatientType", "DepartmentsName", "DoctorName" }, name) < 0
+                if (Array.IndexOf(new[] { "Name", "ContactID", "Number", "PatientType", "DepartmentsName", "DoctorName", "RegisterTime1", "RegisterTime2" }, name) < 0
                     || string.IsNullOrEmpty((string)para["paramevalue"]))
                 {
                     continue;
                 }
-                item.Sql += " and " + name + "=@" + name;
+                item.Sql += " and " + (name == "RegisterTime1" ? "RegisterTime>=" : name == "RegisterTime2" ? "RegisterTime<" : name + "=") + "@" + name;
                 item.Parameters["@" + name] = (string)para["paramevalue"];
             }
             item.Sql += " order by RegisterTime desc";

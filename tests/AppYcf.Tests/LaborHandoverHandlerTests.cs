@@ -47,7 +47,7 @@ namespace AppYcf.Tests
             Assert.Equal("True|张医生|ry01", Sql("select jsqz, jsr, jsrid from sj_ycf_ck_ccjl_jjjl where jjid='" + jjid + "'"));
             Refused(Call("jjjlStatus", "jjid=" + jjid, "czyid=czy01&czy_ksid=ks_cf"), "已确认交接单不能重复交接");
             Assert.Equal("jj_zy2", Ids(Call("jjjlSearch", "type=jjsw", "czyid=czy01&czy_ksid=ks_cf")));
-            Assert.Contains(jjid, Ids(Call("jjjlSearch", "jjjlStatus=JS&sq_ksid=ks_bq&js_ksid=ks_cf&tbsj=" + Day(0) + "," + Day(0))));
+            Assert.Contains(jjid, Ids(Call("jjjlSearch", "jjjlStatus=JS&sq_ksid=ks_bq&js_ksid=ks_cf&xm=刘芳&zyh=204000000011&tbsj=" + Day(0) + "," + Day(0))));
         }
 
         /// <summary>To the delivery room: the first stage (contractions, fetal hearts); to the ward: the delivery, the bleeding of the fourth stage, the newborns.</summary>

@@ -68,6 +68,11 @@ namespace AppYcf.Tests
             Assert.Equal("1|阳性(+)|阴性|28", Sql("select sbsc || '|' || sbsc_hiv_jg || '|' || sbsc_tp_jg || '|' || sbsc_yz from sj_ycf_jbzl where ycfid='yzycf01'"));
             Assert.Equal("purple|28", Sql("select gwlb || '|' || fxyz from sj_ycf_gwycf_gwys where gwycfid='yzgw01' and gwys='艾滋病病毒感染'"));
             Assert.Equal("purple", Sql("select topcolor from sj_ycf_gwycf where gwycfid='yzgw01'"));
+            // saved again with its result item: the item takes the new value, no second row
+            string hyid = Sql("select hyid from sj_fybj_yzjl_hyjc where jzid='yzjz03'"), mx = Sql("select sjid from sj_fybj_yzjl_hyjc_mx where jzid='yzjz03' and xh=1");
+            Post("yzjlSave", "czyid=czy01", "jzid=yzjz03", "list=[{\"yzfl\":\"化验\",\"yzid\":\"yz001\",\"hyid\":\"" + hyid + "\",\"itemList\":[{\"sjid\":\"" + mx
+                + "\",\"xmmc\":\"HIV抗体\",\"ywsx\":\"HIV\",\"jg\":\"阴性\",\"unit\":\"\",\"bzz\":\"阴性\",\"bz\":\"\",\"xh\":1}]}]");
+            Assert.Equal("阴性", Rows("select jg from sj_fybj_yzjl_hyjc_mx where jzid='yzjz03' and xmmc='HIV抗体'"));
         }
 
         [Fact]
@@ -187,6 +192,7 @@ namespace AppYcf.Tests
             Assert.Null(open["dataSource"][0]["jg"]);
             Assert.Equal("宫内妊娠, 单活胎", (string)data["yxjc"][0]["yxjl"]);
             Assert.Equal("外院胎儿系统超声", (string)data["wybg"]["dataSource"][0]["bgmc"]);
+            Assert.Equal("王丽|女", data["wybg"]["xm"] + "|" + data["wybg"]["xb"]);
         }
 
         [Fact]

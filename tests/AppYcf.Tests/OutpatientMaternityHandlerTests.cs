@@ -36,6 +36,8 @@ namespace AppYcf.Tests
         [Fact]
         public void HisPatientsAreListedWithTheirRecordsAndFoundByThePinyinOfTheName()
         {
+            // a registration with 张医生 ten days ago is not in today's lists
+            Db.Run("insert into sj_his_registerlist (RegisterId, PatientID, Number, Name, DepartmentsName, DoctorName, RegisterTime) values ('gh004', 'p004', 'mz004', '韦红', '产科', '张医生', '" + Db.Day(-10) + "')");
             JObject registered = Call("ckmzhsSearch", "");
             Assert.Equal("王芳,刘洋/pn02,陈静", HisNames(registered["data"]["rows"]));
             JToken liu = registered["data"]["rows"].Single(r => (string)r["patientid"] == "p002");

@@ -29,7 +29,7 @@ namespace AppYcf.Tests
             JToken ycs = data["mzbl_jbzl"]["ycs"].Single();
             Assert.Equal("YCF2022001|王丽之子,|3300,|√,", ycs["ycfbh"] + "|" + ycs["xse_xm"] + "|" + ycs["xse_tz"] + "|" + ycs["xse_csjj"]);
             Assert.Equal(3, data["mzbl_fzjl"].Count());
-            Assert.Equal(new[] { "初次|2025-10-19", "第2次|2025-12-12" }, data["mzbl_fxpg"].Select(f => f["xh"] + "|" + f["fxrq"]));
+            Assert.Equal(new[] { "初次|2025-10-19|20|yellow", "第2次|2025-12-12|27+5|orange" }, data["mzbl_fxpg"].Select(f => f["xh"] + "|" + f["fxrq"] + "|" + f["fxyz"] + "|" + f["color"]));
             Assert.Equal("中度贫血(血红蛋白70-99g/L)", (string)data["mzbl_fxgz"]);
             Assert.EndsWith("yzqm01.png", (string)data["signObj"]["mzbl_jbzl"]["sign"]);
             Assert.Equal("", (string)data["signObj"]["mzbl_fzjl"]["sign"]);
