@@ -179,7 +179,7 @@ namespace AppYcf
             try
             {
                 JArray dt = new JArray();
-                List<Data2.VisitRecord> jzjlList = DataAccess.bSjfybjjzjl.GetModelFilter(Czy.yhid, " and dyb<>'sj_ycf_jbzl_nt' and dyb<>'sj_ycf_cscz_cz' and dyb<>'sj_ycf_cscz_cs' and grid='" + SqlSafe(requst["grid"]) + "' order by jzrq desc");
+                List<Data2.VisitRecord> jzjlList = DataAccess.bSjfybjjzjl.GetModelFilter(Czy.yhid, " and zt=0 and dyb<>'sj_ycf_jbzl_nt' and dyb<>'sj_ycf_cscz_cz' and dyb<>'sj_ycf_cscz_cs' and grid='" + SqlSafe(requst["grid"]) + "' order by jzrq desc");
 
                 if (jzjlList.Count > 0)
                 {

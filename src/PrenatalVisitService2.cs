@@ -309,7 +309,7 @@ namespace AppYcf
                     where = " and dyb='" + SqlText(requst["dyb"]) + "' and dybid='" + SqlText(requst["dybid"]) + "' order by sfrq desc";
                 }
                 JArray jarray = new JArray();
-                var ls = bSjycfsfb.GetModelFilter(Czy.yhid, where);
+                var ls = bSjycfsfb.GetModelFilter(Czy.yhid, " and zt=0" + where);
                 AppPhoto.sj_photo_img image = new AppPhoto.sj_photo_img(requst, Czy);
                 if (ls.Count>0)
                 {

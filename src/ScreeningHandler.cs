@@ -1220,17 +1220,17 @@ COUNT(distinct case when zdlb= '产前筛查' and fxl_nlz_jg = '低风险' then 
 COUNT(distinct case when zdlb= '产前筛查' and fxl_nlz_jg = '临界风险' then ycfid end) as cqsc_nlz_ljfx_zs ,
 COUNT(distinct case when zdlb= '产前筛查' and fxl_nlz_jg = '高风险' then ycfid end) as cqsc_nlz_gfx_zs ,
 COUNT(distinct case when zdlb= '产前诊断' then ycfid end) as cqzd_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and cqzd_zdfs like '%羊膜腔穿刺%' then ycfid end) as cqzd_yc_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and cqzd_zdfs like '%绒毛取样%' then ycfid end) as cqzd_rm_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and cqzd_zdfs like '%脐血取样%' then ycfid end) as cqzd_jx_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and cqzd_zdfs like '%超声波检查%' then ycfid end) as cqzd_bc_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and cqzd_zdfs like '%母体外周血清标志物测定%' then ycfid end) as cqzd_xq_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and cqzd_zdfs like '%胎儿细胞检测%' then ycfid end) as cqzd_xb_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and scjg like '%正常%' then ycfid end) as cqzd_zc_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and scjg like '%21-三体%' then ycfid end) as cqzd_21_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and scjg like '%18-三体%' then ycfid end) as cqzd_18_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and scjg like '%NTD%' then ycfid end) as cqzd_ntd_zs ,
-COUNT(distinct case when zdlb= '产前筛查' and scjg like '%TZHZ%' then ycfid end) as cqzd_tzhz_zs 
+COUNT(distinct case when zdlb= '产前诊断' and cqzd_zdfs like '%羊膜腔穿刺%' then ycfid end) as cqzd_yc_zs ,
+COUNT(distinct case when zdlb= '产前诊断' and cqzd_zdfs like '%绒毛取样%' then ycfid end) as cqzd_rm_zs ,
+COUNT(distinct case when zdlb= '产前诊断' and cqzd_zdfs like '%脐血取样%' then ycfid end) as cqzd_jx_zs ,
+COUNT(distinct case when zdlb= '产前诊断' and cqzd_zdfs like '%超声波检查%' then ycfid end) as cqzd_bc_zs ,
+COUNT(distinct case when zdlb= '产前诊断' and cqzd_zdfs like '%母体外周血清标志物测定%' then ycfid end) as cqzd_xq_zs ,
+COUNT(distinct case when zdlb= '产前诊断' and cqzd_zdfs like '%胎儿细胞检测%' then ycfid end) as cqzd_xb_zs ,
+COUNT(distinct case when zdlb= '产前诊断' and scjg like '%正常%' then ycfid end) as cqzd_zc_zs ,
+COUNT(distinct case when zdlb= '产前诊断' and scjg like '%21-三体%' then ycfid end) as cqzd_21_zs ,
+COUNT(distinct case when zdlb= '产前诊断' and scjg like '%18-三体%' then ycfid end) as cqzd_18_zs ,
+COUNT(distinct case when zdlb= '产前诊断' and scjg like '%NTD%' then ycfid end) as cqzd_ntd_zs ,
+COUNT(distinct case when zdlb= '产前诊断' and scjg like '%TZHZ%' then ycfid end) as cqzd_tzhz_zs 
 from " + DbHelper.FreeServiceDatabase + ".dbo.vw_ycf_cscz where 1=1 " + sbSelect + group + sborder + "";
                     #endregion
                     if (!string.IsNullOrEmpty(sqltextview.ToString()))

@@ -56,6 +56,10 @@ namespace DataAccess
                     {
                         p.SetValue(model, Convert.ChangeType(row[p.Name], Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType));
                     }
+                    else if (p.PropertyType == typeof(string) && row.Table.Columns.Contains(p.Name))
+                    {
+                        p.SetValue(model, string.Empty);
+                    }
                 }
                 list.Add(model);
             }

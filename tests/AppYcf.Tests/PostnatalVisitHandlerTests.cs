@@ -67,11 +67,12 @@ namespace AppYcf.Tests
         [Fact]
         public void VisitsAreListedWithTheirNewborns()
         {
+            Run("insert into sj_et_xse_chfs (yhid, fsid, etid, mq_fsid, mq_daid, dwid, tz, zz, zt) values ('yh01', 'xf922', 'et922', 'fs92', 'ycf92', 'dw01', 3100, 0, 0)");
             JObject data = (JObject)_site.Call("PostnatalVisitHandler", "chfsSearch", Form("czyid", "czy01", "xm", "刘", "sfsd1", "7", "sfsd2", "7"))["data"];
 
             JObject row = (JObject)Assert.Single((JArray)data["rows"]);
             Assert.Equal("fs92", (string)row["fsid"]);
-            Assert.Equal("3300", (string)row["xse_tz"]);
+            Assert.Equal("3300/3100", (string)row["xse_tz"]);
             Assert.Equal("顺产", (string)row["fmfs"]);
             Assert.Equal("没有操作权限", (string)_site.Call("PostnatalVisitHandler", "chfsSearch", "czyid=czy51")["msg"]);
         }

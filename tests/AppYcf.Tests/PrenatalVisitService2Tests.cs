@@ -62,6 +62,7 @@ namespace AppYcf.Tests
             Assert.Equal("非随访人不能删除", (string)_site.Post("PrenatalVisitService2", "sfbDeleteCallBack", "czyid=czy02", "sjid=sf91")["msg"]);
             Assert.Equal("数据删除完成", (string)Post("sfbDeleteCallBack", "sjid", "sf91")["msg"]);
             Assert.Equal("1", Sql("select zt from sj_ycf_sfb where sjid='sf91'"));
+            Assert.DoesNotContain("sf91", ((JArray)Post("sfbList", "ycfid", "ycf91")["data"]).Select(r => (string)r["sjid"]));
         }
     }
 }

@@ -98,6 +98,7 @@ namespace AppYcf.Tests
             JObject county = (JObject)Assert.Single((JArray)Post("GetScreeningStatistics", "tjlx", "4")["data"]["rows"]);
             Assert.Equal("青秀区", (string)county["dqmc"]);
             Assert.Equal(1, (int)county["cqzd_zs"]);
+            Assert.Equal("1|1", county["cqzd_yc_zs"] + "|" + county["cqzd_zc_zs"]);
             Assert.Equal("妇幼保健院", (string)((JArray)Post("GetScreeningStatistics", "tjlx", "99")["data"]["rows"])[0]["dqmc"]);
             Assert.Equal("没有操作权限", (string)_site.Post("ScreeningHandler", "GetScreeningStatistics", "czyid=czy51", "tjlx=4")["msg"]);
         }

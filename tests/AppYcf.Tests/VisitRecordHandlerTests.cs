@@ -66,6 +66,7 @@ namespace AppYcf.Tests
         {
             Assert.Equal("数据删除成功", (string)Post("jzjlDelete", "jzid", "jz91")["msg"]);
             Assert.Equal("1", Sql("select zt from sj_fybj_jzjl where jzid='jz91'"));
+            Assert.DoesNotContain("jz91", ((JArray)_site.Call("PrenatalVisitService", "jzjlList", "czyid=czy01&grid=gr91")["data"]["rows"]).Select(r => (string)r["jzid"]));
             Assert.Equal("本次就诊已有医嘱是已缴费,不能删除", (string)Post("jzjlDelete", "jzid", "jz92")["msg"]);
             Assert.Equal("0", Sql("select zt from sj_fybj_yzjl where sjid='yj92'"));
             Assert.Equal("已完结就诊记录不能删除", (string)Post("jzjlDelete", "jzid", "jz97")["msg"]);
