@@ -173,6 +173,7 @@ begin
         union all
         select month(jdrq), '', '', 0, 0, 0, 0, 1 from sj_ycf_jbzl
         where zt = 0 and dwid = @dwid and jdrq >= @rq1 and (@rq2 = '' or jdrq < @rq2)
+            and not exists (select 1 from sj_ycf_gwycf gwycf where gwycf.ycfid = sj_ycf_jbzl.ycfid and gwycf.yhid = sj_ycf_jbzl.yhid and gwycf.zt = 0)
     ) t
     group by yf
     order by yf
@@ -217,9 +218,9 @@ insert into dm_xtgl_ycf_gwys (yhid, dm, dm_f, gd, hc, jb, mc, pf, ys, zx, zt) va
     ('yh01', '6030101', '60301', 0, 0, N'较高风险', N'乙肝表面抗原阳性', 3, 'orange', 1, 0),
     ('yh01', '701', null, 1, 0, N'传染性疾病', N'梅毒', 5, 'purple', 0, 0),
     ('yh01', '704', null, 1, 0, N'传染性疾病', N'艾滋病病毒感染', 5, 'purple', 0, 0)
--- 孕产妇: gr01 陈丽(HIV、梅毒阳性, 尚无专案, 昨天产检), gr02..gr08 各有一个专案
+-- 孕产妇: gr01 陈丽(40岁, HIV、梅毒阳性, 尚无专案, 昨天产检), gr02..gr08 各有一个专案
 insert into sj_fybj_grxx (yhid, grid, xm, sfz_hm, csrq, xb, zt) values
-    ('yh01', 'gr01', N'陈丽', '450103199201010021', '1992-01-01', N'女', 0),
+    ('yh01', 'gr01', N'陈丽', '450103198603100021', '1986-03-10', N'女', 0),
     ('yh01', 'gr02', N'刘芳', '450103199002020022', '1990-02-02', N'女', 0),
     ('yh01', 'gr03', N'黄敏', '450103199103030023', '1991-03-03', N'女', 0),
     ('yh01', 'gr04', N'周婷', '450103199304040024', '1993-04-04', N'女', 0),
@@ -229,7 +230,7 @@ insert into sj_fybj_grxx (yhid, grid, xm, sfz_hm, csrq, xb, zt) values
     ('yh01', 'gr08', N'何娟', '450103198708080028', '1987-08-08', N'女', 0)
 insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, sfz_hm, kh, ycfbh, lxdh, csrq, mcyj, ycq, yc, cc, jdrq, dwid, hkdz_dqid, jtzz_dqid, gsd_dqid,
     ckdj, ckdj_fmrq, ja, gwycf, sbsc, sbsc_hiv_jg, sbsc_tp_jg, sbsc_hbsag, zt, last_modified) values
-    ('yh01', 'yc01', 'gr01', N'陈丽', '450103199201010021', 'K001', 'YCF001', '13800000001', '1992-01-01', dateadd(day, -140, getdate()), dateadd(day, 140, getdate()), 1, 0, dateadd(day, -60, getdate()), 'dw01', '450103', '450103', '450103', 0, null, 0, 0, 1, N'阳性', N'阳性(+)', N'阴性', 0, getdate()),
+    ('yh01', 'yc01', 'gr01', N'陈丽', '450103198603100021', 'K001', 'YCF001', '13800000001', '1986-03-10', dateadd(day, -140, getdate()), dateadd(day, 140, getdate()), 1, 0, dateadd(day, -60, getdate()), 'dw01', '450103', '450103', '450103', 0, null, 0, 0, 1, N'阳性', N'阳性(+)', N'阴性', 0, getdate()),
     ('yh01', 'yc02', 'gr02', N'刘芳', '450103199002020022', 'K002', 'YCF002', '13800000002', '1990-02-02', dateadd(day, -168, getdate()), dateadd(day, 112, getdate()), 2, 1, dateadd(day, -90, getdate()), 'dw01', '450103', '450103', '450103', 0, null, 0, 1, 1, N'阳性', N'阴性', N'阳性', 0, getdate()),
     ('yh01', 'yc03', 'gr03', N'黄敏', '450103199103030023', 'K003', 'YCF003', '13800000003', '1991-03-03', dateadd(day, -150, getdate()), dateadd(day, 130, getdate()), 1, 0, dateadd(day, -80, getdate()), 'dw01', '450103', '450103', '450103', 0, null, 0, 1, 0, null, null, null, 0, getdate()),
     ('yh01', 'yc04', 'gr04', N'周婷', '450103199304040024', 'K004', 'YCF004', '13800000004', '1993-04-04', dateadd(day, -126, getdate()), dateadd(day, 154, getdate()), 1, 0, dateadd(day, -70, getdate()), 'dw01', '450103', '450103', '450103', 0, null, 0, 1, 1, N'阳性', N'阴性', N'阴性', 0, getdate()),
@@ -264,7 +265,7 @@ insert into sj_ycf_gwycf_gwys (yhid, gwycfysid, gwycfid, ysid, gwys, gwlb, ysdm,
     ('yh01', 'ys0303', 'gw03', '6030101', N'乙肝表面抗原阳性', 'orange', N'较高风险', 3, dateadd(day, -50, getdate()), '14+2', 14, N'周', N'孕14+2周', 'dw01', N'妇幼保健院', N'张医生', 'ry01', N'存在', 0, null, null, 0, 'dw01', 0, getdate()),
     ('yh01', 'ys0304', 'gw03', '201', N'妊娠期高血压', 'red', N'高风险', 5, dateadd(day, -50, getdate()), '14+2', 14, N'周', N'孕14+2周', 'dw01', N'妇幼保健院', N'张医生', 'ry01', N'转归', 1, dateadd(day, -5, getdate()), N'血压恢复正常', 1, 'dw01', 0, getdate()),
     ('yh01', 'ys0401', 'gw04', '704', N'艾滋病病毒感染', 'purple', N'传染性疾病', 5, dateadd(day, -40, getdate()), '12+4', 12, N'周', N'孕12+4周', 'dw01', N'妇幼保健院', N'张医生', 'ry01', N'存在', 0, null, null, 1, 'dw01', 0, getdate()),
-    ('yh01', 'ys0402', 'gw04', '101', N'年龄≥35岁', 'yellow', N'低风险', 1, dateadd(day, -40, getdate()), '12+4', 12, N'周', N'孕12+4周', 'dw01', N'妇幼保健院', N'张医生', 'ry01', N'存在', 0, null, null, 1, 'dw01', 0, getdate()),
+    ('yh01', 'ys0402', 'gw04', '201', N'妊娠期高血压', 'red', N'高风险', 5, dateadd(day, -40, getdate()), '12+4', 12, N'周', N'孕12+4周', 'dw01', N'妇幼保健院', N'张医生', 'ry01', N'存在', 0, null, null, 1, 'dw01', 0, getdate()),
     ('yh01', 'ys0501', 'gw05', '701', N'梅毒', 'purple', N'传染性疾病', 5, dateadd(day, -30, getdate()), '11+6', 11, N'周', N'孕11+6周', 'dw01', N'妇幼保健院', N'张医生', 'ry01', N'存在', 0, null, null, 1, 'dw01', 0, getdate()),
     ('yh01', 'ys0601', 'gw06', '201', N'妊娠期高血压', 'red', N'高风险', 5, dateadd(day, -20, getdate()), '11+1', 11, N'周', N'孕11+1周', 'dw01', N'妇幼保健院', N'张医生', 'ry01', N'存在', 0, null, null, 1, 'dw01', 0, getdate()),
     ('yh01', 'ys0701', 'gw07', '201', N'妊娠期高血压', 'red', N'高风险', 5, dateadd(day, -10, getdate()), '10+4', 10, N'周', N'孕10+4周', 'dw01', N'妇幼保健院', N'张医生', 'ry01', N'存在', 0, null, null, 1, 'dw01', 0, getdate()),

@@ -698,6 +698,7 @@ namespace AppYcf
             FollowUpVisit sfb = SfbFromCheckup(gwycfid, cqjc, jbzl, jzjl);
             ListStr.Add(bSjycfgwycfsfb.InsertUpdateSqlForValue(sfb));
             ListRz.Add(bRzsjycfgwycfsfb.WrieteRzSql(sfb, currentOperator, "add", "产前检查生成高危随访"));
+            new HighRiskLedgerHandler(requst, currentOperator).ReplyReminders(sfb);
         }
 
         /// <summary>
@@ -716,6 +717,7 @@ namespace AppYcf
             FollowUpVisit sfb = SfbFromCheckup(gwycfid, cqjc, jbzl, jzjl);
             ListStr.Add(bSjycfgwycfsfb.InsertUpdateSqlForValue(sfb));
             ListRz.Add(bRzsjycfgwycfsfb.WrieteRzSql(sfb, Czy, "add", "产前检查生成高危随访"));
+            new HighRiskLedgerHandler(null, Czy).ReplyReminders(sfb);
         }
 
         private static FollowUpVisit SfbFromCheckup(string gwycfid, PrenatalCheckup cqjc, MaternityBasicRecord jbzl, VisitRecord jzjl)

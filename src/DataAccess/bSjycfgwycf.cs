@@ -16,11 +16,13 @@ namespace DataAccess
     public class bSjycfgwycf : TableAccess<HighRiskMaternity>
     {
         /// <summary>
-        /// 档案上可判定的因素: 因素代码及其筛查结果(HIV 704, 梅毒 701, HBsAg 6030101)
+        /// 档案上可判定的因素: 因素代码及其筛查结果(已筛查时 HIV 704, 梅毒 701, HBsAg 6030101), 及分析日rq的年龄(101, 满35岁为阳性, 没有出生日期时不判)
         /// </summary>
-        private static Dictionary<string, string> Screening(MaternityBasicRecord jbzl)
+        private static Dictionary<string, string> Screening(MaternityBasicRecord jbzl, DateTime rq)
         {
-            return new Dictionary<string, string> { { "704", jbzl.sbsc_hiv_jg }, { "701", jbzl.sbsc_tp_jg }, { "6030101", jbzl.sbsc_hbsag } };
+            Dictionary<string, string> sc = jbzl.sbsc ? new Dictionary<string, string> { { "704", jbzl.sbsc_hiv_jg }, { "701", jbzl.sbsc_tp_jg }, { "6030101", jbzl.sbsc_hbsag } } : new Dictionary<string, string>();
+            sc.Add("101", jbzl.csrq == DefaultValue.DefaultValueForNullDate ? null : jbzl.csrq.AddYears(35) <= rq ? "阳性" : "阴性");
+            return sc;
         }
 
         /// <summary>
@@ -135,9 +137,9 @@ namespace DataAccess
             string gwycfid = gwycf == null ? JImportData.GetTableid(Obj.dwid) : gwycf.gwycfid;
             List<RiskFactor> add = new List<RiskFactor>();
             List<RiskFactor> remove = new List<RiskFactor>();
-            foreach (var sc in Screening(_jbzl))
+            foreach (var sc in Screening(_jbzl, Obj.rq))
             {
-                if (!_jbzl.sbsc || string.IsNullOrEmpty(sc.Value))
+                if (string.IsNullOrEmpty(sc.Value))
                 {
                     continue;
                 }

@@ -22,8 +22,8 @@ namespace AppYcf.Tests
             return _site.Call("GwycfHandler", method, "czyid=" + czyid + "&" + query);
         }
 
-        /// <summary>The case, then in the background its management ledger: a purple case is managed from the city down, the city's
-        /// and the county's confirmers (role 09002 at the operator's region of each level) found.</summary>
+        /// <summary>The case (陈丽, 40: her age a factor too), then in the background its management ledger: a purple case is managed
+        /// from the city down, the city's and the county's confirmers (role 09002 at the operator's region of each level) found.</summary>
         [Fact]
         public void AnalysisMakesACaseOfThePositiveScreeningsThenFindsNothingNew()
         {
@@ -31,7 +31,7 @@ namespace AppYcf.Tests
 
             string gwycfid = Sql("select gwycfid from sj_ycf_gwycf where ycfid='yc01' and zt=0");
             Assert.Equal("purple|传染性疾病|dw01", Sql("select topcolor, gwjb, gldwid from sj_ycf_gwycf where gwycfid='" + gwycfid + "'"));
-            Assert.Equal("701|704|2", Sql("select min(ysid), max(ysid), count(*) from sj_ycf_gwycf_gwys where zt=0 and gwycfid='" + gwycfid + "'"));
+            Assert.Equal("101|704|3", Sql("select min(ysid), max(ysid), count(*) from sj_ycf_gwycf_gwys where zt=0 and gwycfid='" + gwycfid + "'"));
             Assert.Equal("True", Sql("select gwycf from sj_ycf_jbzl where ycfid='yc01'"));
             Assert.Equal(gwycfid, Sql("select gwycfid from sj_ycf_gwycf_sfb where sjid='cq01'"));
             const string ledger = "True|dw03|赵主任|True|dw02|王医生|True|False|True|False";
@@ -42,26 +42,47 @@ namespace AppYcf.Tests
             Refused(Call("gwycfSaveCallBack", "ycfid=yc01", "czy02"), "没有操作权限");
         }
 
-        /// <summary>The entry the checkup and case-file classes call: a child factor comes with its parent, the doctor's page
-        /// is alerted, and a result turned negative takes the factor, then the case, away.</summary>
+        /// <summary>The entry the checkup and case-file classes call: a child factor comes with its parent and the age of 40 with
+        /// them, the doctor's page is alerted, and a result turned negative and an age under 35 take the factors, then the case, away.</summary>
         [Fact]
         public void StaticAnalysisAddsParentFactorsAndRemovesWhatTurnedNegative()
         {
-            Run("insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, mcyj, ckdj, ja, gwycf, sbsc, sbsc_hbsag, zt) values ('yh01', 'yt01', 'gr01', N'陈丽', dateadd(day, -70, getdate()), 0, 0, 0, 1, N'阳性', 0)");
+            Run("insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, csrq, mcyj, ckdj, ja, gwycf, sbsc, sbsc_hbsag, zt) values ('yh01', 'yt01', 'gr01', N'陈丽', dateadd(year, -40, getdate()), dateadd(day, -70, getdate()), 0, 0, 0, 1, N'阳性', 0)");
             var obj = new ConsultationObject { rq = DateTime.Now, ys = "张医生", ysid = "ry01", dwid = "dw01", dwmc = "妇幼保健院", yzdw = "周", yz = "10" };
 
             GwycfHandler.gwycfSaveTaskStatic(new JObject(), DataAccess.CaseFileRepository.GetModel("yh01", "yt01"), obj);
             string gwycfid = Sql("select gwycfid from sj_ycf_gwycf where ycfid='yt01' and zt=0");
             Assert.Equal("orange|较高风险", Sql("select topcolor, gwjb from sj_ycf_gwycf where gwycfid='" + gwycfid + "'"));
-            Assert.Equal("60301|6030101|2", Sql("select min(ysid), max(ysid), count(*) from sj_ycf_gwycf_gwys where zt=0 and gwycfid='" + gwycfid + "'"));
+            Assert.Equal("101|6030101|3", Sql("select min(ysid), max(ysid), count(*) from sj_ycf_gwycf_gwys where zt=0 and gwycfid='" + gwycfid + "'"));
             Assert.Equal("孕10周|10", Sql("select fxsj, fxyz2 from sj_ycf_gwycf_gwys where ysid='6030101' and gwycfid='" + gwycfid + "'"));
             JObject alert = (JObject)JArray.Parse((string)_site.Posted("api/Socket/messageSend", 1).Last["form"]["message"])[0];
-            Assert.Equal("czy01|高危提醒：【陈丽】分析出高危因素：乙型病毒性肝炎;乙肝表面抗原阳性", (string)alert["czyid"] + "|" + alert["message"]);
+            Assert.Equal("czy01|高危提醒：【陈丽】分析出高危因素：乙型病毒性肝炎;乙肝表面抗原阳性;年龄≥35岁", (string)alert["czyid"] + "|" + alert["message"]);
 
-            Run("update sj_ycf_jbzl set sbsc_hbsag=N'阴性' where ycfid='yt01'");
+            Run("update sj_ycf_jbzl set sbsc_hbsag=N'阴性', csrq=dateadd(year, -30, getdate()) where ycfid='yt01'");
             GwycfHandler.gwycfSaveTaskStatic(new JObject(), DataAccess.CaseFileRepository.GetModel("yh01", "yt01"), obj);
             Assert.Equal("0", Sql("select count(*) from sj_ycf_gwycf_gwys where zt=0 and gwycfid='" + gwycfid + "'"));
             Assert.Equal("1|False", Sql("select gwycf.zt, jbzl.gwycf from sj_ycf_gwycf gwycf join sj_ycf_jbzl jbzl on jbzl.ycfid=gwycf.ycfid where gwycfid='" + gwycfid + "'"));
+            Settle();
+        }
+
+        /// <summary>The follow-up made from yesterday's checkup by the analysis (from the start, then by the entry the case-file
+        /// classes call) answers the reminder dd02 to dw01 on the ledger tz06 of 郑雪's case with its date and text.</summary>
+        [Fact]
+        public void FollowUpFromACheckupAnswersTheLedgersReminders()
+        {
+            Run("update sj_ycf_jbzl set sbsc=1, sbsc_hbsag=N'阳性' where ycfid='yc06'",
+                "insert into sj_ycf_cqjc (yhid, sjid, ycfid, jcrq, yz, zs, zdyy, zdyyid, zdys, zdysid, yyrq, dwid, zt) values"
+                + " ('yh01', 'cq06', 'yc06', dateadd(day, -1, getdate()), '13+6', N'无不适', N'妇幼保健院', 'dw01', N'张医生', 'ry01', dateadd(day, 13, getdate()), 'dw01', 0)",
+                "insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dyb, dybid, jzrq, jzyyid, jzyy, jzysid, jzys, zdjl, dwid, zt) values"
+                + " ('yh01', 'jz06', 'gr06', 'yc06', 'sj_ycf_cqjc', 'cq06', dateadd(day, -1, getdate()), 'dw01', N'妇幼保健院', 'ry01', N'张医生', N'血压平稳', 'dw01', 0)");
+            const string reminder = "select fk, convert(varchar(10), fk_rq, 23), fk_sm from sj_fybj_ddjl where ddid='dd02'";
+            string answered = "True|" + Day(-1) + "|血压平稳";
+            Ok(Call("gwycfSaveCallBack", "ycfid=yc06"), "Reload");
+            Assert.Equal(answered, SqlSoon(reminder, answered));
+
+            Run("update sj_fybj_ddjl set fk=0, fk_rq=null, fk_sm=null where ddid='dd02'", "update sj_ycf_jbzl set sbsc_hbsag=N'阴性' where ycfid='yc06'");
+            GwycfHandler.gwycfSaveTaskStatic(new JObject(), DataAccess.CaseFileRepository.GetModel("yh01", "yc06"), new ConsultationObject { rq = DateTime.Now, dwid = "dw01" });
+            Assert.Equal(answered, SqlSoon(reminder, answered));
             Settle();
         }
 
@@ -147,7 +168,13 @@ namespace AppYcf.Tests
             JObject total = (JObject)Call("gwzxDataLoad", "type=datatotal" + range)["data"];
             Assert.Equal("1|1", (string)total["gwycf_fm_orange"] + "|" + total["gwycf_jc42_zs"]);
             Assert.Contains(Call("gwzxDataLoad", "type=tzxxdata" + range)["data"]["tipsdata"], r => (string)r["tzid"] == "tz01");
-            Assert.NotEmpty((JArray)Call("gwzxDataLoad", "type=linechart" + range)["data"]["linedata"]);
+            JObject chart = (JObject)Call("gwzxDataLoad", "type=linechart" + range)["data"];
+            Assert.NotEmpty((JArray)chart["linedata"]);
+            // a high-risk record filed: one more high-risk, no more non-high-risk
+            Run("insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, jdrq, dwid, gwycf, zt) values ('yh01', 'yt02', 'gr01', N'陈丽', dateadd(day, -10, getdate()), 'dw01', 1, 0)",
+                "insert into sj_ycf_gwycf (yhid, gwycfid, ycfid, gldwid, gwjdrq, topcolor, gwja, gwzg, zt) values ('yh01', 'gt02', 'yt02', 'dw01', dateadd(day, -10, getdate()), 'red', 0, 0, 0)");
+            JToken pie = Call("gwzxDataLoad", "type=linechart" + range)["data"]["pieone"];
+            Assert.Equal(chart["pieone"][0]["count"] + "|" + ((int)chart["pieone"][1]["count"] + 1), pie[0]["count"] + "|" + pie[1]["count"]);
         }
 
         [Fact]
