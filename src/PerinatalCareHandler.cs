@@ -459,16 +459,10 @@ namespace AppYcf
                         job.Merge(job2);
 
                         PatientInfo model3 = PersonRecordRepository.GetModel(Czy.yhid,model.grid);
-                        List<PartnerPersonalInfo> yclist3 = bSjfybjgrxxar.GetModelFilter(Czy.yhid, " and fn_grid='"+model.grid+"' and fn_gx='妻子' order by last_modified desc");
                         if (model3 != null)
                         {
                             JObject job10 = JObject.Parse(JsonHelper.SerializeObject(model3));
                             job.Merge(job10);
-                            JObject job11 = new JObject();
-                            if (yclist3.Count > 0)
-                            {
-                                job11 = JObject.Parse(JsonHelper.SerializeObject(yclist3[0]));
-                            }
                         }
                         strMsg = "1";
                     }
