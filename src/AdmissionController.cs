@@ -61,6 +61,7 @@ namespace AppYcf
         {
             List<Data2.AdmissionRecord> listrydj = DataAccess.AdmissionRecordLogic.GetModelFilter(Czy.yhid," and zt=0"
                 + " and yhid='" + Czy.yhid + "' and dwid='" + Czy.dwid + "'"
+                + " and grid='" + SqlText(grid) + "'"
                 + " and cy=0");
             if (listrydj.Count > 0)
             {
@@ -143,7 +144,7 @@ namespace AppYcf
                                         }
                                     }
                                 }
-                                else
+                                else if (_bcxxent != null)
                                 {
                                     ListRz.Add(DataAccess.bRzdmxtgldwbcxx.WrieteRzSql(_bcxxent, Czy, "edit", "病人办理住院"));
                                     _bcxxent.bczt = "已入住";
@@ -274,7 +275,11 @@ namespace AppYcf
                             _zzjl.yjje = (requst["yjje"] != null && !string.IsNullOrEmpty(requst["yjje"])) ? System.Convert.ToDecimal(requst["yjje"]) : _zzjl.yjje;
                             //病床处理,从空闲改为已分配
                             Data2.dm_xtgl_dw_bcxx _bcxxent = DataAccess.bDmxtgldwbcxx.GetModel(Czy.yhid, requst["ry_bcid"]);
-                            if (_bcxxent != null)
+                            if (_bcxxent != null && _bcxxent.bczt != "空闲")
+                            {
+                                strMsg = "当前病床已分配";
+                            }
+                            else if (_bcxxent != null)
                             {
                                 _zzjl.js_bcid = _bcxxent.sjid;
                                 _zzjl.js_bfh = _bcxxent.bfh;
@@ -1867,7 +1872,7 @@ namespace AppYcf
                                     if (zkpg != null)
                                     {
                                         jorow.Add("zkpg", true);
-                                        jorow.Merge(zkpg);
+                                        jorow.Merge(JObject.Parse(JsonHelper.SerializeObject(zkpg)));
                                         JArray teja = new JArray();
                                         List<Data2.ExamSpecialItem> teqk = DataAccess.FetusConditionRepository.GetModelFilter(Czy.yhid, " and dyb='sj_ycf_ck_hlpg_zkpg' and dybid='" + zkpg.pgid + "'");
                                         if (teqk.Count > 0)

@@ -58,6 +58,7 @@ namespace AppYcf.Tests
             const string form = "ry_bcid=bc_zy6&cwysid=ry01&xm=覃梅&jzkh=K_zy6&hkdz_arrdqid=450000,450100,450103&jtzz_arrdqid=450000,450100,450103&ry_zd=孕38周,入院待产";
             Refused(Call("rydjSaveCallBack", form + "&zrhsid=ry02"), "身份证号码不能为空");
             Refused(Call("rydjSaveCallBack", form + "&sfz_hm=450103199809090027&zrhsid=nope"), "责任护士不能为空");
+            Refused(Call("rydjSaveCallBack", form.Replace("bc_zy6", "bc_zy2") + "&sfz_hm=450103199809090027&zrhsid=ry02"), "当前病床已分配");
 
             Ok(Call("rydjSaveCallBack", form + "&sfz_hm=450103199809090027&zrhsid=ry02"), "数据提交成功");
             Assert.Equal("覃梅|未建档|06|孕38周,入院待产", Sql("select g.xm, r.daid, r.ry_bch, r.ry_zd from sj_ycf_ck_rydj r join sj_fybj_grxx g on g.grid=r.grid where g.sfz_hm='450103199809090027'"));
