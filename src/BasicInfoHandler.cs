@@ -84,11 +84,11 @@ namespace AppYcf
             model.srqk = requst["srqk"] == null ? model.srqk : Convert.ToString(requst["srqk"]);
             model.ckjc_nt_sj = requst["ckjc_nt_sj"] == null ? model.ckjc_nt_sj : JString.GMTToLocal(requst["ckjc_nt_sj"]);
             model.ckjc_nt_yz = requst["ckjc_nt_yz"] == null ? model.ckjc_nt_yz : Convert.ToString(requst["ckjc_nt_yz"]);
-            model.ckjc_nt_yz2 = requst["ckjc_nt_yz2"] == null ? model.ckjc_nt_yz2 : Convert.ToInt32(requst["ckjc_nt_yz2"]);
+            model.ckjc_nt_yz2 = string.IsNullOrEmpty(requst["ckjc_nt_yz2"]) ? model.ckjc_nt_yz2 : Convert.ToInt32(requst["ckjc_nt_yz2"]);
             model.ckjc_nt_nt = requst["ckjc_nt_nt"] == null ? model.ckjc_nt_nt : requst["ckjc_nt_nt"];
             model.ckjc_nt_sdj = requst["ckjc_nt_sdj"] == null ? model.ckjc_nt_sdj : requst["ckjc_nt_sdj"];
             model.ckjc_nt_crl = requst["ckjc_nt_crl"] == null ? model.ckjc_nt_crl : requst["ckjc_nt_crl"];
-            model.ckjc_ts = requst["ckjc_ts"] == null ? model.ckjc_ts : Convert.ToInt32(requst["ckjc_ts"]);
+            model.ckjc_ts = string.IsNullOrEmpty(requst["ckjc_ts"]) ? model.ckjc_ts : Convert.ToInt32(requst["ckjc_ts"]);
             model.lxr = requst["lxr"] == null ? model.lxr : Convert.ToString(requst["lxr"]);
             model.lxr_gx = requst["lxr_gx"] == null ? model.lxr_gx : Convert.ToString(requst["lxr_gx"]);
             model.lxr_lxdh = requst["lxr_lxdh"] == null ? model.lxr_lxdh : Convert.ToString(requst["lxr_lxdh"]);
@@ -103,7 +103,7 @@ namespace AppYcf
                 {
                     model.ar_sfzlx = "居民身份证";
                 }
-                model.ar_nl = requst["ar_nl"] == null ? model.ar_nl : Convert.ToInt16(requst["ar_nl"]);
+                model.ar_nl = string.IsNullOrEmpty(requst["ar_nl"]) ? model.ar_nl : Convert.ToInt16(requst["ar_nl"]);
                 model.ar_whcd = requst["ar_whcd"] == null ? model.ar_whcd : Convert.ToString(requst["ar_whcd"]);
                 model.ar_gj = requst["ar_gj"] == null ? model.ar_gj : Convert.ToString(requst["ar_gj"]);
                 model.ar_zy = requst["ar_zy"] == null ? model.ar_zy : Convert.ToString(requst["ar_zy"]);
@@ -154,8 +154,8 @@ namespace AppYcf
             else
             {
                 model.tgjc_bmi = requst["tgjc_bmi"] == null ? model.tgjc_bmi : requst["tgjc_bmi"] == "" ? DefaultValue.DefaultValueForDecimal : Convert.ToDecimal(requst["tgjc_bmi"]);
-                model.tgjc_mbtz = requst["tgjc_mbtz"] == null ? model.tgjc_mbtz : requst["tgjc_mbtz"] == "" ? DefaultValue.DefaultValueForDecimal : Convert.ToDecimal(requst["tgjc_mbtz"]);
             }
+            model.tgjc_mbtz = requst["tgjc_mbtz"] == null ? model.tgjc_mbtz : requst["tgjc_mbtz"] == "" ? DefaultValue.DefaultValueForDecimal : Convert.ToDecimal(requst["tgjc_mbtz"]);
             if (requst["ycfjbzl_status"] != null)
             {
                 model.mzjksc = requst["ycfjbzl_status"].IndexOf("MZJKSC") > -1 ? true : false;
@@ -165,7 +165,7 @@ namespace AppYcf
             }
             model.bbh = System.DateTime.Now;
             model.last_modified = System.DateTime.Now;
-            model.ysww = requst["ysww"] == null ? model.ysww : Convert.ToDecimal(requst["ysww"]);
+            model.ysww = string.IsNullOrEmpty(requst["ysww"]) ? model.ysww : Convert.ToDecimal(requst["ysww"]);
         }
 
         public static void jbqkWriteModel(JObject ObjPerson, JObject ObjHusband, JObject ObjHealth, JObject ObjMedical, JObject ObjMore, JObject ObjPelvimetry, Data2.BasicConditionRecord model)
@@ -188,7 +188,7 @@ namespace AppYcf
                     {
                         model.ar_sfzlx = "居民身份证";
                     }
-                    model.ar_nl = ObjHusband["nl"] == null ? model.ar_nl : Convert.ToInt16(ObjHusband["nl"]);
+                    model.ar_nl = ObjHusband["nl"] == null ? model.ar_nl : string.IsNullOrEmpty((ObjHusband["nl"]).ToString()) ? model.ar_nl : Convert.ToInt16(ObjHusband["nl"]);
                     model.ar_whcd = ObjHusband["whcd"] == null ? model.ar_whcd : Convert.ToString(ObjHusband["whcd"]);
                     model.ar_gj = ObjHusband["gj"] == null ? model.ar_gj : Convert.ToString(ObjHusband["gj"]);
                     model.ar_zy = ObjHusband["zy"] == null ? model.ar_zy : Convert.ToString(ObjHusband["zy"]);
@@ -237,7 +237,7 @@ namespace AppYcf
                     model.tgjc_bmi = Convert.ToDecimal(bmi2.ToString("0.00"));
                 }
                 model.tgjc_mbtz = ObjHealth["tgjc_mbtz"] == null ? model.tgjc_mbtz : string.IsNullOrEmpty((ObjHealth["tgjc_mbtz"]).ToString()) ? DefaultValue.DefaultValueForDecimal : Convert.ToDecimal(ObjHealth["tgjc_mbtz"]);
-                model.ysww = ObjHealth["ysww"] == null ? model.ysww : Convert.ToDecimal(ObjHealth["ysww"]);
+                model.ysww = ObjHealth["ysww"] == null ? model.ysww : string.IsNullOrEmpty((ObjHealth["ysww"]).ToString()) ? model.ysww : Convert.ToDecimal(ObjHealth["ysww"]);
             }
             if (ObjMedical != null)
             {
@@ -650,7 +650,7 @@ namespace AppYcf
                                     string tgjc_tzzz = JString.DefulteValue(tgcl[0].tgjc_tzzz);
                                     if (string.IsNullOrEmpty(tgjc_tzzz))
                                     {
-                                        tgjc_tzzz = Convert.ToString(jbqk.tgjc_yqtz - tgcl[0].tgjc_tz);
+                                        tgjc_tzzz = Convert.ToString(tgcl[0].tgjc_tz - jbqk.tgjc_yqtz);
                                     }
                                     Sb.Append(",当前体重 " + JString.DefulteValue(tgcl[0].tgjc_tz) + "千克 ");
                                     Sb.Append(",体重增长 " + tgjc_tzzz + "千克 ");
@@ -869,6 +869,10 @@ namespace AppYcf
                         else if (model.dwid != Czy.dwid && model.gsdwid != Czy.dwid&& model.jdyyid != Czy.dwid)
                         {
                             strMsg = "非管理单位不能手工提交";
+                        }
+                        else if (jbqk == null)
+                        {
+                            strMsg = "基本情况数据异常";
                         }
                         else
                         {
@@ -1138,6 +1142,10 @@ namespace AppYcf
                         else if (model.dwid != Czy.dwid && model.gsdwid != Czy.dwid && model.jdyyid != Czy.dwid)
                         {
                             strMsg = "非管理单位不能手工提交";
+                        }
+                        else if (jbqk == null)
+                        {
+                            strMsg = "基本情况数据异常";
                         }
                         else
                         {
