@@ -196,7 +196,7 @@ namespace AppYcf
                         fmdj.Add("bch", ry.ry_bch);
                     }
 
-                    var jkxx = DataAccess.PersonRecordRepository.GetModel(Czy.yhid, ry.grid);
+                    var jkxx = ry != null ? DataAccess.PersonRecordRepository.GetModel(Czy.yhid, ry.grid) : null;
                     if (jkxx != null)
                     {
                         fmdj.Add("mq_xm", jkxx.xm);
@@ -233,7 +233,7 @@ namespace AppYcf
                     }
 
                     jObject.Add("activeKey", activeKey);
-                    jObject.Add("ckid", ry.ckid);
+                    jObject.Add("ckid", fmdjModel.ckid);
                     jObject.Add("objEtid", objEtid.TrimEnd(','));
 
                     jObject.Add("xsedata", tcArr);
@@ -302,7 +302,7 @@ namespace AppYcf
                         {
                             strMsg = "非接生机构不能修改";
                         }
-                        else if (ry.cy && DateTime.Compare(ry.last_modified, DateTime.Now.AddDays(-5)) < 0)
+                        else if (ry != null && ry.cy && DateTime.Compare(ry.last_modified, DateTime.Now.AddDays(-5)) < 0)
                         {
                             strMsg = "已出院病人不能修改";
                         }
