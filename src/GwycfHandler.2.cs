@@ -193,6 +193,7 @@ namespace AppYcf
                 _jbzl.last_modified = DateTime.Now;
                 ListSql.Add(CaseFileRepository.UpdateSql(_jbzl));
                 JDBGeneral.DbHelper.ExecuteSqlTran(ListSql);
+                JDBGeneral.DbHelper.ExecuteSqlTran(ListRz);
             }
             else
             {
@@ -228,6 +229,7 @@ namespace AppYcf
                     _jbzl.last_modified = DateTime.Now;
                     ListSql.Add(CaseFileRepository.UpdateSql(_jbzl));
                     JDBGeneral.DbHelper.ExecuteSqlTran(ListSql);
+                    JDBGeneral.DbHelper.ExecuteSqlTran(ListRz);
                 }
             }
             // The risk assessment is rerun only for a case that is still active and unresolved.
@@ -539,6 +541,7 @@ namespace AppYcf
                 _jbzl.last_modified = DateTime.Now;
                 ListSql.Add(CaseFileRepository.UpdateSql(_jbzl));
                 JDBGeneral.DbHelper.ExecuteSqlTran(ListSql);
+                JDBGeneral.DbHelper.ExecuteSqlTran(ListRz);
             }
             // gwzg was set in memory above when the case was resolved, so the reassessment is
             // skipped for it.
@@ -739,21 +742,21 @@ namespace AppYcf
                                 gwys_item.last_modified = DateTime.Now;
                                 ListSql.Add(bSjycfgwycfgwys.UpdateSql(gwys_item));
                                 //检测高危解除，自动修改疾病中的阴性状态
-                                if (gwys_item.ysid == "704")
+                                if (gwys_item.gwzg == "解除" && gwys_item.ysid == "704")
                                 {
                                     ListRz.Add(bRzsjycfjbzl.WrieteRzSql(_jbzl, currentOperator, "edit", "HIV高危因素删除,HIV结果自动更新"));
                                     _jbzl.sbsc_hiv_jg = "阴性";
                                     _jbzl.sbsc_hiv_yxqz = false;
                                     _jbzl.last_modified = DateTime.Now;
                                 }
-                                else if (gwys_item.ysid == "701")
+                                else if (gwys_item.gwzg == "解除" && gwys_item.ysid == "701")
                                 {
                                     ListRz.Add(bRzsjycfjbzl.WrieteRzSql(_jbzl, currentOperator, "edit", "TP高危因素删除,TP结果自动更新"));
                                     _jbzl.sbsc_tp_jg = "阴性";
                                     _jbzl.sbsc_tp_yxqz = false;
                                     _jbzl.last_modified = DateTime.Now;
                                 }
-                                else if (gwys_item.ysid == "6030101")
+                                else if (gwys_item.gwzg == "解除" && gwys_item.ysid == "6030101")
                                 {
                                     ListRz.Add(bRzsjycfjbzl.WrieteRzSql(_jbzl, currentOperator, "edit", "HBsAg高危因素删除,HBsAg结果自动更新"));
                                     _jbzl.sbsc_hbsag = "阴性";

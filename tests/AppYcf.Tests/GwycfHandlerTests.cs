@@ -137,7 +137,7 @@ namespace AppYcf.Tests
             Refused(Call("gwycfDeleteCallBack", "gwycfid=gw02"), "已有随访记录的高危专案不能删除");
             Ok(Call("gwycfDeleteCallBack", "gwycfid=gw05&value=" + Uri.EscapeDataString("误建")), "高危专案删除完成");
             Assert.Equal("1|1", Sql("select gwycf.zt, gwys.zt from sj_ycf_gwycf gwycf join sj_ycf_gwycf_gwys gwys on gwys.gwycfid=gwycf.gwycfid where gwycf.gwycfid='gw05'"));
-            Assert.Equal("False|阴性", Sql("select gwycf, sbsc_tp_jg from sj_ycf_jbzl where ycfid='yc05'"));
+            Assert.Equal("False|阳性", Sql("select gwycf, sbsc_tp_jg from sj_ycf_jbzl where ycfid='yc05'"));
         }
 
         [Fact]
