@@ -324,22 +324,27 @@ namespace AppYcf
             //高危颜色状态
             if (!string.IsNullOrEmpty(requst["gwycfColorStatus"]))
             {
-                // Each colour found adds an AND condition on the same topcolor column.
+                // Each colour found is added to one IN list on the topcolor column, so any of them may match.
+                string colors = "";
                 if (requst["gwycfColorStatus"].IndexOf("yellow") > -1)
                 {
-                    SbWhere.Append(" and gwycf.topcolor='yellow'");
+                    colors += ",'yellow'";
                 }
                 if (requst["gwycfColorStatus"].IndexOf("orange") > -1)
                 {
-                    SbWhere.Append(" and gwycf.topcolor='orange'");
+                    colors += ",'orange'";
                 }
                 if (requst["gwycfColorStatus"].IndexOf("red") > -1)
                 {
-                    SbWhere.Append(" and gwycf.topcolor='red'");
+                    colors += ",'red'";
                 }
                 if (requst["gwycfColorStatus"].IndexOf("purple") > -1)
                 {
-                    SbWhere.Append(" and gwycf.topcolor='purple'");
+                    colors += ",'purple'";
+                }
+                if (colors.Length > 0)
+                {
+                    SbWhere.Append(" and gwycf.topcolor in (" + colors.TrimStart(',') + ")");
                 }
             }
 

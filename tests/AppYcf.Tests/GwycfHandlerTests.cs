@@ -155,6 +155,8 @@ namespace AppYcf.Tests
             Assert.Equal(3, ((JArray)Call("gwysListLoad", "keytype=gwycfid&keyvalue=gw02")["data"]).Count);
             Assert.Contains(Call("SearchGwycf", "")["data"]["dg"], r => (string)r["tzid"] == "tz07");
             Assert.Contains(Call("gwycfSearch", "gwycfColorStatus=orange")["data"]["rows"], r => (string)r["gwycfid"] == "gw08");
+            // several colours or levels chosen: any of them
+            Assert.Contains(Call("gwycfList", "gwycfColorStatus=orange,red")["data"]["rows"], r => (string)r["gwycfid"] == "gw08");
             Refused(Call("gwycfSearch", "", "czy02"), "没有操作权限");
         }
 
