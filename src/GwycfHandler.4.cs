@@ -637,7 +637,8 @@ namespace AppYcf
                         HighRiskMaternity gwycfModel = bSjycfgwycf.GetModel(currentOperator.yhid, gwzzModel.gwycfid);
                         MaternityBasicRecord jbModel = CaseFileRepository.GetModel(currentOperator.yhid, gwzzModel.ycfid);
                         // A referral that is closed, succeeded or received can no longer change.
-                        // After that, only the sending unit's sending doctor may act on it.
+                        // After that, only the sending unit's sending doctor may act on it, except
+                        // a rejection, which the receiving side checks below.
                         if (gwzzModel.zz)
                         {
                             strMsg = "转诊申请已终止,不能操作";
@@ -650,11 +651,11 @@ namespace AppYcf
                         {
                             strMsg = "转诊申请已被拒绝,不能操作";
                         }
-                        else if (gwzzModel.zcdwid != currentOperator.dwid)
+                        else if (type != "jj" && gwzzModel.zcdwid != currentOperator.dwid)
                         {
                             strMsg = "非本单位发出的转诊申请不能操作";
                         }
-                        else if (gwzzModel.zcysid != currentOperator.ryid)
+                        else if (type != "jj" && gwzzModel.zcysid != currentOperator.ryid)
                         {
                             strMsg = "非本人发出的转诊申请不能操作";
                         }

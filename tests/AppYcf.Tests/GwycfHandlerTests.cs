@@ -204,6 +204,16 @@ namespace AppYcf.Tests
         }
 
         [Fact]
+        public void OnlyTheReceivingUnitRejectsAReferral()
+        {
+            Run("insert into sj_ycf_gwycf_gwzz (yhid, sjid, gwycfid, ycfid, zcrq, zcdwid, zcdwmc, zcysid, zcys, zrdwid, zrdwmc, kszz, jz, zz, zzsuc, dwid, zt)"
+                + " values ('yh01', 'zz0401', 'gw04', 'yc04', getdate(), 'dw01', N'妇幼保健院', 'ry01', N'张医生', 'dw02', N'青秀区妇幼保健院', 0, 0, 0, 0, 'dw01', 0)");
+            Refused(Call("UpdateReferralStatus", "czfs=edit&type=jj&sjid=zz0401"), "非转入机构不能操作");
+            Ok(Call("UpdateReferralStatus", "czfs=edit&type=jj&sjid=zz0401&zzsm=" + Uri.EscapeDataString("床位已满"), "czy03"), "数据提交成功");
+            Assert.Equal("True|王医生", Sql("select zz, zzys from sj_ycf_gwycf_gwzz where sjid='zz0401'"));
+        }
+
+        [Fact]
         public void ReferralListAndDetail()
         {
             JObject row = (JObject)Call("gwzzSearch", "zrdwid=dw02&xm=" + Uri.EscapeDataString("孙丽"))["data"]["rows"][0];
