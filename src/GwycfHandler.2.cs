@@ -128,9 +128,7 @@ namespace AppYcf
                                 try
                                 {
                                     // _gwycf, _jbzl, _ysdm and _gwys are captured as they stand
-                                    // after the commit. gwysDelete dereferences _ysdm.dm_f, so a
-                                    // factor with no dictionary entry fails inside the task and is
-                                    // only recorded in the exception log.
+                                    // after the commit.
                                     gwysDelete(_gwycf, _jbzl, _ysdm,_gwys);
                                 }
                                 catch (Exception e)
@@ -179,7 +177,7 @@ namespace AppYcf
             var ListSql = new ArrayList();
             var ListRz = new ArrayList();
             //检测是否全部删除
-            var _gwyslist = bSjycfgwycfgwys.GetModelFilter(currentOperator.yhid, " and zt=0 and ysid<>'" + _ysdm.dm_f + "' and gwycfysid<>'"+_gwys.gwycfysid+"' and gwycfid='" + _gwycf.gwycfid + "'");
+            var _gwyslist = bSjycfgwycfgwys.GetModelFilter(currentOperator.yhid, " and zt=0 and ysid<>'" + (_ysdm != null ? _ysdm.dm_f : null) + "' and gwycfysid<>'"+_gwys.gwycfysid+"' and gwycfid='" + _gwycf.gwycfid + "'");
             // When no active factor remains, the case is deleted (zt=1) and the record is no
             // longer flagged as high risk (gwycf=false).
             if (_gwyslist.Count < 1)

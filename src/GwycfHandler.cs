@@ -383,7 +383,7 @@ namespace AppYcf
                     DbHelper.ExecuteSqlTran(ListStr);
 
                     //判断去除后是否无因素
-                    List<RiskFactor> _ListGwycfGwys = bSjycfgwycfgwys.GetModelFilter(_jbzl.yhid, " and zt=0 and ysid<>'" + EscapeSql(_dm_xtgl_ycf_gwys.dm_f) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "' and gwycfid='" + EscapeSql(_gwycf.gwycfid) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "'");
+                    List<RiskFactor> _ListGwycfGwys = bSjycfgwycfgwys.GetModelFilter(_jbzl.yhid, " and zt=0 and ysid<>'" + EscapeSql(_dm_xtgl_ycf_gwys != null ? _dm_xtgl_ycf_gwys.dm_f : null) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "' and gwycfid='" + EscapeSql(_gwycf.gwycfid) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "'");
                     if (_ListGwycfGwys.Count < 1)
                     {
                         ListStr = new ArrayList();
@@ -534,7 +534,7 @@ namespace AppYcf
                     DbHelper.ExecuteSqlTran(ListStr);
 
                     //判断去除后是否无因素
-                    List<RiskFactor> _ListGwycfGwys = bSjycfgwycfgwys.GetModelFilter(_jbzl.yhid, " and zt=0 and ysid<>'" + EscapeSql(_dm_xtgl_ycf_gwys.dm_f) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "' and gwycfid='" + EscapeSql(_gwycf.gwycfid) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "'");
+                    List<RiskFactor> _ListGwycfGwys = bSjycfgwycfgwys.GetModelFilter(_jbzl.yhid, " and zt=0 and ysid<>'" + EscapeSql(_dm_xtgl_ycf_gwys != null ? _dm_xtgl_ycf_gwys.dm_f : null) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "' and gwycfid='" + EscapeSql(_gwycf.gwycfid) + "' and gwycfysid<>'" + EscapeSql(gwys.gwycfysid) + "'");
                     if (_ListGwycfGwys.Count < 1)
                     {
                         ListStr = new ArrayList();

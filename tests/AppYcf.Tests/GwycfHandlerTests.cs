@@ -113,6 +113,18 @@ namespace AppYcf.Tests
             Assert.Equal("0", Sql("select zt from sj_ycf_gwycf where gwycfid='gw03'"));
         }
 
+        /// <summary>The case's last factor, its code not in the dictionary: in the background the case goes with it, logged.</summary>
+        [Fact]
+        public void DeletingTheLastFactorDeletesTheCase()
+        {
+            Run("insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, gwycf, sbsc, zt) values ('yh01', 'yt03', 'gr03', N'黄敏', 1, 0, 0)",
+                "insert into sj_ycf_gwycf (yhid, gwycfid, ycfid, gldwid, gwjdrq, topcolor, gwja, gwzg, zt) values ('yh01', 'gt03', 'yt03', 'dw01', getdate(), 'red', 0, 0, 0)",
+                "insert into sj_ycf_gwycf_gwys (yhid, gwycfysid, gwycfid, ysid, gwzg, zg, zt) values ('yh01', 'yt0301', 'gt03', '999', N'存在', 0, 0)");
+            Ok(Call("gwysDeleteCallBack", "key=yt0301"), "因素删除完成，系统正在重新评估高危情况,稍后请重新点击查看");
+            Assert.Equal("1|False", SqlSoon("select gwycf.zt, jbzl.gwycf from sj_ycf_gwycf gwycf join sj_ycf_jbzl jbzl on jbzl.ycfid=gwycf.ycfid where gwycfid='gt03'", "1|False"));
+            Assert.Equal("1", SqlSoon("select count(*) from rz_sj_ycf_gwycf where gwycfid='gt03' and rz_czsm=N'高危因素全部删除'", "1"));
+        }
+
         [Fact]
         public void ReleasingAScreeningFactorResetsTheRecordsResult()
         {
