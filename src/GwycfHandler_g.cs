@@ -20,11 +20,14 @@ namespace AppYcf
         {
             try
             {
-                DataTable dtS = DbHelper.Query("select * from " + DbHelper.FreeServiceDatabase + ".dbo.vw_ycf_gwycf_gwzz where sjid='" + SqlEscape(requst["sjid"]) + "' and yhid='" + currentOperator.yhid + "'").Tables[0];
-                dtS.Dispose();
-                _json.Append(JsonHelper.SerializeObject(dtS));
-                strCode = StatusCode._200;
-                strMsg = "数据获取成功";
+                if (bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_gwycf_gwzz", "browse", ref strCode, ref strMsg)) //用户是否有权限读取本子系统
+                {
+                    DataTable dtS = DbHelper.Query("select * from " + DbHelper.FreeServiceDatabase + ".dbo.vw_ycf_gwycf_gwzz where sjid='" + SqlEscape(requst["sjid"]) + "' and yhid='" + currentOperator.yhid + "'").Tables[0];
+                    dtS.Dispose();
+                    _json.Append(JsonHelper.SerializeObject(dtS));
+                    strCode = StatusCode._200;
+                    strMsg = "数据获取成功";
+                }
             }
             catch (Exception ex)
             {
@@ -113,21 +116,26 @@ namespace AppYcf
             }
             if (!string.IsNullOrEmpty(requst["gwycfColorStatus"]))
             {
+                string colors = "";
                 if (requst["gwycfColorStatus"].IndexOf("yellow") > -1)
                 {
-                    _sbWhere.Append(" and gwycf.topcolor='yellow'");
+                    colors += ",'yellow'";
                 }
                 if (requst["gwycfColorStatus"].IndexOf("orange") > -1)
                 {
-                    _sbWhere.Append(" and gwycf.topcolor='orange'");
+                    colors += ",'orange'";
                 }
                 if (requst["gwycfColorStatus"].IndexOf("red") > -1)
                 {
-                    _sbWhere.Append(" and gwycf.topcolor='red'");
+                    colors += ",'red'";
                 }
                 if (requst["gwycfColorStatus"].IndexOf("purple") > -1)
                 {
-                    _sbWhere.Append(" and gwycf.topcolor='purple'");
+                    colors += ",'purple'";
+                }
+                if (colors.Length > 0)
+                {
+                    _sbWhere.Append(" and gwycf.topcolor in (" + colors.Substring(1) + ")");
                 }
             }
             string dq_id = SqlEscape(JString.ShorDqid(requst["dqid"]));
@@ -294,40 +302,50 @@ namespace AppYcf
             }
             if (!string.IsNullOrEmpty(requst["gwtzStatus"]))
             {
+                string levels = "";
                 if (requst["gwtzStatus"].IndexOf("0") > -1)
                 {
-                    _sbWhere.Append(" and gwjb='低风险'");
+                    levels += ",'低风险'";
                 }
                 if (requst["gwtzStatus"].IndexOf("1") > -1)
                 {
-                    _sbWhere.Append(" and gwjb='较高风险'");
+                    levels += ",'较高风险'";
                 }
                 if (requst["gwtzStatus"].IndexOf("2") > -1)
                 {
-                    _sbWhere.Append(" and gwjb='高风险'");
+                    levels += ",'高风险'";
                 }
                 if (requst["gwtzStatus"].IndexOf("3") > -1)
                 {
-                    _sbWhere.Append(" and gwjb='传染性疾病'");
+                    levels += ",'传染性疾病'";
+                }
+                if (levels.Length > 0)
+                {
+                    _sbWhere.Append(" and gwjb in (" + levels.Substring(1) + ")");
                 }
             }
             if (!string.IsNullOrEmpty(requst["gwycfColorStatus"]))
             {
+                string colors = "";
                 if (requst["gwycfColorStatus"].IndexOf("yellow") > -1)
                 {
-                    _sbWhere.Append(" and gwtopcolor='yellow'");
+                    colors += ",'yellow'";
                 }
                 if (requst["gwycfColorStatus"].IndexOf("orange") > -1)
                 {
-                    _sbWhere.Append(" and gwtopcolor='orange'");
+                    colors += ",'orange'";
                 }
                 if (requst["gwycfColorStatus"].IndexOf("red") > -1)
                 {
-                    _sbWhere.Append(" and gwtopcolor='red'");
+                    colors += ",'red'";
                 }
                 if (requst["gwycfColorStatus"].IndexOf("purple") > -1)
                 {
-                    _sbWhere.Append(" and gwtopcolor='purple'");
+                    colors += ",'purple'";
+                }
+                if (colors.Length > 0)
+                {
+                    _sbWhere.Append(" and gwtopcolor in (" + colors.Substring(1) + ")");
                 }
             }
             if (!string.IsNullOrEmpty(requst["gwycfStatus"]))

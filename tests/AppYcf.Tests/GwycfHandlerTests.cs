@@ -168,6 +168,8 @@ namespace AppYcf.Tests
             Assert.Contains(Call("SearchGwycf", "")["data"]["dg"], r => (string)r["tzid"] == "tz07");
             Assert.Contains(Call("gwycfSearch", "gwycfColorStatus=orange")["data"]["rows"], r => (string)r["gwycfid"] == "gw08");
             // several colours or levels chosen: any of them
+            Assert.Contains(Call("gwycfSearch", "gwycfColorStatus=orange,red&gwtzStatus=1,2")["data"]["rows"], r => (string)r["gwycfid"] == "gw08");
+            Assert.Contains(Call("gwzzSearch", "gwycfColorStatus=red,purple")["data"]["rows"], r => (string)r["sjid"] == "zz0701");
             Assert.Contains(Call("gwycfList", "gwycfColorStatus=orange,red")["data"]["rows"], r => (string)r["gwycfid"] == "gw08");
             Refused(Call("gwycfSearch", "", "czy02"), "没有操作权限");
         }
@@ -233,6 +235,7 @@ namespace AppYcf.Tests
             int nl = zcrq.Year - 1996 - (zcrq < new DateTime(zcrq.Year, 7, 7) ? 1 : 0);
             Assert.Equal("孙丽|" + nl + "|G1P0", (string)row["xm"] + "|" + row["nl"] + "|" + row["ycc"]);
             Assert.Equal("青秀区妇幼保健院", (string)Call("ReadTransferDetail", "sjid=zz0701")["data"][0]["zrdwmc"]);
+            Refused(Call("ReadTransferDetail", "sjid=zz0701", "czy02"), "没有操作权限");
         }
     }
 }
