@@ -72,7 +72,7 @@ namespace AppYcf
                     }
                     sjt.dgmc = !string.IsNullOrEmpty(j.dgmc) && j.dgmc != "null" && j.dgmc != "undifiend" ? System.Convert.ToString(j.dgmc) : sjt.dgmc;
                     sjt.dgqk = !string.IsNullOrEmpty(j.dgqk) && j.dgqk != "null" && j.dgqk != "undifiend" ? System.Convert.ToString(j.dgqk) : sjt.dgqk;
-                    sjt.bg = !string.IsNullOrEmpty(j.bg) && j.bg != "null" && j.bg != "undifiend" && j.bg != "null" && j.bg != "undifiend" ? System.Convert.ToBoolean(j.bg) : sjt.bg;
+                    sjt.bg = !string.IsNullOrEmpty(j.bg) && j.bg != "null" && j.bg != "undefined" && j.bg != "null" && j.bg != "undefined" ? System.Convert.ToBoolean(j.bg) : sjt.bg;
                     sjt.bzsm = !string.IsNullOrEmpty(j.bzsm) && j.bzsm != "null" && j.bzsm != "undifiend" ? System.Convert.ToString(j.bzsm) : sjt.bzsm;
                     sjt.last_modified = DateTime.Now;
                     List.Add(sjt);

@@ -69,13 +69,13 @@ namespace AppYcf
                     sjt.jlhs = Czy.xm;
                 }
                 sjt.rl_mc = !string.IsNullOrEmpty(j.rl_mc) && j.rl_mc != "null" && j.rl_mc != "undifiend" ? System.Convert.ToString(j.rl_mc) : sjt.rl_mc;
-                sjt.rl_liang = !string.IsNullOrEmpty(j.rl_liang) && j.rl_liang != "null" && j.rl_liang != "undifiend" ? System.Convert.ToDecimal(j.rl_liang) : sjt.rl_liang;
+                sjt.rl_liang = !string.IsNullOrEmpty(j.rl_liang) && j.rl_liang != "null" && j.rl_liang != "undefined" ? System.Convert.ToDecimal(j.rl_liang) : sjt.rl_liang;
                 sjt.rl_dw = !string.IsNullOrEmpty(j.rl_dw) ? System.Convert.ToString(j.rl_dw) : sjt.rl_dw;
-                sjt.cl_ny = !string.IsNullOrEmpty(j.cl_ny) && j.cl_ny != "null" && j.cl_ny != "undifiend" ? System.Convert.ToDecimal(j.cl_ny) : sjt.cl_ny;
-                sjt.cl_db = !string.IsNullOrEmpty(j.cl_db) && j.cl_db != "null" && j.cl_db != "undifiend" ? System.Convert.ToDecimal(j.cl_db) : sjt.cl_db;
-                sjt.cl_wy = !string.IsNullOrEmpty(j.cl_wy) && j.cl_wy != "null" && j.cl_wy != "undifiend" ? System.Convert.ToDecimal(j.cl_wy) : sjt.cl_wy;
-                sjt.cl_yl_z = !string.IsNullOrEmpty(j.cl_yl_z) && j.cl_yl_z != "null" && j.cl_yl_z != "undifiend" ? System.Convert.ToDecimal(j.cl_yl_z) : sjt.cl_yl_z;
-                sjt.cl_yl_y = !string.IsNullOrEmpty(j.cl_yl_y) && j.cl_yl_y != "null" && j.cl_yl_y != "undifiend" ? System.Convert.ToDecimal(j.cl_yl_y) : sjt.cl_yl_y;
+                sjt.cl_ny = !string.IsNullOrEmpty(j.cl_ny) && j.cl_ny != "null" && j.cl_ny != "undefined" ? System.Convert.ToDecimal(j.cl_ny) : sjt.cl_ny;
+                sjt.cl_db = !string.IsNullOrEmpty(j.cl_db) && j.cl_db != "null" && j.cl_db != "undefined" ? System.Convert.ToDecimal(j.cl_db) : sjt.cl_db;
+                sjt.cl_wy = !string.IsNullOrEmpty(j.cl_wy) && j.cl_wy != "null" && j.cl_wy != "undefined" ? System.Convert.ToDecimal(j.cl_wy) : sjt.cl_wy;
+                sjt.cl_yl_z = !string.IsNullOrEmpty(j.cl_yl_z) && j.cl_yl_z != "null" && j.cl_yl_z != "undefined" ? System.Convert.ToDecimal(j.cl_yl_z) : sjt.cl_yl_z;
+                sjt.cl_yl_y = !string.IsNullOrEmpty(j.cl_yl_y) && j.cl_yl_y != "null" && j.cl_yl_y != "undefined" ? System.Convert.ToDecimal(j.cl_yl_y) : sjt.cl_yl_y;
                 sjt.cl_qt = !string.IsNullOrEmpty(j.cl_qt) && j.cl_qt != "null" && j.cl_qt != "undifiend" ? System.Convert.ToString(j.cl_qt) : sjt.cl_qt;
                 sjt.bzsm = !string.IsNullOrEmpty(j.bzsm) && j.bzsm != "null" && j.bzsm != "undifiend" ? System.Convert.ToString(j.bzsm) : sjt.bzsm;
                 sjt.last_modified = DateTime.Now;

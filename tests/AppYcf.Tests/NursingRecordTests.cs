@@ -24,7 +24,7 @@ namespace AppYcf.Tests
 
         private string SavePostpartum()
         {
-            string crl = Uri.EscapeDataString("[{\"key\":\"\",\"rl_mc\":\"静脉补液\",\"rl_liang\":\"500\",\"rl_dw\":\"ml\",\"cl_ny\":\"300\"}]");
+            string crl = Uri.EscapeDataString("[{\"key\":\"\",\"rl_mc\":\"静脉补液\",\"rl_liang\":\"500\",\"rl_dw\":\"ml\",\"cl_ny\":\"300\",\"cl_db\":\"undefined\"}]");
             string dg = Uri.EscapeDataString("[{\"key\":\"\",\"dgmc\":\"导尿管\",\"dgqk\":\"通畅\",\"bg\":\"false\"}]");
             JObject result = Save("ckid=ck_hl2&hlxg=良好&crllist=" + crl + "&crl_jlsj=" + Earlier + "&dglist=" + dg + "&dg_jlsj=" + Earlier
                 + "&xse_hlsj=" + Earlier + "&tz_twet_hl1=36.7&zz_fyet_hl1=好");
