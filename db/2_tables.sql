@@ -2436,6 +2436,8 @@ create table sj_ycf_ck_xsedj_jbqk (
     ch bit,
     g6pd bit,
     tlsc bit,
+    zt int,
+    last_modified datetime,
     primary key (yhid, etid)
 )
 GO

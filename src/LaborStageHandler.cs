@@ -921,6 +921,8 @@ namespace AppYcf
                                                     if (jbqk != null)
                                                     {
                                                         ListRz.Add(DataAccess.bRzsjycfckxsedjjbqk.WrieteRzSql(jbqk, Czy, "delete", "第二产程数据删除"));
+                                                        jbqk.zt = 1;
+                                                        jbqk.last_modified = DateTime.Now;
                                                         array.Add(DataAccess.bSjycfckxsedjjbqk.UpdateSql(jbqk));
                                                     }
                                                     //阿普加评分
@@ -1104,7 +1106,7 @@ namespace AppYcf
             model.hbz = (requst["hbz"] == null) ? model.hbz : Convert.ToString(requst["hbz"]);
             model.hypfzb = (requst["hypfzb"] == null) ? model.hypfzb : Convert.ToString(requst["hypfzb"]);
             model.jlsj = (requst["jlsj"] != null && !string.IsNullOrEmpty(requst["jlsj"])) ? JString.GMTToLocal(requst["jlsj"]) : model.jlsj;
-            model.kssj= (requst["kssj"] != null && !string.IsNullOrEmpty(requst["kssj"])) ? JString.GMTToLocal(requst["kssj"]) : model.jlsj;
+            model.kssj= (requst["kssj"] != null && !string.IsNullOrEmpty(requst["kssj"])) ? JString.GMTToLocal(requst["kssj"]) : (model.kssj == eroStandComm.DefaultValue.DefaultValueForNullDate ? model.jlsj : model.kssj);
             model.jlrid = (requst["jlrid"] == null) ? model.jlrid : Convert.ToString(requst["jlrid"]);
             Data2.StaffCode rydm = DataAccess.StaffCodeLogic.GetModel(Czy.yhid, model.jlrid);
             if (rydm != null)

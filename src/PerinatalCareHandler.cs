@@ -1659,7 +1659,7 @@ namespace AppYcf
                     }
                     model.cxl = string.IsNullOrEmpty(m.cxl) ? model.cxl : Convert.ToDecimal(m.cxl);
                     model.jlsj = DateTime.Now;
-                    model.kssj = string.IsNullOrEmpty(m.kssj) ?model.jlsj: JString.GMTToLocal(m.kssj);
+                    model.kssj = string.IsNullOrEmpty(m.kssj) ?(model.kssj == DefaultValue.DefaultValueForNullDate ? model.jlsj : model.kssj): JString.GMTToLocal(m.kssj);
                     model.jlrid = Czy.ryid;
                     model.ksbz = m.ksbz;
                     model.jlr = Czy.xm;
@@ -1982,7 +1982,7 @@ namespace AppYcf
                     }
                     model.cxl = string.IsNullOrEmpty(m.cxl) ? model.cxl : Convert.ToDecimal(m.cxl);
                     model.jlsj = DateTime.Now;
-                    model.kssj = string.IsNullOrEmpty(m.kssj) ? model.jlsj : JString.GMTToLocal(m.kssj);
+                    model.kssj = string.IsNullOrEmpty(m.kssj) ? (model.kssj == DefaultValue.DefaultValueForNullDate ? model.jlsj : model.kssj) : JString.GMTToLocal(m.kssj);
                     model.jlrid = Czy.ryid;
                     model.ksbz = m.ksbz;
                     model.jlr = Czy.xm;

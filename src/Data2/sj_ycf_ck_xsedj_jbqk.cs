@@ -1,3 +1,6 @@
+using System;
+using eroStandComm;
+
 namespace Data2
 {
     /// <summary>
@@ -12,5 +15,7 @@ namespace Data2
         public bool ch { get; set; }
         public bool g6pd { get; set; }
         public bool tlsc { get; set; }
+        public int zt { get; set; }
+        public DateTime last_modified { get; set; } = DefaultValue.DefaultValueForNullDate;
     }
 }

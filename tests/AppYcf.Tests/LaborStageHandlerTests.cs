@@ -74,6 +74,9 @@ namespace AppYcf.Tests
 
             Ok(Stage("ck_zy5", "第二产程", -30, "gk_dx=8"), "第一产程数据提交成功");
             Assert.Equal("第一产程|宫口开大4cm", Sql("select ccmc, ksbz from sj_ycf_ck_ccjl where ckid='ck_zy5' and gk_dx=8"));
+            string start = Sql("select kssj from sj_ycf_ck_ccjl where ccid='cc_zy51'");
+            Ok(Call("ccjlSaveCallBack", "ckid=ck_zy5&ccmc=第一产程&ccid=cc_zy51&jlsj=" + At(-1) + "&jlrid=ry02&gk_dx=5"), "第一产程数据提交成功");
+            Assert.Equal(start, Sql("select kssj from sj_ycf_ck_ccjl where ccid='cc_zy51'"));
         }
 
         [Fact]
