@@ -146,17 +146,17 @@ namespace AppYcf
 
                                                     arExtend.sbsc_scrq = (requst["ar_sbsc_scrq"] == null || string.IsNullOrEmpty(requst["ar_sbsc_scrq"])) ? model.sbsc_scrq : JGeneral.JString.GMTToLocal(requst["ar_sbsc_scrq"]);
                                                     arExtend.sbsc_scdwid = requst["ar_sbsc_scdwid"] == null ? model.sbsc_scdwid : Convert.ToString(requst["ar_sbsc_scdwid"]); //检查单位ID
+                                                    arExtend.sbsc_scdwmc = requst["ar_sbsc_scdwmc"] == null ? model.sbsc_scdwmc : Convert.ToString(requst["ar_sbsc_scdwmc"]); //检查单位名称
                                                     if (!string.IsNullOrEmpty(arExtend.sbsc_scdwid))
                                                     {
                                                         UnitCode dm = DataAccess.OrgUnitLogic.GetModel(currentOperator.yhid, arExtend.sbsc_scdwid);
                                                         if (dm != null)
-                                                            model.sbsc_scdwmc = dm.mc;
+                                                            arExtend.sbsc_scdwmc = dm.mc;
                                                     }
                                                     else
                                                     {
-                                                        model.sbsc_scdwmc = (requst["ar_sbsc_scdwmc"] == null || string.IsNullOrEmpty(requst["ar_sbsc_scdwmc"])) ? model.sbsc_scdwmc : Convert.ToString(requst["ar_sbsc_scdwmc"]); //检查单位名称
+                                                        arExtend.sbsc_scdwmc = (requst["ar_sbsc_scdwmc"] == null || string.IsNullOrEmpty(requst["ar_sbsc_scdwmc"])) ? model.sbsc_scdwmc : Convert.ToString(requst["ar_sbsc_scdwmc"]); //检查单位名称
                                                     }
-                                                    arExtend.sbsc_scdwmc = requst["ar_sbsc_scdwmc"] == null ? model.sbsc_scdwmc : Convert.ToString(requst["ar_sbsc_scdwmc"]); //检查单位名称
                                                     arExtend.sbsc_hiv_jg = requst["ar_sbsc_hiv_jg"] == null ? model.sbsc_hiv_jg : Convert.ToString(requst["ar_sbsc_hiv_jg"]); //HIV检测结果
                                                     arExtend.sbsc_hiv_yxqz = (requst["ar_sbsc_hiv_yxqz"] == null || string.IsNullOrEmpty(requst["ar_sbsc_hiv_yxqz"])) ? model.sbsc_hiv_yxqz : Convert.ToBoolean(requst["ar_sbsc_hiv_yxqz"]); //HIV检测结果
                                                     arExtend.sbsc_tp_jg = requst["ar_sbsc_tp_jg"] == null ? model.sbsc_tp_jg : Convert.ToString(requst["ar_sbsc_tp_jg"]); //梅毒检查结果

@@ -147,9 +147,9 @@ namespace AppYcf.Tests
             Assert.Equal("阴性|dw01|否", init["sbsc_hiv_jg"] + "|" + init["sbsc_scdwid"] + "|" + init["ar_sbsc"]);
 
             Ok(Call("sbscSaveCallBack", "key=yc12&sbsc_scrq=" + Day(0) + "&sbsc_scdwid=dw01&sbsc_hiv_jg=阳性&sbsc_tp_jg=阴性&sbsc_hbsag=阴性&sbsc_yxstatus=HIV"
-                + "&ar_sbsc=是&ar_sbsc_hiv_jg=阴性&ar_sbsc_hiv_yxqz=false"), "数据提交成功");
+                + "&ar_sbsc=是&ar_sbsc_scdwid=dw02&ar_sbsc_hiv_jg=阴性&ar_sbsc_hiv_yxqz=false"), "数据提交成功");
             Assert.Equal("True|孕16周|妇幼保健院|True", Sql("select sbsc, sbsc_yz, sbsc_scdwmc, sbsc_hiv_yxqz from sj_ycf_jbzl where ycfid='yc12'"));
-            Assert.Equal("ga12|阴性|False", Sql("select ar_grid, sbsc_hiv_jg, sbsc_hiv_yxqz from sj_ycf_jbqk_extend where ycfid='yc12'"));
+            Assert.Equal("ga12|阴性|False|青秀区妇幼保健院", Sql("select ar_grid, sbsc_hiv_jg, sbsc_hiv_yxqz, sbsc_scdwmc from sj_ycf_jbqk_extend where ycfid='yc12'"));
             Assert.Equal("704|孕16周", SqlSoon("select ysid, fxsj from sj_ycf_gwycf_gwys g join sj_ycf_gwycf c on c.gwycfid=g.gwycfid where c.ycfid='yc12' and g.zt=0", "704|孕16周"));
             Assert.Equal("True|False|妇幼保健院", SqlSoon("select sbsc_hiv_yxqz, ja, gldw from sj_myzd_jbzl where dyb='sj_ycf_jbzl' and dybid='yc12'", "True|False|妇幼保健院"));
             init = Call("sbscInit", "ycfid=yc12")["data"];
