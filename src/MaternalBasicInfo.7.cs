@@ -100,16 +100,16 @@ namespace AppYcf
                     // Partner screening is sent as the "是"/"否" text the form expects, not as a
                     // boolean.
                     obj.Add("ar_sbsc", arIssbsc ? "是" : "否");
-                    obj.Add("ar_sbsc_hiv_jg", issbsc ? jbqkExtend_model.sbsc_hiv_jg : "阴性");
-                    obj.Add("ar_sbsc_tp_jg", issbsc ? jbqkExtend_model.sbsc_tp_jg : "阴性");
-                    obj.Add("ar_sbsc_hbsag", issbsc ? jbqkExtend_model.sbsc_hbsag : "阴性");
-                    obj.Add("ar_sbsc_hbsab", issbsc ? jbqkExtend_model.sbsc_hbsab : "阴性");
-                    obj.Add("ar_sbsc_hbeag", issbsc ? jbqkExtend_model.sbsc_hbeag : "阴性");
-                    obj.Add("ar_sbsc_hbeab", issbsc ? jbqkExtend_model.sbsc_hbeab : "阴性");
-                    obj.Add("ar_sbsc_hbcab", issbsc ? jbqkExtend_model.sbsc_hbcab : "阴性");
-                    obj.Add("ar_sbsc_scdwmc", issbsc ? (!(!string.IsNullOrEmpty(jbzl_Model.sbsc_scdwid) || string.IsNullOrEmpty(jbqkExtend_model.sbsc_scdwmc)) ? jbqkExtend_model.sbsc_scdwmc : "") : "");
-                    obj.Add("ar_sbsc_scdwid", issbsc ? jbqkExtend_model.sbsc_scdwid : currentOperator.dwid);
-                    obj.Add("ar_sbsc_scrq", issbsc ? jbqkExtend_model.sbsc_scrq : DateTime.Now);
+                    obj.Add("ar_sbsc_hiv_jg", arIssbsc ? jbqkExtend_model.sbsc_hiv_jg : "阴性");
+                    obj.Add("ar_sbsc_tp_jg", arIssbsc ? jbqkExtend_model.sbsc_tp_jg : "阴性");
+                    obj.Add("ar_sbsc_hbsag", arIssbsc ? jbqkExtend_model.sbsc_hbsag : "阴性");
+                    obj.Add("ar_sbsc_hbsab", arIssbsc ? jbqkExtend_model.sbsc_hbsab : "阴性");
+                    obj.Add("ar_sbsc_hbeag", arIssbsc ? jbqkExtend_model.sbsc_hbeag : "阴性");
+                    obj.Add("ar_sbsc_hbeab", arIssbsc ? jbqkExtend_model.sbsc_hbeab : "阴性");
+                    obj.Add("ar_sbsc_hbcab", arIssbsc ? jbqkExtend_model.sbsc_hbcab : "阴性");
+                    obj.Add("ar_sbsc_scdwmc", arIssbsc ? (!(!string.IsNullOrEmpty(jbqkExtend_model.sbsc_scdwid) || string.IsNullOrEmpty(jbqkExtend_model.sbsc_scdwmc)) ? jbqkExtend_model.sbsc_scdwmc : "") : "");
+                    obj.Add("ar_sbsc_scdwid", arIssbsc ? jbqkExtend_model.sbsc_scdwid : currentOperator.dwid);
+                    obj.Add("ar_sbsc_scrq", arIssbsc ? jbqkExtend_model.sbsc_scrq : DateTime.Now);
                     ycStatus = string.Empty;
                     if (jbqkExtend_model.sbsc_hiv_yxqz)
                         ycStatus += "HIV,";
@@ -294,7 +294,7 @@ namespace AppYcf
                 }
                 else
                 {
-                    jbqkExtend_model.sbsc_scdwmc = ObjHusbandDisease["sbsc_scdwmc"] != null && !string.IsNullOrEmpty(ObjHusbandDisease["sbsc_scdwmc"].ToString()) ? Convert.ToString(ObjHusbandDisease["ar_sbsc_scdwmc"]) : model.sbsc_scdwmc;
+                    jbqkExtend_model.sbsc_scdwmc = ObjHusbandDisease["sbsc_scdwmc"] != null && !string.IsNullOrEmpty(ObjHusbandDisease["sbsc_scdwmc"].ToString()) ? Convert.ToString(ObjHusbandDisease["sbsc_scdwmc"]) : model.sbsc_scdwmc;
                 }
 
                 jbqkExtend_model.sbsc_hiv_jg = ObjHusbandDisease["sbsc_hiv_jg"] == null ? model.sbsc_hiv_jg : Convert.ToString(ObjHusbandDisease["sbsc_hiv_jg"]);

@@ -108,9 +108,10 @@ namespace AppYcf.Tests
             Assert.Equal("正常管理|妇幼保健院", Sql("select stateinfo, gldwmc from sj_ylfn_jbzl where grid='" + result["data"]["personid"] + "'"));
             Assert.Contains("已有居民身份证号相同的孕产妇存在!", (string)Feed(person.Replace("K2001", "K2002"))["message"]);
 
-            result = Feed("\"Disease\":{\"daid\":\"" + daid + "\",\"sbsc\":true,\"sbsc_scdwid\":\"dw01\",\"sbsc_tp_jg\":\"阳性\",\"sbsc_tp_yxqz\":true},\"HusbandDisease\":{\"sbsc_tp_jg\":\"阴性\",\"sbsc_tp_yxqz\":false}");
+            result = Feed("\"Disease\":{\"daid\":\"" + daid + "\",\"sbsc\":true,\"sbsc_scdwid\":\"dw01\",\"sbsc_tp_jg\":\"阳性\",\"sbsc_tp_yxqz\":true},\"HusbandDisease\":{\"sbsc_scdwid\":\"\",\"sbsc_scdwmc\":\"县医院\",\"sbsc_tp_jg\":\"阴性\",\"sbsc_tp_yxqz\":false}");
             Assert.Equal("0|三病筛查数据写入完成", result["code"] + "|" + result["data"]["msg"]);
-            Assert.Equal("阳性|True|阴性|False", Sql("select jbzl.sbsc_tp_jg, jbzl.sbsc_tp_yxqz, ext.sbsc_tp_jg, ext.sbsc_tp_yxqz from sj_ycf_jbzl jbzl join sj_ycf_jbqk_extend ext on ext.ycfid=jbzl.ycfid where jbzl.ycfid='" + daid + "'"));
+            Assert.Equal("阳性|True|阴性|False|县医院", Sql("select jbzl.sbsc_tp_jg, jbzl.sbsc_tp_yxqz, ext.sbsc_tp_jg, ext.sbsc_tp_yxqz, ext.sbsc_scdwmc from sj_ycf_jbzl jbzl join sj_ycf_jbqk_extend ext on ext.ycfid=jbzl.ycfid where jbzl.ycfid='" + daid + "'"));
+            Assert.Equal("县医院", (string)Call("sbscInit", "ycfid=" + daid)["data"]["ar_sbsc_scdwmc"]);
             Assert.Equal("体格检查数据写入完成", (string)Feed("\"BodyInfo\":{\"outkey\":\"HIS-2001\",\"ybqk_ex\":\"有\"}")["data"]["msg"]);
             Assert.Equal("有", Sql("select ybqk_ex from sj_ycf_stqk where ycfid='" + daid + "'"));
             result = Feed("\"Other\":{}");
@@ -155,6 +156,8 @@ namespace AppYcf.Tests
             init = Call("sbscInit", "ycfid=yc12")["data"];
             Assert.Equal("阳性|HIV|是|阴性", init["sbsc_hiv_jg"] + "|" + init["sbsc_yxstatus"] + "|" + init["ar_sbsc"] + "|" + init["ar_sbsc_hiv_jg"]);
             Refused(Call("sbscSaveCallBack", "key=yc14&sbsc_hiv_jg=阴性"), "筛查机构不能为空");
+            init = Call("sbscInit", "ycfid=yc13")["data"];
+            Assert.Equal("阳性|否|阴性|dw01", init["sbsc_tp_jg"] + "|" + init["ar_sbsc"] + "|" + init["ar_sbsc_tp_jg"] + "|" + init["ar_sbsc_scdwid"]);
         }
 
         [Fact]
