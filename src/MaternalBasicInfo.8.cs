@@ -111,11 +111,10 @@ namespace AppYcf
                                         tmp.gwjadw = currentOperator.dwmc;
                                         tmp.gwjadwid = currentOperator.dwid;
                                         tmp.gwjarq = DateTime.Now;
-                                        // Takes its reason and note from jbqkModel. If no
-                                        // basic-condition record exists, jbqkModel is null and
-                                        // this throws before any update is committed.
-                                        tmp.gwjasm = jbqkModel.ja_sm;
-                                        tmp.gwjayy = jbqkModel.ja_yy;
+                                        // Takes its reason and note from jbqkModel, or from the
+                                        // request when no basic-condition record exists.
+                                        tmp.gwjasm = jbqkModel == null ? Convert.ToString(requst["ja_sm"]) : jbqkModel.ja_sm;
+                                        tmp.gwjayy = jbqkModel == null ? ja_yy : jbqkModel.ja_yy;
                                         tmp.gwjays = currentOperator.xm;
                                         tmp.gwjaysid = currentOperator.ryid;
                                         sql.Add(DataAccess.bSjycfgwycf.UpdateSql(tmp));
@@ -139,7 +138,7 @@ namespace AppYcf
                                 foreach (var mod in MyzdList)
                                 {
                                     mod.ja = true;
-                                    mod.ja_yy = jbqkModel.ja_yy;
+                                    mod.ja_yy = jbqkModel == null ? ja_yy : jbqkModel.ja_yy;
                                     sql.Add(DataAccess.bSjmyzdjbzl.UpdateSql(mod));
                                 }
                                 DbHelper.ExecuteSqlTran(sql);

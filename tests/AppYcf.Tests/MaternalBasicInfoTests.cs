@@ -177,6 +177,12 @@ namespace AppYcf.Tests
             Assert.Equal("True|孕11周流产|张医生", Sql("select gwja, gwjasm, gwjays from sj_ycf_gwycf where gwycfid='gw13'"));
             Assert.Equal("True|自然流产", Sql("select ja, ja_yy from sj_myzd_jbzl where dybid='yc13'"));
             Refused(Call("jbzlZzrsCallBack", "ycfid=yc13&ja_yy=自然流产"), "孕产妇档案已结案，不能重复结案");
+
+            Run("insert into sj_ycf_jbzl (yhid, ycfid, mcyj, jdyyid, gwycf, ja, zt) values ('yh01', 'yc16', dateadd(day, -70, getdate()), 'dw01', 1, 0, 0)",
+                "insert into sj_ycf_gwycf (yhid, gwycfid, ycfid, gwja, zt) values ('yh01', 'gw16', 'yc16', 0, 0)",
+                "insert into sj_myzd_jbzl (yhid, dybid, dyb, ja, zt) values ('yh01', 'yc16', 'sj_ycf_jbzl', 0, 0)");
+            Ok(Call("jbzlZzrsCallBack", "ycfid=yc16&ja_yy=自然流产&ja_sm=孕10周流产"), "数据提交成功");
+            Assert.Equal("True|孕10周流产|自然流产|True|自然流产", Sql("select g.gwja, g.gwjasm, g.gwjayy, m.ja, m.ja_yy from sj_ycf_gwycf g, sj_myzd_jbzl m where g.gwycfid='gw16' and m.dybid='yc16'"));
         }
 
         /// <summary>Each part of the outpatient record of yc14; the checkups' trend (mzbl_cqjc) has three curves of
