@@ -94,7 +94,10 @@ namespace AppYcf
                             _json.AppendFormat("{{\"dasy\":{0},\"gwys\":{1}}},", JsonHelper.SerializeObject(jobj2), JsonHelper.SerializeObject(jarr3));
                             break;
                         case "mzbl_jbqk":                          
-                            jobj2 = JObject.Parse(JsonHelper.SerializeObject(jarr1[0]));
+                            if (jarr1.Count > 0)
+                            {
+                                jobj2 = JObject.Parse(JsonHelper.SerializeObject(jarr1[0]));
+                            }
                             _json.Append(JsonHelper.SerializeObject(jobj2));
                             break;
                         case "mzbl_cqjc":
@@ -263,17 +266,20 @@ namespace AppYcf
 
                                         item.Add("tgcl", jobj5);
 
-                                        JObject jobj6 = OrderRecordController.yzBgdObj(currentOperator, grxx, jzjl, "jzid", jzid,jzjl.jzkh);
-                                        item.Merge(jobj6);
+                                        if (jzjl != null)
+                                        {
+                                            JObject jobj6 = OrderRecordController.yzBgdObj(currentOperator, grxx, jzjl, "jzid", jzid,jzjl.jzkh);
+                                            item.Merge(jobj6);
 
-                                        object zgyzdCount = DbHelper.GetSingle("select count(*) from " + DbHelper.FreeServiceDatabase + ".dbo.sj_fybj_yzjl where zt=0 and jzid='" + SqlValue(jzid) + "'");
-                                        item.Add("bgdCount",zgyzdCount==null? "0" : zgyzdCount.ToString());
-                                        JArray jarr2 = cfd.cfdArray(jzjl);
-                                        item.Add("cfd", jarr2);
-                                        item.Add("cfdCount", jarr2.Count);
-                                        JObject jobj7 = new JObject();
-                                        jobj7 = wybg.BuildExternalReportObject(grxx, jzjl, jzid, jzjl.jzkh);
-                                        item.Add("wybg", jobj7);
+                                            object zgyzdCount = DbHelper.GetSingle("select count(*) from " + DbHelper.FreeServiceDatabase + ".dbo.sj_fybj_yzjl where zt=0 and jzid='" + SqlValue(jzid) + "'");
+                                            item.Add("bgdCount",zgyzdCount==null? "0" : zgyzdCount.ToString());
+                                            JArray jarr2 = cfd.cfdArray(jzjl);
+                                            item.Add("cfd", jarr2);
+                                            item.Add("cfdCount", jarr2.Count);
+                                            JObject jobj7 = new JObject();
+                                            jobj7 = wybg.BuildExternalReportObject(grxx, jzjl, jzid, jzjl.jzkh);
+                                            item.Add("wybg", jobj7);
+                                        }
                                     }
                                     else
                                     {
@@ -292,13 +298,16 @@ namespace AppYcf
                                         var jzjl = bSjfybjjzjl.GetModel(currentOperator.yhid, jzid);
                                         jobj3 = JObject.Parse(JsonHelper.SerializeObject(chfscffs));                                                                       
 
-                                        JObject jobj6 = OrderRecordController.yzBgdObj(currentOperator, grxx, jzjl, "jzid", jzid,jzjl.jzkh);
-                                        item.Merge(jobj6);
-                                        object zgyzdCount = DbHelper.GetSingle("select count(*) from " + DbHelper.FreeServiceDatabase + ".dbo.sj_fybj_yzjl where zt=0 and jzid='" + SqlValue(jzid) + "'");
-                                        item.Add("bgdCount", zgyzdCount == null ? "0" : zgyzdCount.ToString());
-                                        JObject jobj7 = new JObject();
-                                        jobj7 = wybg.BuildExternalReportObject(grxx, jzjl, jzid, jzjl.jzkh);
-                                        item.Add("wybg", jobj7);
+                                        if (jzjl != null)
+                                        {
+                                            JObject jobj6 = OrderRecordController.yzBgdObj(currentOperator, grxx, jzjl, "jzid", jzid,jzjl.jzkh);
+                                            item.Merge(jobj6);
+                                            object zgyzdCount = DbHelper.GetSingle("select count(*) from " + DbHelper.FreeServiceDatabase + ".dbo.sj_fybj_yzjl where zt=0 and jzid='" + SqlValue(jzid) + "'");
+                                            item.Add("bgdCount", zgyzdCount == null ? "0" : zgyzdCount.ToString());
+                                            JObject jobj7 = new JObject();
+                                            jobj7 = wybg.BuildExternalReportObject(grxx, jzjl, jzid, jzjl.jzkh);
+                                            item.Add("wybg", jobj7);
+                                        }
 
                                         jobj3.Add("tgcl", jobj);
                                         jobj3.Add("yyqdList", jarr);
