@@ -81,6 +81,7 @@ namespace AppYcf
                 }
                 else
                 {
+                    jbzl = DataAccess.CaseFileRepository.GetModel(yhid, personid) ?? jbzl;
                     List <Data2.MaternalBasicInfo> kxxs = DataAccess.bSjfybjkxx.GetModelFilter(jbzl.yhid, " and kxxid='" + EscapeSqlLiteral(jbzl.kxxid) + "' and fkdwid='" + EscapeSqlLiteral(jbzl.dwid) + "' and kh='" + EscapeSqlLiteral(jbzl.kh) + "'");
                     if (kxxs.Count > 0) { kxx = kxxs[0]; }
                 }

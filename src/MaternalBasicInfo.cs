@@ -164,9 +164,12 @@ namespace AppYcf
             }
           }
           else {
-            List<Data2.MaternalBasicInfo> data = DataAccess.bSjfybjkxx.GetModelFilter(currentOperator.yhid," and kxxid='"+EscapeSqlText(_jbzl.kxxid)+"' and fkdwid='"+EscapeSqlText(_jbzl.dwid)+"' and kh='"+EscapeSqlText(_jbzl.kh)+"'");
-            if (data.Count>0) {
-              _kxx = data[0]; //取出的孕产妇卡信息
+            _jbzlold = DataAccess.CaseFileRepository.GetModel(currentOperator.yhid,strycfid);
+            if (_jbzlold != null) {
+              List<Data2.MaternalBasicInfo> data = DataAccess.bSjfybjkxx.GetModelFilter(currentOperator.yhid," and kxxid='"+EscapeSqlText(_jbzlold.kxxid)+"' and fkdwid='"+EscapeSqlText(_jbzlold.dwid)+"' and kh='"+EscapeSqlText(_jbzlold.kh)+"'");
+              if (data.Count>0) {
+                _kxx = data[0]; //取出的孕产妇卡信息
+              }
             }
           }
           //孕产妇信息
