@@ -224,6 +224,7 @@ namespace AppYcf
                                             sqllist.Add(DataAccess.bSjycfjbqk.UpdateSql(model_jbqk));
                                         }
                                     }
+                                    else { strMsg = "没有找到对应的围产档案"; }
                                 }
                             }
                             break;
@@ -253,8 +254,9 @@ namespace AppYcf
                         }
                         model.dwid = Czy.dwid;
                         model.zt = 0;
-                        // The death time comes from the case record as updated above.
-                        model.sw_sj = model_jbzl.ycfsw_sj;
+                        // The death time comes from the case record as updated above, or from the
+                        // discharge time when the admission has no case file.
+                        model.sw_sj = type == "ckzy" && model_ckrydj.daid == "未建档" ? model_ckrydj.cy_rq : model_jbzl.ycfsw_sj;
 
                         // Must run before the checks, because they read the fields it fills,
                         // including the report number.

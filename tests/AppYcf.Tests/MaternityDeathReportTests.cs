@@ -30,7 +30,8 @@ namespace AppYcf.Tests
         }
 
         /// <summary>黄娟's (ycf1406, 14 weeks) death closes her record, logs it and gives the region's first report number; a second
-        /// registration is refused, as is a report without the place of death.</summary>
+        /// registration is refused, as is a report without the place of death. A death in hospital stay ck_zy3 without case file
+        /// ("未建档") is saved and logged once; a stay whose case file is missing is refused.</summary>
         [Fact]
         public void DeathOnTheCaseFileClosesItAndIsRead()
         {
@@ -49,6 +50,12 @@ namespace AppYcf.Tests
             Assert.Equal("46010501|黄娟|医院|O88|产科栓塞|陈医生|460105", report["bh"] + "|" + report["xm"] + "|" + report["sw_swdd"] + "|" + report["sw_syfl_dm"]
                 + "|" + report["sw_syfl_mc"] + "|" + report["sw_djys"] + "|" + report["sw_djdqid"]);
             Assert.Equal("[{}]", Call("swbgkRead", "key=ycf1401")["data"].ToString(Newtonsoft.Json.Formatting.None));
+
+            Ok(_site.Post("MaternityDeathReport", "swbgkSaveCallBack", "czyid=czy1401", form.Replace("type=wcbh&key=ycf1406", "type=ckzy&key=ck_zy3") + "&sw_swdd=x"), "数据提交成功");
+            Assert.Equal("True|孕产妇死亡|1|1", Sql("select cy, zlxg, (select count(*) from rz_sj_ycf_ck_rydj where ckid='ck_zy3'),"
+                + " (select count(*) from rz_sj_ycf_swbgk where ycfid='ck_zy3') from sj_ycf_ck_rydj where ckid='ck_zy3'"));
+            Run("insert into sj_ycf_ck_rydj (yhid, ckid, daid, zt) values ('yh01', 'ck1409', 'ycf0000', 0)");
+            Refused(_site.Post("MaternityDeathReport", "swbgkSaveCallBack", "czyid=czy1401", "type=ckzy&key=ck1409"), "没有找到对应的围产档案");
         }
     }
 }
