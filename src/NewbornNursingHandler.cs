@@ -249,13 +249,13 @@ namespace AppYcf
                                         }
                                     }
                                 }
-                                if (listIFX.Count > 0)
+                                if (listIFX.Count > 0 && string.IsNullOrEmpty(strMsg))
                                 {
                                     JDBGeneral.DbHelper.ExecuteSqlTran(listIFX);
                                     strCode = JGeneral.StatusCode._200;
                                     strMsg = "数据提交成功";
                                 }
-                                if (ListRz.Count > 0)
+                                if (ListRz.Count > 0 && strCode == JGeneral.StatusCode._200)
                                 {
                                     System.Threading.Tasks.Task task = new System.Threading.Tasks.Task(() =>
                                     {
