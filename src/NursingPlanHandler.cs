@@ -203,7 +203,7 @@ namespace AppYcf
                                 if (model.hljb != ry_model.hljb||string.IsNullOrEmpty(model.hljb))//计划中的hljb为空或者与登记表不相等都认为发生变化
                                 {
                                     ListRz.Add(bRzsjycfckrydj.WrieteRzSql(ry_model, Czy, "edit", "护理级别发生变化"));
-                                    ry_model.hljb = requst["hljb"];
+                                    ry_model.hljb = model.hljb;
                                     ry_model.last_modified = DateTime.Now;
                                     ListExecSql.Add(AdmissionRecordLogic.UpdateSql(ry_model));
                                 }

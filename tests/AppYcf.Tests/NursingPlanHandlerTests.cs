@@ -41,6 +41,10 @@ namespace AppYcf.Tests
             Assert.Equal("一级护理", Sql("select hljb from sj_ycf_ck_rydj where ckid='ck_hl1'"));
             Assert.Equal("True|" + jhid, Sql("select hljh, hljh_dybid from sj_ycf_ck_yszd where zdid='zd_hl1'"));
             Assert.Equal("张医生|一病区-21病人护理计划变更", Sql("select yd.xm, tz.bt from sj_fybj_tzxx tz join sj_fybj_tzxx_yd yd on yd.tzid=tz.tzid where tz.dyb='sj_ycf_ck_yszd' and tz.dybid='zd_hl1'"));
+            // an edit without a care level sets the plan's level on an admission whose level differs
+            Run("update sj_ycf_ck_rydj set hljb=N'二级护理' where ckid='ck_hl1'");
+            Ok(Call("hljhSaveCallBack", Plan + "&jhid=" + jhid), "护理计划提交成功");
+            Assert.Equal("一级护理", Sql("select hljb from sj_ycf_ck_rydj where ckid='ck_hl1'"));
 
             Ok(Call("hlxgSaveCallBack", "jhid=" + jhid + "&hlpj=疼痛减轻"), "数据提交成功");
             Assert.Equal("疼痛减轻", Sql("select hlpj from sj_ycf_ck_hljh where jhid='" + jhid + "'"));
