@@ -502,7 +502,7 @@ namespace AppYcf
 
                                     if (string.IsNullOrEmpty(this.strMsg))
                                     {
-                                        if (isAdd)
+                                        if (isAdd || append)
                                         {
                                             ListSql.Add(bSjycfckhljlxsehl.AddSql(xsehl));
                                             ListRz.Add(bRzsjycfckhljlxsehl.WrieteRzSql(xsehl, this.Czy, "add", "新生儿护理记录提交"));

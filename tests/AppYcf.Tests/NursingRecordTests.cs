@@ -53,6 +53,10 @@ namespace AppYcf.Tests
             Assert.Equal("导尿管|通畅|ry02", Sql("select dgmc, dgqk, jlhsid from sj_ycf_ck_hljl_dg where hlid='" + hlid + "'"));
             Ok(Save("ckid=ck_hl2&hlid=" + hlid + "&hlxg=良好&xse_hlsj=" + Earlier + "&tz_twet_hl1=37.1"), "数据提交成功");
             Assert.Equal("et_hl1|37.1|好|" + hlid, Sql("select etid, tz_tw, zz_fy, dybid from sj_ycf_ck_hljl_xsehl where hlid='" + hlid + "'"));
+            // a record saved without newborn care gets it on an edit
+            string plain = (string)Save("ckid=ck_hl2&hlxg=良好")["data"]["hlid"];
+            Ok(Save("ckid=ck_hl2&hlid=" + plain + "&hlxg=良好&xse_hlsj=" + Earlier + "&tz_twet_hl1=36.9"), "数据提交成功");
+            Assert.Equal("et_hl1|36.9", Sql("select etid, tz_tw from sj_ycf_ck_hljl_xsehl where hlid='" + plain + "'"));
 
             JToken d = _site.Call("NursingRecord", "HljlLoad", "czyid=czy02&hlid=" + hlid)["data"];
             Assert.Equal("静脉补液|导尿管", d["crllist"][0]["rl_mc"] + "|" + d["dglist"][0]["dgmc"]);
