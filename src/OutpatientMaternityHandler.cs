@@ -132,7 +132,7 @@ namespace AppYcf
                             patiensObj.Add("patientid", patiensModel.PatientID);
                             
                             JArray ckmzJarr = DbHelper.QueryArr("select top 1 * from "+DbHelper.FreeServiceDatabase+ ".dbo.vw_ckmz_hs_zg where sfz_hm='" + EscapeSql(JString.ToObjStr(patiensObj["ContactID"])) + "' order by jdrq desc");
-                            if (ckmzJarr.Count > 0)
+                            if (ckmzJarr.Count > 0 && !string.IsNullOrEmpty(JString.ToObjStr(patiensObj["ContactID"])))
                             {
                                 JObject ckmzobj = new JObject();
                                 foreach (JObject jobj in ckmzJarr)
@@ -274,7 +274,7 @@ namespace AppYcf
                     _xzdqModel = AdminRegionLogic.GetModel(Czy.yhid, Czy.dqid);
                     if (!chkfmz)
                     {
-                        if (patModel.ContactID != null)
+                        if (patModel.ContactID != null && patModel.ContactID.Length >= 6)
                         {
                             _xzdqModel = AdminRegionLogic.GetModel(Czy.yhid, patModel.ContactID.Substring(0, 6));
                         }
@@ -528,6 +528,10 @@ namespace AppYcf
         {
             try
             {
+                if (!bLoginCzy.AppCheckOperator(Czy, "sj_ycf_mzgzt_hs", "browse", ref strCode, ref strMsg))
+                {
+                    return JString.CallBackCode(strCode, strMsg, "data", _json.ToString().TrimEnd(','));
+                }
                 string strWhere = string.Empty;
                 string strTable = string.Empty;
                 string order = "desc";
@@ -952,7 +956,7 @@ namespace AppYcf
                     }
                     if (!string.IsNullOrEmpty(_value))
                     {
-                        if (xm_code.IndexOf(_value.ToLower()) > -1 || patiensModel.Name.IndexOf(_value) > -1 || patiensModel.Number.IndexOf(_value) > -1 || patiensModel.PhoneNumber.IndexOf(_value) > -1|| patiensObj["ContactID"].ToString().IndexOf(_value) > -1)
+                        if (xm_code.IndexOf(_value.ToLower()) > -1 || (patiensModel.Name ?? "").IndexOf(_value) > -1 || (patiensModel.Number ?? "").IndexOf(_value) > -1 || (patiensModel.PhoneNumber ?? "").IndexOf(_value) > -1|| JString.ToObjStr(patiensObj["ContactID"]).IndexOf(_value) > -1)
                         {
                             arrPaiten.Add(patiensObj);
                         }

@@ -56,6 +56,12 @@ namespace AppYcf.Tests
 
             Assert.Equal("黄丽", Names(Call("mzhsPaitenList", "value=huang", "czy2307")["data"]["jzlist"]));
             Assert.Equal("黄丽,周敏", HisNames(Call("mzhsPaitenList", "gztType=hs&jzkh=mz230", "czy2307")["data"]["jzlist"]));
+
+            // a registration today without ID or phone number: no record without an ID number is taken for hers, and a search passes her by
+            Db.Run("insert into sj_his_registerlist (RegisterId, PatientID, Number, Name, DepartmentsName, DoctorName, RegisterTime) values ('gh005', 'p005', 'mz005', '韦兰', '产科', '张医生', '" + Db.Day(0) + "')",
+                "insert into sj_ycf_jbzl (yhid, ycfid, grid, xm, sfz_hm, kh, jdrq, dwid, zt, ja) values ('yh01', 'yc_nosfz', 'gr_nosfz', '蓝英', '', 'K0', '" + Db.Day(0) + "', 'dw01', 0, 0)");
+            Assert.Equal("韦兰", Names(new JArray(Call("ckmzhsSearch", "")["data"]["rows"].Where(r => (string)r["patientid"] == "p005"))));
+            Assert.Equal("王芳", Names(Call("mzhsPaitenList", "value=450103199203150022")["data"]["jzlist"]));
         }
 
         [Fact]
@@ -77,6 +83,8 @@ namespace AppYcf.Tests
             JObject byAddress = (JObject)Call("jdDefaultValue", "patientid=p009&row=" + Uri.EscapeDataString(row.Replace("{0}", "广西壮族自治区南宁市青秀区东葛路8号")))["data"];
             JObject byCard = (JObject)Call("jdDefaultValue", "patientid=p009&row=" + Uri.EscapeDataString(row.Replace("{0}", "北京市朝阳区")))["data"];
             Assert.Equal("450000,450100,450103|450000,450100,450102|何丽|汉族|mz009", byAddress["hkdz_arrdqid"] + "|" + byCard["hkdz_arrdqid"] + "|" + byCard["xm"] + "|" + byCard["mz"] + "|" + byCard["kh"]);
+            JObject noCard = (JObject)Call("jdDefaultValue", "patientid=p009&row=" + Uri.EscapeDataString(row.Replace("450102199001010020", "").Replace("{0}", "北京市朝阳区")))["data"];
+            Assert.Equal("450000,450100,450103|何丽", noCard["hkdz_arrdqid"] + "|" + noCard["xm"]);
 
             JObject none = (JObject)Call("jdDefaultValue", "")["data"];
             Assert.Equal("450000,450100,450103|汉族|居民身份证|MZJKSC,HIVXJ,CSCZXJ,CJMZJKJY", none["hkdz_arrdqid"] + "|" + none["mz"] + "|" + none["sfz_lx"] + "|" + none["ycfjbzl_status"]);
@@ -89,6 +97,7 @@ namespace AppYcf.Tests
             Assert.Equal("1|pn02|刘洋", scanned["data"]["total"] + "|" + scanned["data"]["rows"][0]["key"] + "|" + scanned["data"]["rows"][0]["xm"]);
             Assert.Equal("没有操作权限", (string)Call("SearchPregnancyRecords", "", "czy02")["msg"]);
             Assert.Equal("赵敏/pn01", Names(Call("ckmzhsSppechSearch", "speech=" + Uri.EscapeDataString("查找病人卡号mz101"))["data"]["rows"]));
+            Assert.Equal("没有操作权限", (string)Call("ckmzhsSppechSearch", "speech=" + Uri.EscapeDataString("查找病人卡号mz101"), "czy02")["msg"]);
             JArray visits = (JArray)Call("ckmzhsSfSearch", "xm=" + Uri.EscapeDataString("刘洋"))["data"];
             Assert.Equal("yt0201,yt0202", string.Join(",", visits.Select(v => (string)v["yyid"]).OrderBy(v => v)));
         }
