@@ -63,7 +63,7 @@ namespace AppYcf
         public static Data2.PartnerPersonalInfo grxxarSave(Newtonsoft.Json.Linq.JObject ObjUser, JObject ObjHusband, out Boolean add)
         {
             Boolean blnAdd = false;
-            Data2.PartnerPersonalInfo model = grxxarExsitGrid(Convert.ToString(ObjUser["yhid"]), ObjHusband["sfz_hm"].ToString());
+            Data2.PartnerPersonalInfo model = grxxarExsitGrid(Convert.ToString(ObjUser["yhid"]), Convert.ToString(ObjHusband["sfz_hm"]));
             if (model == null)
             {
                 model = new Data2.PartnerPersonalInfo();                       //yhid、grid、zt、dwid
@@ -104,7 +104,7 @@ namespace AppYcf
                 model.hkdz_dqfhmc = xzqhObj.dqfhmc;
             }
             model.hkdz_mx = (requst["ar_hk_mx"] == null) ? model.hkdz_mx : Convert.ToString(requst["ar_hk_mx"]);
-            dqid = (requst["ar_jtzz_arrdqid"] == null) ? model.hkdz_arrdqid : Convert.ToString(requst["ar_jtzz_arrdqid"]);
+            dqid = (requst["ar_jtzz_arrdqid"] == null) ? (String.IsNullOrEmpty(model.jtzz_arrdqid) ? model.hkdz_arrdqid : model.jtzz_arrdqid) : Convert.ToString(requst["ar_jtzz_arrdqid"]);
             xzqh = DataAccess.AdminRegionLogic.GetDqid(dqid);
             xzqhObj = DataAccess.AdminRegionLogic.GetModel(Czy.yhid, xzqh);
             if (xzqhObj != null)
@@ -163,7 +163,7 @@ namespace AppYcf
                 model.hkdz_dqfhmc = xzqhObj.dqfhmc;
             }
             model.hkdz_mx = (ObjHusband["hk_mx"] == null) ? model.hkdz_mx : Convert.ToString(ObjHusband["hk_mx"]);
-            dqid = (ObjHusband["jtzz_dqid"] == null) ? model.hkdz_arrdqid : Convert.ToString(ObjHusband["jtzz_dqid"]);
+            dqid = (ObjHusband["jtzz_dqid"] == null) ? (String.IsNullOrEmpty(model.jtzz_dqid) ? model.hkdz_arrdqid : model.jtzz_dqid) : Convert.ToString(ObjHusband["jtzz_dqid"]);
             xzqhObj = DataAccess.AdminRegionLogic.GetModel(model.yhid, dqid);
             if (xzqhObj != null)
             {
