@@ -565,7 +565,7 @@ namespace AppYcf
             {
                 jkqk.Append("有发热(高烧)症状，");
             }
-            else if (model.tw >= Convert.ToDecimal(36.5))
+            else if (model.tw >= Convert.ToDecimal(37.3))
             {
                 jkqk.Append("有发热(低烧)症状，");
             }

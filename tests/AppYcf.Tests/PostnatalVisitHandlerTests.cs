@@ -45,8 +45,9 @@ namespace AppYcf.Tests
             Assert.Equal("数据提交成功", (string)Post("ycfChfsSaveCallBack", visit.Concat(new[] { "sfrq", Ago(24 * 41) }).ToArray())["msg"]);
             Assert.Equal("False", Sql("select ja from sj_ycf_jbzl where ycfid='ycf92'"));
 
-            Assert.Equal("数据提交成功", (string)Post("ycfChfsSaveCallBack", visit.Concat(new[] { "sfrq", Ago(1) }).ToArray())["msg"]);
+            Assert.Equal("数据提交成功", (string)Post("ycfChfsSaveCallBack", visit.Concat(new[] { "sfrq", Ago(1), "tw", "36.8" }).ToArray())["msg"]);
             string fsid = Sql("select fsid from sj_ycf_chfs_cffs where ch42=1 and sfsd='45'");
+            Assert.DoesNotContain("发热", Sql("select jkqk from sj_ycf_chfs_cffs where fsid='" + fsid + "'"));
             Assert.Equal("True", Sql("select ja from sj_ycf_jbzl where ycfid='ycf92'"));
             Assert.Equal("产后访视天数满足结案天数要求", Sql("select ja_sm from sj_ycf_jbqk where ycfid='ycf92'"));
             Assert.Equal("2", Sql("select count(*) from sj_et_xse_chfs where mq_fsid='" + fsid + "' and mq_daid='ycf92'"));
