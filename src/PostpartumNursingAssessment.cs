@@ -65,16 +65,16 @@ namespace AppYcf
                 sj_ycf_ck_hlpg model = NursingAssessmentRepository.GetInitModel(Czy, pgid);
                 AdmissionRecord rymodel = AdmissionRecordLogic.GetModel(Czy.yhid, ckid);
                 PatientInfo gr = PersonRecordRepository.GetModel(Czy.yhid, grid);
+                if (model == null)
+                {
+                    model = new sj_ycf_ck_hlpg();
+                }
                 if (rymodel.fmdj)
                 {
                     if (DateTime.Compare(rymodel.fmrq, model.pgrq) <= 0)
                     {
                         _fmrq = true;
                     }
-                }
-                if (model == null)
-                {
-                    model = new sj_ycf_ck_hlpg();
                 }
                 stqk.Add("sz", string.IsNullOrEmpty(model.sz) ? "清晰" : model.sz);
                 stqk.Add("bq", string.IsNullOrEmpty(model.bq) ? "正常" : model.bq);
@@ -518,6 +518,7 @@ namespace AppYcf
                             rymodel.zl_fxpg = false;
                             rymodel.zl_fxpg_dj = string.Empty;
                             rymodel.zl_fxpg_zf = DefaultValue.DefaultValueForInt;
+                            string ypgid = rymodel.pgid;
                             rymodel.pgid = pgid;
                             rymodel.mcyj = requst["mcyj"] != null && !string.IsNullOrEmpty(requst["mcyj"]) ? JString.GMTToLocal(requst["mcyj"]) : rymodel.mcyj;
                             rymodel.process = requst["process"] != null && !string.IsNullOrEmpty(requst["process"]) ? "临产" : rymodel.process;
@@ -541,7 +542,7 @@ namespace AppYcf
                             {
                                 strMsg = "非本人评估不能修改";
                             }
-                            else if (model.pgid != rymodel.pgid)
+                            else if (!issale && model.pgid != ypgid)
                             {
                                 strMsg = "历史评估不能修改";
                             }

@@ -56,6 +56,8 @@ namespace AppYcf.Tests
             Assert.Equal("True|" + pgid, Sql("select hlpg, pgid from sj_ycf_ck_rydj where ckid='ck_hl2'"));
             JToken d = Call("PgbLoad", "pgid=" + pgid)["data"];
             Assert.Equal("产后|李护士|2|血性恶露|覃芳之子|36.8|好", d["pgsd"] + "|" + d["pgys"] + "|" + d["chpg"]["gg"] + "|" + d["chpg"]["el"] + "|" + d["xsepg"][0]["xm"] + "|" + d["xsepg"][0]["tw"] + "|" + d["xsepg"][0]["fy"]);
+            Assess("ck_hl2");
+            Refused(Call("hlpgSaveCallBack", "ckid=ck_hl2&pgid=" + pgid), "历史评估不能修改");
         }
 
         [Fact]
