@@ -395,7 +395,7 @@ namespace AppYcf
                 _tgcl.zt= (byte)0;
                 b = true;
             }
-            int tgjc_sc = requst["tgjc_sc"] == null ? 0 : requst["tgjc_sc"] == "" ? 0 : Convert.ToInt32(requst["tgjc_sc"]);
+            int tgjc_sc = requst["tgjc_sc"] == null ? 0 : requst["tgjc_sc"] == "" ? 0 : Convert.ToInt32(requst["tgjc_sc"].Split('.')[0]);
             decimal yqtz=requst["tgjc_yqtz"]==null ? (decimal)0 : string.IsNullOrEmpty(requst["tgjc_yqtz"]) ? (decimal)0 : Convert.ToDecimal(requst["tgjc_yqtz"]);
             if (_jbqk != null)
             {
@@ -420,7 +420,7 @@ namespace AppYcf
                     yqtz = _jbqk.tgjc_yqtz;
                 }
             }
-            DateTime mcyj = _jbzl == null ? DateTime.Now : Convert.ToDateTime(requst["mcyj"]);
+            DateTime mcyj = _jbzl == null ? DateTime.Now : string.IsNullOrEmpty(requst["mcyj"]) ? _jbzl.mcyj : Convert.ToDateTime(requst["mcyj"]);
 
             this.tgclWriteModel(_tgcl, tgjc_sc, yqtz, mcyj);
             return _tgcl;

@@ -68,6 +68,17 @@ namespace AppYcf.Tests
             Assert.Equal("", Rows("select sjid from sj_ycf_cqjc where ycfid='pn01' and jcrq>'" + Day(0) + " 00:00:01'"));
         }
 
+        /// <summary>A check of a patient without a case file is saved; a measure posted with a check takes the height's whole
+        /// centimetres and the week from the case file's last period (18: 50 + 14 x 18/40).</summary>
+        [Fact]
+        public void ACheckWithoutACaseFileAndACheckWithAMeasureAreSaved()
+        {
+            string check = "&zdysid=ry01&zdksid=ks01&zdrq=" + Day(-1) + "&yszd=" + Uri.EscapeDataString("孕期正常妊娠医疗保健");
+            Assert.Equal("数据提交成功", (string)Save("czy01", "patientid=p999&mzh=mz999" + check)["msg"]);
+            Assert.Equal("数据提交成功", (string)Save("czy01", "ycfid=pn02&patientid=p002&mzh=mz002&clid=new&tgjc_sc=158.5&tgjc_yqtz=50&tgjc_tz=56" + check)["msg"]);
+            Assert.Equal("158|56.3", Rows("select tgjc_sc, tgjc_mbtz from sj_ycf_tgcl where ycfid='pn02' and tgjc_tz=56"));
+        }
+
         /// <summary>The feed's Examination body, through MaternalBasicInfo.WriteData: the check, its visit, its appointment
         /// and the link to the outside keys.</summary>
         [Fact]
