@@ -62,7 +62,7 @@ namespace AppYcf
                     
                     MaternityBasicRecord _jbzl = CaseFileRepository.GetModel(Czy.yhid, ycfid);
                     BasicConditionRecord _jbqk = bSjycfjbqk.GetModel(Czy.yhid, ycfid);
-                    string grid = _jbzl.grid;
+                    string grid = _jbzl?.grid;
 
 
                     bool isNew = true;
@@ -118,7 +118,7 @@ namespace AppYcf
                             }
                         }
                     }
-                    if (_cqjc.sz)
+                    if (_cqjc.sz && _jbzl != null)
                     {
                         _jbzl.dqfl = requst["dqfl"];
                         s.Add(CaseFileRepository.UpdateSql(_jbzl));
@@ -324,7 +324,8 @@ namespace AppYcf
                             taskTask.Start();
                         }
 
-                        OpenIFS.ServiceScoreSend(_jbzl.xm, _jbzl.sfz_hm, _jzjl);
+                        if (_jbzl != null)
+                            OpenIFS.ServiceScoreSend(_jbzl.xm, _jbzl.sfz_hm, _jzjl);
 
 
                         
@@ -465,8 +466,8 @@ namespace AppYcf
                 {
                     _jbqk.ckjc_ts = m_Cs;
                 }
-            }
                 s.Add(bSjycfjbqk.UpdateSql(_jbqk));
+            }
 
 
             //身体情况--含编辑  如果存在编辑 直接编辑  不存在 添加
@@ -675,9 +676,9 @@ namespace AppYcf
         public static void cqjcWriteModel(JObject ObjExamination, PrenatalCheckup model, DateTime mcyj, bool b)
         {
 
-            model.sz = JString.GetValueOrDefault<bool>(ObjExamination["sz"], false);
+            model.sz = JString.GetValueOrDefault<bool>(ObjExamination["sz"], b ? false : model.sz);
             model.jccs =
-                JString.GetValueOrDefault<byte>(ObjExamination["jccs"], Convert.ToByte(1));
+                JString.GetValueOrDefault<byte>(ObjExamination["jccs"], b ? Convert.ToByte(1) : model.jccs);
             model.free = false;
             model.zdrq =
                 JString.GetValueOrDefault<DateTime>(ObjExamination["zdrq"], model.zdrq);
@@ -1172,31 +1173,31 @@ namespace AppYcf
                 }
 
                 //高危孕产妇
-                if (requst["cqjcStatus"].IndexOf("GWYCF") > -1)
+                if ((requst["cqjcStatus"] ?? string.Empty).IndexOf("GWYCF") > -1)
                 {
                     strWhere.Append(" and gwycf='1'");
                 }
 
-                if (requst["cqjcStatus"].IndexOf("CKDJ") > -1)
+                if ((requst["cqjcStatus"] ?? string.Empty).IndexOf("CKDJ") > -1)
                 {
                     strWhere.Append(" and ckdj='1'");
                 }
-                if (requst["cqjcStatus"].IndexOf("SBSC") > -1)
+                if ((requst["cqjcStatus"] ?? string.Empty).IndexOf("SBSC") > -1)
                 {
                     strWhere.Append(" and sbsc='1'");
                 }
                 //结案
-                if (requst["cqjcStatus"].IndexOf("JA") > -1)
+                if ((requst["cqjcStatus"] ?? string.Empty).IndexOf("JA") > -1)
                 {
                     strWhere.Append(" and ja='1'");
                 }
                 //转诊
-                if (requst["cqjcStatus"].IndexOf("ZZRS") > -1)
+                if ((requst["cqjcStatus"] ?? string.Empty).IndexOf("ZZRS") > -1)
                 {
                     strWhere.Append(" and zzrc='1'");
                 }
 
-                if (requst["cqjcStatus"].IndexOf("YCFSW") > -1)
+                if ((requst["cqjcStatus"] ?? string.Empty).IndexOf("YCFSW") > -1)
                 {
                     strWhere.Append(" and ycfsw='1'");
                 }
