@@ -135,7 +135,7 @@ namespace AppYcf
                             strMsg = "非本人提交数据不能修改";
                         if (isInsert)
                         {
-                            var ls1 = bSjycfsfb.GetModelFilter(Czy.yhid," and ycfid='"+SqlText(jbzl.ycfid)+ "' and yhid='" + SqlText(Czy.yhid) + "' and sfrq>='" + entity.sfrq.ToString() + "' and sfrq<'" + entity.sfrq.AddDays(1).ToString() + "'");
+                            var ls1 = bSjycfsfb.GetModelFilter(Czy.yhid," and ycfid='"+SqlText(jbzl.ycfid)+ "' and yhid='" + SqlText(Czy.yhid) + "' and sfrq>='" + entity.sfrq.ToString("yyyy-MM-dd") + "' and sfrq<'" + entity.sfrq.AddDays(1).ToString("yyyy-MM-dd") + "'");
                             if (ls1.Count > 0)
                             {
                                 strMsg = "当前已有随访记录，不能重复添加";
@@ -143,7 +143,7 @@ namespace AppYcf
                         }
                         else
                         {
-                            var ls1 = bSjycfsfb.GetModelFilter(Czy.yhid, " and ycfid='" + SqlText(jbzl.ycfid) + "' and yhid='" + SqlText(Czy.yhid) + "' and sfrq>='" + entity.sfrq.ToString() + "' and sfrq<'" + entity.sfrq.AddDays(1).ToString() + "' and sjid<>'"+SqlText(entity.sjid)+"'");
+                            var ls1 = bSjycfsfb.GetModelFilter(Czy.yhid, " and ycfid='" + SqlText(jbzl.ycfid) + "' and yhid='" + SqlText(Czy.yhid) + "' and sfrq>='" + entity.sfrq.ToString("yyyy-MM-dd") + "' and sfrq<'" + entity.sfrq.AddDays(1).ToString("yyyy-MM-dd") + "' and sjid<>'"+SqlText(entity.sjid)+"'");
                             if (ls1.Count > 0)
                             {
                                 strMsg = "当前已有随访记录，不能重复添加";

@@ -24,7 +24,7 @@ namespace AppYcf.Tests
         public void AFollowUpPostponesItsAppointmentAndKeepsItsImages()
         {
             string yyrq = DateTime.Now.AddDays(7).ToString("yyyy-MM-dd");
-            JObject result = Post("sfbSaveCallBack", "ycfid", "ycf91", "dyb", "sj_ycf_jbzl", "dybid", "ycf91", "sfrq", Ago(0.5), "yz", "孕20+1周",
+            JObject result = Post("sfbSaveCallBack", "ycfid", "ycf91", "dyb", "sj_ycf_jbzl", "dybid", "ycf91", "sfrq", Ago(72), "yz", "孕20+1周",
                 "sffs", "电话", "sfsm", "血压平稳", "yyStatus", "gq", "yyid", "yy93", "yyrq", yyrq,
                 "fileList", "[{\"uid\":\"rc-upload-1\",\"url\":\"" + Png + "\"}]");
 
@@ -38,12 +38,22 @@ namespace AppYcf.Tests
         }
 
         [Theory]
-        [InlineData(1.0, "", "随访说明不能为空")]
-        [InlineData(-1.0, "x", "随访日期不能大于当前日期")]
-        [InlineData(3.0, "x", "当前已有随访记录，不能重复添加")]
+        [InlineData(48.0, "", "随访说明不能为空")]
+        [InlineData(-24.0, "x", "随访日期不能大于当前日期")]
         public void AFollowUpNeedsItsNoteAPastDateAndNoOtherThatDay(double hoursAgo, string sfsm, string message)
         {
             Assert.Equal(message, (string)Post("sfbSaveCallBack", "ycfid", "ycf91", "sfrq", Ago(hoursAgo), "sffs", "电话", "sfsm", sfsm)["msg"]);
+        }
+
+        /// <summary>sf91 holds the day: a follow-up earlier or later that day is refused.</summary>
+        [Fact]
+        public void AFollowUpOnTheDayOfAnotherIsRefused()
+        {
+            DateTime sf91 = DateTime.Parse(Sql("select sfrq from sj_ycf_sfb where sjid='sf91'"));
+            foreach (DateTime sfrq in new[] { sf91.Date, sf91.AddSeconds(1) })
+            {
+                Assert.Equal("当前已有随访记录，不能重复添加", (string)Post("sfbSaveCallBack", "ycfid", "ycf91", "sfrq", sfrq.ToString("yyyy-MM-dd HH:mm:ss"), "sffs", "电话", "sfsm", "x")["msg"]);
+            }
         }
 
         [Fact]
