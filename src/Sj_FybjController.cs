@@ -258,7 +258,7 @@ namespace AppYcf
                 model.hkdz_dqfhmc = dmDq.dqfhmc;
             }
             model.hkdz_mx = requst["hkdz_mx"] == null ? model.hkdz_mx : Convert.ToString(requst["hkdz_mx"]);                                                       //户口待详细信息
-            string jtzz_dqid = requst["jtzz_arrdqid"] == null ? model.hkdz_arrdqid : Convert.ToString(requst["jtzz_arrdqid"]);                                       //家庭住址
+            string jtzz_dqid = requst["jtzz_arrdqid"] == null ? (string.IsNullOrEmpty(model.jtzz_arrdqid) ? model.hkdz_arrdqid : model.jtzz_arrdqid) : Convert.ToString(requst["jtzz_arrdqid"]);                                       //家庭住址
             string jtzz_dqid2 = AdminRegionLogic.GetDqid(jtzz_dqid);
             AdminRegion dmDq2 = AdminRegionLogic.GetModel(Czy.yhid, jtzz_dqid2);
             if (dmDq2 != null)
@@ -365,7 +365,7 @@ namespace AppYcf
                 model.hkdz_dqfhmc = dmDq.dqfhmc;
             }
             model.hkdz_mx = ObjPerson["hkdz_mx"] == null ? model.hkdz_mx : Convert.ToString(ObjPerson["hkdz_mx"]);                                                       //户口待详细信息
-            string jtzz_dqid = ObjPerson["jtzz_dqid"] == null ? model.hkdz_arrdqid : Convert.ToString(ObjPerson["jtzz_dqid"]);                                       //家庭住址
+            string jtzz_dqid = ObjPerson["jtzz_dqid"] == null ? (string.IsNullOrEmpty(model.jtzz_arrdqid) ? model.hkdz_arrdqid : model.jtzz_arrdqid) : Convert.ToString(ObjPerson["jtzz_dqid"]);                                       //家庭住址
             string jtzz_dqid2 = AdminRegionLogic.GetDqid(jtzz_dqid);
             AdminRegion dmDq2 = AdminRegionLogic.GetModel(model.yhid, jtzz_dqid2);
             if (dmDq2 != null)

@@ -55,6 +55,9 @@ namespace AppYcf.Tests
 
             Ok(Call("jbzlSaveCallBack", form.Replace("lxdh=13900000011", "lxdh=13900000099") + "&ycfid=" + ycfid), "数据提交成功");
             Assert.Equal("1|13900000099", Sql("select count(*), max(lxdh) from sj_ycf_jbzl where sfz_hm='450103199605120021'"));
+            // an edit without a home-address region keeps the person's own
+            Ok(Call("jbzlSaveCallBack", form.Replace("&jtzz_arrdqid=" + Street, "").Replace(Street, "450000,450100,450102") + "&ycfid=" + ycfid), "数据提交成功");
+            Assert.Equal("450102|450103001", Sql("select hkdz_dqid, jtzz_dqid from sj_fybj_grxx where grid='" + grid + "'"));
             Refused(Call("jbzlSaveCallBack", form.Replace("xm=覃燕", "xm=") + "&ycfid=" + ycfid), "姓名不能为空!");
         }
 
