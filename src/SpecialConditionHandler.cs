@@ -114,7 +114,7 @@ namespace AppYcf
                 else
                 {
                     //操作记录必须要在赋值之前
-                    ListTeqkRz.Add(model);
+                    ListTeqkRz.Add(JToken.FromObject(model).ToObject<ExamSpecialItem>());
                 }
                 if (!string.IsNullOrEmpty(item.tejbtmd) && item.tejbtmd != "null" && item.tejbtmd != "undefined")
                 {

@@ -66,6 +66,10 @@ namespace AppYcf.Tests
             string pgid = Assess("ck_hl1", "yc=2&cc=1&ts=双胎&gs=规律&gkzk_dx=3&list=" + Uri.EscapeDataString("[{\"sjid\":\"\",\"tfw\":\"LOA\",\"xl\":\"138\"}]"));
             JToken d = _site.Call("PostpartumNursingAssessment", "PgbLoad", "czyid=czy02&pgid=" + pgid)["data"];
             Assert.Equal("2|1|2|规律|38|LOA|138", d["zkpg"]["yc"] + "|" + d["zkpg"]["cc"] + "|" + d["zkpg"]["ts"] + "|" + d["zkpg"]["gs"] + "|" + d["zkpg"]["yz"] + "|" + d["telist"][0]["tfw"] + "|" + d["telist"][0]["xl"]);
+            string sjid = (string)d["telist"][0]["sjid"];
+            Assess("ck_hl1", "pgid=" + pgid + "&list=" + Uri.EscapeDataString("[{\"sjid\":\"" + sjid + "\",\"tfw\":\"LOA\",\"xl\":\"142\"}]"));
+            SqlSoon("select count(*) from rz_sj_ycf_cqjc_teqk where sjid='" + sjid + "' and rz_czfs='edit'", "2");
+            Assert.Equal("138;138", Rows("select xl from rz_sj_ycf_cqjc_teqk where sjid='" + sjid + "' and rz_czfs='edit'"));
         }
 
         /// <summary>Each form stores its item scores and the admission its level; the init shows the latest forms, else empty ones.</summary>
