@@ -82,7 +82,7 @@ namespace AppYcf
         {
             try
             {
-                bool b = true;
+                bool b = bSjfybjjzjl.GetModel(Czy.yhid, requst["jzid"]) == null;
                 
                 ArrayList list = new ArrayList();
                 ArrayList ListRz = new ArrayList();
@@ -926,7 +926,7 @@ namespace AppYcf
                             if (ck_yszd != null)
                             {
                                 ListRz.Add(bRzsjycfckyszd.WrieteRzSql(ck_yszd, Czy, "delete", "就诊记录删除"));
-                                ck_yszd.zt = 0;
+                                ck_yszd.zt = 1;
                                 ck_yszd.last_modified = DateTime.Now;
                                 list.Add(bSjycfckyszd.UpdateSql(ck_yszd));
                             }
@@ -1101,7 +1101,7 @@ namespace AppYcf
                     }
                     if (b)
                     {
-                        List<AppointmentNotice> listYytz = bSjfybjyytz.GetModelFilter(Czy.yhid, " and zt=0 and yhid='" + Czy.yhid + "' and dwid='" + Czy.dwid + "' and dyb='sj_ycf_chfs_cffs' and yyrq<'" + chfsPost.sfrq.AddDays(1).ToString() + "' and yd=0 and gb=0 and gq=0");
+                        List<AppointmentNotice> listYytz = bSjfybjyytz.GetModelFilter(Czy.yhid, " and zt=0 and yhid='" + Czy.yhid + "' and dwid='" + Czy.dwid + "' and daid='" + SqlValue(chfsPost.ycfid) + "' and dyb='sj_ycf_chfs_cffs' and yyrq<'" + chfsPost.sfrq.AddDays(1).ToString() + "' and yd=0 and gb=0 and gq=0");
                         foreach (AppointmentNotice yytz in listYytz)
                         {
                             ListRz.Add(bRzsjfybjyytz.WrieteRzSql(yytz, Czy, "update", "新建产前检查"));
@@ -1353,7 +1353,24 @@ namespace AppYcf
                     }
                     else
                     {
-                        list.Add(bRzsjycfchkfzlzljh.WrieteRzSql(model,Czy,"edit","康复计划变更"));
+                        sj_ycf_chkfzl_zljh modelDb = bSjycfchkfzlzljh.GetModel(Czy.yhid, model.jhid, model.ycfid);
+                        if (modelDb == null)
+                        {
+                            strMsg = "未找到对应的治疗计划";
+                        }
+                        else
+                        {
+                            if (modelDb.kfysid != Czy.ryid)
+                            {
+                                strMsg = "非康复医生不能操作";
+                            }
+                            model.yhid = modelDb.yhid;
+                            model.dwid = modelDb.dwid;
+                            model.jhrq = modelDb.jhrq;
+                            model.zt = modelDb.zt;
+                            model.zlwc = modelDb.zlwc;
+                            list.Add(bRzsjycfchkfzlzljh.WrieteRzSql(modelDb,Czy,"edit","康复计划变更"));
+                        }
                     }
                     Department bmks1 = bDmxtgldwdmbmks.GetModel(Czy.yhid, model.zlksid, Czy.dwid);
                     if (bmks1 != null)
@@ -1628,7 +1645,7 @@ namespace AppYcf
 
                         if (b)
                         {
-                            List<AppointmentNotice> listYytz = bSjfybjyytz.GetModelFilter(Czy.yhid, " and zt=0 and yhid='" + Czy.yhid + "' and dwid='" + Czy.dwid + "' and dyb='sj_ycf_chkfzl_zljl' and yyrq<'" + zljl.zlrq.AddDays(1).ToString() + "' and yd=0 and gb=0 and gq=0");
+                            List<AppointmentNotice> listYytz = bSjfybjyytz.GetModelFilter(Czy.yhid, " and zt=0 and yhid='" + Czy.yhid + "' and dwid='" + Czy.dwid + "' and daid='" + SqlValue(jhid.ycfid) + "' and dyb='sj_ycf_chkfzl_zljl' and yyrq<'" + zljl.zlrq.AddDays(1).ToString() + "' and yd=0 and gb=0 and gq=0");
                             foreach (AppointmentNotice yytz in listYytz)
                             {
                                 RzList.Add(bRzsjfybjyytz.WrieteRzSql(yytz, Czy, "update", "产后康复预约"));
@@ -1642,8 +1659,8 @@ namespace AppYcf
                             AppointmentNotice yytz = new AppointmentNotice();
                             yytz.yhid = Czy.yhid;
                             yytz.yyid = JImportData.GetTableid(Czy.dwid);
-                            yytz.dyb = "sj_ycf_jbzl";
-                            yytz.dybid = jhid.ycfid;
+                            yytz.dyb = "sj_ycf_chkfzl_zljl";
+                            yytz.dybid = zljl.sjid;
                             yytz.yyfl = "产后康复治疗";
                             yytz.daid = jhid.ycfid;
                             yytz.yd = false;

@@ -71,6 +71,11 @@ namespace AppYcf.Tests
             Assert.Equal("0", Sql("select zt from sj_fybj_yzjl where sjid='yj92'"));
             Assert.Equal("已完结就诊记录不能删除", (string)Post("jzjlDelete", "jzid", "jz97")["msg"]);
             Assert.Equal("没有找到对应的就诊记录", (string)Post("jzjlDelete", "jzid", "nope")["msg"]);
+
+            Run("insert into sj_ycf_ck_yszd (yhid, zdid, dwid, zt) values ('yh01', 'zd981', 'dw01', 0)",
+                "insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, dyb, dybid, jzrq, jzysid, process, zt) values ('yh01', 'jz981', 'gr91', 'ycf91', 'dw01', 'sj_ycf_ck_yszd', 'zd981', getdate(), 'ry01', N'就诊中', 0)");
+            Assert.Equal("数据删除成功", (string)Post("jzjlDelete", "jzid", "jz981")["msg"]);
+            Assert.Equal("1", Sql("select zt from sj_ycf_ck_yszd where zdid='zd981'"));
         }
 
         [Fact]
@@ -145,6 +150,8 @@ namespace AppYcf.Tests
         public void APostnatalVisitAtFortyFiveDaysClosesTheCaseAndKeepsNewbornsImagesAndFreeServices()
         {
             Assert.Equal("非诊断医生不能操作", (string)Post("chfsSaveCallBack", "ycfid", "ycf92", "ckid", "ck92", "fsysid", "ry02", "yszd", "母乳喂养指导")["msg"]);
+            Run("insert into sj_fybj_yytz (yhid, yyid, daid, dwid, dyb, dybid, yyrq, yd, gb, gq, zt) values ('yh01', 'yy921', 'ycf92', 'dw01', 'sj_ycf_chfs_cffs', 'fs92', dateadd(day, -2, getdate()), 0, 0, 0, 0)",
+                "insert into sj_fybj_yytz (yhid, yyid, daid, dwid, dyb, dybid, yyrq, yd, gb, gq, zt) values ('yh01', 'yy911', 'ycf91', 'dw01', 'sj_ycf_chfs_cffs', 'fs91', dateadd(day, -2, getdate()), 0, 0, 0, 0)");
 
             JObject result = Post("chfsSaveCallBack", "ycfid", "ycf92", "ckid", "ck92", "jzkh", "K9201", "sfrq", Ago(1), "fsysid", "ry01",
                 "yszd", "母乳喂养指导", "kfzl_state", "无需治疗", "objEtid", "et921,et922", "tzet921", "4100", "tzet922", "3900",
@@ -162,6 +169,7 @@ namespace AppYcf.Tests
             Assert.Equal("产后45天", Sql("select fwsd from sj_fybj_gmsfw where dybid='" + fsid + "'"));
             string url = Sql("select img from sj_photo_img where tjbmc='sj_ycf_chfs' and tjid='" + fsid + "'");
             Assert.Contains("/Photo/CHFS/", url);
+            Assert.Equal("False;True", Rows("select yd from sj_fybj_yytz where yyid in ('yy911', 'yy921') order by yyid"));
         }
 
         [Fact]
@@ -173,6 +181,7 @@ namespace AppYcf.Tests
             Assert.Equal("计划提交成功", (string)Post("chkfSave", "data", "{\"ycfid\":\"ycf94\",\"title\":\"盆底康复\",\"zlcs\":5,\"kfysid\":\"ry01\",\"zlksid\":\"ks01\"}")["msg"]);
             Assert.Equal("产科", Sql("select zlksmc from sj_ycf_chkfzl_zljh where title='盆底康复' and kfys='张医生'"));
             Assert.Equal("非康复医生不能操作", (string)Post("chkfSave", "data", "{\"ycfid\":\"ycf94\",\"kfysid\":\"ry02\"}")["msg"]);
+            Assert.Equal("已治疗完成,不能操作", (string)Post("chkfSave", "data", "{\"jhid\":\"jh93\",\"ycfid\":\"ycf94\",\"kfysid\":\"ry01\",\"zlwc\":false}")["msg"]);
             Assert.Equal("已有治疗记录不能删除", (string)Post("chkfDelete", "jhid", "jh91", "ycfid", "ycf94")["msg"]);
             Assert.Equal("未找到对应的治疗计划", (string)Post("chkfDelete", "jhid", "jh91", "ycfid", "ycf92")["msg"]);
             Assert.Equal("康复计划删除成功", (string)Post("chkfDelete", "jhid", "jh92", "ycfid", "ycf94")["msg"]);
@@ -188,6 +197,7 @@ namespace AppYcf.Tests
             Assert.Equal("请先建立产后康复计划", (string)Post("chkfZljlInit", "jhid", "nope", "ycfid", "ycf94")["msg"]);
             Assert.Equal("治疗时间不能大于当前时间", (string)Post("SaveRehabTreatmentRecord", "jhid", "jh91", "ycfid", "ycf94", "zlrq", Ago(-1), "zlxm_id", "fw91")["msg"]);
 
+            Run("insert into sj_fybj_yytz (yhid, yyid, daid, dwid, dyb, dybid, yyrq, yd, gb, gq, zt) values ('yh01', 'yy922', 'ycf92', 'dw01', 'sj_ycf_chkfzl_zljl', 'zl92', dateadd(day, -2, getdate()), 0, 0, 0, 0)");
             JObject saved = Post("SaveRehabTreatmentRecord", "jhid", "jh91", "ycfid", "ycf94", "zlrq", Ago(1), "zlxm_id", "fw91,fw92",
                 "zl_state", "完成治疗", "yyrq", DateTime.Now.AddDays(3).ToString("yyyy-MM-dd"));
 
@@ -196,6 +206,9 @@ namespace AppYcf.Tests
             Assert.Equal("盆底肌电刺激,产后康复操", (string)((JArray)Post("chkfZljlSearch", "jhid", "jh91", "ycfid", "ycf94")["data"]).Last(r => (string)r["sjid"] != "zl91")["zlxm_mc"]);
             Assert.NotEqual("", Sql("select kfzl_kssj from sj_ycf_chkfzl where ycfid='ycf94'"));
             Assert.Equal("产后康复治疗", Sql("select yyfl from sj_fybj_yytz where daid='ycf94'"));
+            Assert.Equal("False", Sql("select yd from sj_fybj_yytz where yyid='yy922'"));
+            string sjid = Sql("select sjid from sj_ycf_chkfzl_zljl where jhid='jh91' and sjid<>'zl91'");
+            Assert.Equal("产后康复治疗", Sql("select yyfl from sj_fybj_yytz where dyb='sj_ycf_chkfzl_zljl' and dybid='" + sjid + "'"));
         }
 
         [Fact]
