@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Web;
 using System.Text;
+using System.Text.RegularExpressions;
 using JDBGeneral;
 using JGeneral;
 using eroStandComm;
@@ -98,7 +99,7 @@ namespace AppYcf
                     model.vte_w26 = requst["WW"].IndexOf("w26") > -1 ? 2 : DefaultValue.DefaultValueForInt;
                     model.vte_w27 = requst["WW"].IndexOf("w27") > -1 ? 2 : DefaultValue.DefaultValueForInt;
                     model.vte_w28 = requst["WW"].IndexOf("w28") > -1 ? 2 : DefaultValue.DefaultValueForInt;
-                    model.vte_w11 = requst["WW"].IndexOf("w11") > -1 ? 1 : DefaultValue.DefaultValueForInt;
+                    model.vte_w11 = Regex.IsMatch(requst["WW"], "w11(?!\\d)") ? 1 : DefaultValue.DefaultValueForInt;
                     model.vte_w12 = requst["WW"].IndexOf("w12") > -1 ? 1 : DefaultValue.DefaultValueForInt;
                     model.vte_w13 = requst["WW"].IndexOf("w13") > -1 ? 1 : DefaultValue.DefaultValueForInt;
                     model.vte_w14 = requst["WW"].IndexOf("w14") > -1 ? 1 : DefaultValue.DefaultValueForInt;

@@ -93,6 +93,14 @@ namespace AppYcf.Tests
         }
 
         [Fact]
+        public void AVteItemFromW110OnDoesNotChooseW11()
+        {
+            string pgid = Assess("ck_hl2");
+            Ok(Call("fxpgSaveCallBack", "ckid=ck_hl2&pgid=" + pgid + "&vte_pgysid=ry02&vte_pgzf=1&vte_pgdj=低危&WW=w113"), "数据提交成功");
+            Assert.Equal("|1", Sql("select vte_w11, vte_w113 from sj_ycf_ck_pgb_vte where pgid='" + pgid + "'"));
+        }
+
+        [Fact]
         public void OnlyTheAssessorDeletesAFormWhichClearsItsLevel()
         {
             string pgid = Assess("ck_hl2");
