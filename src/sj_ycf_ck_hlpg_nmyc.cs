@@ -145,6 +145,7 @@ namespace AppYcf
                             newModel = false;
                             ListRz.Add(bRzsjycfckhlpgnmyc.WrieteRzSql(model, Czy, "edit", "难免压疮数据提交"));
                         }
+                        string sbrid = model.sbrid;
                         nmycWriteModel(model);
                         if (newModel)
                         {
@@ -156,7 +157,7 @@ namespace AppYcf
                         }
                         else
                         {
-                            if (model.sbrid != Czy.ryid)
+                            if (sbrid != Czy.ryid)
                             {
                                 strMsg = "非申报人不能修改";
                             }

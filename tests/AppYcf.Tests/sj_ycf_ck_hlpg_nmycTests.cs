@@ -43,6 +43,7 @@ namespace AppYcf.Tests
             Assert.Equal("赵护士长|难免压疮申报", Sql("select yd.xm, tz.bt from sj_fybj_tzxx tz join sj_fybj_tzxx_yd yd on yd.tzid=tz.tzid where tz.dybid='" + sjid + "'"));
             Refused(Call("nmycSaveCallBack", "ckid=ck_hl1&sbrid=ry02&bbtj=QPTW"), "当前病人已提交难免压疮申请，不能重复提交");
             Refused(Call("nmycSaveCallBack", "ckid=ck_hl1&sjid=" + sjid + "&xztj=GL", "czy01"), "非申报人不能修改");
+            Refused(Call("nmycSaveCallBack", "ckid=ck_hl1&sjid=" + sjid + "&xztj=GL&sbrid=ry01", "czy01"), "非申报人不能修改");
 
             JToken d = Call("nmycSearch", "nmycStatus=DSH")["data"];
             Assert.Equal("1|蒙丽|⑤偏瘫|⑤大小便失禁", d["total"] + "|" + d["rows"][0]["xm"] + "|" + d["rows"][0]["bbtj"] + "|" + d["rows"][0]["xztj"]);
