@@ -126,7 +126,7 @@ namespace AppYcf
                     jsonArr.Add(jsonObj);
                 }
                 ds.Dispose();
-                strCode = "200"; strMsg = "数据读取成功";
+                strCode = StatusCode._200; strMsg = "数据读取成功";
                 _json.Append(JsonConvert.SerializeObject(jsonArr));
             }
             catch (Exception e) { strMsg = JString.ReplaceAll(e.Message.ToString()); }
