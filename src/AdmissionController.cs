@@ -2115,11 +2115,11 @@ namespace AppYcf
                                 if (ccs1 != eroStandComm.DefaultValue.DefaultValueForNullDate && ccs2 != eroStandComm.DefaultValue.DefaultValueForNullDate)
                                 {
                                     TimeSpan ts = ccs2.Subtract(ccs1);
-                                    int cccp = (int)ts.TotalMinutes;
-                                    totalmniute += cccp;
-                                    int p = cccp / 60;
-                                    int q = cccp % 60;
-                                    if (cccp % 60 == 0)
+                                    int minutes = (int)ts.TotalMinutes;
+                                    totalmniute += minutes;
+                                    int p = minutes / 60;
+                                    int q = minutes % 60;
+                                    if (minutes % 60 == 0)
                                     {
                                         jo_fmdj.Add("cc1", (p.ToString() + "时"));
                                     }
@@ -2131,11 +2131,11 @@ namespace AppYcf
                                 if (ccs2 != eroStandComm.DefaultValue.DefaultValueForNullDate && ccs3 != eroStandComm.DefaultValue.DefaultValueForNullDate)
                                 {
                                     TimeSpan ts = ccs3.Subtract(ccs2);
-                                    int cccp = (int)ts.TotalMinutes;
-                                    totalmniute += cccp;
-                                    int p = cccp / 60;
-                                    int q = cccp % 60;
-                                    if (cccp % 60 == 0)
+                                    int minutes = (int)ts.TotalMinutes;
+                                    totalmniute += minutes;
+                                    int p = minutes / 60;
+                                    int q = minutes % 60;
+                                    if (minutes % 60 == 0)
                                     {
                                         jo_fmdj.Add("cc2", (p.ToString() + "时"));
                                     }
@@ -2147,11 +2147,11 @@ namespace AppYcf
                                 if (ccs3 != eroStandComm.DefaultValue.DefaultValueForNullDate && ccs4 != eroStandComm.DefaultValue.DefaultValueForNullDate)
                                 {
                                     TimeSpan ts = ccs4.Subtract(ccs3);
-                                    int cccp = (int)ts.TotalMinutes;
-                                    totalmniute += cccp;
-                                    int p = cccp / 60;
-                                    int q = cccp % 60;
-                                    if (cccp % 60 == 0)
+                                    int minutes = (int)ts.TotalMinutes;
+                                    totalmniute += minutes;
+                                    int p = minutes / 60;
+                                    int q = minutes % 60;
+                                    if (minutes % 60 == 0)
                                     {
                                         jo_fmdj.Add("cc3", (p.ToString() + "时"));
                                     }
@@ -2163,11 +2163,11 @@ namespace AppYcf
                                 if (ccs4 != eroStandComm.DefaultValue.DefaultValueForNullDate && ccs5 != eroStandComm.DefaultValue.DefaultValueForNullDate)
                                 {
                                     TimeSpan ts = ccs5.Subtract(ccs4);
-                                    int cccp = (int)ts.TotalMinutes;
-                                    totalmniute += cccp;
-                                    int p = cccp / 60;
-                                    int q = cccp % 60;
-                                    if (cccp % 60 == 0)
+                                    int minutes = (int)ts.TotalMinutes;
+                                    totalmniute += minutes;
+                                    int p = minutes / 60;
+                                    int q = minutes % 60;
+                                    if (minutes % 60 == 0)
                                     {
                                         jo_fmdj.Add("cc4", (p.ToString() + "时"));
                                     }

@@ -276,8 +276,7 @@ namespace AppYcf
                                             JArray jarr2 = cfd.cfdArray(jzjl);
                                             item.Add("cfd", jarr2);
                                             item.Add("cfdCount", jarr2.Count);
-                                            JObject jobj7 = new JObject();
-                                            jobj7 = wybg.BuildExternalReportObject(grxx, jzjl, jzid, jzjl.jzkh);
+                                            JObject jobj7 = wybg.BuildExternalReportObject(grxx, jzjl, jzid, jzjl.jzkh);
                                             item.Add("wybg", jobj7);
                                         }
                                     }
@@ -304,8 +303,7 @@ namespace AppYcf
                                             item.Merge(jobj6);
                                             object zgyzdCount = DbHelper.GetSingle("select count(*) from " + DbHelper.FreeServiceDatabase + ".dbo.sj_fybj_yzjl where zt=0 and jzid='" + SqlValue(jzid) + "'");
                                             item.Add("bgdCount", zgyzdCount == null ? "0" : zgyzdCount.ToString());
-                                            JObject jobj7 = new JObject();
-                                            jobj7 = wybg.BuildExternalReportObject(grxx, jzjl, jzid, jzjl.jzkh);
+                                            JObject jobj7 = wybg.BuildExternalReportObject(grxx, jzjl, jzid, jzjl.jzkh);
                                             item.Add("wybg", jobj7);
                                         }
 
@@ -353,28 +351,28 @@ namespace AppYcf
                         case "mzbl_sjgy":
                             #region
                             var cscz = bSjycfcscz.GetModelFilter(currentOperator.yhid, " and ycfid='" + SqlValue(jbzl.ycfid) + "' order by cysj desc");
-                            JObject jobj333 = new JObject();
-                            JObject jobj335 = new JObject();
-                            JArray jarr333 = new JArray();
+                            JObject sjgy = new JObject();
+                            JObject nt = new JObject();
+                            JArray csczArr = new JArray();
                             ArrayList arrHyjc = new ArrayList();
                             ArrayList arrNtjc = new ArrayList();
                             ArrayList arrYxjc = new ArrayList();
 
                             if (jbqk != null && !string.IsNullOrEmpty(jbqk.ckjc_nt_dyb))
                             {
-                                jobj335.Add("ycfid", jbqk.ycfid);                              
-                                jobj335.Add("ckjc_nt_sj",jbqk.ckjc_nt_sj);
-                                jobj335.Add("ckjc_nt_yz",jbqk.ckjc_nt_yz);
-                                jobj335.Add("ckjc_nt_nt",jbqk.ckjc_nt_nt);
-                                jobj335.Add("ckjc_nt_crl",jbqk.ckjc_nt_crl);
-                                jobj335.Add("ckjc_nt_sdj", jbqk.ckjc_nt_sdj);
+                                nt.Add("ycfid", jbqk.ycfid);                              
+                                nt.Add("ckjc_nt_sj",jbqk.ckjc_nt_sj);
+                                nt.Add("ckjc_nt_yz",jbqk.ckjc_nt_yz);
+                                nt.Add("ckjc_nt_nt",jbqk.ckjc_nt_nt);
+                                nt.Add("ckjc_nt_crl",jbqk.ckjc_nt_crl);
+                                nt.Add("ckjc_nt_sdj", jbqk.ckjc_nt_sdj);
                                 if (jbqk.ckjc_nt_dyb == "sj_fybj_jzjl_wybg")
                                 {
                                     arrNtjc.Add(jbqk.ckjc_nt_dybid);
                                     var sjfybjjzjlwybg = bSjfybjjzjlwybg.GetModel(currentOperator.yhid, jbqk.ckjc_nt_dybid);
                                     if(sjfybjjzjlwybg!=null)
                                     {
-                                        jobj335.Add("imgBase64", sjfybjjzjlwybg.bgurl);
+                                        nt.Add("imgBase64", sjfybjjzjlwybg.bgurl);
                                     }
                                 }
                                 else if (jbqk.ckjc_nt_dyb == "sj_fybj_yzjl_yxjc")
@@ -382,11 +380,11 @@ namespace AppYcf
                                     arrYxjc.Add(jbqk.ckjc_nt_dybid);
                                 }
                             }
-                            jobj333.Add("nt", jobj335);
+                            sjgy.Add("nt", nt);
 
                             if (cscz.Count > 0)
                             {
-                                jarr333 = JArray.Parse(JsonHelper.SerializeObject(cscz));
+                                csczArr = JArray.Parse(JsonHelper.SerializeObject(cscz));
 
                                 foreach (var cscz1 in cscz)
                                 {
@@ -400,7 +398,7 @@ namespace AppYcf
                                     }
                                 }
                             }                            
-                            jobj333.Add("cscz", jarr333);
+                            sjgy.Add("cscz", csczArr);
 
                             string yzids = string.Empty;
                             foreach (string yxjcid in arrYxjc)
@@ -419,8 +417,8 @@ namespace AppYcf
                                     yzids = yzids + hyjc.yzid + ",";
                                 }
                             }
-                            JObject jobj336 = OrderRecordController.yzBgdObj(currentOperator, grxx, null, "yzid", yzids.TrimEnd(','),jbzl.kh);
-                            jobj2.Merge(jobj336);
+                            JObject yzBgd = OrderRecordController.yzBgdObj(currentOperator, grxx, null, "yzid", yzids.TrimEnd(','),jbzl.kh);
+                            jobj2.Merge(yzBgd);
 
                             string jzids = string.Empty;
                             foreach (string wybgid in arrNtjc)
@@ -432,13 +430,12 @@ namespace AppYcf
                                 }
                             }
 
-                            JObject jobj337 = new JObject();
-                            jobj337 = wybg.BuildExternalReportObject(grxx, null, jzids.TrimEnd(','),jbzl.kh);
-                            jobj2.Add("wybgd", jobj337);
+                            JObject wybgd = wybg.BuildExternalReportObject(grxx, null, jzids.TrimEnd(','),jbzl.kh);
+                            jobj2.Add("wybgd", wybgd);
 
                             jobj2.Add("xm", jbzl.xm);
                             jobj2.Add("ycfbh", jbzl.ycfbh);
-                            jobj2.Add("sjgy", jobj333);                            
+                            jobj2.Add("sjgy", sjgy);                            
                             _json.Append(JsonHelper.SerializeObject(jobj2));
                             #endregion
                             break;

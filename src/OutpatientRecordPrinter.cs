@@ -298,20 +298,19 @@ namespace AppYcf
                         }
                         else if (st == "mzys_fzjl")
                         {
-                            JArray ggggg = new JArray();
+                            JArray fzjl = new JArray();
                             if (zzdt.Rows.Count > 0)
                             {
-                                ggggg = JArray.Parse(JGeneral.JsonHelper.SerializeObject(zzdt));
+                                fzjl = JArray.Parse(JGeneral.JsonHelper.SerializeObject(zzdt));
                             }
-                            JObject ghhhh = new JObject();
-                            ghhhh = JObject.Parse(JsonConvert.SerializeObject(ggggg[0]));
+                            JObject fzjlObj = JObject.Parse(JsonConvert.SerializeObject(fzjl[0]));
 
-                            Data2.VisitRecord fff = DataAccess.bSjfybjjzjl.GetModel(Czy.yhid, requst["jzid"]);
-                            ghhhh.Add("dyb", fff.dyb);
-                            ghhhh.Add("dybid", fff.dybid);
+                            Data2.VisitRecord jzjl = DataAccess.bSjfybjjzjl.GetModel(Czy.yhid, requst["jzid"]);
+                            fzjlObj.Add("dyb", jzjl.dyb);
+                            fzjlObj.Add("dybid", jzjl.dybid);
 
 
-                            _item.Add(st, ghhhh);
+                            _item.Add(st, fzjlObj);
                         }
                         else if (st == "mzbl_fxpg")
                         {
@@ -319,7 +318,7 @@ namespace AppYcf
                             int fxcl = 1;
                             foreach (DataRow drr in zzdt.Rows)
                             {
-                                JObject hhhhh = new JObject();
+                                JObject fxpg = new JObject();
                                 string fxrq = drr["fxrq"].ToString();
                                 dtjbxx = DbHelper.Query(new SqlItem("select * from " + DbHelper.FreeServiceDatabase + ".dbo.vw_mzbl_fxpg_sc where ycfid='" + jbzl.ycfid + "' and convert(varchar(10), fxrq, 23)=@fxrq") { Parameters = { { "@fxrq", fxrq } } }).Tables[0];
 
@@ -345,13 +344,13 @@ namespace AppYcf
                                     fxpgjgs += drx["xh"].ToString() + ";";
                                 }
 
-                                hhhhh.Add("xh", rq);
-                                hhhhh.Add("fxrq", fxrq);
-                                hhhhh.Add("fxyz", fxyzs);
-                                hhhhh.Add("color", fxpgs1);
-                                hhhhh.Add("xm", fxpgjgs.TrimEnd(';'));
-                                hhhhh.Add("zdys", zdys);
-                                fxpgs.Add(hhhhh);
+                                fxpg.Add("xh", rq);
+                                fxpg.Add("fxrq", fxrq);
+                                fxpg.Add("fxyz", fxyzs);
+                                fxpg.Add("color", fxpgs1);
+                                fxpg.Add("xm", fxpgjgs.TrimEnd(';'));
+                                fxpg.Add("zdys", zdys);
+                                fxpgs.Add(fxpg);
                                 fxcl++;
                             }
 
@@ -636,13 +635,13 @@ namespace AppYcf
             JObject signjson = new JObject();
             if (printType == "mzys_fzjl")
             {
-                Data2.VisitRecord fff = DataAccess.bSjfybjjzjl.GetModel(Czy.yhid, requst["jzid"]);
-                List<Data2.sj_sign_img> ggg = DataAccess.bSjsignimg.GetModelFilter(Czy.yhid, " and daid='" + jbzl.ycfid + "' and dyb='" + fff.dyb + "' and dybid='" + fff.dybid + "' order by last_modified desc");
-                if (ggg.Count > 0)
+                Data2.VisitRecord jzjl = DataAccess.bSjfybjjzjl.GetModel(Czy.yhid, requst["jzid"]);
+                List<Data2.sj_sign_img> signList = DataAccess.bSjsignimg.GetModelFilter(Czy.yhid, " and daid='" + jbzl.ycfid + "' and dyb='" + jzjl.dyb + "' and dybid='" + jzjl.dybid + "' order by last_modified desc");
+                if (signList.Count > 0)
                 {
-                    signjson.Add("sign", ggg[0].txsm);
-                    signjson.Add("fwrq", ggg[0].fwrq);
-                    signjson.Add("cjr", ggg[0].cjr);
+                    signjson.Add("sign", signList[0].txsm);
+                    signjson.Add("fwrq", signList[0].fwrq);
+                    signjson.Add("cjr", signList[0].cjr);
                 }
             }
             else
@@ -651,12 +650,12 @@ namespace AppYcf
                 foreach (string st in str)
                 {
                     JObject onesignjson = new JObject();
-                    List<Data2.sj_sign_img> ggg = DataAccess.bSjsignimg.GetModelFilter(Czy.yhid, " and daid='" + jbzl.ycfid + "' and fwdm='" + SqlText(st) + "' order by last_modified desc");
-                    if (ggg.Count > 0)
+                    List<Data2.sj_sign_img> signList = DataAccess.bSjsignimg.GetModelFilter(Czy.yhid, " and daid='" + jbzl.ycfid + "' and fwdm='" + SqlText(st) + "' order by last_modified desc");
+                    if (signList.Count > 0)
                     {
-                        onesignjson.Add("sign", ggg[0].txsm);
-                        onesignjson.Add("fwrq", ggg[0].fwrq);
-                        onesignjson.Add("cjr", ggg[0].cjr);
+                        onesignjson.Add("sign", signList[0].txsm);
+                        onesignjson.Add("fwrq", signList[0].fwrq);
+                        onesignjson.Add("cjr", signList[0].cjr);
                         signjson.Add(st, onesignjson);
                     }
                     else

@@ -1377,10 +1377,10 @@ namespace AppYcf
                     {
                         model.zlksmc = bmks1.mc;
                     }
-                    StaffCode dddm = StaffCodeLogic.GetModel(Czy.yhid, model.kfysid);
-                    if (dddm != null)
+                    StaffCode kfysdm = StaffCodeLogic.GetModel(Czy.yhid, model.kfysid);
+                    if (kfysdm != null)
                     {
-                        model.kfys = dddm.xm;
+                        model.kfys = kfysdm.xm;
                     }
                     if (model.zlwc)
                     {
