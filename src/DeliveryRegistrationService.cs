@@ -262,8 +262,7 @@ namespace AppYcf
             {
                 JObject _fmdjObj = new JObject();
                 JArray _jsonArr = new JArray();
-                DataTable dt = new DataTable();
-                dt = JDBGeneral.DbHelper.Query("select * from " + JDBGeneral.DbHelper.FreeServiceDatabase + ".dbo.vw_ycf_ck_fmdj where ckid='" + SqlText(requst["ckid"]) + "'").Tables[0];
+                DataTable dt = JDBGeneral.DbHelper.Query("select * from " + JDBGeneral.DbHelper.FreeServiceDatabase + ".dbo.vw_ycf_ck_fmdj where ckid='" + SqlText(requst["ckid"]) + "'").Tables[0];
                 dt.Dispose();
                 if (dt.Rows.Count > 0)
                 {

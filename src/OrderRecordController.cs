@@ -805,8 +805,7 @@ namespace AppYcf
 
         public JObject yzObjPub(VisitRecord _jzjl, AdmissionRecord rydj)
         {
-            JObject objPub = new JObject();
-            objPub = JObject.Parse(JsonHelper.SerializeObject(_jzjl));
+            JObject objPub = JObject.Parse(JsonHelper.SerializeObject(_jzjl));
             string _xm = string.Empty, _nl = string.Empty, _xb = string.Empty; int _nly = 0; string _nlyys = "y";
             if (_jzjl.daid != "未建档" && !string.IsNullOrEmpty(_jzjl.daid))
             {
@@ -940,8 +939,7 @@ namespace AppYcf
                 switch (item.yzfl)
                 {
                     case "化验":
-                        JObject objHy = new JObject();
-                        objHy = JObject.Parse(JsonHelper.SerializeObject(item));
+                        JObject objHy = JObject.Parse(JsonHelper.SerializeObject(item));
                         objHy.Add("xm", _xm);
                         objHy.Add("nl", _yzny);
                         objHy.Add("xb", _xb);
@@ -964,8 +962,7 @@ namespace AppYcf
                         itemsHy.Add(objHy);
                         break;
                     case "影像":
-                        JObject objYx = new JObject();
-                        objYx = JObject.Parse(JsonHelper.SerializeObject(item));
+                        JObject objYx = JObject.Parse(JsonHelper.SerializeObject(item));
                         objYx.Add("xm", _xm);
                         objYx.Add("nl", _yzny);
                         objYx.Add("xb", _xb);

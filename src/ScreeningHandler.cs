@@ -247,8 +247,7 @@ namespace AppYcf
 
 
                                 #region 增加医嘱用于分析
-                                OrderRecord _yz = new OrderRecord();
-                                _yz = bSjfybjyzjl.GetModel(Czy.yhid, requst["yzid"]);
+                                OrderRecord _yz = bSjfybjyzjl.GetModel(Czy.yhid, requst["yzid"]);
                                 if (_yz == null)
                                 {
                                     _yz = new OrderRecord();

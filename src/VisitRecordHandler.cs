@@ -280,8 +280,7 @@ namespace AppYcf
         public VisitRecord jzjlSave(string dyb, string dybid, string grid, string daid, out bool b)
         {
             b = false;
-            VisitRecord jzjl = new VisitRecord();
-            jzjl = bSjfybjjzjl.GetModel(Czy.yhid, requst["jzid"]);
+            VisitRecord jzjl = bSjfybjjzjl.GetModel(Czy.yhid, requst["jzid"]);
             if (jzjl == null)
             {
                 jzjl = new VisitRecord();
@@ -319,8 +318,7 @@ namespace AppYcf
         public static VisitRecord SaveVisitFromPrenatalCheck(PrenatalCheckup cqjc, string jzid, string grid, string daid, out bool b)
         {
             b = false;
-            VisitRecord jzjl = new VisitRecord();
-            jzjl = bSjfybjjzjl.GetModel(cqjc.yhid, jzid);
+            VisitRecord jzjl = bSjfybjjzjl.GetModel(cqjc.yhid, jzid);
             if (jzjl == null)
             {
                 jzjl = new VisitRecord();
@@ -393,8 +391,7 @@ namespace AppYcf
         public VisitRecord SaveVisitFromPostnatalFollowUp(PrenatalPrescriptionMode cffs, string jzid, string grid, string daid, out bool b)
         {
             b = false;
-            VisitRecord jzjl = new VisitRecord();
-            jzjl = bSjfybjjzjl.GetModel(Czy.yhid, jzid);
+            VisitRecord jzjl = bSjfybjjzjl.GetModel(Czy.yhid, jzid);
             if (jzjl == null)
             {
                 jzjl = new VisitRecord();
