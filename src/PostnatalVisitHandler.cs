@@ -62,7 +62,7 @@ namespace AppYcf
                 //声明变量
                 string strObjEtid = string.Empty;
 
-                JObject objParams = new JObject();   //v.00002.20180402
+                JObject objParams = new JObject();
                 JObject jo_sfxx = new JObject();
                 JObject jo_cffs = new JObject();
                 JObject objFsid = new JObject();
@@ -89,7 +89,7 @@ namespace AppYcf
 
                     jo_return.Add("ckid", ModelFmdj.ckid);
                     jo_return.Add("grid", ModelFmdj.grid);
-                    jo_return.Add("fsid", fsid);  //v.00003.20180403
+                    jo_return.Add("fsid", fsid);
                     jo_return.Add("ckdj", true);
 
                     jo_return.Add("daid", ModelRydj.daid);
@@ -103,13 +103,13 @@ namespace AppYcf
                     PrenatalPrescriptionMode ModelCffs = bSjycfchfscffs.GetModel(Czy.yhid, fsid);
                     PrenatalPrescriptionMode ModelCffsYw = bSjycfchfscffs.GetModelYw(Czy.yhid, fsid);
 
-                    jo_cffs.Add("fmsj", ModelFmdj.fmsj);  //v.00021.20180704
+                    jo_cffs.Add("fmsj", ModelFmdj.fmsj);
 
                     //获取产妇访视表单数据
                     if (ModelCffs != null)
                     {
                         fsid = ModelCffs.fsid;
-                        objFsid.Add("fsid", fsid);   //v.00009.20180413
+                        objFsid.Add("fsid", fsid);
 
                         jo_cffs = JObject.Parse(JsonHelper.SerializeObject(ModelCffsYw));
                         jo_cffs["gg"] = (ModelCffs.gg == eroStandComm.DefaultValue.DefaultValueForByte ? "" : ModelCffs.gg.ToString());
@@ -131,7 +131,7 @@ namespace AppYcf
                     }
                     else
                     {
-                        //计算产后天数   v.00015.20180622
+                        //计算产后天数
                         TimeSpan ts = DateTime.Now - ModelFmdj.fmsj;
                         int days = ts.Days;
 
@@ -139,7 +139,6 @@ namespace AppYcf
 
                         if (days >= 42)
                         {
-                            //v.00017.20180701
                             jo_sfxx.Add("jc42", true);
                         }
 
@@ -150,7 +149,7 @@ namespace AppYcf
                         jo_sfxx.Add("yyrq", nextFsrq);
                         jo_sfxx.Add("yyrq_xqi", Convert.ToInt32(nextFsrq.DayOfWeek.ToString("d")));
 
-                        jo_cffs.Add("chts", days); //产后天数   v.00012.20180601  v.00013.20180602
+                        jo_cffs.Add("chts", days); //产后天数
 
                         //产妇检查
                         jo_cffs.Add("rt", "凸"); //乳头
@@ -243,7 +242,6 @@ namespace AppYcf
                                 itemObj.Add("cssj", etModel.cssj);
                                 itemObj.Add("etid", etModel.etid);
 
-                                //v.00020.20180702
                                 itemObj.Add("hd" + etModel.etid, "无黄疸");
                                 itemObj.Add("qx" + etModel.etid, "正常");
                                 itemObj.Add("ms" + etModel.etid, "红润");
@@ -283,7 +281,6 @@ namespace AppYcf
 
                     objParams.Add("objEtid", strObjEtid);
                     objParams.Add("objFsid", objFsid);
-                    //v.00018.20180701
                     objParams.Add("sfxx", jo_sfxx);         //产妇随访信息
                     objParams.Add("cffs", jo_cffs);         //产妇访视信息
                     objParams.Add("xsefs", ja_xsefs);       //新生儿信息
@@ -322,7 +319,6 @@ namespace AppYcf
                 ArrayList List = new ArrayList();
                 ArrayList ListRz = new ArrayList();
 
-                //v.00001.20180401
                 if (bLoginCzy.AppCheckOperator(Czy, "sj_ycf_chfs_cffs", "add", ref strCode, ref strMsg))
                 {
 
@@ -331,7 +327,6 @@ namespace AppYcf
                     bool bl = false;
                     PrenatalPrescriptionMode chfsModel = chfsSave(rydj.grid, rydj.ckid, rydj.daid, rydj.fmrq, requst["fsid"], out bl);
 
-                    //v.00022.20180706
                     //访视满42天自动提交结案
                     if ((chfsModel.sfrq - rydj.fmrq).Days >= 42)
                     {
@@ -428,7 +423,7 @@ namespace AppYcf
                     //图片存储
                     if (string.IsNullOrEmpty(strMsg))
                     {
-                        if (!string.IsNullOrEmpty(requst["fileList"]))   //v.00021.20180703
+                        if (!string.IsNullOrEmpty(requst["fileList"]))
                         {
                             AppPhoto.sj_photo_img sj_photo_img = new AppPhoto.sj_photo_img(requst, Czy);
                             sj_photo_img.sfdjImageParse("CHFS", chfsModel.yhid, chfsModel.dwid, "sj_ycf_chfs", chfsModel.fsid, JArray.Parse(requst["fileList"]), Czy.xm, Czy.ryid, List);
@@ -439,7 +434,6 @@ namespace AppYcf
                         strMsg = "数据提交成功";
                     }
 
-                    //v.00002.20180121
                     if (ListRz.Count > 0)
                     {
                         Task task = new Task(() =>
@@ -498,9 +492,8 @@ namespace AppYcf
         /// <param name="model"></param>
         public void chfsWriteModel(PrenatalPrescriptionMode model, DateTime fmsj)
         {
-            //v.00009.20180413
 
-            if (!string.IsNullOrEmpty(requst["sfrq"]))  //v.00009.20180530
+            if (!string.IsNullOrEmpty(requst["sfrq"]))
             {
                 model.sfrq = (requst["sfrq"] == null || string.IsNullOrEmpty(requst["sfrq"])) ? model.sfrq : JString.GMTToLocal(requst["sfrq"]);
             }
@@ -513,7 +506,7 @@ namespace AppYcf
                 model.sfrq = DateTime.Now;
             }
 
-            //计算产后天数   v.00015.20180622
+            //计算产后天数
             TimeSpan ts = model.sfrq - fmsj;
             int days = ts.Days;
             model.sfsd = days.ToString();
@@ -531,7 +524,6 @@ namespace AppYcf
             model.xy2 = (requst["xy2"] == null || string.IsNullOrEmpty(requst["xy2"])) ? model.xy2 : Convert.ToInt32(requst["xy2"]);
 
 
-            //m00003.20180403
             model.mb = (requst["mb"] == null || string.IsNullOrEmpty(requst["mb"])) ? model.mb : Convert.ToByte(requst["mb"]);
 
             model.rt = requst["rt"] == null ? model.rt : Convert.ToString(requst["rt"]);
@@ -558,7 +550,7 @@ namespace AppYcf
 
             model.db = requst["db"] == null ? model.db : Convert.ToString(requst["db"]);
             model.xb = requst["xb"] == null ? model.xb : Convert.ToString(requst["xb"]);
-            model.xlqk = requst["xlqk"] == null ? model.xlqk : Convert.ToString(requst["xlqk"]);   //v.00021.20180704
+            model.xlqk = requst["xlqk"] == null ? model.xlqk : Convert.ToString(requst["xlqk"]);
 
             StringBuilder jkqk = new StringBuilder();
             if (model.tw >= Convert.ToDecimal(39))
@@ -599,7 +591,6 @@ namespace AppYcf
 
             model.jkqk = requst["jkqk"] == null ? jkqk.ToString() : Convert.ToString(requst["jkqk"]);
 
-            //m00003.20180403
             model.bqzd = requst["bqzd"] == null ? model.bqzd : Convert.ToString(requst["bqzd"]);
             if (string.IsNullOrEmpty(model.bqzd))
             {
@@ -608,7 +599,6 @@ namespace AppYcf
 
             model.yszd = requst["yszd"] == null ? model.yszd : Convert.ToString(requst["yszd"]);
 
-            //m00003.20180403
             model.zz = (requst["zz"] == "是" ? 1 : 0) == 1 ? true : false;
 
             model.zz_yy = requst["zz_yy"] == null ? model.zz_yy : Convert.ToString(requst["zz_yy"]);
@@ -623,7 +613,7 @@ namespace AppYcf
             {
                 model.fsyyid = Czy.dwid;
             }
-            UnitCode fsyy = OrgUnitLogic.GetModel(Czy.yhid, model.fsyyid);   //v.00022.20180714
+            UnitCode fsyy = OrgUnitLogic.GetModel(Czy.yhid, model.fsyyid);
             if (fsyy != null)
             {
                 model.fsyy = fsyy.mc;
@@ -686,7 +676,7 @@ namespace AppYcf
                             {
                                 chfsDelete(cffs, List, ListRz);
 
-                                #region v.00024.20180725
+                                #region
                                 List<VisitRecord> jzklist = bSjfybjjzjl.GetModelFilter(Czy.yhid, " and dyb='sj_ycf_chfs_cffs' and dybid='" + cffs.fsid + "'");
                                 if (jzklist.Count > 0)
                                 {
@@ -716,7 +706,6 @@ namespace AppYcf
                                 strCode = StatusCode._200;
                                 strMsg = "数据删除成功";
 
-                                //v.00002.20180121
                                 if (ListRz.Count > 0)
                                 {
                                     Task task = new Task(() =>
@@ -837,7 +826,7 @@ namespace AppYcf
                         csWhere.Append(" and fmfs ='" + EscapeSql(requst["fmfs"]) + "'");
                     }
 
-                    //检索地区后台做判断   //m00007.20180525
+                    //检索地区后台做判断
                     string dqid = EscapeSql(JString.ShorDqid(requst["dqid"]));
                     string dqlx = requst["dqlx"];
                     switch (dqlx)
@@ -899,7 +888,7 @@ namespace AppYcf
                         csWhere.Append(" and yc<='" + EscapeSql(requst["yc2"]) + "'");
                     }
 
-                    if (!string.IsNullOrEmpty(requst["sfsd1"]))   //v.00017.20180701
+                    if (!string.IsNullOrEmpty(requst["sfsd1"]))
                     {
                         csWhere.Append(" and sfsd>='" + EscapeSql(requst["sfsd1"]) + "'");
                     }
