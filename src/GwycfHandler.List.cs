@@ -344,7 +344,7 @@ namespace AppYcf
                 }
                 if (colors.Length > 0)
                 {
-                    SbWhere.Append(" and gwycf.topcolor in (" + colors.TrimStart(',') + ")");
+                    SbWhere.Append(" and gwycf.topcolor in (" + colors.Substring(1) + ")");
                 }
             }
 
