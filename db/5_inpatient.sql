@@ -371,7 +371,7 @@ insert into sj_ycf_ck_hljl_xsehl (yhid, hlid, etid, dwid, dyb, dybid, hlsj, tz_t
 insert into sj_ycf_ck_yszd (yhid, zdid, ckid, grid, dwid, zdrq, zdys, zdysid, bqzd, bqdj, yz, yz_zx, hljh, zt, last_modified)
     values ('yh01', 'zd_zy2', 'ck_zy2', 'gr_zy2', 'dw01', dateadd(hour, -20, getdate()), N'张医生', 'ry01', N'双胎妊娠顺产后第1天', N'二级', 1, 0, 1, 0, getdate())
 insert into sj_fybj_jzjl (yhid, jzid, dwid, grid, daid, jzkh, jzyyid, jzyy, jzksid, jzksmc, jzys, jzysid, jzlb, jzrq, dyb, dybid, zt, last_modified)
-    values ('yh01', 'jz_zy2', 'dw01', 'gr_zy2', 'ycf_zy2', 'K_zy2', 'dw01', N'妇幼保健院', 'ks_bq', N'产科病区', N'张医生', 'ry01', N'住院诊断', dateadd(hour, -20, getdate()), 'sj_ycf_ck_yszd', 'zd_zy2', 0, getdate())
+    values ('yh01', 'jz_zy2', 'dw01', 'gr_zy2', 'ycf_zy2', 'K_zy2', 'dw01', N'妇幼保健院', 'ks_bq', N'产科病区', N'张医生', 'ry01', N'住院诊断', dateadd(minute, -1, convert(varchar(10), getdate(), 120)), 'sj_ycf_ck_yszd', 'zd_zy2', 0, getdate())
 insert into sj_ycf_chfs_cffs (yhid, fsid, ckid, ycfid, grid, dwid, sfrq, yyrq, fsys, fsysid, fsyy, fsyyid, ch42, zt, last_modified)
     values ('yh01', 'fs_zy2', 'ck_zy2', 'ycf_zy2', 'gr_zy2', 'dw01', dateadd(hour, -4, getdate()), dateadd(day, 1, getdate()), N'李护士', 'ry02', N'妇幼保健院', 'dw01', 0, 0, getdate())
 insert into sj_et_xse_chfs (yhid, fsid, etid, mq_fsid, mq_ckid, mq_daid, mq_grid, dwid, sfrq, hd, zt, last_modified)

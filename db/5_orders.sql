@@ -37,7 +37,7 @@ GO
 
 -- 一次就诊中一条目录医嘱的结果录入项: 影像为其影像结果(没有时 yxid 为 temp_<yzid>), 化验为目录的各项目及已有结果
 create procedure proc_fybj_yzload @yhid varchar(50), @dwid varchar(50), @jzid varchar(50), @yzid varchar(50), @yzfl nvarchar(20) as
-if exists (select 1 from dm_xtgl_yzdm where yhid = @yhid and yzid = @yzid and yzfl = '影像')
+if @yzfl = N'影像'
 begin
     select isnull(yx.yxid, 'temp_' + dm.yzid) as yxid, dm.yzid, yx.yxjg, yx.yxlr, yx.yxjl
     from dm_xtgl_yzdm dm left join sj_fybj_yzjl_yxjc yx on yx.yzid = dm.yzid and yx.yhid = dm.yhid and yx.jzid = @jzid and yx.zt = 0

@@ -61,6 +61,8 @@ namespace AppYcf
                 if (!string.IsNullOrEmpty(list))
                 {
                     JArray ArrTejh = JArray.Parse(list);
+                    string _dwid = request["dwid"];
+                    string _yhid = request["yhid"];
                     //2放入异步队列进行处理
                     Task tk = new Task(() =>
                      {
@@ -109,9 +111,9 @@ namespace AppYcf
                                      string tjid = tejhItem["tjid"].ToString();
                                      if (tejh == null)
                                      {
-                                         string dwid = request["dwid"].ToString();
+                                         string dwid = _dwid.ToString();
                                          tejh = new FetalMonitorEntity();
-                                         tejh.yhid = request["yhid"];
+                                         tejh.yhid = _yhid;
                                          tejh.tjid = JImportData.GetTableid(dwid);
                                          tejh.ycfid = tejhItem["ycfid"] == null ? tejh.ycfid : Convert.ToString(tejhItem["ycfid"]);
                                          tejh.dwid = dwid;

@@ -368,11 +368,11 @@ namespace AppYcf
             // 审核范围按登录人员所属下级辖区
             string dqid = "";
             dqid = JString.GetRegionIdByLevel(Czy.czyjb, Czy.dqid);
+            swhere.Append(" and dqid like '" + dqid.ShorDqid() + "%'");
             if (!string.IsNullOrEmpty(requst["dqid"]))
             {
-                dqid = EscapeSql(requst["dqid"]); // 用于报表筛选
+                swhere.Append(" and dqid like '" + EscapeSql(requst["dqid"]).ShorDqid() + "%'"); // 用于报表筛选
             }
-            swhere.Append(" and dqid like '" + dqid.ShorDqid() + "%'");
 
             if (!string.IsNullOrEmpty(requst["dwid"]))
             {

@@ -624,9 +624,10 @@ namespace AppYcf
         {
             try
             {
-                // czfs is the action name that the permission check is performed against.
-                var czfs = requst["czfs"];//操作方式
+                // czfs is the action name that the permission check is performed against: delete
+                // for a delete, edit for a close or a rejection.
                 var type = requst["type"]; //delete zz jj
+                var czfs = type == "delete" ? "delete" : "edit";//操作方式
                 ArrayList sqlList = new ArrayList();
                 ArrayList ListRz = new ArrayList();
                 if (bLoginCzy.AppCheckOperator(currentOperator, "sj_ycf_gwycf_zz", czfs, ref strCode, ref strMsg))

@@ -53,10 +53,12 @@ namespace AppYcf
                         + "inner join " + DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_gwycf gwycf on jbzl.ycfid=gwycf.ycfid and jbzl.yhid=gwycf.yhid "
                         + "inner join " + DbHelper.DataModelDatabase + ".dbo.dm_xtgl_dwdm dwdm on gwycf.gldwid=dwdm.dwid and gwycf.yhid=dwdm.yhid ";
                     // Rows are always ordered by gwjdrq, newest first.
-                    string sql = "select " + dm + " from " + from + " where 1=1 " + strWhere + " order by gwycf.gwjdrq desc";
-                    DataTable myTable = DbHelper.Query(sql).Tables[0];
+                    // Only the page's row range is returned, with the count of all rows as total.
+                    string sql = "select * from (select ROW_NUMBER() over(order by gwycf.gwjdrq desc) as rownum," + dm + " from " + from + " where 1=1 " + strWhere + ") t where rownum between " + pageStartRow + " and " + pageEndRow + " order by rownum"
+                        + ";select count(*) from " + from + " where 1=1 " + strWhere;
+                    DataSet myTable = DbHelper.Query(sql);
                     myTable.Dispose();
-                    _json.Append(JString.DataTableToDataGrid(myTable));
+                    _json.Append(JString.DataSetToDataGrid(myTable));
                     strCode = StatusCode._200;
                     strMsg = "数据获取成功";
                 }

@@ -156,7 +156,7 @@ namespace AppYcf
                     if (model != null)
                     {
                         //需要先判断是修改／如果是修改记录原值进行日志记录
-                        listHymxRz.Add(model);
+                        listHymxRz.Add(bSjfybjyzjlhyjcmx.GetModel(Czy.yhid, json.key));
                         model.jg = json.jg;
                         model.pj = json.pj;
                         model.last_modified = DateTime.Now;
@@ -218,7 +218,7 @@ namespace AppYcf
                                 else
                                 {
                                     LabOrderItem model = bSjfybjyzjlhyjcmx.GetModel(Czy.yhid, requst["sjid"]);
-                                    if (model != null)
+                                    if (model != null && model.jzid == jzMode.jzid && model.yzid == yzModel.yzid)
                                     {
                                         bSjfybjyzjlhyjcmx.Delete(Czy.yhid, model.sjid);
                                         bRzsjfybjyzjlhyjcmx.WrieteRz(model, Czy, "delete", "医嘱指标删除");

@@ -147,10 +147,9 @@ namespace AppYcf
                             else if (current == 5)
                             {
                                 stqkRecord = stqkMd.stqkSave(jbzlMd.ycfid, out isAdd);
-                                // tgIsAdd is never set to true anywhere, so step 5 always issues
-                                // an update for the exam row and logs the exam row loaded for the
-                                // interview date, or a blank one when there is none.
-                                tgRecord = new PhysicalExamRecord();
+                                // The exam row of the interview date is edited, else a new one is
+                                // made; an edit logs that row as loaded before the save.
+                                tgRecord = tgMd.tgclSave(jbzlMd, jbqkRecord, jbzlMd.ycfid, "bsxw", bSjycftgcl.GetModel(jbzlMd.yhid, jbzlMd.ycfid, "bsxw", jbzlMd.jdrq.ToString("yyyy-MM-dd"))?.clid, out tgIsAdd, out bool tgEditsJbqk);
                                 if (!tgIsAdd)
                                 {
                                     tgMdrz = bSjycftgcl.GetModel(jbzlMd.yhid, jbzlMd.ycfid, "bsxw", jbzlMd.jdrq.ToString("yyyy-MM-dd")) ?? tgMdrz;

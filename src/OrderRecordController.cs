@@ -1376,7 +1376,7 @@ namespace AppYcf
                         p_data.Append(SqlValue(Czy.dwid) + "','");
                         p_data.Append(SqlValue(jzid) + "','");
                         p_data.Append(SqlValue(t["yzid"]) + "','");
-                        p_data.Append("化验" + "'");
+                        p_data.Append(SqlValue(_fl) + "'");
                         JArray yzload = DbHelper.QueryArr(p_data.ToString());
 
                         if (_fl == "影像")

@@ -2081,7 +2081,7 @@ namespace AppYcf
                 }
             }
 
-            if (NewTag2)
+            if (NewTag2 && _jbzl != null)
             {
                 AppointmentNotice model3 = new AppointmentNotice();
                 model3.yhid = Czy.yhid;

@@ -201,7 +201,7 @@ namespace AppYcf
                     {
                         //没有获取到zzid步骤
                         _jbzl = CaseFileRepository.GetModel(Czy.yhid, daid);
-                        _grxx = PersonRecordRepository.GetModel(Czy.yhid, grid);
+                        _grxx = PersonRecordRepository.GetModel(Czy.yhid, _jbzl != null ? _jbzl.grid : grid);
                         _zzjl.yhid = Czy.yhid;
                         _zzjl.sjid = JImportData.GetTableid(Czy.dwid);
                         _zzjl.mkid = requst["mkid"] == null ? "204" : Convert.ToString(requst["mkid"]);

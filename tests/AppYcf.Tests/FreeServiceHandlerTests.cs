@@ -57,6 +57,11 @@ namespace AppYcf.Tests
 
             JObject day42 = (JObject)Data("GetPostpartum42DayReport", Wang);
             Assert.Equal("产后38天", (string)Assert.Single(day42["result"])["fwsd"]);
+
+            // a region outside the operator's county narrows to nothing rather than replacing it
+            Run("insert into sj_fybj_gmsfw (yhid, sjid, daid, dqid, nf, dm, fwdm, dyb, dybid, fwjgid, fwjgmc, fwsd, fwrq, fw_cs, tj)"
+                + " values ('yh01', 'gm59', 'ycf51', '450102', year(getdate()), 'fw54', 'fnbj_jc42_dj', 'sj_ycf_chfs_cffs', 'fs59', 'dw02', N'兴宁区', N'产后40天', getdate(), 1, 0)");
+            Assert.Empty(Data("GetPostpartum42DayReport", Wang + "&dqid=450102")["result"]);
         }
 
         [Fact]

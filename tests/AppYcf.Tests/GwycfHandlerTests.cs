@@ -158,6 +158,11 @@ namespace AppYcf.Tests
             JArray rows = (JArray)Call("gwycfList", "ysid=60301")["data"]["rows"];
             Assert.Equal("gw08", (string)rows.Last["gwycfid"]);
             Assert.Equal("http://127.0.0.1/Photo/GRXX/gr02.jpg", (string)rows.First(r => (string)r["gwycfid"] == "gw02")["img"]);
+            JToken page = Call("gwycfList", "ysid=60301&page=2&pageSize=1")["data"];
+            Assert.Equal(rows.Count + "|" + rows[1]["gwycfid"], page["total"] + "|" + Assert.Single(page["rows"])["gwycfid"]);
+            JToken all = Call("gwycfSearch", "")["data"];
+            page = Call("gwycfSearch", "page=2&pageSize=1")["data"];
+            Assert.Equal(all["total"] + "|" + all["rows"][1]["gwycfid"], page["total"] + "|" + Assert.Single(page["rows"])["gwycfid"]);
 
             JObject gwycf = (JObject)Call("gwycfMsgLoad", "gwycfid=gw02")["data"]["gwycf"];
             Assert.Equal(2, ((JArray)gwycf["fileList"]).Count);
@@ -212,6 +217,7 @@ namespace AppYcf.Tests
         [Fact]
         public void OnlyTheSenderClosesAReferral()
         {
+            Refused(Call("UpdateReferralStatus", "czfs=edit&type=delete&sjid=zz0701"), "没有操作权限");
             Refused(Call("UpdateReferralStatus", "czfs=edit&type=zz&sjid=zz0701", "czy03"), "非本单位发出的转诊申请不能操作");
             Ok(Call("UpdateReferralStatus", "czfs=edit&type=zz&sjid=zz0701&zzsm=" + Uri.EscapeDataString("孕妇拒绝转诊")), "数据提交成功");
             Refused(Call("UpdateReferralStatus", "czfs=edit&type=zz&sjid=zz0701"), "转诊申请已终止,不能操作");

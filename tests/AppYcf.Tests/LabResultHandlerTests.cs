@@ -30,6 +30,8 @@ namespace AppYcf.Tests
         [Fact]
         public void ItemDeleteRemovesAnItemOfAnOpenOrderOnly()
         {
+            Assert.Equal("没有找到对应的医嘱指标", (string)_site.Call("LabResultHandler", "hymxDeleteCallBack", "czyid=czy01&jzid=yzjz01&yzsjid=yzyz06&sjid=yzmx12")["msg"]);
+            Assert.Equal("1", Sql("select count(*) from sj_fybj_yzjl_hyjc_mx where sjid='yzmx12'"));
             JObject result = _site.Call("LabResultHandler", "hymxDeleteCallBack", "czyid=czy01&jzid=yzjz01&yzsjid=yzyz06&sjid=yzmx63");
 
             Assert.Equal("医嘱指标删除完成", (string)result["msg"]);

@@ -129,7 +129,8 @@ namespace AppYcf.Tests
             Ok(Call("bsxwSaveCallBack", "ycfid=yc15&current=3&jzs=" + Uri.EscapeDataString("[{\"bsmc\":{\"key\":\"E14.901\"},\"lbmc\":\"jzs_mq\"},{\"bsmc\":{\"key\":\"I10.x01\"},\"lbmc\":\"ar_jzs_fq\"}]")), "数据提交成功");
             Ok(Call("bsxwSaveCallBack", "ycfid=yc15&current=4&ybqk_ex=有&bs_yqbj=无&ysww=&tgjc_mbtz=58"), "数据提交成功");
             Ok(Call("bsxwSaveCallBack", "ycfid=yc15&current=0&yjs_cc=14"), "数据提交成功");
-            Ok(Call("bsxwSaveCallBack", "ycfid=yc15&current=5&ybqk_xji=无"), "数据提交成功");
+            Ok(Call("bsxwSaveCallBack", "ycfid=yc15&current=5&ybqk_xji=无&tgjc_tz=55"), "数据提交成功");
+            Assert.Equal("55", Sql("select tgjc_tz from sj_ycf_tgcl where ycfid='yc15' and datatype='bsxw'"));
             Assert.Equal("True|孕10周|张医生", Sql("select jbzl.bsxw, gmsj.fxsj, gmsj.jcys from sj_ycf_jbzl jbzl join sj_fybj_gmsj gmsj on gmsj.grid=jbzl.grid where jbzl.ycfid='yc15'"));
             Assert.Equal("高血压", Sql("select bsmc from sj_fybj_bsjl where dyb='sj_fybj_grxx_ar' and dybid='ga15' and lbmc='ar_jzs_fq'"));
             Assert.Equal("58", Sql("select tgjc_mbtz from sj_ycf_jbqk where ycfid='yc15'"));

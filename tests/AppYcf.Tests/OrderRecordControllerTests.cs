@@ -106,6 +106,7 @@ namespace AppYcf.Tests
             Assert.Equal("已完成", Sql("select process from sj_fybj_yzjl where sjid='yzyz06'"));
             Assert.Equal("李护士|张医生", Sql("select zxys || '|' || shys from sj_fybj_yzjl_hyjc where hyid='yzhy06'"));
             Assert.Equal("1.30", Sql("select jg from sj_fybj_yzjl_hyjc_mx where sjid='yzmx61'"));
+            Assert.Equal("1.12,1.30", SqlSoon("select group_concat(jg) from (select jg from rz_sj_fybj_yzjl_hyjc_mx where sjid='yzmx61' order by jg)", "1.12,1.30"));
             Assert.Equal("1:5000", Sql("select jg from sj_fybj_yzjl_hyjc_mx where hyid='yzhy06' and xmmc='18三体风险'"));
         }
 

@@ -134,6 +134,10 @@ namespace AppYcf.Tests
             Assert.Equal("2", Sql("select count(*) from sj_ycf_ck_ccjl where ckid='" + ckid + "'"));
             Assert.Equal("1|1", Sql("select ycs_cc, ycs_ydzc from sj_fybj_grxx where grid='gr1405'"));
             Assert.Equal("产后42天检查", Sql("select yyfl from sj_fybj_yytz where daid='ycf1405' and yyrq>'" + Day(41) + "'"));
+
+            // an admission without a case file (韦红, ck_zy5) is registered too
+            Ok(_site.Post("PerinatalCareHandler", "fmdjSaveCallBack", "czyid=czy1401", form.Replace("ycfid=ycf1405&ckid=", "ycfid=&ckid=ck_zy5") + "&jsysid=ry1401&fmyz=40"), "数据提交成功");
+            Assert.Equal("True", Sql("select fmdj from sj_ycf_ck_rydj where ckid='ck_zy5'"));
         }
     }
 }

@@ -42,7 +42,7 @@ namespace AppYcf.Tests
         public void SaveNumbersTheSlipTakesTheBedAndNotifiesTheWard()
         {
             Refused(Call("zzjlSaveCallBack", Slip + "&daid=ycf_cp1&grid=gr_cp1&js_bcid=bc_cp1"), "请输入简单的诊断信息");
-            JObject result = Call("zzjlSaveCallBack", Slip + "&daid=ycf_cp1&grid=gr_cp1&js_bcid=bc_cp1&sq_yszd=孕12周,先兆流产");
+            JObject result = Call("zzjlSaveCallBack", Slip + "&daid=ycf_cp1&js_bcid=bc_cp1&sq_yszd=孕12周,先兆流产");
             Ok(result, "数据提交成功");
             string zzid = (string)result["data"]["zzid"];
             Assert.Matches("^204" + DateTime.Now.ToString("yyMMdd") + "00[12]$", Sql("select zyh from sj_fybj_zzjl where sjid='" + zzid + "'"));
