@@ -54,9 +54,7 @@ namespace AppYcf
                         + "inner join " + DbHelper.DataModelDatabase + ".dbo.dm_xtgl_dwdm dwdm on gwycf.gldwid=dwdm.dwid and gwycf.yhid=dwdm.yhid ";
                     // Rows are always ordered by gwjdrq, newest first.
                     // Only the page's row range is returned, with the count of all rows as total.
-                    string sql = "select * from (select ROW_NUMBER() over(order by gwycf.gwjdrq desc) as rownum," + dm + " from " + from + " where 1=1 " + strWhere + ") t where rownum between " + pageStartRow + " and " + pageEndRow + " order by rownum"
-                        + ";select count(*) from " + from + " where 1=1 " + strWhere;
-                    DataSet myTable = DbHelper.Query(sql);
+                    DataSet myTable = QueryPage(dm, from, strWhere, "gwycf.gwjdrq desc");
                     myTable.Dispose();
                     _json.Append(JString.DataSetToDataGrid(myTable));
                     strCode = StatusCode._200;

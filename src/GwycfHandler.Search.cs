@@ -72,8 +72,7 @@ namespace AppYcf
                     string _sqlStrWhere = BuildTransferFilter();
                     strcolumns = " gwzz.sjid,gwzz.ycfid,gwzz.gwycfid,jbzl.xm, jbzl.ycfbh," + DbHelper.FreeServiceDatabase + ".dbo.fun_ycf_getsznl(jbzl.csrq, gwzz.zcrq) AS nl, 'G' + CONVERT(varchar, jbzl.yc) + 'P' + CONVERT(varchar, jbzl.cc) AS ycc, " + DbHelper.FreeServiceDatabase + ".dbo.fun_ycf_getyz(jbzl.mcyj, gwzz.zcrq) AS dqyz, CONVERT(varchar, jbzl.ycq, 23) AS ycq, jbzl.lxdh, jbqk.lxr, jbqk.lxr_lxdh, ISNULL(jbzl.jtzz_dqfhmc, '')+ ISNULL(jbzl.jtzz_mx, '') AS jtzz_dqfhmc, ISNULL(jbzl.hkdz_dqfhmc, '') +ISNULL(jbzl.hkdz_mx, '') AS hkdz_dqfhmc, gwzz.zzyy, gwzz.gwys, CONVERT(varchar,gwzz.zcrq, 23) AS zcrq, gwzz.zcdwmc, gwzz.zcksmc, gwzz.zcys, gwzz.zcys_lxdh, gwycf.topcolor, CONVERT(varchar, gwzz.jzrq, 23) AS jzrq, gwzz.zrksmc, gwzz.zrdwmc, gwzz.jz_zd, gwzz.jz_cl, gwzz.jzys, gwzz.jzys_lxdh ";
                     strtable =  DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_jbqk AS jbqk RIGHT OUTER JOIN " + DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_jbzl AS jbzl ON jbqk.ycfid = jbzl.ycfid AND jbqk.zt = 0 INNER JOIN " + DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_gwycf AS gwycf ON jbzl.ycfid = gwycf.ycfid AND jbzl.yhid = gwycf.yhid INNER JOIN " + DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_gwycf_gwzz AS gwzz ON gwycf.gwycfid = gwzz.gwycfid AND gwycf.yhid = gwzz.yhid ";
-                    DataSet dtS = DbHelper.Query("select * from (select ROW_NUMBER() over(order by gwzz.zcrq desc) as rownum," + strcolumns + " from " + strtable + " where 1=1 " + _sqlStrWhere + ") t where rownum between " + pageStartRow + " and " + pageEndRow + " order by rownum"
-                        + ";select count(*) from " + strtable + " where 1=1 " + _sqlStrWhere);
+                    DataSet dtS = QueryPage(strcolumns, strtable, _sqlStrWhere, "gwzz.zcrq desc");
                     dtS.Dispose();
                     _json.Append(JString.DataSetToDataGrid(dtS));
                     strCode = StatusCode._200;
@@ -270,8 +269,7 @@ namespace AppYcf
                     } 
                     strcolumns = " *";
                     strtable = DbHelper.FreeServiceDatabase + ".dbo.vw_gwycf_gwzg gwycf";
-                    DataSet dtS = DbHelper.Query("select * from (select ROW_NUMBER() over(order by gwjdrq desc) as rownum," + strcolumns + " from " + strtable + " where 1=1 " + _sbWhere + ") t where rownum between " + pageStartRow + " and " + pageEndRow + " order by rownum"
-                        + ";select count(*) from " + strtable + " where 1=1 " + _sbWhere);
+                    DataSet dtS = QueryPage(strcolumns, strtable, _sbWhere.ToString(), "gwjdrq desc");
                     dtS.Dispose();
                     _json.Append(JString.DataSetToDataGrid(dtS));
                     strCode = StatusCode._200;

@@ -6,6 +6,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Web;
 using System.Threading.Tasks;
 using AppSocket;
@@ -28,6 +29,17 @@ namespace AppYcf
         private int pageStartRow = 1;
         private int pageEndRow = 15;
         #endregion
+
+        /// <summary>
+        /// Rows pageStartRow to pageEndRow of "select columns from table where 1=1 where order by order", and the count of
+        /// all its rows as the second table (JString.DataSetToDataGrid). JImportData.JGetDataSet takes a where with its
+        /// quotes doubled, which the filters here are not.
+        /// </summary>
+        private DataSet QueryPage(string columns, string table, string where, string order)
+        {
+            return DbHelper.Query("select * from (select ROW_NUMBER() over(order by " + order + ") as rownum," + columns + " from " + table + " where 1=1 " + where
+                + ") t where rownum between " + pageStartRow + " and " + pageEndRow + " order by rownum;select count(*) from " + table + " where 1=1 " + where);
+        }
 
         #region 构造函数
         /// <summary>

@@ -149,10 +149,11 @@ namespace AppYcf
                                 stqkRecord = stqkMd.stqkSave(jbzlMd.ycfid, out isAdd);
                                 // The exam row of the interview date is edited, else a new one is
                                 // made; an edit logs that row as loaded before the save.
-                                tgRecord = tgMd.tgclSave(jbzlMd, jbqkRecord, jbzlMd.ycfid, "bsxw", bSjycftgcl.GetModel(jbzlMd.yhid, jbzlMd.ycfid, "bsxw", jbzlMd.jdrq.ToString("yyyy-MM-dd"))?.clid, out tgIsAdd, out bool tgEditsJbqk);
+                                PhysicalExamRecord tgOld = bSjycftgcl.GetModel(jbzlMd.yhid, jbzlMd.ycfid, "bsxw", jbzlMd.jdrq.ToString("yyyy-MM-dd"));
+                                tgRecord = tgMd.tgclSave(jbzlMd, jbqkRecord, jbzlMd.ycfid, "bsxw", tgOld?.clid, out tgIsAdd, out _);
                                 if (!tgIsAdd)
                                 {
-                                    tgMdrz = bSjycftgcl.GetModel(jbzlMd.yhid, jbzlMd.ycfid, "bsxw", jbzlMd.jdrq.ToString("yyyy-MM-dd")) ?? tgMdrz;
+                                    tgMdrz = tgOld ?? tgMdrz;
                                 }
                                 jbqkRecord = jbqkMd.jbqkSave(jbzlMd.ycfid);
                             }
