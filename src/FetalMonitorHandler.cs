@@ -134,7 +134,7 @@ namespace AppYcf
 
                                      if (tejh != null)
                                      {
-                                         bool hasValue = tejhItem.Property("hasValue") != null;
+                                         bool hasValue = tejhItem.Property("hasValue") != null && Convert.ToBoolean(tejhItem["hasValue"]);
                                          bool hasAfm = tejhItem.Property("hasAfm") != null && Convert.ToBoolean(tejhItem["hasAfm"]);
                                          //3.解析数据存储明细
                                          FetalMonitorRecord mxItem = new FetalMonitorRecord();
@@ -357,7 +357,7 @@ namespace AppYcf
                          }
                          catch (Exception eex)
                          {
-
+                             bRzexcption.WriteExcption("tejhSave", eex, Czy);
                          }
                      });
                     tk.Start();
@@ -673,11 +673,11 @@ namespace AppYcf
             sql += "select COUNT(sjid) as nst_td from " + DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_tejh_mx where tjid ='" + SqlText(tejh.tjid) + "' and hasValue=1 and hasAfm=1";
             DataSet mx_ds = DbHelper.Query(sql);
             mx_ds.Dispose();
-            if (mx_ds.Tables[0].Rows.Count > 0)
+            if (mx_ds.Tables[0].Rows.Count > 0 && mx_ds.Tables[0].Rows[0]["nst_jxl"] != DBNull.Value)
             {
                 jxl = Convert.ToInt32(mx_ds.Tables[0].Rows[0]["nst_jxl"]);
             }
-            if (mx_ds.Tables[1].Rows.Count > 0)
+            if (mx_ds.Tables[1].Rows.Count > 0 && mx_ds.Tables[1].Rows[0]["nst_zf"] != DBNull.Value)
             {
                 zf = Convert.ToInt32(mx_ds.Tables[1].Rows[0]["nst_zf"]);
             }

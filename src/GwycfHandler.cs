@@ -339,7 +339,7 @@ namespace AppYcf
             if (ListStr.Count > 0)
             {
                 //插入台账数据
-                List<VisitRecord> _ListJzjl = bSjfybjjzjl.GetModelFilter(_jbzl.yhid, " and grid='" + EscapeSql(_jbzl.grid) + "' and daid='" + EscapeSql(_jbzl.ycfid) + "' and jzrq>='" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + "' and jzrq<'" + DateTime.Now.ToString("yyyy-MM-dd") + "' and dyb='sj_ycf_cqjc' and zdjl is not null order by jzrq desc");
+                List<VisitRecord> _ListJzjl = bSjfybjjzjl.GetModelFilter(_jbzl.yhid, " and grid='" + EscapeSql(_jbzl.grid) + "' and daid='" + EscapeSql(_jbzl.ycfid) + "' and jzrq>='" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + "' and jzrq<'" + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "' and dyb='sj_ycf_cqjc' and zdjl is not null order by jzrq desc");
                 if (_ListJzjl.Count > 0)
                 {
                     VisitRecord jzjl = _ListJzjl[0];
@@ -499,7 +499,7 @@ namespace AppYcf
             if (ListStr.Count > 0)
             {
                 //插入台账数据
-                List<VisitRecord> _ListJzjl = bSjfybjjzjl.GetModelFilter(_jbzl.yhid, " and grid='" + EscapeSql(_jbzl.grid) + "' and daid='" + EscapeSql(_jbzl.ycfid) + "' and jzrq>='" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + "' and jzrq<'" + DateTime.Now.ToString("yyyy-MM-dd") + "' and dyb='sj_ycf_cqjc' and zdjl is not null order by jzrq desc");
+                List<VisitRecord> _ListJzjl = bSjfybjjzjl.GetModelFilter(_jbzl.yhid, " and grid='" + EscapeSql(_jbzl.grid) + "' and daid='" + EscapeSql(_jbzl.ycfid) + "' and jzrq>='" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + "' and jzrq<'" + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "' and dyb='sj_ycf_cqjc' and zdjl is not null order by jzrq desc");
                 if (_ListJzjl.Count > 0)
                 {
                     VisitRecord _jzjl = _ListJzjl[0];

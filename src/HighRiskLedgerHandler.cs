@@ -599,6 +599,7 @@ namespace AppYcf
                                         zd.sq_fc_dwmc = modeljsdw.mc;
                                         zd.sq_fc_rq = DateTime.Now;
                                         zd.sq_fc_ys = Czy.xm;
+                                        zd.sq_fc_ysid = Czy.ryid;
                                         zd.sq_fc_yy = clyy;
                                     }
                                     zd.sq_js = true;
@@ -614,7 +615,7 @@ namespace AppYcf
                                 {
                                     var modeljsdw = OrgUnitLogic.GetModel(Czy.yhid, jsdwid);
                                     sj_ycf_gwycf_gltz_zd zd = new sj_ycf_gwycf_gltz_zd();
-                                    object obj = DbHelper.GetSingle("select sjid from " + DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_gwycf_gltz_zd where zt=0 and sq_fc_dwid='" + SqlText(shdwid) + "' and sq_js=0 and tzid='" + item.tzid + "'");
+                                    object obj = DbHelper.GetSingle("select sjid from " + DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_gwycf_gltz_zd where zt=0 and sq_fc_dwid='" + SqlText(jsdwid) + "' and sq_js=0 and tzid='" + item.tzid + "'");
                                     if (obj == null)
                                     {
                                         zd.yhid = Czy.yhid;
@@ -629,6 +630,7 @@ namespace AppYcf
                                             zd.sq_fc_dwmc = modeljsdw.mc;
                                             zd.sq_fc_rq = DateTime.Now;
                                             zd.sq_fc_ys = Czy.xm;
+                                            zd.sq_fc_ysid = Czy.ryid;
                                             zd.sq_fc_yy = clyy;
                                         }
                                         if (modeljsdw != null)
@@ -712,7 +714,7 @@ namespace AppYcf
                                 {
                                     #region 申请处理
                                     sj_ycf_gwycf_gltz_zd zd = new sj_ycf_gwycf_gltz_zd();
-                                    object obj = DbHelper.GetSingle("select sjid from " + DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_gwycf_gltz_zd where zt=0 and sq_fc_dwid='" + SqlText(shdwid) + "' and sq_js=0 and tzid='" + item.tzid + "'");
+                                    object obj = DbHelper.GetSingle("select sjid from " + DbHelper.FreeServiceDatabase + ".dbo.sj_ycf_gwycf_gltz_zd where zt=0 and sq_fc_dwid='" + SqlText(Czy.dwid) + "' and sq_js=0 and tzid='" + item.tzid + "'");
                                     if (obj == null)
                                     {
                                         zd.yhid = Czy.yhid;
@@ -725,6 +727,7 @@ namespace AppYcf
                                         zd.sq_fc_dwmc = Czy.dwmc;
                                         zd.sq_fc_rq = DateTime.Now;
                                         zd.sq_fc_ys = Czy.xm;
+                                        zd.sq_fc_ysid = Czy.ryid;
                                         zd.sq_fc_yy = clyy;
                                         zd.sq_js = false;
                                         if (Czy.czyjb == 3 && item.gl_shi_qr_dwid != Czy.dwid)

@@ -98,7 +98,7 @@ namespace AppYcf
                         yzjlList.Add(yzjl);
                     }
                 }
-                else
+                else if (yzjldm != null)
                 {
                     _jzdh++;
                     yzjl = new OrderRecord();
@@ -778,7 +778,7 @@ namespace AppYcf
                     foreach (var item in jzjllist)
                     {
                         JObject objPub = yzObjPub(item, _ckrydj);
-                        items = yzArrayLoad(objPub, item.jzid);
+                        items.Merge(yzArrayLoad(objPub, item.jzid));
                     }
                     if (items.Count > 0)
                     {
@@ -1712,6 +1712,10 @@ namespace AppYcf
                                     long _dhno = Convert.ToInt64(_obj);
                                     _dhno++;
                                     _newyzdh = _dhno.ToString();
+                                }
+                                if (yzjlList.Count > 0)
+                                {
+                                    _newyzdh = (Convert.ToInt64(yzjlList[yzjlList.Count - 1].yzdh) + 1).ToString();
                                 }
                                 _yzjl.yzdh = _newyzdh;
                                 _yzjl.sl = 1;

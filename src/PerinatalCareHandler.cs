@@ -827,7 +827,7 @@ namespace AppYcf
                             if(ycfmodel.gwja){
                                 strMsg = "已结案高危专案不能操作";
                             }
-                            else if(ycfmodel.gldwid==Czy.dwid){
+                            else if(ycfmodel.gldwid==Czy.dwid && _type != "gwzc"){
                                 strMsg = "本单位管理档案不需要重复转入";
                             }
                             else if(_type == "gwzc"){
@@ -854,7 +854,7 @@ namespace AppYcf
                             {
                                 strMsg = "已结案档案案不能操作";
                             }
-                            else if (ycfmodel.gldwid == Czy.dwid)
+                            else if (ycfmodel.gldwid == Czy.dwid && _type != "gwzc")
                             {
                                 strMsg = "本单位管理档案不需要重复转入";
                             }
@@ -1094,7 +1094,7 @@ namespace AppYcf
                             model.hyqk = "完整";
                             model.hylscd = "无裂伤";
                             model.tfw = "LOA";
-                            model.ts = jbxxgw.ckjc_ts == 1 ? "单胎" : jbxxgw.ckjc_ts == 2 ? "双胎" : jbxxgw.ckjc_ts == 3 ? "三胎" : jbxxgw.ckjc_ts > 3 ? "三胎以上" : "单胎";
+                            model.ts = jbxxgw == null ? "单胎" : jbxxgw.ckjc_ts == 1 ? "单胎" : jbxxgw.ckjc_ts == 2 ? "双胎" : jbxxgw.ckjc_ts == 3 ? "三胎" : jbxxgw.ckjc_ts > 3 ? "三胎以上" : "单胎";
                             model.gjls = "无";
                             model.gjls_bw = 0;
                             model.zg = "平安";
@@ -1559,9 +1559,9 @@ namespace AppYcf
                 zyjl.js_jsys = "-";
                 zyjl.js_jsysid = "-";
                 zyjl.zffs = "-";
-                zyjl.lxr_xm = qdxxgw.lxr;
-                zyjl.lxr_gx = qdxxgw.lxr_gx;
-                zyjl.lxr_lxdh = qdxxgw.lxr_lxdh;
+                zyjl.lxr_xm = qdxxgw == null ? string.Empty : qdxxgw.lxr;
+                zyjl.lxr_gx = qdxxgw == null ? string.Empty : qdxxgw.lxr_gx;
+                zyjl.lxr_lxdh = qdxxgw == null ? string.Empty : qdxxgw.lxr_lxdh;
                 zyjl.zz = false;
                 zyjl.zz_cy = true;
                 zyjl.dwid = Czy.dwid;

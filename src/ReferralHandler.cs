@@ -251,6 +251,7 @@ namespace AppYcf
                     else
                     {
                         _zzjl = bSjfybjzzjl.GetModel(Czy.yhid, zzid);
+                        _jbzl = CaseFileRepository.GetModel(Czy.yhid, _zzjl.daid);
                         ListRz.Add(bRzsjfybjzzjl.WrieteRzSql(_zzjl, Czy, "edit", "修改转诊记录"));
                     }
                     if (requst["APPTYPE"] == "PC")
@@ -262,7 +263,7 @@ namespace AppYcf
                         _zzjl.lxr_gx = requst["lxr_gx"] == null ? _zzjl.lxr_gx : Convert.ToString(requst["lxr_gx"]);
                         _zzjl.lxr_lxdh = requst["lxr_lxdh"] == null ? _zzjl.lxr_lxdh : Convert.ToString(requst["lxr_lxdh"]).Replace(" ", "");
                     }
-                    else
+                    else if (_jbzl != null)
                     {
                         _zzjl.jzkh = _jbzl.kh;
                         _zzjl.lxdh = _jbzl.lxdh.Replace(" ", "");
@@ -310,7 +311,7 @@ namespace AppYcf
                     }
                     else
                     {
-                        if (requst["js_bcid"] != _zzjl.js_bcid)
+                        if (requst["js_bcid"] != null && requst["js_bcid"] != _zzjl.js_bcid)
                         {
                             dm_xtgl_dw_bcxx _dwbcxx = bDmxtgldwbcxx.GetModel(Czy.yhid, _zzjl.js_bcid);
                             if (_dwbcxx != null)

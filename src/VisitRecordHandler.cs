@@ -982,7 +982,7 @@ namespace AppYcf
                             if (chfscffs != null)
                             {
                                 ListRz.Add(bRzsjycfchfscffs.WrieteRzSql(chfscffs, Czy, "delete", "就诊记录删除"));
-                                chfscffs.zt = 0;
+                                chfscffs.zt = 1;
                                 chfscffs.last_modified = DateTime.Now;
                                 list.Add(bSjycfchfscffs.UpdateSql(chfscffs));
                             }

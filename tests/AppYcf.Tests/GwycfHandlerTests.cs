@@ -80,8 +80,14 @@ namespace AppYcf.Tests
             Ok(Call("gwycfSaveCallBack", "ycfid=yc06"), "Reload");
             Assert.Equal(answered, SqlSoon(reminder, answered));
 
-            Run("update sj_fybj_ddjl set fk=0, fk_rq=null, fk_sm=null where ddid='dd02'", "update sj_ycf_jbzl set sbsc_hbsag=N'阴性' where ycfid='yc06'");
+            // the same from today's checkup
+            Run("update sj_fybj_ddjl set fk=0, fk_rq=null, fk_sm=null where ddid='dd02'", "update sj_ycf_jbzl set sbsc_hbsag=N'阴性' where ycfid='yc06'",
+                "update sj_fybj_jzjl set jzrq=getdate() where jzid='jz06'", "update sj_ycf_cqjc set jcrq=getdate() where sjid='cq06'");
+            answered = "True|" + Day(0) + "|血压平稳";
             GwycfHandler.gwycfSaveTaskStatic(new JObject(), DataAccess.CaseFileRepository.GetModel("yh01", "yc06"), new ConsultationObject { rq = DateTime.Now, dwid = "dw01" });
+            Assert.Equal(answered, SqlSoon(reminder, answered));
+            Run("update sj_fybj_ddjl set fk=0, fk_rq=null, fk_sm=null where ddid='dd02'", "update sj_ycf_jbzl set sbsc_hbsag=N'阳性' where ycfid='yc06'");
+            Ok(Call("gwycfSaveCallBack", "ycfid=yc06"), "Reload");
             Assert.Equal(answered, SqlSoon(reminder, answered));
             Settle();
         }

@@ -47,10 +47,18 @@ namespace AppYcf.Tests
             Assert.Equal("sqzc|True|转出不再管理", Sql("select sqlx, sq_js, sq_js_sm from sj_ycf_gwycf_gltz_zd where tzid='tz04'"));
 
             Ok(Call("BatchTransferLedgers", "status=zc&tzid=tz06&sq_fc_dwid=dw03&sq_js_dwid=dw02"), "批量转出成功");
-            Assert.Equal("False|dw02", Sql("select sq_js, sq_js_dwid from sj_ycf_gwycf_gltz_zd where tzid='tz06'"));
+            Ok(Call("BatchTransferLedgers", "status=zc&tzid=tz06&sq_fc_dwid=dw03&sq_js_dwid=dw02"), "批量转出成功");
+            Assert.Equal("False|dw02", Rows("select sq_js, sq_js_dwid from sj_ycf_gwycf_gltz_zd where tzid='tz06'"));
 
             Ok(Call("BatchTransferLedgers", "status=zr&tzid=tz05&sq_fc_dwid=dw01", "czy03"), "批量转入完成");
             Assert.Equal("True|dw02|王医生", Sql("select gl_xian_qr, gl_xian_qr_dwid, gl_xian_qr_qrr from sj_ycf_gwycf_gltz where tzid='tz05'"));
+
+            // held by another unit: one request however often sent, which the holder accepts with the requester as confirmer
+            Run("update sj_ycf_gwycf_gltz set gl_xian_qr_dwid='dw01' where tzid='tz05'");
+            Ok(Call("BatchTransferLedgers", "status=zr&tzid=tz05&sq_fc_dwid=dw01", "czy03"), "批量转入完成");
+            Ok(Call("BatchTransferLedgers", "status=zr&tzid=tz05&sq_fc_dwid=dw01", "czy03"), "批量转入完成");
+            Ok(Call("gwtzZdStatus", "lx=ok&sjid=" + Rows("select sjid from sj_ycf_gwycf_gltz_zd where tzid='tz05'")), "数据处理成功");
+            Assert.Equal("dw02|ry03", Sql("select gl_xian_qr_dwid, gl_xian_qr_qrrid from sj_ycf_gwycf_gltz where tzid='tz05'"));
         }
 
         [Fact]

@@ -45,7 +45,8 @@ namespace AppYcf.Tests
             Figures("GetMaternalManagementReport", Year + "tjfl=ZYJD", "3 2|1 1", "jdzs", "zyjdzs");
             Figures("GetMaternalManagementReport", Year + "tjfl=ZYFM", "2 2 2|1 1 0", "fmzs", "zyfmzs", "cjhgs");
             Refused(Call("GetMaternalManagementReport", Year + "tjfl=XX"), "没有对应的统计类型");
-            Figures("GetScreeningReport", Year, "2 1 2 1 2 1|1 1 1 0 1 1", "sbsc_zs", "sbsc_zs_13", "sbsc_zs_29", "sbsc_hiv_yx_zs", "sbsc_hiv_zs", "sbsc_hiv_zs_13");
+            Figures("GetScreeningReport", Year, "2 1 2 1 2 1 0 2|1 1 1 0 1 1 0 1", "sbsc_zs", "sbsc_zs_13", "sbsc_zs_29", "sbsc_hiv_yx_zs", "sbsc_hiv_zs", "sbsc_hiv_zs_13",
+                "sbsc_hiv_yx_zs_13", "sbsc_hiv_zs_29");
             Figures("GetBirthSituationReport", Year, "1 1 0 1 0|3 1 2 0 1", "hj_zs", "hj_zs_nan", "hj_zs_nv", "hj_zs_1_nan", "hj_zs_1_nv");
             // 本市(海口 4601)户籍: 林梅的双胎; 何静之女为外市
             Figures("GetBirthSituationReport", Year + "hjlxStatus=bshi", "1 0|2 1", "hj_zs", "fhj_zs");
@@ -58,6 +59,10 @@ namespace AppYcf.Tests
         {
             Figures("GetDeliveryRegistrationReport", Year + "type=gzqk", "1 1 0 1 1 0 0 0 0 0|2 1 1 2 1 1 1 2 1 1",
                 "cf_zs", "cf_zs_0", "cf_zs_1", "cf_hc_zs", "cf_sc_zs", "cf_pgc_zs", "cf_chcx_zs", "xse_dtz_zs", "cf_dt_zs", "xse_st_zs");
+            // 林梅 not of the region (dqfl 否), filed elsewhere
+            Run("update sj_ycf_jbzl set dqfl=N'否' where ycfid='ycf1404'");
+            Figures("GetDeliveryRegistrationReport", Year + "type=gzqk", "0 0|0 1", "cf_zs_1", "cf_zs_3");
+            Run("update sj_ycf_jbzl set dqfl=N'是' where ycfid='ycf1404'");
             Figures("GetDeliveryRegistrationReport", Year + "type=pgc", "1 0 0|2 1 1", "cf_zs", "cf_pgc_zs", "cf_zz_jde_zs");
             JToken rows = Call("GetDeliveryRegistrationReport", Year + "type=gzqk&dqfl=3&tjlx=99")["data"]["rows"];
             Assert.Equal("三亚市妇幼保健院 1 2", string.Join("|", rows.Select(r => r["dqmc"] + " " + r["cf_zs"] + " " + r["xse_zc_zs"])));
@@ -87,6 +92,8 @@ namespace AppYcf.Tests
         {
             Figures("GetHighRiskReport", "rq=2024-01-01,2024-12-31&dqlx=gldz&type=gwgl_1", "1 1 0 1 0 1 0|1 1 1 0 1 1 1",
                 "gw_zs", "gw_jd_zs", "gw_bshi_zs", "gw_gl_shi_zs", "gw_gl_xiang_zs", "gw_hdys_zg_cz_zs", "gw_fm_stsc_zs");
+            // the range's last day counts: 林梅's case was filed on 2024-09-20
+            Figures("GetHighRiskReport", "rq=2024-01-01,2024-09-20&dqlx=gldz&type=gwgl_1", "1|1", "gw_jd_zs");
             Figures("GetHighRiskReport", "rq=2024-01-01,2024-12-31&dqlx=gldz&type=gwgl_2", "1 1 0 1 1|0 0 1 0 0", "yf_zs", "yf_tsgw_xz_zs", "gd_zs", "hd_zs", "gd_zcys_zs");
             JToken rows = Call("GetHighRiskReport", "rq=2024-01-01,2024-12-31&dqlx=gldz&type=gwga")["data"]["rows"];
             Assert.Equal("1 ycf1404 5 1 1 √ √ √|2 ycf1402 2 0 0   ", string.Join("|", rows.Select(r => string.Join(" ",

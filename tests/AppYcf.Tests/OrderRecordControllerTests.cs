@@ -58,6 +58,7 @@ namespace AppYcf.Tests
 
             Assert.Equal("200", (string)result["code"]);
             Assert.Equal("已完成,已完成", Sql("select group_concat(process) from sj_fybj_yzjl where jzid='yzjz03'"));
+            Assert.Equal("2", Sql("select count(distinct yzdh) from sj_fybj_yzjl where jzid='yzjz03'"));
             Assert.Equal("异常", Sql("select hyjg from sj_fybj_yzjl_hyjc where jzid='yzjz03'"));
             Assert.Equal("2", Sql("select count(*) from sj_fybj_yzjl_hyjc_mx where jzid='yzjz03'"));
             Assert.Equal("宫内妊娠", Sql("select yxjl from sj_fybj_yzjl_yxjc where jzid='yzjz03' and img=1"));
@@ -180,6 +181,14 @@ namespace AppYcf.Tests
             Assert.Equal("产科B超申请单|12", forms[1]["title"] + "|" + forms[1]["bch"]);
             Assert.StartsWith("检查地点：B超室(门诊二楼)|", (string)forms[1]["wxts"]);
             Assert.Equal("没有找到对应的就诊信息", (string)Call("yzPrintView", "czyid=czy01&jzid=none")["msg"]);
+
+            // by the record: the forms of each of its visits
+            Run("insert into sj_fybj_jzjl (yhid, jzid, daid, dyb, dybid, grid, jzrq, dwid, zt) values ('yh01', 'yzjz04', 'yzycf01', 'sj_ycf_ck_yszd', 'yzzd01', 'yzgr01', '2025-12-13 08:00', 'dw01', 0)",
+                "insert into sj_fybj_yzjl (yhid, sjid, jzid, yzid, yzmc, yzfl, yzdh, sl, free, xh, process, yz_zxqr, lrr, lrrid, lrsj, dwid, dy, zt)"
+                + " values ('yh01', 'yzyz41', 'yzjz04', 'yz005', N'血常规', N'化验', '251213000101', 1, 0, 1, N'待缴费', 0, N'张医生', 'ry01', '2025-12-13 08:10', 'dw01', 0, 0)");
+            forms = (JArray)Call("yzPrintView", "czyid=czy01&dyb=sj_ycf_ck_yszd&dybid=yzzd01")["data"];
+            Run("delete from sj_fybj_yzjl where sjid='yzyz41'", "delete from sj_fybj_jzjl where jzid='yzjz04'");
+            Assert.Equal("yzjz02,yzjz04", string.Join(",", forms.Select(f => (string)f["jzid"]).Distinct().OrderBy(j => j)));
         }
 
         [Fact]

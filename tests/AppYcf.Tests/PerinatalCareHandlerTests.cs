@@ -107,6 +107,11 @@ namespace AppYcf.Tests
             Refused(Call("zdSaveCallBack", "dyb=sj_ycf_jbzl&dybid=ycf1401&type=gszr&dwid=dw1402"), "本单位管理档案不需要重复转入");
             Refused(Call("zdSaveCallBack", "dyb=sj_ycf_jbzl&dybid=ycf0000&type=gszr&dwid=dw1402"), "没有找到对应的围产档案");
             Refused(Call("zdSaveCallBack", "dyb=sj_ycf_jbzl&dybid=ycf1401&type=gl", "czy1402"), "在管档案不能直接纳入管理,需要向管理机构发出专案申请");
+            // the managing unit transfers its own high-risk case out
+            Ok(Call("zdSaveCallBack", "dyb=sj_ycf_gwycf&dybid=gw1402&type=gwzc&dwid=dw1402"), "数据提交成功");
+            Assert.Equal("gwzc", Sql("select type from sj_fybj_zdjl where dybid='gw1402'"));
+            Run("update sj_myzd_jbzl set gldwid='dw1401' where dybid='yc13'");
+            Ok(Call("zdSaveCallBack", "dyb=sj_myzd_gwycf&dybid=yc13&type=gwzc&dwid=dw1402"), "数据提交成功");
         }
 
         /// <summary>孙燕's twins: the admission (discharged), labour stages, delivery, the record delivered with its postnatal unit of
@@ -138,6 +143,11 @@ namespace AppYcf.Tests
             // an admission without a case file (韦红, ck_zy5) is registered too
             Ok(_site.Post("PerinatalCareHandler", "fmdjSaveCallBack", "czyid=czy1401", form.Replace("ycfid=ycf1405&ckid=", "ycfid=&ckid=ck_zy5") + "&jsysid=ry1401&fmyz=40"), "数据提交成功");
             Assert.Equal("True", Sql("select fmdj from sj_ycf_ck_rydj where ckid='ck_zy5'"));
+
+            // without the record's basic condition record: a singleton by default, registered
+            Run("delete from sj_ycf_jbqk where ycfid='ycf1405'");
+            Assert.Equal("单胎", (string)Call("fmdjInit", "ycfid=ycf1405")["data"]["ts"]);
+            Ok(_site.Post("PerinatalCareHandler", "fmdjSaveCallBack", "czyid=czy1401", form + "&jsysid=ry1401"), "数据提交成功");
         }
     }
 }

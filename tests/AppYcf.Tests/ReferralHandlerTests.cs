@@ -49,6 +49,9 @@ namespace AppYcf.Tests
             Assert.Equal("ycf_cp1|一病区|01|产科病区|张医生", Sql("select daid, js_bfh, js_bch, js_ksmc, sq_ys from sj_fybj_zzjl where sjid='" + zzid + "'"));
             Assert.Equal("已分配", Sql("select bczt from dm_xtgl_dw_bcxx where sjid='bc_cp1'"));
             Assert.Equal("王护士|病人王小美办理入院,请及时处理", Sql("select yd.xm, tz.nr from sj_fybj_tzxx tz join sj_fybj_tzxx_yd yd on yd.tzid=tz.tzid where tz.dybid='" + zzid + "'"));
+            // edited from another client: the contact from the case file; no bed sent, the bed stays taken
+            Ok(Call("zzjlSaveCallBack", Slip.Replace("APPTYPE=PC&", "") + "&sq_yszd=孕12周&sjid=" + zzid), "数据提交成功");
+            Assert.Equal("李强|bc_cp1|已分配", Sql("select lxr_xm, js_bcid, bczt from sj_fybj_zzjl join dm_xtgl_dw_bcxx on dm_xtgl_dw_bcxx.sjid=js_bcid where sj_fybj_zzjl.sjid='" + zzid + "'"));
             Refused(Call("zzjlSaveCallBack", Slip + "&daid=ycf_cp1&grid=gr_cp1&js_bcid=bc_cp1&sq_yszd=孕12周"), "当前病人还有未处理的转诊请求");
         }
 
@@ -58,6 +61,8 @@ namespace AppYcf.Tests
         {
             string form = Slip + "&patientid=p001&xm=王芳&sfz_hm=450103199203150022&hkdz_arrdqid=450000,450100,450103&hkdz_mx=民族大道1号&js_bcid=bc_cp3&sq_yszd=孕38周,入院待产";
             Ok(Call("zzjlSaveCallBack", form), "数据提交成功");
+            // from another client as well
+            Ok(Call("zzjlSaveCallBack", Slip.Replace("APPTYPE=PC&", "") + "&patientid=p003&xm=陈静&sfz_hm=450102199011110061&js_bcid=bc_zy3&sq_yszd=孕38周"), "数据提交成功");
 
             string grid = Sql("select grid from sj_fybj_zzjl where patientid='p001' and daid='未建档'");
             Assert.Equal("王芳|女|1992-03-15|450103|广西壮族自治区南宁市青秀区|民族大道1号|450103", Sql("select xm, xb, substr(csrq, 1, 10), hkdz_dqid, hkdz_dqfhmc, hkdz_mx, jtzz_dqid from sj_fybj_grxx where grid='" + grid + "'"));

@@ -111,6 +111,7 @@ namespace AppYcf.Tests
         public void Dispose()
         {
             _platform.Dispose();
+            Db.Settle();
             Directory.Delete(_dir, true);
         }
     }

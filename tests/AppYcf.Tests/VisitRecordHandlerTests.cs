@@ -26,8 +26,9 @@ namespace AppYcf.Tests
         public void ANewVisitTakesItsHisRegistrationAndItsOrdersThenIsEdited()
         {
             int surveys = _site.Posted(Survey).Count;
+            // an item not in the catalogue is left out
             JObject saved = Post("jzjlSaveCallBack", "grid", "gr91", "daid", "ycf91", "jzkh", "K9101", "zssm", "孕20周, 头晕",
-                "list", "[{\"key\":\"temp_1\",\"yzid\":\"yz91\",\"sl\":1},{\"key\":\"temp_2\",\"yzid\":\"yz92\",\"sl\":1}]");
+                "list", "[{\"key\":\"temp_1\",\"yzid\":\"yz91\",\"sl\":1},{\"key\":\"temp_2\",\"yzid\":\"yz92\",\"sl\":1},{\"key\":\"temp_3\",\"yzid\":\"nope\",\"sl\":1}]");
 
             Assert.Equal("数据提交成功", (string)saved["msg"]);
             string jzid = (string)saved["data"]["jzid"];
@@ -76,6 +77,9 @@ namespace AppYcf.Tests
                 "insert into sj_fybj_jzjl (yhid, jzid, grid, daid, dwid, dyb, dybid, jzrq, jzysid, process, zt) values ('yh01', 'jz981', 'gr91', 'ycf91', 'dw01', 'sj_ycf_ck_yszd', 'zd981', getdate(), 'ry01', N'就诊中', 0)");
             Assert.Equal("数据删除成功", (string)Post("jzjlDelete", "jzid", "jz981")["msg"]);
             Assert.Equal("1", Sql("select zt from sj_ycf_ck_yszd where zdid='zd981'"));
+            Run("update sj_fybj_jzjl set process=N'就诊中', jzrq=getdate() where jzid='jz96'");
+            Assert.Equal("数据删除成功", (string)Post("jzjlDelete", "jzid", "jz96")["msg"]);
+            Assert.Equal("1", Sql("select zt from sj_ycf_chfs_cffs where fsid='fs94'"));
         }
 
         [Fact]
